@@ -1,0 +1,78 @@
+using System;
+using Rendania.Model;
+using UnityEngine;
+using UnityEngine.Assertions;
+
+namespace Rendania.Controller.Generator {
+/// <summary>
+/// Settings for generating glades: initial glades, then levels each grown around the previous one,
+/// then extra iterations.
+/// </summary>
+[CreateAssetMenu(menuName = "Rendania/Settings/Biom Generation Config")]
+public class BiomGenerationModel : SO {
+    
+    public TextAsset[] initialGlades;
+
+    [Tooltip("Main iteration. Glades will created around the glades from previous level.")]
+    public GladeLevel[] levels;
+
+    [Tooltip("Extra iterations anchored on levels from the main. Perfect for having extra glades that does not have " +
+             "their own children. Run after main iteration is completed.")]
+    public GladeIteration[] extraIterations;
+
+}
+
+[Serializable] public class GladeIteration {
+
+    [Tooltip("0 based index. 0 is initial glade.")]
+    public int parentLevel;
+    public GladeLevel iteration;
+    
+}
+
+/// <summary>
+/// Each Vector2 and Vector2Int setting holds its minimum in x and its maximum in y.
+/// </summary>
+[Serializable] public class GladeLevel {
+
+    /// <summary>
+    /// E.g. (1,3) spawns one to three glades per parent, only those that fit.
+    /// </summary>
+    [Tooltip("Min & max, random amount of glades spawned from each parent. Glades will be spwaned only if they can fit.")]
+    public Vector2Int amount;
+
+    [Tooltip("Min & max, random distace from parent glade")]
+    public Vector2 parentOffset = new Vector2(1, 3);
+    
+    [Tooltip("Min & max, random distace from parent glade")]
+    public bool useInitialAngles;
+    
+    [Tooltip("Min & max, random position added on X axis")]
+    public Vector2 randomXDeviation = new Vector2(1, 3);
+    
+    [Tooltip("Min & max, random position added on Y axis ")]
+    public Vector2 randomYDeviation = new Vector2(1, 3);
+    
+    [Tooltip("Min & max, random angle between glades of the same parent. Clockwise.")]
+    public Vector2 angleRange = new Vector2(70, 90);
+    
+    [Tooltip("Possible glades")]
+    public GladeChance[] glades;
+
+}
+
+/// <summary>
+/// Pairs a glade asset with its pick weight for IWeightable&lt;TextAsset&gt;.
+/// </summary>
+[Serializable] public class GladeChance : IWeightable<TextAsset> {
+
+    [Tooltip("How likely is that glade to be picked")]
+    [SerializeField] [Range(0, 100)] int weight = 100;
+    public TextAsset glade;
+
+    public int Weight => weight;
+    public TextAsset Value => glade;
+
+}
+
+}

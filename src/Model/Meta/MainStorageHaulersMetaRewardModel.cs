@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Rendania.Model.Meta {
+	[CreateAssetMenu(menuName = "Rendania/Meta Rewards/Main Storage Haulers")]
+	public class MainStorageHaulersMetaRewardModel : SimpleMetaReward, IPreviewableModel {
+		protected override void OnConsume() {
+			SO.MetaStateService.Perks.mainStorageHaulersEnabled = true;
+		}
+	}
+}

@@ -1,0 +1,13 @@
+using Rendania.Model.Configs;
+using UnityEngine;
+
+namespace Rendania.Services {
+public static class PlatformFactory {
+    public static IPlatformService Create(BuildData build)
+    {
+        if (Application.isEditor || !build.isPlatformEnabled)
+            return (IPlatformService)new DummyPlatformService();
+        return (IPlatformService)new SteamService();
+    }
+}
+}
