@@ -3,7 +3,6 @@ using Rendania.Buildings;
 using Rendania.MapObjects;
 using Rendania.Model;
 using Rendania.Services;
-using BrateZo;
 using Pathfinding;
 using System;
 using System.Threading;

@@ -2,7 +2,6 @@ using Cysharp.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.Playables;
 using UniRx;
-using UnityEngine.SceneManagement;
 
 namespace Rendania.Intro
 {

@@ -14,8 +14,8 @@ public class DummyPlatformService : Service, IPlatformService {
     /// Handheld is reported only in internal debug builds with simulation switched on.
     /// </summary>
     public bool IsHandheldDevice() {
-        return this.Serviceable.Build.InternalDebug &&
-               this.Serviceable.Build.simulateHandheld;
+        return Serviceable.Build.InternalDebug &&
+               Serviceable.Build.simulateHandheld;
     }
 
     public void UnlockAchievement(string achievementId)
@@ -26,7 +26,7 @@ public class DummyPlatformService : Service, IPlatformService {
     public void Wishlist()
     {
         Application.OpenURL(
-            this.Serviceable.Settings.platformsConfig.EpicWishlistURL);
+            Serviceable.Settings.platformsConfig.EpicWishlistURL);
     }
 
     public void ShowInputKeyboard(

@@ -67,11 +67,11 @@ public class InputService : Service, IInputService {
     /// </summary>
     private async UniTaskVoid PrepareForHandheld() {
         this.CurrentDevice.Value = (InputDevice)Keyboard.current;
-        await Tasks.WaitUntil((Func<bool>)(() => this.Serviceable.PlatformService.IsReady),
+        await Tasks.WaitUntil((Func<bool>)(() => Serviceable.PlatformService.IsReady),
                               this.DestroyToken);
-        if (this.Serviceable.IsHandheld || Application.isEditor)
+        if (Serviceable.IsHandheld || Application.isEditor)
             return;
-        this.Serviceable.RXService.Interval(5f)
+        Serviceable.RXService.Interval(5f)
            .Subscribe<long>((Action<long>)(_ => this.DisableAllPads()))
            .AddTo(this.destroyDisposables);
     }
@@ -90,12 +90,12 @@ public class InputService : Service, IInputService {
     }
 
     private void SetUpUpdate() {
-        this.Serviceable.RXService.EveryUpdate()
+        Serviceable.RXService.EveryUpdate()
            .Subscribe<long>((Action<long>)(_ => this.UpdateInput()));
     }
 
     private void PrepareForSceneChanges() {
-        this.Serviceable.Controller.OnSceneLoadingTransition
+        Serviceable.Controller.OnSceneLoadingTransition
            .Subscribe<int>((Action<int>)(_ => this.ResetLock()));
     }
 
@@ -120,7 +120,7 @@ public class InputService : Service, IInputService {
     /// set at load.
     /// </summary>
     private void UpdateDevice() {
-        if (!this.Serviceable.IsHandheld)
+        if (!Serviceable.IsHandheld)
             return;
         this.CurrentDevice.Value = this.GetLastUsedDevice();
         this.IsGamepad.Value = this.CurrentDevice.Value is Gamepad;
@@ -185,13 +185,13 @@ public class InputService : Service, IInputService {
     /// </summary>
     public bool WasCanceled() {
         return !this.IsCancelLocked() &&
-               this.IsWorldClicked(this.Serviceable.ClientPrefsService.CancelMouseButton.Value);
+               this.IsWorldClicked(Serviceable.ClientPrefsService.CancelMouseButton.Value);
     }
 
     public bool IsOverUI() { return EventSystem.current.IsPointerOverGameObject(); }
 
     public bool WasTriggeredAny() {
-        return this.WasTriggered(this.Serviceable.InputConfig.AnyKeyboard);
+        return this.WasTriggered(Serviceable.InputConfig.AnyKeyboard);
     }
 
     /// <summary>
@@ -294,7 +294,7 @@ public class InputService : Service, IInputService {
     }
 
     private bool IsSupportedLoca() {
-        return this.Serviceable.TextsService.IsUserCultureSupported();
+        return Serviceable.TextsService.IsUserCultureSupported();
     }
 
     public void LockInput(object        principal) { this.inputLock.Lock(principal); }
@@ -373,7 +373,7 @@ public class InputService : Service, IInputService {
     /// buttons when an action has no button control.
     /// </summary>
     private ButtonControl GetMouseButtonControlFor(int index) {
-        return !this.Serviceable.IsHandheld
+        return !Serviceable.IsHandheld
                    ? this.GetGeneralMouseButtonControl(index)
                    : this.GetActionBasedMouseButtonControlFor(index) ??
                      this.GetGeneralMouseButtonControl(index);
@@ -431,9 +431,9 @@ public class InputService : Service, IInputService {
     /// at once.
     /// </summary>
     private bool IsAnyDragBindedTo(InputService.MouseButtonState state) {
-        return this.Serviceable.ClientPrefsService.PickMouseButton.Value == state.index ||
-               this.Serviceable.ClientPrefsService.CameraMovementMouseButton.Value ==
-                   state.index || this.Serviceable.ClientPrefsService
+        return Serviceable.ClientPrefsService.PickMouseButton.Value == state.index ||
+               Serviceable.ClientPrefsService.CameraMovementMouseButton.Value ==
+                   state.index || Serviceable.ClientPrefsService
                                       .CameraRotationMouseButton.Value ==
                                   state.index;
     }
@@ -449,7 +449,7 @@ public class InputService : Service, IInputService {
     }
 
     public bool IsWorldClicked() {
-        return this.IsWorldClicked(this.Serviceable.ClientPrefsService.PickMouseButton.Value);
+        return this.IsWorldClicked(Serviceable.ClientPrefsService.PickMouseButton.Value);
     }
 
     public bool IsWorldClicked(int button) {
@@ -457,7 +457,7 @@ public class InputService : Service, IInputService {
     }
 
     public bool IsWorldMouse() {
-        return this.IsWorldMouse(this.Serviceable.ClientPrefsService.PickMouseButton.Value);
+        return this.IsWorldMouse(Serviceable.ClientPrefsService.PickMouseButton.Value);
     }
 
     public bool IsWorldMouse(int button) {
@@ -517,24 +517,24 @@ public class InputService : Service, IInputService {
     public string GetControlDisplayString(KeybindType keybind) {
         switch (keybind) {
             case KeybindType.InputModifierMore:
-                return this.GetControlDisplayString(this.Serviceable.InputConfig
+                return this.GetControlDisplayString(Serviceable.InputConfig
                                                         .InputModifierMore);
             case KeybindType.InputModifierAlternative:
-                return this.GetControlDisplayString(this.Serviceable.InputConfig
+                return this.GetControlDisplayString(Serviceable.InputConfig
                                                         .InputModifierAlternative);
             case KeybindType.ResetRecipesPopup:
-                return this.GetOptionalControlDisplayString(this.Serviceable.InputConfig
+                return this.GetOptionalControlDisplayString(Serviceable.InputConfig
                                                                 .ResetRecipesPopup);
             case KeybindType.RemovalButton:
-                return this.GetOptionalControlDisplayString(this.Serviceable.InputConfig
+                return this.GetOptionalControlDisplayString(Serviceable.InputConfig
                                                                 .RemovalButton);
             case KeybindType.LMB: return this.GetLMBText();
             case KeybindType.RMB: return this.GetRMBText();
             case KeybindType.MMB: return this.GetMMBText();
             case KeybindType.Cancel:
-                return this.GetControlDisplayString(this.Serviceable.InputConfig.Cancel);
+                return this.GetControlDisplayString(Serviceable.InputConfig.Cancel);
             case KeybindType.Pause:
-                return this.GetControlDisplayString(this.Serviceable.InputConfig.Pause);
+                return this.GetControlDisplayString(Serviceable.InputConfig.Pause);
             default: throw new NotImplementedException(keybind.ToString());
         }
     }

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using Cysharp.Threading.Tasks;
 using UnityEngine;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using RadicalLibrary;
 
 namespace Rendania.Services
 {

@@ -5,12 +5,10 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Cysharp.Threading.Tasks;
 using Rendania.Model.Configs;
-using QFSW.QC;
 using TMPro;
 using UniRx;
 using UnityEngine;
 using UnityEngine.Assertions;
-using UnityEngine.ResourceManagement.AsyncOperations;
 
 namespace Rendania.Services
 {
@@ -21,6 +19,7 @@ namespace Rendania.Services
         Subject<string> OnTextsChanged { get; }
 
         string GetLocaText( string key );
+        string GetDefaultLocaText( string key );
         bool HasKey( string key );
         string[] GetSupportedLanguages();
         string GetDisplayNameFor( string code );

@@ -8,9 +8,7 @@ using Cysharp.Threading.Tasks;
 using Rendania.Buildings;
 using Rendania.Model;
 using Rendania.Services;
-using Rendania.Services.Serviceable;
 using Newtonsoft.Json;
-using UnityEngine.AddressableAssets;
 
 namespace Rendania.Characters.Carts
 {

@@ -2,7 +2,6 @@ using Rendania.Buildings.UI;
 using Rendania.Characters.Carts;
 using Rendania.Services;
 using Rendania.View.HUD;
-using BrateZo;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

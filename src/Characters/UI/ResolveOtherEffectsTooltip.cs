@@ -1,5 +1,4 @@
 using Rendania.Model;
-using BrateZo;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;

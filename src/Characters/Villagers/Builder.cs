@@ -5,7 +5,6 @@ using Rendania.Buildings;
 using Rendania.MapObjects;
 using Rendania.Model;
 using Rendania.Services;
-using Rendania.Services.Serviceable;
 using UniRx;
 using UnityEngine.Assertions;
 using Debug = UnityEngine.Debug;

@@ -1,4 +1,3 @@
-using Rendania.Services.Serviceable;
 using Newtonsoft.Json;
 
 namespace Rendania.Characters.Villagers {

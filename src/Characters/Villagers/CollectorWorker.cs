@@ -3,7 +3,6 @@ using Cysharp.Threading.Tasks;
 using Rendania.Buildings;
 using Rendania.Model;
 using Rendania.Services;
-using Rendania.Services.Serviceable;
 using UnityEngine.Assertions;
 
 namespace Rendania.Characters.Villagers {

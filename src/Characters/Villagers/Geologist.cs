@@ -2,7 +2,6 @@ using System;
 using Cysharp.Threading.Tasks;
 using Rendania.Buildings;
 using Rendania.Services;
-using Rendania.Services.Serviceable;
 using JetBrains.Annotations;
 using UnityEngine.Assertions;
 

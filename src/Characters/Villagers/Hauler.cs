@@ -5,7 +5,6 @@ using Cysharp.Threading.Tasks;
 using Rendania.Buildings;
 using Rendania.Model;
 using Rendania.Services;
-using Rendania.Services.Serviceable;
 using JetBrains.Annotations;
 using UniRx;
 using UnityEngine;

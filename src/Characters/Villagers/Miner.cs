@@ -4,7 +4,6 @@ using Cysharp.Threading.Tasks;
 using Rendania.Buildings;
 using Rendania.Model;
 using Rendania.Services;
-using Rendania.Services.Serviceable;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.Assertions;

@@ -3,8 +3,6 @@ using Cysharp.Threading.Tasks;
 using Rendania.Buildings;
 using Rendania.Model.State;
 using Rendania.Services;
-using Rendania.Services.Serviceable;
-using TNRD;
 using UnityEngine.Assertions;
 using JsonConstructor = Newtonsoft.Json.JsonConstructorAttribute;
 

@@ -1,4 +1,3 @@
-using TNRD;
 using UniRx;
 using UnityEngine;
 using UnityEngine.Assertions;

@@ -7,8 +7,6 @@ using Rendania.MapObjects;
 using Rendania.Model;
 using Rendania.Model.State;
 using Rendania.Services;
-using Rendania.Services.Serviceable;
-using TNRD;
 using UnityEngine;
 using UnityEngine.Assertions;
 using JsonConstructor = Newtonsoft.Json.JsonConstructorAttribute;

@@ -25,7 +25,6 @@ using Rendania.Services.World;
 using Rendania.Controller;
 using Rendania.Model.Configs;
 using UniRx;
-using UnityEngine.SceneManagement;
 using System.Runtime.CompilerServices;
 using Rendania.Model.Meta;
 using Rendania.Buildings.Placing;

@@ -1,0 +1,51 @@
+// The host's part: plays the engine for the game. It creates the boot object with MainController, runs
+// frames, turns each typed line into input and stops on "quit" or at the end of input. Lines:
+//   key <name>        press a key for a frame (names as the input system has them: space, escape, a, f1 ...)
+//   click [<x> <y>]   move the mouse there and click the left button
+//   scroll <delta>    turn the mouse wheel
+//   wait <frames>     run frames
+//   (empty)           run a second of frames
+using System;
+using System.Globalization;
+using Rendania.Controller;
+using UnityEngine;
+
+const int FramesPerLine = 60;
+
+new GameObject( "Main" ).AddComponent<MainController>();
+EngineLoop.Run( FramesPerLine );
+
+string line;
+while ( !EngineLoop.QuitRequested && ( line = Console.ReadLine() ) != null )
+{
+    var words = line.Trim().Split( ' ', StringSplitOptions.RemoveEmptyEntries );
+    var command = words.Length > 0 ? words[ 0 ].ToLowerInvariant() : "";
+    var frames = FramesPerLine;
+    switch ( command )
+    {
+        case "quit":
+            return;
+        case "key" when words.Length > 1:
+            EngineLoop.Press( words[ 1 ] );
+            break;
+        case "click":
+            if ( words.Length > 2 )
+                EngineLoop.MoveMouse( new Vector2( Number( words[ 1 ] ), Number( words[ 2 ] ) ) );
+            EngineLoop.Press( "leftButton" );
+            break;
+        case "scroll" when words.Length > 1:
+            EngineLoop.Scroll( Number( words[ 1 ] ) );
+            break;
+        case "wait" when words.Length > 1:
+            frames = (int)Number( words[ 1 ] );
+            break;
+        case "":
+            break;
+        default:
+            Console.WriteLine( $"Unknown input: {line}" );
+            break;
+    }
+    EngineLoop.Run( frames );
+}
+
+static float Number( string text ) => float.Parse( text, CultureInfo.InvariantCulture );

@@ -1,0 +1,111 @@
+using System;
+using System.Threading;
+using Cysharp.Threading.Tasks;
+using Rendania.Model;
+using Rendania.Model.Configs;
+using Rendania.Services;
+using UniRx;
+using UnityEngine;
+
+namespace Rendania.Controller
+{
+    // The boot object: loads the build data and settings, creates and loads the app and meta
+    // services, then loads the game scene. Scenes are made in code, one root object each.
+    public class MainController : MB
+    {
+        const int MenuScene = 1;
+        const int WorldMapScene = 2;
+        const int GameScene = 3;
+        const int CreditsScene = 4;
+
+        public static MainController Instance { get; private set; }
+
+        public BuildData Build { get; private set; }
+        public Settings Settings { get; private set; }
+        public AppServices AppServices { get; private set; }
+        public IMetaServices MetaServices { get; private set; }
+
+        public Subject<int> OnSceneLoadingStarted { get; } = new Subject<int>();
+        public Subject<int> OnSceneLoadingTransition { get; } = new Subject<int>();
+
+        readonly CancellationTokenSource tokenSource = new CancellationTokenSource();
+        readonly Lockable loadingScreen = new Lockable();
+        GameObject scene;
+
+        void Awake()
+        {
+            Instance = this;
+            Build = Resources.Load<BuildData>( "BuildData" );
+            Settings = Resources.Load<Settings>( "Settings" );
+            Log.Info( $"[Boot] {Build.platform} build" );
+
+            AppServices = new AppServices();
+            AppServices.CreateServices( Build );
+            MetaServices = new MetaServices();
+            MetaServices.CreateServices();
+            CreateOverlay();
+            Boot().Forget();
+        }
+
+        // The overlay camera and the main canvas live as long as the boot object
+        void CreateOverlay()
+        {
+            var overlay = new GameObject( "OverlayCamera" ).AddComponent<Camera>();
+            overlay.transform.SetParent( transform );
+            AppServices.BlackboardService.OverlayCamera.Value = overlay;
+            var canvas = new GameObject( "MainCanvas" ).AddComponent<Canvas>();
+            canvas.transform.SetParent( transform );
+            AppServices.BlackboardService.MainCanvas.Value = canvas.gameObject;
+        }
+
+        async UniTaskVoid Boot()
+        {
+            await AppServices.Load();
+            await MetaServices.Load();
+            await LoadGame();
+        }
+
+        public CancellationToken GetToken() => tokenSource.Token;
+
+        public UniTask LoadMenu() => LoadScene( MenuScene, "Menu" );
+
+        public UniTask LoadWorldMap() => LoadScene( WorldMapScene, "WorldMap" );
+
+        public void LoadCredits() => LoadScene( CreditsScene, "Credits" ).Forget();
+
+        public async UniTask LoadGame()
+        {
+            await LoadScene( GameScene, "Game" );
+            await scene.AddComponent<GameController>().Load();
+        }
+
+        async UniTask LoadScene( int index, string name )
+        {
+            Log.Info( $"[Scene] Loading {name}" );
+            ShowLoadingScreen( this );
+            OnSceneLoadingStarted.OnNext( index );
+            if ( scene != null )
+                Destroy( scene );
+
+            await UniTask.Yield( PlayerLoopTiming.Update, GetToken() );
+            OnSceneLoadingTransition.OnNext( index );
+            scene = new GameObject( name );
+            HideLoadingScreen( this );
+        }
+
+        public void ShowLoadingScreen( object owner ) => loadingScreen.Lock( owner );
+
+        public void HideLoadingScreen( object owner ) => loadingScreen.Release( owner );
+
+        void OnDestroy()
+        {
+            tokenSource.Cancel();
+            if ( scene != null )
+                Destroy( scene );
+            MetaServices.Destroy();
+            AppServices.Destroy();
+            if ( Instance == this )
+                Instance = null;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using Rendania.Controller;
+
+namespace Rendania
+{
+    public abstract class GameMB : MB
+    {
+        public static GameController GameController => GameController.Instance;
+    }
+}

@@ -1,0 +1,6 @@
+namespace Rendania
+{
+    public abstract class GameService : Service
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace Rendania
+{
+    public interface ILockable
+    {
+        void Lock( object owner );
+        void Release( object owner );
+        void SwitchLock( object owner, bool shouldLock );
+        bool HasLock( object owner );
+        bool IsLocked();
+    }
+}

@@ -1,0 +1,12 @@
+using Rendania.Controller;
+using Rendania.Model;
+using UnityEngine;
+
+namespace Rendania
+{
+    public abstract class MB : MonoBehaviour
+    {
+        public static MainController Controller => Serviceable.Controller;
+        public static Settings Settings => Serviceable.Settings;
+    }
+}

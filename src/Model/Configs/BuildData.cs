@@ -1,0 +1,19 @@
+using UnityEngine;
+
+namespace Rendania.Model.Configs
+{
+    // What this build is: its platform and debug switches, loaded from Resources/BuildData
+    public class BuildData : SO
+    {
+        public BuildPlatform platform;
+        public bool isPlatformEnabled;
+        public bool isExperimental;
+        public bool hideMissingTextsMarkup;
+        public bool simulateHandheld;
+        public bool assertions = true;
+        public bool deepLogs;
+        [SerializeField] bool internalDebug;
+
+        public bool InternalDebug => internalDebug;
+    }
+}

@@ -1,0 +1,10 @@
+namespace Rendania.Model.Configs
+{
+    public enum BuildPlatform
+    {
+        Steam,
+        Epic,
+        GOG,
+        Microsoft
+    }
+}

@@ -1,0 +1,34 @@
+using Rendania.Controller;
+using Rendania.Model;
+using Rendania.Model.Configs;
+using Rendania.Services;
+
+namespace Rendania
+{
+    // Reaches the services that MainController (app and meta) and GameController (game) created
+    public class Serviceable
+    {
+        public static MainController Controller => MainController.Instance;
+        public static BuildData Build => Controller.Build;
+        public static Settings Settings => Controller.Settings;
+        public static AppServices Services => Controller.AppServices;
+        public static GameServices GameServices => GameController.Instance?.GameServices;
+
+        public static IBlackboardService BlackboardService => Services.BlackboardService;
+        public static IClientPrefsService ClientPrefsService => Services.ClientPrefsService;
+        public static ICommandLineArgsService CommandLineArgsService => Services.CommandLineArgsService;
+        public static IDeviceService DeviceService => Services.DeviceService;
+        public static IPlatformService PlatformService => Services.PlatformService;
+        public static IRXService RXService => Services.RXService;
+        public static ITextsService TextsService => Services.TextsService;
+        public static ITimeService TimeService => Services.TimeService;
+        public static IUIService UIService => Services.UIService;
+
+        public static IIronmanService IronmanService => Controller.MetaServices.IronmanService;
+        public static IMetaStateService MetaStateService => Controller.MetaServices.MetaStateService;
+
+        public static bool IsIronman => IronmanService.IsIronmanMode;
+
+        public static ITooltipsService TooltipsService => GameServices.TooltipsService;
+    }
+}

@@ -1,0 +1,6 @@
+namespace Rendania.Services.AWS
+{
+    public class CognitoService : MetaService, IIdentityService
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace Rendania.Services.Achieves
+{
+    public enum ExternalKeyboardPosition
+    {
+        Bottom,
+        Top
+    }
+}

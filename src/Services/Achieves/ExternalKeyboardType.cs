@@ -1,0 +1,8 @@
+namespace Rendania.Services.Achieves
+{
+    public enum ExternalKeyboardType
+    {
+        Default,
+        Numeric
+    }
+}

@@ -1,0 +1,10 @@
+namespace Rendania.Services
+{
+    public interface IAchivsService : IService
+    {
+    }
+
+    public class AchivsService : MetaService, IAchivsService
+    {
+    }
+}

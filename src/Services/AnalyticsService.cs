@@ -1,0 +1,10 @@
+namespace Rendania.Services
+{
+    public interface IAnalyticsService : IService
+    {
+    }
+
+    public class AnalyticsService : MetaService, IAnalyticsService
+    {
+    }
+}

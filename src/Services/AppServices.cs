@@ -1,0 +1,65 @@
+using System;
+using System.Collections.Generic;
+using Cysharp.Threading.Tasks;
+using Rendania.Model.Configs;
+
+namespace Rendania.Services
+{
+    // Holder for app services, created and loaded by MainController before the meta services
+    public class AppServices
+    {
+        readonly List<IService> allServices = new List<IService>();
+        Action initCallback;
+
+        public bool Loaded { get; private set; }
+
+        public IBlackboardService BlackboardService { get; private set; }
+        public IClientPrefsService ClientPrefsService { get; private set; }
+        public ICommandLineArgsService CommandLineArgsService { get; private set; }
+        public IDeviceService DeviceService { get; private set; }
+        public IPlatformService PlatformService { get; private set; }
+        public IRXService RXService { get; private set; }
+        public ITextsService TextsService { get; private set; }
+        public ITimeService TimeService { get; private set; }
+        public IUIService UIService { get; private set; }
+
+        public void CreateServices( BuildData build )
+        {
+            CommandLineArgsService = Add( new CommandLineArgsService() );
+            RXService = Add( new RXService() );
+            TimeService = Add( new TimeService() );
+            BlackboardService = Add( new BlackboardService() );
+            ClientPrefsService = Add( new ClientPrefsService() );
+            PlatformService = Add( PlatformFactory.Create( build ) );
+            TextsService = Add( new TextsService() );
+            DeviceService = Add( new DeviceService() );
+            UIService = Add( new UIService() );
+        }
+
+        T Add<T>( T service ) where T : IService
+        {
+            allServices.Add( service );
+            return service;
+        }
+
+        public async UniTask Load()
+        {
+            await new ServicesLoader( allServices ).Load();
+            Log.Info( "[Loading] App Services loading completed!" );
+            Loaded = true;
+            initCallback?.Invoke();
+            initCallback = null;
+        }
+
+        /// <summary>
+        /// Callbacks added after loading run at once.
+        /// </summary>
+        public void AddInitCallback( Action callback )
+        {
+            if ( Loaded ) callback();
+            else initCallback += callback;
+        }
+
+        public void Destroy() => allServices.ForEach( s => s.OnDestroy() );
+    }
+}

@@ -1,0 +1,24 @@
+using System;
+using Cysharp.Threading.Tasks;
+using UniRx;
+using UnityEngine;
+
+namespace Rendania.Services
+{
+    public interface IBlackboardService : IService
+    {
+        ReactiveProperty<float> GlobalTimeScale { get; }
+        ReactiveProperty<Camera> OverlayCamera { get; }
+        ReactiveProperty<GameObject> MainCanvas { get; }
+        ReactiveProperty<Func<UniTask>> PostCreditsSceneSource { get; }
+    }
+
+    // App-wide values and events shared between scenes
+    public class BlackboardService : Service, IBlackboardService
+    {
+        public ReactiveProperty<float> GlobalTimeScale { get; } = new ReactiveProperty<float>( 1f );
+        public ReactiveProperty<Camera> OverlayCamera { get; } = new ReactiveProperty<Camera>();
+        public ReactiveProperty<GameObject> MainCanvas { get; } = new ReactiveProperty<GameObject>();
+        public ReactiveProperty<Func<UniTask>> PostCreditsSceneSource { get; } = new ReactiveProperty<Func<UniTask>>();
+    }
+}

@@ -1,0 +1,10 @@
+namespace Rendania.Services
+{
+    public interface ICustomGamesService : IService
+    {
+    }
+
+    public class CustomGamesService : MetaService, ICustomGamesService
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Rendania.Services
+{
+    public interface IDailyService : IService
+    {
+    }
+
+    public class DailyService : MetaService, IDailyService
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Rendania.Services
+{
+    public interface IGameSaveService : IService
+    {
+    }
+
+    public class GameSaveService : MetaService, IGameSaveService
+    {
+    }
+}

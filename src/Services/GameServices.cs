@@ -1,0 +1,48 @@
+using System;
+using System.Collections.Generic;
+using Cysharp.Threading.Tasks;
+
+namespace Rendania.Services
+{
+    // Holder for the game scene's services, created and loaded by GameController
+    public class GameServices
+    {
+        readonly List<IService> allServices = new List<IService>();
+        Action loadingCallback;
+
+        public bool Loaded { get; private set; }
+
+        public ITooltipsService TooltipsService { get; private set; }
+
+        public void CreateServices()
+        {
+            TooltipsService = Add( new TooltipsService() );
+        }
+
+        T Add<T>( T service ) where T : IService
+        {
+            allServices.Add( service );
+            return service;
+        }
+
+        public async UniTask Load()
+        {
+            await new ServicesLoader( allServices ).Load();
+            Log.Info( "[Loading] Game Services loading completed!" );
+            Loaded = true;
+            loadingCallback?.Invoke();
+            loadingCallback = null;
+        }
+
+        /// <summary>
+        /// Callbacks added after loading run at once.
+        /// </summary>
+        public void AddLoadingCallback( Action callback )
+        {
+            if ( Loaded ) callback();
+            else loadingCallback += callback;
+        }
+
+        public void Destroy() => allServices.ForEach( s => s.OnDestroy() );
+    }
+}

@@ -1,0 +1,10 @@
+namespace Rendania.Services
+{
+    public interface IGoalsService : IService
+    {
+    }
+
+    public class GoalsService : MetaService, IGoalsService
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Rendania.Services
+{
+    public interface IMetaConditionsService : IService
+    {
+    }
+
+    public class MetaConditionsService : MetaService, IMetaConditionsService
+    {
+    }
+}

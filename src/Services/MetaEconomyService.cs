@@ -1,0 +1,10 @@
+namespace Rendania.Services
+{
+    public interface IMetaEconomyService : IService
+    {
+    }
+
+    public class MetaEconomyService : MetaService, IMetaEconomyService
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Rendania.Services
+{
+    public interface IMetaPerksService : IService
+    {
+    }
+
+    public class MetaPerksService : MetaService, IMetaPerksService
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Rendania.Services
+{
+    public interface ISavesSupportService : IService
+    {
+    }
+
+    public class SavesSupportService : MetaService, ISavesSupportService
+    {
+    }
+}

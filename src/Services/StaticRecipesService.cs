@@ -1,0 +1,10 @@
+namespace Rendania.Services
+{
+    public interface IStaticRecipesService : IService
+    {
+    }
+
+    public class StaticRecipesService : MetaService, IStaticRecipesService
+    {
+    }
+}

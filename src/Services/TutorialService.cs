@@ -1,0 +1,10 @@
+namespace Rendania.Services
+{
+    public interface ITutorialService : IService
+    {
+    }
+
+    public class TutorialService : MetaService, ITutorialService
+    {
+    }
+}

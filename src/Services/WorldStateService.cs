@@ -1,0 +1,10 @@
+namespace Rendania.Services
+{
+    public interface IWorldStateService : IService
+    {
+    }
+
+    public class WorldStateService : MetaService, IWorldStateService
+    {
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for UniTask's UniTaskVoid: the return type of fire-and-forget async methods. Their failures other
+// than cancellation are reported as the engine reports exceptions (AsyncMethodBuilders.cs).
+using System.Runtime.CompilerServices;
+
+namespace Cysharp.Threading.Tasks
+{
+    [AsyncMethodBuilder( typeof(AsyncUniTaskVoidMethodBuilder) )]
+    public readonly struct UniTaskVoid
+    {
+        public void Forget() { }
+    }
+}

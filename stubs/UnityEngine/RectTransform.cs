@@ -1,0 +1,68 @@
+// Stand-in for the engine's RectTransform: keeps its anchors, pivot, size and anchored position; every
+// object of the stand-in carries one, as UI objects do in the engine.
+namespace UnityEngine
+{
+    public sealed class RectTransform : Transform
+    {
+        public Vector2 anchorMin { get; set; } = new Vector2( 0.5f, 0.5f );
+        public Vector2 anchorMax { get; set; } = new Vector2( 0.5f, 0.5f );
+        public Vector2 pivot { get; set; } = new Vector2( 0.5f, 0.5f );
+        public Vector2 sizeDelta { get; set; } = new Vector2( 100f, 100f );
+
+        public Vector2 anchoredPosition
+        {
+            get => new Vector2( localPosition.x, localPosition.y );
+            set => localPosition = new Vector3( value.x, value.y, localPosition.z );
+        }
+
+        public Rect rect => new Rect( -pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y );
+
+        public Vector2 offsetMin
+        {
+            get => anchoredPosition - Vector2.Scale( sizeDelta, pivot );
+            set
+            {
+                var max = offsetMax;
+                sizeDelta = max - value;
+                anchoredPosition = value + Vector2.Scale( sizeDelta, pivot );
+            }
+        }
+
+        public Vector2 offsetMax
+        {
+            get => anchoredPosition + Vector2.Scale( sizeDelta, Vector2.one - pivot );
+            set
+            {
+                var min = offsetMin;
+                sizeDelta = value - min;
+                anchoredPosition = min + Vector2.Scale( sizeDelta, pivot );
+            }
+        }
+
+        public void SetSizeWithCurrentAnchors( Axis axis, float size ) =>
+            sizeDelta = axis == Axis.Horizontal ? new Vector2( size, sizeDelta.y ) : new Vector2( sizeDelta.x, size );
+
+        public void GetWorldCorners( Vector3[] corners )
+        {
+            var r = rect;
+            corners[ 0 ] = TransformPoint( new Vector3( r.xMin, r.yMin ) );
+            corners[ 1 ] = TransformPoint( new Vector3( r.xMin, r.yMax ) );
+            corners[ 2 ] = TransformPoint( new Vector3( r.xMax, r.yMax ) );
+            corners[ 3 ] = TransformPoint( new Vector3( r.xMax, r.yMin ) );
+        }
+
+        internal void CopyRect( RectTransform other )
+        {
+            other.anchorMin = anchorMin;
+            other.anchorMax = anchorMax;
+            other.pivot = pivot;
+            other.sizeDelta = sizeDelta;
+        }
+
+        public enum Axis
+        {
+            Horizontal,
+            Vertical
+        }
+    }
+}

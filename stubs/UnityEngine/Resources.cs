@@ -1,0 +1,96 @@
+// Stand-in for the engine's Resources: Load(path) reads <path>.json (a text asset: any file <path>.*) from
+// the Resources folder beside the program and fills a new object as the engine's serializer does. Loaded
+// assets are kept, so a path gives the same object each time.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        static readonly Dictionary<(string, Type), Object> cache = new Dictionary<(string, Type), Object>();
+
+        public static string Folder => Path.Combine( AppContext.BaseDirectory, "Resources" );
+
+        public static T Load<T>( string path ) where T : Object => (T)Load( path, typeof(T) );
+
+        public static Object Load( string path, Type type )
+        {
+            if ( cache.TryGetValue( (path, type), out var cached ) && cached ) return cached;
+
+            var asset = Read( path, type );
+            if ( asset != null ) cache[ (path, type) ] = asset;
+            return asset;
+        }
+
+        public static ResourceRequest LoadAsync<T>( string path ) where T : Object => new ResourceRequest( Load<T>( path ) );
+
+        public static T[] LoadAll<T>( string path ) where T : Object
+        {
+            var dir = Path.Combine( Folder, path );
+            if ( !Directory.Exists( dir ) ) return new T[ 0 ];
+            return Directory.GetFiles( dir ).Select( f => Load<T>( Path.Combine( path, Path.GetFileNameWithoutExtension( f ) ) ) )
+                .Where( a => a != null ).ToArray();
+        }
+
+        static Object Read( string path, Type type )
+        {
+            var dir = Path.GetDirectoryName( Path.Combine( Folder, path ) );
+            var file = Path.GetFileName( path );
+            if ( !Directory.Exists( dir ) ) return null;
+
+            if ( type == typeof(TextAsset) )
+            {
+                var any = Directory.GetFiles( dir, file + ".*" ).FirstOrDefault();
+                return any == null ? null : new TextAsset( File.ReadAllText( any ) ) { name = file };
+            }
+
+            var json = Path.Combine( dir, file + ".json" );
+            if ( !File.Exists( json ) ) return null;
+
+            var asset = EngineSerializer.Read( File.ReadAllText( json ), type );
+            if ( string.IsNullOrEmpty( asset.name ) ) asset.name = file;
+            return asset;
+        }
+
+        public static void UnloadUnusedAssets() { }
+
+        internal static void ClearCache() => cache.Clear();
+    }
+
+    public class AsyncOperation
+    {
+        Action<AsyncOperation> onCompleted;
+
+        public bool isDone { get; internal set; } = true;
+        public float progress => isDone ? 1f : 0f;
+        public bool allowSceneActivation { get; set; } = true;
+
+        /// <summary>Called when the operation finishes; at once if it has, as in the engine.</summary>
+        public event Action<AsyncOperation> completed
+        {
+            add
+            {
+                if ( isDone ) value( this );
+                else onCompleted += value;
+            }
+            remove => onCompleted -= value;
+        }
+
+        internal void Finish()
+        {
+            isDone = true;
+            onCompleted?.Invoke( this );
+            onCompleted = null;
+        }
+    }
+
+    public class ResourceRequest : AsyncOperation
+    {
+        public ResourceRequest( Object asset ) => this.asset = asset;
+
+        public Object asset { get; }
+    }
+}

@@ -1,0 +1,65 @@
+using System;
+using System.IO;
+using System.Linq;
+using Rendania.Controller;
+using Rendania.Services;
+using Xunit;
+
+namespace Rendania.Tests
+{
+    public class StartTests
+    {
+        [Fact]
+        public void BootLoadsServicesInDependencyOrderAndStartsTheGame()
+        {
+            var log = new StringWriter();
+            var console = Console.Out;
+            Console.SetOut( log );
+            try
+            {
+                TestHost.Start();
+            }
+            finally
+            {
+                Console.SetOut( console );
+            }
+
+            var lines = log.ToString().Split( '\n' ).Select( l => l.Trim() ).ToList();
+            int At( string line ) => lines.IndexOf( line );
+            Assert.True( At( "[Loading] ClientPrefsService" ) < At( "[Loading] TextsService" ) );
+            Assert.True( At( "[Loading] App Services loading completed!" ) < At( "[Loading] MetaStateService" ) );
+            Assert.True( At( "[Loading] Meta Services loading completed!" ) < At( "[Scene] Loading Game" ) );
+            Assert.True( At( "[Loading] TooltipsService" ) < At( "[Game] Game started" ) );
+            Assert.True( Serviceable.TextsService.Loaded );
+            Assert.True( Serviceable.MetaStateService.Loaded );
+            Assert.True( Serviceable.TooltipsService.Loaded );
+        }
+
+        [Fact]
+        public void ArgumentIsFoundByKey()
+        {
+            TestHost.Start();
+            var args = Serviceable.CommandLineArgsService;
+
+            // The test host runs with "--role client": a bare flag comes back as it is.
+            Assert.Equal( "--role", args.GetArg( "role" ) );
+            Assert.True( args.HasKey( "client" ) );
+            Assert.Null( args.GetArg( "no-such-key" ) );
+            Assert.False( args.HasKey( "no-such-key" ) );
+        }
+
+        [Fact]
+        public void TextsComeFromTheLanguageFileAndTheLocalOverride()
+        {
+            var folder = Directory.CreateTempSubdirectory( "rendania" ).FullName;
+            Directory.CreateDirectory( Path.Combine( folder, "Data", "Texts" ) );
+            File.WriteAllText( Path.Combine( folder, "Data", "Texts", "en.json" ), "{ \"Menu_Play\": \"Start\", \"Local_Only\": \"Here\" }" );
+            TestHost.Start( folder );
+
+            Assert.Equal( "Start", TextsGatekeeper.GetText( "Menu_Play" ) );
+            Assert.Equal( "Here", TextsGatekeeper.GetText( "Local_Only" ) );
+            Assert.Equal( ">No_Such_Key<", TextsGatekeeper.GetText( "No_Such_Key" ) );
+            Assert.Equal( "+5%", Serviceable.TextsService.GetPercentage( 5, true ) );
+        }
+    }
+}
