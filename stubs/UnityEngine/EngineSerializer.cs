@@ -1,6 +1,7 @@
 // Part of the engine stand-in: the engine's serializer rules on top of Newtonsoft.Json. Public fields and
 // [SerializeField] private ones are read (no properties, nothing [NonSerialized]); an object's "name" is
-// read too. "$type" names a subclass by its type name, "$id"/"$ref" share one object between places.
+// read too. "$type" names a subclass by its type name, "$id"/"$ref" share one object between places, and
+// a "$ref" to no "$id" is a reference to another asset by its Resources path, as the engine's are.
 // Fields left out get the engine's defaults: "" for strings, empty arrays and lists, new [Serializable]
 // objects; references to engine objects stay null.
 using System;
@@ -20,7 +21,8 @@ namespace UnityEngine
             ContractResolver = new FieldsResolver(),
             TypeNameHandling = TypeNameHandling.Auto,
             SerializationBinder = new ShortNameBinder(),
-            ObjectCreationHandling = ObjectCreationHandling.Replace
+            ObjectCreationHandling = ObjectCreationHandling.Replace,
+            ReferenceResolverProvider = () => new AssetReferences()
         };
 
         public static Object Read( string json, Type type )
@@ -104,6 +106,21 @@ namespace UnityEngine
                     contract.DefaultCreator = () => Activator.CreateInstance( objectType, true );
                 return contract;
             }
+        }
+
+        class AssetReferences : IReferenceResolver
+        {
+            readonly Dictionary<string, object> byId = new Dictionary<string, object>();
+
+            public object ResolveReference( object context, string reference ) =>
+                byId.TryGetValue( reference, out var found ) ? found
+                    : Resources.Load( reference, typeof(Object) ) ?? throw new JsonSerializationException( $"No asset at {reference}" );
+
+            public string GetReference( object context, object value ) => null;
+
+            public bool IsReferenced( object context, object value ) => false;
+
+            public void AddReference( object context, string reference, object value ) => byId[ reference ] = value;
         }
 
         class ShortNameBinder : ISerializationBinder

@@ -1,6 +1,7 @@
 // Stand-in for the engine's Resources: Load(path) reads <path>.json (a text asset: any file <path>.*) from
 // the Resources folder beside the program and fills a new object as the engine's serializer does. Loaded
-// assets are kept, so a path gives the same object each time.
+// assets are kept, so a path gives the same object each time. An asset whose file names no "$type" is
+// made as the type asked for.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,7 +11,7 @@ namespace UnityEngine
 {
     public static class Resources
     {
-        static readonly Dictionary<(string, Type), Object> cache = new Dictionary<(string, Type), Object>();
+        static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
 
         public static string Folder => Path.Combine( AppContext.BaseDirectory, "Resources" );
 
@@ -18,11 +19,13 @@ namespace UnityEngine
 
         public static Object Load( string path, Type type )
         {
-            if ( cache.TryGetValue( (path, type), out var cached ) && cached ) return cached;
-
-            var asset = Read( path, type );
-            if ( asset != null ) cache[ (path, type) ] = asset;
-            return asset;
+            var key = type == typeof(TextAsset) ? path + "#text" : path;
+            if ( !cache.TryGetValue( key, out var asset ) || !asset )
+            {
+                asset = Read( path, type );
+                if ( asset != null ) cache[ key ] = asset;
+            }
+            return type.IsInstanceOfType( asset ) ? asset : null;
         }
 
         public static ResourceRequest LoadAsync<T>( string path ) where T : Object => new ResourceRequest( Load<T>( path ) );
