@@ -1,5 +1,7 @@
+using System;
 using Rendania.Controller;
 using Rendania.Model;
+using Rendania.Services;
 using UnityEngine;
 
 namespace Rendania
@@ -8,7 +10,71 @@ namespace Rendania
     {
         public static MainController Controller => Serviceable.Controller;
         public static Settings Settings => Serviceable.Settings;
+        public static Prefabs Prefabs => Serviceable.Prefabs;
+        public static AppServices Services => Serviceable.Services;
+        public static bool IsGameActive => Serviceable.IsGameActive;
+
+        public static IIronmanService IronmanService => Serviceable.IronmanService;
+        public static IMetaConditionsService MetaConditionsService => Serviceable.MetaConditionsService;
+        public static IMetaEconomyService MetaEconomyService => Serviceable.MetaEconomyService;
+        public static IMetaPerksService MetaPerksService => Serviceable.MetaPerksService;
+        public static IMetaStateService MetaStateService => Serviceable.MetaStateService;
+        public static IStaticRecipesService StaticRecipesService => Serviceable.StaticRecipesService;
+
+        public static IBuildingsService BuildingsService => Serviceable.BuildingsService;
+        public static IEffectsService EffectsService => Serviceable.EffectsService;
+        public static IFitnessService FitnessService => Serviceable.FitnessService;
+        public static IGameContentService GameContentService => Serviceable.GameContentService;
+        public static IPerksService PerksService => Serviceable.PerksService;
+        public static IRacesService RacesService => Serviceable.RacesService;
 
         public string Name => name;
+
+        public void Rename( string newName ) => name = newName;
+
+        /// <summary>
+        /// The editor saves assets marked dirty; a running build keeps its assets in memory only.
+        /// </summary>
+        public void SetAsDirty()
+        {
+        }
+
+        /// <summary>
+        /// The editor's undo history; a running build has none.
+        /// </summary>
+        public static void RegisterForUndo( UnityEngine.Object target, string operation )
+        {
+        }
+
+        public string GetText( string key ) => TextsGatekeeper.GetText( key );
+
+        public string GetText( string key, params object[] args ) => TryFormat( GetText( key ), args );
+
+        /// <summary>
+        /// Fills the text's arguments; a text that does not fit them is logged and kept as it is.
+        /// </summary>
+        public string TryFormat( string text, params object[] args )
+        {
+            try
+            {
+                return string.Format( text, args );
+            }
+            catch ( FormatException e )
+            {
+                Log.Error( $"[LOC] Can't format \"{text}\": {e.Message}" );
+                return text;
+            }
+        }
+
+        /// <summary>
+        /// A rate as a percentage of the current language, 0.25 gives 25%.
+        /// </summary>
+        public string GetPercentage( float rate, bool showPlus = false, bool showMinus = false ) =>
+            GetPercentage( rate.RoundToPerc(), showPlus, showMinus );
+
+        public string GetPercentage( int amount, bool showPlus = false, bool showMinus = false ) =>
+            Serviceable.TextsService.GetPercentage( amount, showPlus, showMinus );
+
+        public void LogError( string message ) => Log.Error( $"[{Name}] {message}" );
     }
 }

@@ -13,6 +13,12 @@ namespace Rendania
         public static Settings Settings => Controller.Settings;
         public static AppServices Services => Controller.AppServices;
         public static GameServices GameServices => GameController.Instance?.GameServices;
+        public static Prefabs Prefabs => Settings.prefabs;
+
+        /// <summary>
+        /// True while a game scene is up, from the start of its services' loading.
+        /// </summary>
+        public static bool IsGameActive => GameController.Instance != null;
 
         public static IBlackboardService BlackboardService => Services.BlackboardService;
         public static IClientPrefsService ClientPrefsService => Services.ClientPrefsService;
@@ -25,10 +31,20 @@ namespace Rendania
         public static IUIService UIService => Services.UIService;
 
         public static IIronmanService IronmanService => Controller.MetaServices.IronmanService;
+        public static IMetaConditionsService MetaConditionsService => Controller.MetaServices.MetaConditionsService;
+        public static IMetaEconomyService MetaEconomyService => Controller.MetaServices.MetaEconomyService;
+        public static IMetaPerksService MetaPerksService => Controller.MetaServices.MetaPerksService;
         public static IMetaStateService MetaStateService => Controller.MetaServices.MetaStateService;
+        public static IStaticRecipesService StaticRecipesService => Controller.MetaServices.StaticRecipesService;
 
         public static bool IsIronman => IronmanService.IsIronmanMode;
 
+        public static IBuildingsService BuildingsService => GameServices.BuildingsService;
+        public static IEffectsService EffectsService => GameServices.EffectsService;
+        public static IFitnessService FitnessService => GameServices.FitnessService;
+        public static IGameContentService GameContentService => GameServices.GameContentService;
+        public static IPerksService PerksService => GameServices.PerksService;
+        public static IRacesService RacesService => GameServices.RacesService;
         public static ITooltipsService TooltipsService => GameServices.TooltipsService;
     }
 }

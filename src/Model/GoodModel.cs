@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Text;
 using Rendania.Buildings;
-using Rendania.Utils.Attributes;
 using UnityEngine;
 
 namespace Rendania.Model

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System;
-using Rendania.View.HUD.TileSelection;
 
 namespace Rendania.Model
 {

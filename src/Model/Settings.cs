@@ -1,4 +1,9 @@
+using System.Collections.Generic;
+using System.Linq;
+using Rendania.Buildings;
 using Rendania.Model.Configs;
+using Rendania.Model.Meta;
+using Rendania.Model.Trade;
 using UnityEngine;
 
 namespace Rendania.Model
@@ -11,5 +16,50 @@ namespace Rendania.Model
         public LocaConfig locaConfig;
         public PlatformsConfig platformsConfig;
         public PluginsConfig pluginsConfig;
+
+        public Prefabs prefabs;
+        public Color RewardColorCommonPositive;
+        public Color RewardColorCommonNegative;
+
+        [SerializeField] GoodModel[] goods;
+        [SerializeField] RaceModel[] races;
+        [SerializeField] NeedModel[] needs;
+        [SerializeField] BuildingModel[] buildings;
+        [SerializeField] EffectModel[] effects;
+        [SerializeField] TraderModel[] traders;
+        [SerializeField] MetaRewardModel[] metaRewards;
+
+        // Name lookups over the active models of each list, made at first use
+        readonly Dictionary<SO[], Dictionary<string, SO>> lookups = new Dictionary<SO[], Dictionary<string, SO>>();
+
+        public IEnumerable<GoodModel> Goods => Active( goods );
+        public IEnumerable<RaceModel> Races => Active( races );
+        public IEnumerable<NeedModel> Needs => Active( needs );
+        public IEnumerable<BuildingModel> Buildings => Active( buildings );
+        public IEnumerable<MetaRewardModel> MetaRewards => Active( metaRewards );
+
+        public GoodModel GetGood( string name ) => Get( goods, name );
+        public bool ContainsGood( string name ) => Contains( goods, name );
+        public RaceModel GetRace( string name ) => Get( races, name );
+        public BuildingModel GetBuilding( string name ) => Get( buildings, name );
+        public bool ContainsBuilding( string name ) => Contains( buildings, name );
+        public EffectModel GetEffect( string name ) => Get( effects, name );
+        public bool ContainsEffect( string name ) => Contains( effects, name );
+        public bool ContainsTrader( string name ) => Contains( traders, name );
+        public MetaRewardModel GetMetaReward( string name ) => Get( metaRewards, name );
+
+        IEnumerable<T> Active<T>( T[] models ) where T : SO => models.Where( m => Lookup( models ).ContainsKey( m.Name ) );
+
+        T Get<T>( T[] models, string name ) where T : SO => (T)Lookup( models )[name];
+
+        bool Contains<T>( T[] models, string name ) where T : SO => name != null && Lookup( models ).ContainsKey( name );
+
+        Dictionary<string, SO> Lookup( SO[] models )
+        {
+            if ( !lookups.TryGetValue( models, out var lookup ) )
+                lookups[models] = lookup = models.Where( m => m is not IModel model || model.IsActive ).ToDictionary( m => m.Name );
+
+            return lookup;
+        }
     }
 }

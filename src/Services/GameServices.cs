@@ -12,6 +12,12 @@ namespace Rendania.Services
 
         public bool Loaded { get; private set; }
 
+        public IBuildingsService BuildingsService { get; private set; }
+        public IEffectsService EffectsService { get; private set; }
+        public IFitnessService FitnessService { get; private set; }
+        public IGameContentService GameContentService { get; private set; }
+        public IPerksService PerksService { get; private set; }
+        public IRacesService RacesService { get; private set; }
         public ITooltipsService TooltipsService { get; private set; }
 
         public void CreateServices()

@@ -1,10 +1,31 @@
+using Rendania.Model.State;
+using Rendania.WorldMap.Model;
+
 namespace Rendania.Services
 {
     public interface IMetaPerksService : IService
     {
+        bool IsRevealEffectUnlocked( string race );
+        void GrantBonusPreparationPoints( int amount );
+        void GrantBonusTownsVision( int amount );
+        void UnlockFaction( FactionModel faction );
     }
 
+    // Reads and grants the lasting perks of the meta state
     public class MetaPerksService : MetaService, IMetaPerksService
     {
+        MetaPerksState Perks => MetaStateService.Perks;
+
+        public bool IsRevealEffectUnlocked( string race ) => Perks.racesWithRevealEffect.Contains( race );
+
+        public void GrantBonusPreparationPoints( int amount ) => Perks.bonusPreparationPoints += amount;
+
+        public void GrantBonusTownsVision( int amount ) => Perks.bonusTownsVision += amount;
+
+        public void UnlockFaction( FactionModel faction )
+        {
+            if ( !Perks.unlockedFactions.Contains( faction.Name ) )
+                Perks.unlockedFactions.Add( faction.Name );
+        }
     }
 }

@@ -1,5 +1,9 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Cysharp.Threading.Tasks;
+using Rendania.Model;
+using Rendania.Model.Meta;
 using Rendania.Model.State;
 using UnityEngine;
 
@@ -7,11 +11,20 @@ namespace Rendania.Services
 {
     public interface IMetaStateService : IService
     {
+        MetaContentState Content { get; }
         CreditsState Credits { get; }
+        MetaEconomyState Economy { get; }
+        MetaConditionsState GameConditions { get; }
+        MetaGameplayState Gameplay { get; }
         IronmanState Ironman { get; }
         NarrationState Narration { get; }
+        MetaPerksState Perks { get; }
+        MetaRewardsState Rewards { get; }
+        MetaStats Stats { get; }
+        List<Good> EmbarkGoods { get; }
 
         void SaveState();
+        void RebuildEmbarkBonuses();
     }
 
     // Keeps the meta state, read from and saved to the persistent data folder
@@ -21,9 +34,21 @@ namespace Rendania.Services
 
         MetaState state;
 
+        public MetaContentState Content => state.content;
         public CreditsState Credits => state.credits;
+        public MetaEconomyState Economy => state.economy;
+        public MetaConditionsState GameConditions => state.gameConditions;
+        public MetaGameplayState Gameplay => state.gameplay;
         public IronmanState Ironman => state.ironman;
         public NarrationState Narration => state.narration;
+        public MetaPerksState Perks => state.perks;
+        public MetaRewardsState Rewards => state.rewards;
+        public MetaStats Stats => state.stats;
+
+        /// <summary>
+        /// The goods that the unlocked embark rewards offer, with the perks' bonus to their amounts.
+        /// </summary>
+        public List<Good> EmbarkGoods { get; } = new List<Good>();
 
         static string FilePath => Path.Combine( Application.persistentDataPath, FileName );
 
@@ -40,9 +65,19 @@ namespace Rendania.Services
                 Log.Info( "[Meta] New meta state" );
             }
 
+            RebuildEmbarkBonuses();
             return UniTask.CompletedTask;
         }
 
         public void SaveState() => File.WriteAllText( FilePath, JSON.ToJson( state ) );
+
+        public void RebuildEmbarkBonuses()
+        {
+            EmbarkGoods.Clear();
+            EmbarkGoods.AddRange( Content.embarkGoodsMetaRewards
+                .Select( r => Settings.GetMetaReward( r ) )
+                .OfType<EmbarkGoodMetaRewardModel>()
+                .Select( r => r.good.ToGood() * ( 1f + Perks.bonusEmbarkGoodsAmount ) ) );
+        }
     }
 }

@@ -1,0 +1,13 @@
+using Rendania.Model;
+using UnityEngine;
+
+namespace Rendania.Buildings
+{
+    // A level of the hearth's hub; index is its place in Settings.hubsTiers
+    [CreateAssetMenu( menuName = "Rendania/Buildings/Hub Tier" )]
+    public class HubTier : SO
+    {
+        public int index;
+        public LocaText displayName;
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using Rendania.Model;
+using UnityEngine;
+
+namespace Rendania.Buildings
+{
+    [CreateAssetMenu( menuName = "Rendania/Buildings/Workshop" )]
+    public class WorkshopModel : BuildingModel
+    {
+        public WorkshopRecipeModel[] recipes;
+
+        public override RecipeGradeModel GetGradeOf( GoodModel good ) =>
+            Array.Find( recipes, r => r.producedGood.good == good )?.grade;
+    }
+}

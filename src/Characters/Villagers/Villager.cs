@@ -1,0 +1,6 @@
+namespace Rendania.Characters.Villagers
+{
+    public class Villager : GameMB
+    {
+    }
+}

@@ -1,0 +1,37 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+
+namespace Rendania
+{
+    public static class CollectionsExtensions
+    {
+        public static void AddSafe<TKey, TValue>( this Dictionary<TKey, List<TValue>> dictionary, TKey key, TValue value )
+        {
+            if ( !dictionary.TryGetValue( key, out var list ) )
+                dictionary[key] = list = new List<TValue>();
+
+            list.Add( value );
+        }
+
+        public static T RandomElement<T>( this IEnumerable<T> source )
+        {
+            var list = source as IList<T> ?? source.ToList();
+            return list.Count == 0 ? default : list[RNG.Int( 0, list.Count )];
+        }
+
+        /// <summary>
+        /// Names the elements that pass the filter, separated by commas, with a period at the end when the
+        /// language uses them.
+        /// </summary>
+        public static string ToCommaSeparatedList<T>( this IEnumerable<T> source, bool usePeriods, Func<T, string> name, Func<T, bool> filter )
+        {
+            var sb = new StringBuilder( string.Join( ", ", source.Where( filter ).Select( name ) ) );
+            if ( usePeriods && sb.Length > 0 )
+                sb.Append( '.' );
+
+            return sb.ToString();
+        }
+    }
+}

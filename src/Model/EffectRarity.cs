@@ -1,0 +1,12 @@
+namespace Rendania.Model
+{
+    public enum EffectRarity
+    {
+        Common,
+        Uncommon,
+        Rare,
+        Epic,
+        Legendary,
+        Mythic
+    }
+}

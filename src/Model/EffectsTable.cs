@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Rendania.Model
+{
+    // The effects offered at a pick
+    [CreateAssetMenu( menuName = "Rendania/Effects Table" )]
+    public class EffectsTable : SO
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Rendania.Model
+{
+    // An entry of a drop table; Chance runs from 0 to 100
+    public interface IDrop<T>
+    {
+        float Chance { get; }
+        T Value { get; }
+    }
+}

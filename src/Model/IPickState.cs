@@ -1,0 +1,9 @@
+namespace Rendania.Model
+{
+    public interface IPickState
+    {
+        int Id { get; }
+        int OptionsAmount { get; }
+        PickStateType Type { get; }
+    }
+}

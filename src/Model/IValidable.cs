@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Rendania.Model
+{
+    public interface IValidable
+    {
+        List<string> GetProblems();
+    }
+}

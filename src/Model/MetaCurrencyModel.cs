@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Rendania.Model
+{
+    // A good that outlives the game and is kept by the meta economy
+    [CreateAssetMenu( menuName = "Rendania/Meta Currency" )]
+    public class MetaCurrencyModel : SO
+    {
+        public GoodModel good;
+        public int metaValueRate = 1;
+    }
+}

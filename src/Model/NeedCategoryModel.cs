@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Rendania.Model
+{
+    [CreateAssetMenu( menuName = "Rendania/Need Category" )]
+    public class NeedCategoryModel : SO
+    {
+        public LocaText displayName;
+    }
+}

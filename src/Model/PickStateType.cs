@@ -1,0 +1,8 @@
+namespace Rendania.Model
+{
+    public enum PickStateType
+    {
+        Effect,
+        Order
+    }
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+namespace Rendania.Model
+{
+    // Shared colours and materials of the presentation
+    [CreateAssetMenu( menuName = "Rendania/Settings/Prefabs" )]
+    public class Prefabs : SO
+    {
+        public Color commonColor;
+        public Color uncommonColor;
+        public Color rareColor;
+        public Color epicColor;
+        public Color legendaryColor;
+        public Color mythicColor;
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Rendania.Model
+{
+    [CreateAssetMenu( menuName = "Rendania/Recipe Grade" )]
+    public class RecipeGradeModel : SO
+    {
+        public Sprite icon;
+
+        public string GetTMPIcon() => "<sprite name=\"" + Name.ToLowerInvariant() + "\">";
+    }
+}

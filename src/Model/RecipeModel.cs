@@ -1,0 +1,7 @@
+namespace Rendania.Model
+{
+    public abstract class RecipeModel : SO
+    {
+        public RecipeGradeModel grade;
+    }
+}

@@ -1,0 +1,9 @@
+namespace Rendania.Model
+{
+    public enum Season
+    {
+        Drizzle,
+        Clearance,
+        Storm
+    }
+}

@@ -1,0 +1,10 @@
+namespace Rendania.Model
+{
+    public enum SeasonQuarter
+    {
+        First,
+        Second,
+        Third,
+        Fourth
+    }
+}

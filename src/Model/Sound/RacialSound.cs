@@ -1,0 +1,9 @@
+using System;
+
+namespace Rendania.Model.Sound
+{
+    [Serializable]
+    public class RacialSound
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Rendania.Model
+{
+    [CreateAssetMenu( menuName = "Rendania/Recipes/Workshop" )]
+    public class WorkshopRecipeModel : RecipeModel
+    {
+        public GoodRef producedGood;
+        public GoodsSet[] requiredGoods;
+    }
+}

@@ -1,0 +1,9 @@
+using Rendania.Buildings;
+
+namespace Rendania.Services
+{
+    public interface IBuildingsService : IService
+    {
+        bool HasAny( BuildingModel model );
+    }
+}

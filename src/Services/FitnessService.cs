@@ -1,0 +1,9 @@
+using Rendania.Model;
+
+namespace Rendania.Services
+{
+    public interface IFitnessService : IService
+    {
+        bool Fits( EffectModel effect );
+    }
+}

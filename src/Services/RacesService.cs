@@ -1,0 +1,9 @@
+using Rendania.Model;
+
+namespace Rendania.Services
+{
+    public interface IRacesService : IService
+    {
+        bool IsRevealed( RaceModel race );
+    }
+}

@@ -1,0 +1,29 @@
+using Rendania.Services;
+
+namespace Rendania
+{
+    // Keys of the texts that the code names itself
+    public static class Texts
+    {
+        public const string Locked = "GameUI_Locked";
+        public const string Unkwnon = "GameUI_Unknown";
+        public const string Drizzle = "Season_Drizzle";
+        public const string Clearance = "Season_Clearance";
+        public const string Storm = "Season_Storm";
+        public const string Quarter1 = "Season_Quarter1";
+        public const string Quarter2 = "Season_Quarter2";
+        public const string Quarter3 = "Season_Quarter3";
+        public const string Quarter4 = "Season_Quarter4";
+
+        public static class Content
+        {
+            public static class Races
+            {
+                public const string RevealEffectSufixKey = "Content_Races_RevealEffectSufix";
+                public const string NeedsSufixKey = "Content_Races_NeedsSufix";
+            }
+        }
+
+        public static bool ShouldUsePeriods() => Serviceable.TextsService.ShouldUsePeriods();
+    }
+}
