@@ -19,6 +19,7 @@ namespace Rendania
         public static ICommandLineArgsService CommandLineArgsService => Services.CommandLineArgsService;
         public static IDeviceService DeviceService => Services.DeviceService;
         public static IPlatformService PlatformService => Services.PlatformService;
+        public static IProfilesService ProfilesService => Services.ProfilesService;
         public static IRXService RXService => Services.RXService;
         public static ITextsService TextsService => Services.TextsService;
         public static ITimeService TimeService => Services.TimeService;
@@ -29,6 +30,10 @@ namespace Rendania
 
         public static bool IsIronman => IronmanService.IsIronmanMode;
 
+        public static IStateService StateService => GameServices.StateService;
         public static ITooltipsService TooltipsService => GameServices.TooltipsService;
+
+        public static bool WasLoaded => StateService.WasLoaded;
+        public static bool WasNotLoaded => !WasLoaded;
     }
 }

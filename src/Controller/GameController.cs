@@ -27,7 +27,7 @@ namespace Rendania.Controller
         {
             await GameServices.Load();
             Log.Info( "[Game] Game started" );
-            OnGameStarted.OnNext( true );
+            OnGameStarted.OnNext( Serviceable.WasNotLoaded );
         }
 
         void OnDestroy()

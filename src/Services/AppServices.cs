@@ -17,7 +17,9 @@ namespace Rendania.Services
         public IClientPrefsService ClientPrefsService { get; private set; }
         public ICommandLineArgsService CommandLineArgsService { get; private set; }
         public IDeviceService DeviceService { get; private set; }
+        public IExperimentalLogsService ExperimentalLogsService { get; private set; }
         public IPlatformService PlatformService { get; private set; }
+        public IProfilesService ProfilesService { get; private set; }
         public IRXService RXService { get; private set; }
         public ITextsService TextsService { get; private set; }
         public ITimeService TimeService { get; private set; }
@@ -25,6 +27,8 @@ namespace Rendania.Services
 
         public void CreateServices( BuildData build )
         {
+            ProfilesService = Add( new ProfilesService() );
+            ExperimentalLogsService = Add( new ExperimentalLogsService() );
             CommandLineArgsService = Add( new CommandLineArgsService() );
             RXService = Add( new RXService() );
             TimeService = Add( new TimeService() );

@@ -12,10 +12,12 @@ namespace Rendania.Services
 
         public bool Loaded { get; private set; }
 
+        public IStateService StateService { get; private set; }
         public ITooltipsService TooltipsService { get; private set; }
 
         public void CreateServices()
         {
+            StateService = Add( new StateService() );
             TooltipsService = Add( new TooltipsService() );
         }
 

@@ -12,8 +12,17 @@ namespace Rendania.Model.Configs
         public bool simulateHandheld;
         public bool assertions = true;
         public bool deepLogs;
+        public bool separateExperimentalApp;
+        public string backupsPath;
         [SerializeField] bool internalDebug;
 
         public bool InternalDebug => internalDebug;
+
+        public bool HasSeparateExperimentalApp() => separateExperimentalApp;
+
+        /// <summary>
+        /// Platforms that sync a backups folder to the cloud name it here.
+        /// </summary>
+        public bool HasBackupsFolder() => !string.IsNullOrEmpty( backupsPath );
     }
 }

@@ -1,0 +1,11 @@
+using System;
+
+namespace Rendania.Services
+{
+    // One profile in the profiles manifest (Profiles.save)
+    [Serializable]
+    public class ProfileData
+    {
+        public long lastPickTime;
+    }
+}

@@ -1,0 +1,74 @@
+using System.IO;
+using Rendania.Controller;
+using UnityEngine;
+using Xunit;
+
+namespace Rendania.Tests
+{
+    public class SavesTests
+    {
+        static string DefaultFolder => Path.Combine( TestHost.DataFolder, "DefaultProfile" );
+
+        // Starts the program again in the same process, keeping the loaded build data
+        static void Restart()
+        {
+            Object.Destroy( MainController.Instance.gameObject );
+            new GameObject( "Main" ).AddComponent<MainController>();
+            Assert.True( EngineLoop.RunUntil( () => GameController.Instance != null && GameController.Instance.GameServices.Loaded, 600 ) );
+        }
+
+        [Fact]
+        public void GameStateIsSavedAndTheNextStartLoadsIt() // J6
+        {
+            TestHost.Start();
+            Assert.False( Serviceable.WasLoaded );
+            var id = Serviceable.StateService.GetUniqueId();
+            Serviceable.StateService.SaveState();
+
+            TestHost.Start( TestHost.DataFolder );
+            Assert.True( Serviceable.WasLoaded );
+            Assert.Equal( id + 1, Serviceable.StateService.GetUniqueId() );
+        }
+
+        [Fact]
+        public void CloudCheckCopiesTheNewerBackups() // J6
+        {
+            TestHost.Start();
+            File.WriteAllText( Path.Combine( DefaultFolder, "Profiles.save" ), "[{ \"lastPickTime\": 10 }]" );
+            var backups = Directory.CreateTempSubdirectory( "rendania-backups" ).FullName;
+            Directory.CreateDirectory( Path.Combine( backups, "DefaultProfile" ) );
+            File.WriteAllText( Path.Combine( backups, "DefaultProfile", "Profiles.save" ), "[{ \"lastPickTime\": 5 }, { \"lastPickTime\": 20 }]" );
+            File.WriteAllText( Path.Combine( backups, "DefaultProfile", "Game.save" ), "{ \"lastId\": 41 }" );
+            File.WriteAllText( Path.Combine( backups, "Player.log" ), "not synced" );
+            Serviceable.Build.backupsPath = backups;
+
+            Restart();
+            Assert.True( Serviceable.WasLoaded );
+            Assert.Equal( 42, Serviceable.StateService.GetUniqueId() );
+            Assert.False( File.Exists( Path.Combine( TestHost.DataFolder, "Player.log" ) ) );
+        }
+
+        [Fact]
+        public void SavesAreMovedIntoTheNewDefaultProfileFolder() // J6
+        {
+            var folder = Directory.CreateTempSubdirectory( "rendania" ).FullName;
+            File.WriteAllText( Path.Combine( folder, "Old.save" ), "{}" );
+            TestHost.Start( folder );
+
+            Assert.True( File.Exists( Path.Combine( DefaultFolder, "Old.save" ) ) );
+            Assert.False( File.Exists( Path.Combine( folder, "Old.save" ) ) );
+        }
+
+        [Fact]
+        public void ExperimentalLogRotatesOnStart() // J6
+        {
+            TestHost.Start();
+            File.WriteAllText( Path.Combine( DefaultFolder, "Player.log" ), "last run" );
+            Serviceable.Build.isExperimental = true;
+
+            Restart();
+            Assert.Equal( "last run", File.ReadAllText( Path.Combine( DefaultFolder, "Player-prev.log" ) ) );
+            Assert.Contains( "[Game] Game started", File.ReadAllText( Path.Combine( DefaultFolder, "Player.log" ) ) );
+        }
+    }
+}
