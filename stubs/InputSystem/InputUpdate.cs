@@ -22,6 +22,8 @@ namespace UnityEngine.InputSystem.LowLevel
             }
         }
 
+        internal static IEnumerable<InputAction> Enabled => watched;
+
         internal static void Watch( InputAction action )
         {
             if ( !watched.Contains( action ) )
