@@ -1,5 +1,7 @@
+using System;
 using Rendania.Controller;
 using Rendania.Model;
+using Rendania.Services;
 using UnityEngine;
 
 namespace Rendania
@@ -8,5 +10,12 @@ namespace Rendania
     {
         public static MainController Controller => Serviceable.Controller;
         public static Settings Settings => Serviceable.Settings;
+
+        public static IAnalyticsService AnalyticsService => Serviceable.AnalyticsService;
+
+        /// <summary>
+        /// Runs at once when the meta services have loaded, else once they have.
+        /// </summary>
+        protected void CallWhenMetaControllerReady( Action callback ) => Controller.MetaServices.AddInitCallback( callback );
     }
 }

@@ -24,6 +24,7 @@ namespace Rendania
         public static ITimeService TimeService => Services.TimeService;
         public static IUIService UIService => Services.UIService;
 
+        public static IAnalyticsService AnalyticsService => Controller.MetaServices.AnalyticsService;
         public static IIronmanService IronmanService => Controller.MetaServices.IronmanService;
         public static IMetaStateService MetaStateService => Controller.MetaServices.MetaStateService;
 

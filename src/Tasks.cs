@@ -7,7 +7,7 @@ namespace Rendania
     // Frame-based waits used across the game
     public static class Tasks
     {
-        public static UniTask Yield( CancellationToken token ) => UniTask.Yield( PlayerLoopTiming.Update, token );
+        public static UniTask Yield( this CancellationToken token ) => UniTask.Yield( PlayerLoopTiming.Update, token );
 
         public static UniTask DelayFrame( int frames, CancellationToken token ) => UniTask.DelayFrame( frames, PlayerLoopTiming.Update, token );
 

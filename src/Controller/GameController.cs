@@ -21,6 +21,7 @@ namespace Rendania.Controller
             Instance = this;
             GameServices = new GameServices();
             GameServices.CreateServices();
+            gameObject.AddComponent<AnalyticsFlusher>();
         }
 
         public async UniTask Load()

@@ -11,5 +11,6 @@ namespace Rendania.Model
         public LocaConfig locaConfig;
         public PlatformsConfig platformsConfig;
         public PluginsConfig pluginsConfig;
+        public TwitchConfig twitchConfig;
     }
 }

@@ -16,7 +16,9 @@ namespace Rendania.Services
         public IBlackboardService BlackboardService { get; private set; }
         public IClientPrefsService ClientPrefsService { get; private set; }
         public ICommandLineArgsService CommandLineArgsService { get; private set; }
+        public ICorsairService CorsairService { get; private set; }
         public IDeviceService DeviceService { get; private set; }
+        public IImageService ImageService { get; private set; }
         public IPlatformService PlatformService { get; private set; }
         public IRXService RXService { get; private set; }
         public ITextsService TextsService { get; private set; }
@@ -34,6 +36,8 @@ namespace Rendania.Services
             TextsService = Add( new TextsService() );
             DeviceService = Add( new DeviceService() );
             UIService = Add( new UIService() );
+            ImageService = Add( new ImageService() );
+            CorsairService = Add( new CorsairService() );
         }
 
         T Add<T>( T service ) where T : IService

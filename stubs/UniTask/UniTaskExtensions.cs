@@ -1,8 +1,9 @@
 // Stand-in for UniTask's extensions the game calls: Forget, AsUniTask on a Task, AttachExternalCancellation,
-// and ToUniTask on the engine's asynchronous operations.
+// and ToUniTask on the engine's asynchronous operations; a web request that did not succeed throws.
 using System.Threading;
 using System.Threading.Tasks;
 using UnityEngine;
+using UnityEngine.Networking;
 
 namespace Cysharp.Threading.Tasks
 {
@@ -35,6 +36,15 @@ namespace Cysharp.Threading.Tasks
             var source = new UniTaskCompletionSource();
             operation.completed += _ => source.Finish( null );
             return source.Task;
+        }
+
+        public static async UniTask<UnityWebRequest> ToUniTask( this UnityWebRequestAsyncOperation operation )
+        {
+            await ( (AsyncOperation)operation ).ToUniTask();
+            var request = operation.webRequest;
+            if ( request.result != UnityWebRequest.Result.Success )
+                throw new System.Exception( $"{request.url}: {request.error}" );
+            return request;
         }
 
         public static async UniTask<Object> ToUniTask( this ResourceRequest request )

@@ -1,7 +1,11 @@
-// Stand-in for the engine's UnityEngine.Networking: real HTTP GET through System.Net.Http. The answer
-// arrives on a pool thread and is taken in at the next frame (EngineLoop.OnUpdate), where the request's
-// operation completes, as the engine completes it on its main thread.
+// Stand-in for the engine's UnityEngine.Networking: real HTTP GET and form POST through System.Net.Http. The
+// answer arrives on a pool thread and is taken in at the next frame (EngineLoop.OnUpdate), where the request's
+// operation completes, as the engine completes it on its main thread. The environment variable
+// RENDANIA_URL_REDIRECT ("from=to", several split by ';') sends a request whose address starts with `from` to
+// `to` instead, so that a run or test reaches a loopback stand-in in place of an outside server.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
@@ -14,6 +18,8 @@ namespace UnityEngine.Networking
         static readonly HttpClient client = new HttpClient();
 
         readonly CancellationTokenSource cancel = new CancellationTokenSource();
+        readonly Dictionary<string, string> headers = new Dictionary<string, string>();
+        HttpContent form;
 
         internal UnityWebRequest( string url, DownloadHandler downloadHandler )
         {
@@ -27,6 +33,13 @@ namespace UnityEngine.Networking
         public string error { get; private set; }
 
         public static string EscapeURL( string s ) => HttpUtility.UrlEncode( s );
+
+        public static UnityWebRequest PostWwwForm( string uri, string form ) => new UnityWebRequest( uri, new DownloadHandler() )
+        {
+            form = new StringContent( form, System.Text.Encoding.UTF8, "application/x-www-form-urlencoded" )
+        };
+
+        public void SetRequestHeader( string name, string value ) => headers[ name ] = value;
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
@@ -49,7 +62,10 @@ namespace UnityEngine.Networking
         {
             try
             {
-                using var response = await client.GetAsync( url, cancel.Token );
+                using var message = new HttpRequestMessage( form == null ? HttpMethod.Get : HttpMethod.Post, Redirected( url ) ) { Content = form };
+                foreach ( var header in headers )
+                    message.Headers.Add( header.Key, header.Value );
+                using var response = await client.SendAsync( message, cancel.Token );
                 var data = await response.Content.ReadAsByteArrayAsync( cancel.Token );
                 return response.IsSuccessStatusCode
                     ? (data, null, Result.Success)
@@ -59,6 +75,13 @@ namespace UnityEngine.Networking
             {
                 return (null, ex.Message, Result.ConnectionError);
             }
+        }
+
+        static string Redirected( string url )
+        {
+            var pairs = ( Environment.GetEnvironmentVariable( "RENDANIA_URL_REDIRECT" ) ?? "" ).Split( ';' ).Select( p => p.Split( '=', 2 ) );
+            var pair = pairs.FirstOrDefault( p => p.Length == 2 && url.StartsWith( p[ 0 ] ) );
+            return pair == null ? url : pair[ 1 ] + url.Substring( pair[ 0 ].Length );
         }
 
         public void Dispose() => cancel.Cancel();
@@ -82,6 +105,7 @@ namespace UnityEngine.Networking
     public class DownloadHandler
     {
         public byte[] data { get; internal set; }
+        public string text => data == null ? null : System.Text.Encoding.UTF8.GetString( data );
     }
 
     public class DownloadHandlerTexture : DownloadHandler
