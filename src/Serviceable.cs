@@ -25,11 +25,13 @@ namespace Rendania
         public static ICommandLineArgsService CommandLineArgsService => Services.CommandLineArgsService;
         public static IDeviceService DeviceService => Services.DeviceService;
         public static IPlatformService PlatformService => Services.PlatformService;
+        public static IProfilesService ProfilesService => Services.ProfilesService;
         public static IRXService RXService => Services.RXService;
         public static ITextsService TextsService => Services.TextsService;
         public static ITimeService TimeService => Services.TimeService;
         public static IUIService UIService => Services.UIService;
 
+        public static IAnalyticsService AnalyticsService => Controller.MetaServices.AnalyticsService;
         public static IIronmanService IronmanService => Controller.MetaServices.IronmanService;
         public static IMetaConditionsService MetaConditionsService => Controller.MetaServices.MetaConditionsService;
         public static IMetaEconomyService MetaEconomyService => Controller.MetaServices.MetaEconomyService;
@@ -45,6 +47,10 @@ namespace Rendania
         public static IGameContentService GameContentService => GameServices.GameContentService;
         public static IPerksService PerksService => GameServices.PerksService;
         public static IRacesService RacesService => GameServices.RacesService;
+        public static IStateService StateService => GameServices.StateService;
         public static ITooltipsService TooltipsService => GameServices.TooltipsService;
+
+        public static bool WasLoaded => StateService.WasLoaded;
+        public static bool WasNotLoaded => !WasLoaded;
     }
 }

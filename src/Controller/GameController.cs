@@ -21,13 +21,14 @@ namespace Rendania.Controller
             Instance = this;
             GameServices = new GameServices();
             GameServices.CreateServices();
+            gameObject.AddComponent<AnalyticsFlusher>();
         }
 
         public async UniTask Load()
         {
             await GameServices.Load();
             Log.Info( "[Game] Game started" );
-            OnGameStarted.OnNext( true );
+            OnGameStarted.OnNext( Serviceable.WasNotLoaded );
         }
 
         void OnDestroy()

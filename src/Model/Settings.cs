@@ -16,6 +16,7 @@ namespace Rendania.Model
         public LocaConfig locaConfig;
         public PlatformsConfig platformsConfig;
         public PluginsConfig pluginsConfig;
+        public TwitchConfig twitchConfig;
 
         public Prefabs prefabs;
         public Color RewardColorCommonPositive;

@@ -16,8 +16,12 @@ namespace Rendania.Services
         public IBlackboardService BlackboardService { get; private set; }
         public IClientPrefsService ClientPrefsService { get; private set; }
         public ICommandLineArgsService CommandLineArgsService { get; private set; }
+        public ICorsairService CorsairService { get; private set; }
         public IDeviceService DeviceService { get; private set; }
+        public IExperimentalLogsService ExperimentalLogsService { get; private set; }
+        public IImageService ImageService { get; private set; }
         public IPlatformService PlatformService { get; private set; }
+        public IProfilesService ProfilesService { get; private set; }
         public IRXService RXService { get; private set; }
         public ITextsService TextsService { get; private set; }
         public ITimeService TimeService { get; private set; }
@@ -25,6 +29,8 @@ namespace Rendania.Services
 
         public void CreateServices( BuildData build )
         {
+            ProfilesService = Add( new ProfilesService() );
+            ExperimentalLogsService = Add( new ExperimentalLogsService() );
             CommandLineArgsService = Add( new CommandLineArgsService() );
             RXService = Add( new RXService() );
             TimeService = Add( new TimeService() );
@@ -34,6 +40,8 @@ namespace Rendania.Services
             TextsService = Add( new TextsService() );
             DeviceService = Add( new DeviceService() );
             UIService = Add( new UIService() );
+            ImageService = Add( new ImageService() );
+            CorsairService = Add( new CorsairService() );
         }
 
         T Add<T>( T service ) where T : IService

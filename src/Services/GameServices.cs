@@ -18,10 +18,12 @@ namespace Rendania.Services
         public IGameContentService GameContentService { get; private set; }
         public IPerksService PerksService { get; private set; }
         public IRacesService RacesService { get; private set; }
+        public IStateService StateService { get; private set; }
         public ITooltipsService TooltipsService { get; private set; }
 
         public void CreateServices()
         {
+            StateService = Add( new StateService() );
             TooltipsService = Add( new TooltipsService() );
         }
 
