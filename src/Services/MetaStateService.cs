@@ -5,7 +5,6 @@ using Cysharp.Threading.Tasks;
 using Rendania.Model;
 using Rendania.Model.Meta;
 using Rendania.Model.State;
-using UnityEngine;
 
 namespace Rendania.Services
 {
@@ -30,7 +29,7 @@ namespace Rendania.Services
     // Keeps the meta state, read from and saved to the persistent data folder
     public class MetaStateService : MetaService, IMetaStateService
     {
-        const string FileName = "MetaState.json";
+        const string FileName = "Meta.save";
 
         MetaState state;
 
@@ -50,7 +49,7 @@ namespace Rendania.Services
         /// </summary>
         public List<Good> EmbarkGoods { get; } = new List<Good>();
 
-        static string FilePath => Path.Combine( Application.persistentDataPath, FileName );
+        static string FilePath => Path.Combine( ProfilesService.GetDefaultFolderPath(), FileName );
 
         protected override UniTask OnLoading()
         {
@@ -69,7 +68,11 @@ namespace Rendania.Services
             return UniTask.CompletedTask;
         }
 
-        public void SaveState() => File.WriteAllText( FilePath, JSON.ToJson( state ) );
+        public void SaveState()
+        {
+            Directory.CreateDirectory( ProfilesService.GetDefaultFolderPath() );
+            File.WriteAllText( FilePath, JSON.ToJson( state ) );
+        }
 
         public void RebuildEmbarkBonuses()
         {
