@@ -1,4 +1,3 @@
-using System;
 using Rendania.Controller;
 using Rendania.Model;
 using Rendania.Services;
@@ -46,25 +45,11 @@ namespace Rendania
         {
         }
 
-        public string GetText( string key ) => TextsGatekeeper.GetText( key );
+        public string GetText( string key ) => Serviceable.GetText( key );
 
-        public string GetText( string key, params object[] args ) => TryFormat( GetText( key ), args );
+        public string GetText( string key, params object[] args ) => Serviceable.GetText( key, args );
 
-        /// <summary>
-        /// Fills the text's arguments; a text that does not fit them is logged and kept as it is.
-        /// </summary>
-        public string TryFormat( string text, params object[] args )
-        {
-            try
-            {
-                return string.Format( text, args );
-            }
-            catch ( FormatException e )
-            {
-                Log.Error( $"[LOC] Can't format \"{text}\": {e.Message}" );
-                return text;
-            }
-        }
+        public string TryFormat( string text, params object[] args ) => Serviceable.TryFormat( text, args );
 
         /// <summary>
         /// A rate as a percentage of the current language, 0.25 gives 25%.

@@ -1,3 +1,4 @@
+using System;
 using Rendania.Controller;
 using Rendania.Model;
 using Rendania.Model.Configs;
@@ -26,6 +27,7 @@ namespace Rendania
         public static IDeviceService DeviceService => Services.DeviceService;
         public static IPlatformService PlatformService => Services.PlatformService;
         public static IProfilesService ProfilesService => Services.ProfilesService;
+        public static IRichTextService RichTextService => Services.RichTextService;
         public static IRXService RXService => Services.RXService;
         public static ITextsService TextsService => Services.TextsService;
         public static ITimeService TimeService => Services.TimeService;
@@ -48,7 +50,29 @@ namespace Rendania
         public static IPerksService PerksService => GameServices.PerksService;
         public static IRacesService RacesService => GameServices.RacesService;
         public static IStateService StateService => GameServices.StateService;
+        public static ITradeRoutesService TradeRoutesService => GameServices.TradeRoutesService;
+        public static ITradeService TradeService => GameServices.TradeService;
         public static ITooltipsService TooltipsService => GameServices.TooltipsService;
+
+        public static string GetText( string key ) => TextsGatekeeper.GetText( key );
+
+        public static string GetText( string key, params object[] args ) => TryFormat( GetText( key ), args );
+
+        /// <summary>
+        /// Fills the text's arguments; a text that does not fit them is logged and kept as it is.
+        /// </summary>
+        public static string TryFormat( string text, params object[] args )
+        {
+            try
+            {
+                return string.Format( text, args );
+            }
+            catch ( FormatException e )
+            {
+                Log.Error( $"[LOC] Can't format \"{text}\": {e.Message}" );
+                return text;
+            }
+        }
 
         public static bool WasLoaded => StateService.WasLoaded;
         public static bool WasNotLoaded => !WasLoaded;

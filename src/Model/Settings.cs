@@ -16,6 +16,7 @@ namespace Rendania.Model
         public LocaConfig locaConfig;
         public PlatformsConfig platformsConfig;
         public PluginsConfig pluginsConfig;
+        public OrdersConfig ordersConfig;
         public TwitchConfig twitchConfig;
 
         public Prefabs prefabs;
@@ -29,6 +30,7 @@ namespace Rendania.Model
         [SerializeField] EffectModel[] effects;
         [SerializeField] TraderModel[] traders;
         [SerializeField] MetaRewardModel[] metaRewards;
+        [SerializeField] OrderModel[] orders;
 
         // Name lookups over the active models of each list, made at first use
         readonly Dictionary<SO[], Dictionary<string, SO>> lookups = new Dictionary<SO[], Dictionary<string, SO>>();
@@ -48,6 +50,7 @@ namespace Rendania.Model
         public bool ContainsEffect( string name ) => Contains( effects, name );
         public bool ContainsTrader( string name ) => Contains( traders, name );
         public MetaRewardModel GetMetaReward( string name ) => Get( metaRewards, name );
+        public OrderModel GetOrder( string name ) => Get( orders, name );
 
         IEnumerable<T> Active<T>( T[] models ) where T : SO => models.Where( m => Lookup( models ).ContainsKey( m.Name ) );
 

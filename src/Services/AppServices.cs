@@ -22,6 +22,7 @@ namespace Rendania.Services
         public IImageService ImageService { get; private set; }
         public IPlatformService PlatformService { get; private set; }
         public IProfilesService ProfilesService { get; private set; }
+        public IRichTextService RichTextService { get; private set; }
         public IRXService RXService { get; private set; }
         public ITextsService TextsService { get; private set; }
         public ITimeService TimeService { get; private set; }
@@ -38,6 +39,7 @@ namespace Rendania.Services
             ClientPrefsService = Add( new ClientPrefsService() );
             PlatformService = Add( PlatformFactory.Create( build ) );
             TextsService = Add( new TextsService() );
+            RichTextService = Add( new RichTextService() );
             DeviceService = Add( new DeviceService() );
             UIService = Add( new UIService() );
             ImageService = Add( new ImageService() );

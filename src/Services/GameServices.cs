@@ -20,6 +20,8 @@ namespace Rendania.Services
         public IRacesService RacesService { get; private set; }
         public IStateService StateService { get; private set; }
         public ITooltipsService TooltipsService { get; private set; }
+        public ITradeRoutesService TradeRoutesService { get; private set; }
+        public ITradeService TradeService { get; private set; }
 
         public void CreateServices()
         {
