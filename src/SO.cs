@@ -20,12 +20,18 @@ namespace Rendania
         public static IMetaStateService MetaStateService => Serviceable.MetaStateService;
         public static IStaticRecipesService StaticRecipesService => Serviceable.StaticRecipesService;
 
+        public static IBiomeService BiomeService => Serviceable.BiomeService;
         public static IBuildingsService BuildingsService => Serviceable.BuildingsService;
+        public static ICalendarService CalendarService => Serviceable.CalendarService;
         public static IEffectsService EffectsService => Serviceable.EffectsService;
         public static IFitnessService FitnessService => Serviceable.FitnessService;
         public static IGameContentService GameContentService => Serviceable.GameContentService;
+        public static IOrdersService OrdersService => Serviceable.OrdersService;
         public static IPerksService PerksService => Serviceable.PerksService;
         public static IRacesService RacesService => Serviceable.RacesService;
+        public static IStateService StateService => Serviceable.StateService;
+        public static IStorageService StorageService => Serviceable.StorageService;
+        public static IVillagersService VillagersService => Serviceable.VillagersService;
 
         public string Name => name;
 

@@ -34,25 +34,32 @@ namespace Rendania
         public static IUIService UIService => Services.UIService;
 
         public static IAnalyticsService AnalyticsService => Controller.MetaServices.AnalyticsService;
+        public static IGoalsService GoalsService => Controller.MetaServices.GoalsService;
         public static IIronmanService IronmanService => Controller.MetaServices.IronmanService;
         public static IMetaConditionsService MetaConditionsService => Controller.MetaServices.MetaConditionsService;
         public static IMetaEconomyService MetaEconomyService => Controller.MetaServices.MetaEconomyService;
         public static IMetaPerksService MetaPerksService => Controller.MetaServices.MetaPerksService;
         public static IMetaStateService MetaStateService => Controller.MetaServices.MetaStateService;
         public static IStaticRecipesService StaticRecipesService => Controller.MetaServices.StaticRecipesService;
+        public static IWorldStateService WorldStateService => Controller.MetaServices.WorldStateService;
 
         public static bool IsIronman => IronmanService.IsIronmanMode;
 
+        public static IBiomeService BiomeService => GameServices.BiomeService;
         public static IBuildingsService BuildingsService => GameServices.BuildingsService;
+        public static ICalendarService CalendarService => GameServices.CalendarService;
         public static IEffectsService EffectsService => GameServices.EffectsService;
         public static IFitnessService FitnessService => GameServices.FitnessService;
         public static IGameContentService GameContentService => GameServices.GameContentService;
+        public static IOrdersService OrdersService => GameServices.OrdersService;
         public static IPerksService PerksService => GameServices.PerksService;
         public static IRacesService RacesService => GameServices.RacesService;
         public static IStateService StateService => GameServices.StateService;
+        public static IStorageService StorageService => GameServices.StorageService;
+        public static ITooltipsService TooltipsService => GameServices.TooltipsService;
         public static ITradeRoutesService TradeRoutesService => GameServices.TradeRoutesService;
         public static ITradeService TradeService => GameServices.TradeService;
-        public static ITooltipsService TooltipsService => GameServices.TooltipsService;
+        public static IVillagersService VillagersService => GameServices.VillagersService;
 
         public static string GetText( string key ) => TextsGatekeeper.GetText( key );
 

@@ -2,8 +2,10 @@ using System.Collections.Generic;
 using System.Linq;
 using Rendania.Buildings;
 using Rendania.Model.Configs;
+using Rendania.Model.Goals;
 using Rendania.Model.Meta;
 using Rendania.Model.Trade;
+using Rendania.WorldMap;
 using UnityEngine;
 
 namespace Rendania.Model
@@ -17,6 +19,7 @@ namespace Rendania.Model
         public PlatformsConfig platformsConfig;
         public PluginsConfig pluginsConfig;
         public OrdersConfig ordersConfig;
+        public HubTier[] hubsTiers;
         public TwitchConfig twitchConfig;
 
         public Prefabs prefabs;
@@ -31,6 +34,9 @@ namespace Rendania.Model
         [SerializeField] TraderModel[] traders;
         [SerializeField] MetaRewardModel[] metaRewards;
         [SerializeField] OrderModel[] orders;
+        [SerializeField] GoalModel[] goals;
+        [SerializeField] BiomeModel[] biomes;
+        [SerializeField] DifficultyModel[] difficulties;
 
         // Name lookups over the active models of each list, made at first use
         readonly Dictionary<SO[], Dictionary<string, SO>> lookups = new Dictionary<SO[], Dictionary<string, SO>>();
@@ -51,6 +57,9 @@ namespace Rendania.Model
         public bool ContainsTrader( string name ) => Contains( traders, name );
         public MetaRewardModel GetMetaReward( string name ) => Get( metaRewards, name );
         public OrderModel GetOrder( string name ) => Get( orders, name );
+        public GoalModel GetGoal( string name ) => Get( goals, name );
+        public BiomeModel GetBiome( string name ) => Get( biomes, name );
+        public DifficultyModel GetDifficulty( string name ) => Get( difficulties, name );
 
         IEnumerable<T> Active<T>( T[] models ) where T : SO => models.Where( m => Lookup( models ).ContainsKey( m.Name ) );
 

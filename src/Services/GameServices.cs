@@ -12,19 +12,25 @@ namespace Rendania.Services
 
         public bool Loaded { get; private set; }
 
+        public IBiomeService BiomeService { get; private set; }
         public IBuildingsService BuildingsService { get; private set; }
+        public ICalendarService CalendarService { get; private set; }
         public IEffectsService EffectsService { get; private set; }
         public IFitnessService FitnessService { get; private set; }
         public IGameContentService GameContentService { get; private set; }
+        public IOrdersService OrdersService { get; private set; }
         public IPerksService PerksService { get; private set; }
         public IRacesService RacesService { get; private set; }
         public IStateService StateService { get; private set; }
+        public IStorageService StorageService { get; private set; }
         public ITooltipsService TooltipsService { get; private set; }
         public ITradeRoutesService TradeRoutesService { get; private set; }
         public ITradeService TradeService { get; private set; }
+        public IVillagersService VillagersService { get; private set; }
 
         public void CreateServices()
         {
+            BiomeService = Add( new BiomeService() );
             StateService = Add( new StateService() );
             TooltipsService = Add( new TooltipsService() );
         }

@@ -9,6 +9,9 @@ namespace Rendania.Services
     {
         bool WasLoaded { get; }
         EngineState Engine { get; }
+        GameStats Stats { get; }
+        GameObjectivesState GameObjectives { get; }
+        ConditionsState Conditions { get; }
 
         int GetUniqueId();
         void Register( IIdentifiable state );
@@ -32,6 +35,9 @@ namespace Rendania.Services
         public bool WasLoaded { get; private set; }
 
         public EngineState Engine => state.engine;
+        public GameStats Stats => state.stats;
+        public GameObjectivesState GameObjectives => state.gameObjectives;
+        public ConditionsState Conditions => state.conditions;
 
         static string FilePath => Path.Combine( ProfilesService.GetDefaultFolderPath(), FileName );
 

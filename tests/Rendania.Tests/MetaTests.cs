@@ -1,4 +1,4 @@
-using Rendania.Model;
+using Rendania.Model.Goals;
 using Xunit;
 
 namespace Rendania.Tests
@@ -35,6 +35,35 @@ namespace Rendania.Tests
             Assert.True( Serviceable.MetaConditionsService.IsUnlocked( beaver ) );
             Assert.Equal( 2, meta.Perks.bonusPreparationPoints );
             Assert.Contains( "FarmingRate", meta.Rewards.activeRewards );
+        }
+
+        // J21
+        [Fact]
+        public void AtAGamesEndEachGoalProgressesByTheRunsStats()
+        {
+            TestHost.Start();
+            var game = Serviceable.StateService;
+            game.Conditions.difficulty = "Veteran";
+            game.Stats.tradeValueInAmbers = 120.4f;
+            game.Stats.deadVillagers = 1;
+            var trade = new GoalState { model = "TradeGoods" };
+            var noDeaths = new GoalState { model = "NoDeaths" };
+            Serviceable.WorldStateService.Cycle.activeCycleGoals.AddRange( new[] { trade, noDeaths } );
+
+            Serviceable.GoalsService.GameFinished( true );
+            Assert.Equal( 120, trade.amount );
+            Assert.True( trade.completed );
+            Assert.Equal( 0, noDeaths.amount );
+
+            game.Stats.deadVillagers = 0;
+            Serviceable.GoalsService.GameFinished( true );
+            Assert.Equal( 1, noDeaths.amount );
+            Assert.False( noDeaths.completed );
+
+            // A goal counts only games at its difficulty or above
+            game.Conditions.difficulty = "Settler";
+            Serviceable.GoalsService.GameFinished( true );
+            Assert.Equal( 1, noDeaths.amount );
         }
     }
 }

@@ -2,14 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Rendania.Buildings;
-using Rendania.MetaProgress;
 using Rendania.Model;
 using Rendania.Model.Goals;
 using Rendania.Model.Meta;
 using Rendania.Model.State;
 using Rendania.Services;
 using Rendania.Utils;
-using Rendania.View.HUD;
 using Rendania.WorldMap;
 using UnityEngine;
 

@@ -9,6 +9,9 @@ namespace Rendania.Model.State
     {
         public int lastId;
         public EngineState engine = new EngineState();
+        public GameStats stats = new GameStats();
+        public GameObjectivesState gameObjectives = new GameObjectivesState();
+        public ConditionsState conditions = new ConditionsState();
         public Dictionary<int, IIdentifiable> registered = new Dictionary<int, IIdentifiable>();
     }
 }

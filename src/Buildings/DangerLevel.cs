@@ -1,0 +1,9 @@
+namespace Rendania.Buildings
+{
+    public enum DangerLevel
+    {
+        None,
+        Dangerous,
+        Forbidden
+    }
+}

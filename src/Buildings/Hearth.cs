@@ -1,0 +1,9 @@
+using Rendania.Model.State;
+
+namespace Rendania.Buildings
+{
+    public class Hearth : GameMB
+    {
+        public HearthState state;
+    }
+}

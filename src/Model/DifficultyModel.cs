@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Rendania.Model
+{
+    // A level of difficulty; a higher index is harder
+    [CreateAssetMenu( menuName = "Rendania/Difficulty" )]
+    public class DifficultyModel : SO
+    {
+        public int index;
+        public LocaText displayName;
+    }
+}

@@ -1,0 +1,8 @@
+namespace Rendania.Model
+{
+    public class ReputationChange
+    {
+        public ReputationChangeSource source;
+        public float amount;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Rendania.Model
+{
+    public enum ReputationChangeSource
+    {
+        Resolve
+    }
+}

@@ -1,0 +1,18 @@
+using Rendania.Model;
+using Rendania.WorldMap;
+
+namespace Rendania.Services
+{
+    public interface IBiomeService : IService
+    {
+        BiomeModel CurrentBiome { get; }
+        DifficultyModel Difficulty { get; }
+    }
+
+    // The biome and difficulty that the game in progress was started with
+    public class BiomeService : GameService, IBiomeService
+    {
+        public BiomeModel CurrentBiome => Settings.GetBiome( StateService.Conditions.biome );
+        public DifficultyModel Difficulty => Settings.GetDifficulty( StateService.Conditions.difficulty );
+    }
+}

@@ -1,0 +1,7 @@
+namespace Rendania.Services
+{
+    public interface ICalendarService : IService
+    {
+        int Year { get; }
+    }
+}

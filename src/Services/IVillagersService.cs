@@ -1,0 +1,7 @@
+namespace Rendania.Services
+{
+    public interface IVillagersService : IService
+    {
+        int VillagerCount { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Rendania.Services
+{
+    public interface IOrdersService : IService
+    {
+        int CountSuccessfullyCompletedOrders();
+    }
+}
