@@ -1,5 +1,4 @@
 using Rendania.Buildings.UI;
-using Rendania.Map.Terrain;
 using UnityEngine;
 
 namespace Rendania.Model

@@ -20,6 +20,7 @@ namespace Rendania.Model
         public PluginsConfig pluginsConfig;
         public OrdersConfig ordersConfig;
         public HubTier[] hubsTiers;
+        public CapitalUpgradeModel[] capitalUpgrades;
         public TwitchConfig twitchConfig;
 
         public Prefabs prefabs;
@@ -40,6 +41,11 @@ namespace Rendania.Model
 
         // Name lookups over the active models of each list, made at first use
         readonly Dictionary<SO[], Dictionary<string, SO>> lookups = new Dictionary<SO[], Dictionary<string, SO>>();
+
+        /// <summary>
+        /// The settings as the editor keeps them; a running build has the one asset of Resources.
+        /// </summary>
+        public static Settings LoadEditorSettings( bool reload ) => Resources.Load<Settings>( "Settings" );
 
         public IEnumerable<GoodModel> Goods => Active( goods );
         public IEnumerable<RaceModel> Races => Active( races );

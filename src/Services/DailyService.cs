@@ -1,3 +1,4 @@
+// Plain stand-in for the daily challenges server; no server is part of this program
 namespace Rendania.Services
 {
     public interface IDailyService : IService

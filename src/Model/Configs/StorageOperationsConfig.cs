@@ -1,5 +1,5 @@
 using Rendania.Services;
-using Rendania.Storage;
+using static Rendania.Storage;
 using UnityEngine;
 
 namespace Rendania.Model.Configs {

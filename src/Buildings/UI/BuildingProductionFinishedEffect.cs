@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Rendania.Buildings.UI
+{
+    // The effect that plays over a building when a production finishes
+    public class BuildingProductionFinishedEffect : MonoBehaviour
+    {
+    }
+}
