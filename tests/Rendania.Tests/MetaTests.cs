@@ -26,6 +26,7 @@ namespace Rendania.Tests
             var meta = Serviceable.MetaStateService;
             var beaver = Serviceable.Settings.GetRace( "Beaver" );
             Assert.False( Serviceable.MetaConditionsService.IsUnlocked( beaver ) );
+            Assert.True( Serviceable.MetaConditionsService.IsUnlocked( Serviceable.Settings.GetRace( "Human" ) ) );
 
             foreach ( var reward in Serviceable.Settings.MetaRewards )
                 reward.Consume();
@@ -35,6 +36,9 @@ namespace Rendania.Tests
             Assert.True( Serviceable.MetaConditionsService.IsUnlocked( beaver ) );
             Assert.Equal( 2, meta.Perks.bonusPreparationPoints );
             Assert.Contains( "FarmingRate", meta.Rewards.activeRewards );
+
+            Serviceable.Settings.GetMetaReward( "BeaverUnlock" ).Consume();
+            Assert.Single( meta.Content.races );
         }
 
         // J21
