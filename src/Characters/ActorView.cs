@@ -1,0 +1,16 @@
+using UnityEngine;
+
+namespace Rendania.Characters
+{
+    // The look of an actor: its animator flags and triggers
+    public class ActorView : MB
+    {
+        [SerializeField] protected Animator animator;
+
+        public Vector3 Position => transform.position;
+
+        public void Show( string animFlag, bool on ) => animator.SetBool( animFlag, on );
+
+        protected void SetTrigger( string trigger ) => animator.SetTrigger( trigger );
+    }
+}

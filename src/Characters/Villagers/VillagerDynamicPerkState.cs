@@ -1,0 +1,7 @@
+namespace Rendania.Characters.Villagers
+{
+    // The state a perk keeps on the villager that holds it, for the perk to update
+    public class VillagerDynamicPerkState
+    {
+    }
+}

@@ -1,0 +1,12 @@
+namespace Rendania.Characters.Villagers
+{
+    // Knows whether the villager is about to leave the settlement
+    public class VillagerLeavingBrain
+    {
+        readonly Villager villager;
+
+        public VillagerLeavingBrain( Villager villager ) => this.villager = villager;
+
+        public bool IsMarkedToLeave() => villager.state.isLeaving;
+    }
+}
