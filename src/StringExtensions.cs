@@ -2,6 +2,8 @@ namespace Rendania
 {
     public static class StringExtensions
     {
-        public static bool IsNone( this string value ) => string.IsNullOrEmpty( value );
+        public static bool IsNone( this string text ) => string.IsNullOrEmpty( text );
+
+        public static bool IsNotNone( this string text ) => !string.IsNullOrEmpty( text );
     }
 }
