@@ -6,5 +6,6 @@ namespace Rendania.Model.State
     public class EngineState
     {
         public float timeScale = 1f;
+        public float gameTime;
     }
 }
