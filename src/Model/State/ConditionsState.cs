@@ -1,13 +1,18 @@
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace Rendania.Model.State
 {
-    // What the game was started with: its biome and the goods and effects picked for it
+    // The conditions the game in progress was started with: its biome, its difficulty and the goods
+    // and effects picked for it
     [Serializable]
     public class ConditionsState
     {
         public string biome;
+        public string difficulty;
+        public Vector3Int worldMapField;
+        public int embarkPointsUsed;
         public List<Good> embarkGoods = new List<Good>();
         public List<string> earlyEffects = new List<string>();
         public List<string> lateEffects = new List<string>();
