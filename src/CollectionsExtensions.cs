@@ -15,6 +15,19 @@ namespace Rendania
             list.Add( value );
         }
 
+        public static TValue GetSafe<TKey, TValue>( this IDictionary<TKey, TValue> dictionary, TKey key ) =>
+            dictionary.TryGetValue( key, out var value ) ? value : default;
+
+        public static void Change<TKey>( this IDictionary<TKey, int> dictionary, TKey key, int amount ) =>
+            dictionary[key] = dictionary.GetSafe( key ) + amount;
+
+        public static void Change<TKey>( this IDictionary<TKey, float> dictionary, TKey key, float amount ) =>
+            dictionary[key] = dictionary.GetSafe( key ) + amount;
+
+        public static IEnumerable<string> SelectNames<T>( this IEnumerable<T> models ) where T : SO => models.Select( m => m.Name );
+
+        public static List<string> ToNamesList<T>( this IEnumerable<T> models ) where T : SO => models.SelectNames().ToList();
+
         public static T RandomElement<T>( this IEnumerable<T> source )
         {
             var list = source as IList<T> ?? source.ToList();

@@ -10,8 +10,10 @@ namespace Rendania.Buildings
         [SerializeField] protected LocaText description;
         public Sprite icon;
         public bool hideAsSource;
+        public ProfessionModel profession;
 
         public string Description => description.Text;
+        public ProfessionModel Profession => profession;
 
         /// <summary>
         /// The grade of the recipe in which this building makes the good; null where it makes none.

@@ -6,4 +6,12 @@ namespace Rendania.Services
     {
         bool IsUnlocked( BuildingModel building );
     }
+
+    // The buildings that can be built in this game
+    public class GameContentService : GameService, IGameContentService
+    {
+        protected override IService[] GetDependencies() => new IService[] { StateService };
+
+        public bool IsUnlocked( BuildingModel building ) => StateService.Gameplay.unlockedBuildings.Contains( building.Name );
+    }
 }

@@ -112,5 +112,6 @@ namespace Rendania.Model.State
         public List<string> seasonChangeLocks = new List<string>();
         public List<string> villagersGlobalPerks = new List<string>();
         public List<string> extraGladesEffects = new List<string>();
+        public List<string> lockedEffectsTags = new List<string>();
     }
 }

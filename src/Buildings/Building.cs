@@ -1,0 +1,19 @@
+using Rendania.Model.State;
+using UnityEngine;
+
+namespace Rendania.Buildings
+{
+    // A building standing in the game scene, made from its model and kept in its state
+    public abstract class Building : GameMB
+    {
+        public abstract BuildingModel BuildingModel { get; }
+        public abstract BuildingState BuildingState { get; }
+
+        public int Id => BuildingState.id;
+        public string ModelName => BuildingModel.Name;
+        public Vector2 EntranceCenter => new Vector2( transform.position.x, transform.position.z );
+
+        public virtual bool HasUpgrades => false;
+        public virtual UpgradableBuildingState UpgradableState => null;
+    }
+}

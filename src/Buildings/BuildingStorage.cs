@@ -1,0 +1,25 @@
+using Rendania.Model;
+
+namespace Rendania.Buildings
+{
+    // The goods kept inside a building, for that building
+    public class BuildingStorage : IStorage
+    {
+        public Building Owner { get; }
+        public LockedGoodsCollection Goods { get; }
+
+        public BuildingStorage( Building owner, LockedGoodsCollection goods )
+        {
+            Owner = owner;
+            Goods = goods;
+        }
+
+        public void Store( Good good ) => Goods.Add( good );
+
+        public void Lock( int lockOwnerId, Good good ) => Goods.Lock( lockOwnerId, good );
+
+        public void SafeRelease( int lockOwnerId ) => Goods.SafeRelease( lockOwnerId );
+
+        public Good Take( int lockOwnerId ) => Goods.Take( lockOwnerId );
+    }
+}

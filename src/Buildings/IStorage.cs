@@ -1,0 +1,15 @@
+using Rendania.Model;
+
+namespace Rendania.Buildings
+{
+    // A place that keeps goods for a building
+    public interface IStorage
+    {
+        Building Owner { get; }
+
+        void Store( Good good );
+        void Lock( int lockOwnerId, Good good );
+        void SafeRelease( int lockOwnerId );
+        Good Take( int lockOwnerId );
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Rendania.Buildings
+{
+    [CreateAssetMenu( menuName = "Rendania/Buildings/Storage" )]
+    public class StorageModel : BuildingModel
+    {
+    }
+}

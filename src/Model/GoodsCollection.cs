@@ -1,0 +1,30 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Rendania.Model
+{
+    // Amounts of goods by name; remembers every good that was ever stored in it
+    [Serializable]
+    public class GoodsCollection
+    {
+        public Dictionary<string, int> goods = new Dictionary<string, int>();
+        public List<string> collected = new List<string>();
+
+        public int GetAmount( string name ) => goods.GetSafe( name );
+
+        public bool WasCollected( string name ) => collected.Contains( name );
+
+        public void Add( Good good )
+        {
+            goods[good.name] = GetAmount( good.name ) + good.amount;
+            if ( !WasCollected( good.name ) )
+                collected.Add( good.name );
+        }
+
+        /// <summary>
+        /// Never goes below zero.
+        /// </summary>
+        public void Remove( Good good ) => goods[good.name] = Mathf.Max( 0, GetAmount( good.name ) - good.amount );
+    }
+}

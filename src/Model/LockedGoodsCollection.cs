@@ -1,0 +1,35 @@
+using System;
+using System.Collections.Generic;
+
+namespace Rendania.Model
+{
+    // Goods of which some are set aside for the one who will take them
+    [Serializable]
+    public class LockedGoodsCollection : GoodsCollection
+    {
+        public Dictionary<int, Good> locked = new Dictionary<int, Good>();
+
+        public void Lock( int owner, Good good )
+        {
+            Remove( good );
+            locked[owner] = good;
+        }
+
+        public Good PeekLockedGood( int owner ) => locked[owner];
+
+        /// <summary>
+        /// Puts the owner's goods back, if it still holds any.
+        /// </summary>
+        public void SafeRelease( int owner )
+        {
+            if ( locked.Remove( owner, out var good ) )
+                Add( good );
+        }
+
+        public Good Take( int owner )
+        {
+            locked.Remove( owner, out var good );
+            return good;
+        }
+    }
+}

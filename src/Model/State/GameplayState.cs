@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+
+namespace Rendania.Model.State
+{
+    // The game's content as it grows: the races revealed and the buildings unlocked
+    [Serializable]
+    public class GameplayState
+    {
+        public List<string> revealedRaces = new List<string>();
+        public List<string> unlockedBuildings = new List<string>();
+    }
+}

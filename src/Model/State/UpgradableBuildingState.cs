@@ -1,0 +1,12 @@
+using System;
+
+namespace Rendania.Model.State
+{
+    // What the upgrades bought for a building add to it
+    [Serializable]
+    public class UpgradableBuildingState
+    {
+        public float productionRateBonus;
+        public int workersExtraCapacity;
+    }
+}

@@ -1,8 +1,0 @@
-namespace Rendania
-{
-    // The goods kept in one place
-    public abstract class Storage
-    {
-        public abstract int GetAmount( string goodName );
-    }
-}
