@@ -2,6 +2,7 @@ using UnityEngine;
 
 namespace Rendania.Model
 {
+    // The work that a villager is assigned to
     [CreateAssetMenu( menuName = "Rendania/Profession" )]
     public class ProfessionModel : SO
     {
