@@ -28,6 +28,22 @@ namespace Rendania
 
         public static List<string> ToNamesList<T>( this IEnumerable<T> models ) where T : SO => models.SelectNames().ToList();
 
+        /// <summary>
+        /// Shuffles the list in place and returns it.
+        /// </summary>
+        public static List<T> Shuffle<T>( this List<T> list )
+        {
+            for ( var i = list.Count - 1; i > 0; i-- )
+            {
+                var j = RNG.Int( 0, i + 1 );
+                ( list[i], list[j] ) = ( list[j], list[i] );
+            }
+
+            return list;
+        }
+
+        public static List<T> ShuffleToNew<T>( this IEnumerable<T> source ) => source.ToList().Shuffle();
+
         public static T RandomElement<T>( this IEnumerable<T> source )
         {
             var list = source as IList<T> ?? source.ToList();

@@ -19,6 +19,7 @@ namespace Rendania
         public static IMetaPerksService MetaPerksService => Serviceable.MetaPerksService;
         public static IMetaStateService MetaStateService => Serviceable.MetaStateService;
         public static IStaticRecipesService StaticRecipesService => Serviceable.StaticRecipesService;
+        public static ITutorialService TutorialService => Serviceable.TutorialService;
 
         public static IBiomeService BiomeService => Serviceable.BiomeService;
         public static IBuildingsService BuildingsService => Serviceable.BuildingsService;
@@ -27,11 +28,16 @@ namespace Rendania
         public static IFitnessService FitnessService => Serviceable.FitnessService;
         public static IGameContentService GameContentService => Serviceable.GameContentService;
         public static IOrdersService OrdersService => Serviceable.OrdersService;
+        public static IPaymentsService PaymentsService => Serviceable.PaymentsService;
         public static IPerksService PerksService => Serviceable.PerksService;
         public static IRacesService RacesService => Serviceable.RacesService;
+        public static IResourcesService ResourcesService => Serviceable.ResourcesService;
         public static IStateService StateService => Serviceable.StateService;
         public static IStorageService StorageService => Serviceable.StorageService;
         public static IVillagersService VillagersService => Serviceable.VillagersService;
+        public static IWorkplacesService WorkplacesService => Serviceable.WorkplacesService;
+
+        public static float GameTime => Serviceable.GameTime;
 
         public string Name => name;
 

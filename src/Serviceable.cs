@@ -3,6 +3,7 @@ using Rendania.Controller;
 using Rendania.Model;
 using Rendania.Model.Configs;
 using Rendania.Services;
+using Rendania.WorldMap;
 
 namespace Rendania
 {
@@ -25,10 +26,12 @@ namespace Rendania
         public static IClientPrefsService ClientPrefsService => Services.ClientPrefsService;
         public static ICommandLineArgsService CommandLineArgsService => Services.CommandLineArgsService;
         public static IDeviceService DeviceService => Services.DeviceService;
+        public static IInputService InputService => Services.InputService;
         public static IPlatformService PlatformService => Services.PlatformService;
         public static IProfilesService ProfilesService => Services.ProfilesService;
         public static IRichTextService RichTextService => Services.RichTextService;
         public static IRXService RXService => Services.RXService;
+        public static ISoundsManager SoundsManager => Services.SoundsManager;
         public static ITextsService TextsService => Services.TextsService;
         public static ITimeService TimeService => Services.TimeService;
         public static IUIService UIService => Services.UIService;
@@ -41,25 +44,46 @@ namespace Rendania
         public static IMetaPerksService MetaPerksService => Controller.MetaServices.MetaPerksService;
         public static IMetaStateService MetaStateService => Controller.MetaServices.MetaStateService;
         public static IStaticRecipesService StaticRecipesService => Controller.MetaServices.StaticRecipesService;
+        public static ITutorialService TutorialService => Controller.MetaServices.TutorialService;
         public static IWorldStateService WorldStateService => Controller.MetaServices.WorldStateService;
 
         public static bool IsIronman => IronmanService.IsIronmanMode;
+        public static bool IsHandheld => PlatformService.IsHandheldDevice();
+        public static InputConfig.GameActions InputConfig => InputService.Config.Game;
 
         public static IBiomeService BiomeService => GameServices.BiomeService;
         public static IBuildingsService BuildingsService => GameServices.BuildingsService;
         public static ICalendarService CalendarService => GameServices.CalendarService;
+        public static IConditionsService ConditionsService => GameServices.ConditionsService;
+        public static ICornerstonesService CornerstonesService => GameServices.CornerstonesService;
+        public static IDepositsService DepositsService => GameServices.DepositsService;
         public static IEffectsService EffectsService => GameServices.EffectsService;
         public static IFitnessService FitnessService => GameServices.FitnessService;
+        public static IGameInputService GameInputService => GameServices.GameInputService;
+        public static IGameBlackboardService GameBlackboardService => GameServices.GameBlackboardService;
         public static IGameContentService GameContentService => GameServices.GameContentService;
+        public static IGameTimeService GameTimeService => GameServices.GameTimeService;
+        public static IMapGenerationService MapGenerationService => GameServices.MapGenerationService;
         public static IOrdersService OrdersService => GameServices.OrdersService;
+        public static IPaymentsService PaymentsService => GameServices.PaymentsService;
         public static IPerksService PerksService => GameServices.PerksService;
         public static IRacesService RacesService => GameServices.RacesService;
+        public static IResourcesService ResourcesService => GameServices.ResourcesService;
+        public static IRainpunkService RainpunkService => GameServices.RainpunkService;
+        public static IReputationService ReputationService => GameServices.ReputationService;
         public static IStateService StateService => GameServices.StateService;
+        public static IStatsService StatsService => GameServices.StatsService;
+        public static IStorageLimitsService StorageLimitsService => GameServices.StorageLimitsService;
+        public static IStorageOperationsService StorageOperationsService => GameServices.StorageOperationsService;
+        public static IStoragePrefsService StoragePrefsService => GameServices.StoragePrefsService;
         public static IStorageService StorageService => GameServices.StorageService;
+        public static ITimeScaleService TimeScaleService => GameServices.TimeScaleService;
         public static ITooltipsService TooltipsService => GameServices.TooltipsService;
         public static ITradeRoutesService TradeRoutesService => GameServices.TradeRoutesService;
         public static ITradeService TradeService => GameServices.TradeService;
+        public static ITrendsService TrendsService => GameServices.TrendsService;
         public static IVillagersService VillagersService => GameServices.VillagersService;
+        public static IWorkplacesService WorkplacesService => GameServices.WorkplacesService;
 
         public static string GetText( string key ) => TextsGatekeeper.GetText( key );
 
@@ -81,6 +105,8 @@ namespace Rendania
             }
         }
 
+        public static BiomeModel Biome => BiomeService.CurrentBiome;
+        public static float GameTime => GameTimeService.Time;
         public static bool WasLoaded => StateService.WasLoaded;
         public static bool WasNotLoaded => !WasLoaded;
     }

@@ -11,6 +11,7 @@ namespace Rendania.Buildings
         public Sprite icon;
         public bool hideAsSource;
         public ProfessionModel profession;
+        public LabelModel displayLabel;
 
         public string Description => description.Text;
         public ProfessionModel Profession => profession;

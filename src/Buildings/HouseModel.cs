@@ -5,5 +5,6 @@ namespace Rendania.Buildings
     [CreateAssetMenu( menuName = "Rendania/Buildings/House" )]
     public class HouseModel : BuildingModel
     {
+        public int housingPlaces;
     }
 }

@@ -1,4 +1,5 @@
 using Rendania.Model.State;
+using UnityEngine;
 
 namespace Rendania.Buildings
 {
@@ -6,5 +7,10 @@ namespace Rendania.Buildings
     {
         public RelicModel model;
         public RelicState state;
+
+        /// <summary>
+        /// No decision taken yet counts as the first.
+        /// </summary>
+        public int GetSafeDecisionIndex() => Mathf.Max( 0, state.decisionIndex );
     }
 }

@@ -1,3 +1,4 @@
+using Rendania.Model;
 using UnityEngine;
 
 namespace Rendania.Buildings
@@ -7,6 +8,7 @@ namespace Rendania.Buildings
     {
         public bool isGladeEvent;
         public DangerLevel dangerLevel;
+        public LabelModel label;
 
         public bool IsDangerous => dangerLevel != DangerLevel.None;
     }

@@ -8,6 +8,7 @@ namespace Rendania.Buildings
     {
         public Sprite icon;
         public LocaText displayName;
+        public GoodModel good;
 
         public Sprite Icon => icon;
 

@@ -8,6 +8,7 @@ namespace Rendania.Buildings
     public class WorkshopModel : BuildingModel
     {
         public WorkshopRecipeModel[] recipes;
+        public WaterModel water;
 
         public override RecipeGradeModel GetGradeOf( GoodModel good ) =>
             Array.Find( recipes, r => r.producedGood.good == good )?.grade;

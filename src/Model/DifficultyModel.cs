@@ -8,5 +8,9 @@ namespace Rendania.Model
     {
         public int index;
         public LocaText displayName;
+        public AscensionModifierModel[] modifiers;
+        public float blightFootprintRate;
+        public float blightCorruptionRate;
+        public float metaCurrenciesGainRate = 1f;
     }
 }

@@ -3,5 +3,6 @@ namespace Rendania.Model
     public abstract class RecipeModel : SO
     {
         public RecipeGradeModel grade;
+        public ModelTag[] tags;
     }
 }

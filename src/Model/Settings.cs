@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Rendania.Buildings;
+using Rendania.Characters.Villagers;
 using Rendania.Model.Configs;
 using Rendania.Model.Goals;
 using Rendania.Model.Meta;
@@ -22,10 +23,28 @@ namespace Rendania.Model
         public HubTier[] hubsTiers;
         public CapitalUpgradeModel[] capitalUpgrades;
         public TwitchConfig twitchConfig;
+        public PerksConfig perksConfig;
+        public SeasonsConfig seasonsConfig;
+        public BlightConfig blightConfig;
+        public RainpunkConfig rainpunkConfig;
+        public LogisticConfig logisticConfig;
+        public StorageOperationsConfig storageOperationsConfig;
+        public MetaCurrencyModel[] metaCurrencies;
+
+        /// <summary>
+        /// The time between a villager's breaks, before the effects change it.
+        /// </summary>
+        public float NeedsConsumptionTime = 120f;
 
         public Prefabs prefabs;
         public Color RewardColorCommonPositive;
         public Color RewardColorCommonNegative;
+        public Color RewardColorRawGood;
+        public Color RewardColorGoodPerMin;
+        public Color RewardColorPauseBlock;
+        public Color RewardColorVillagerSpeed;
+        public Color RewardColorVillagersDeath;
+        public Color RewardColorWorkplacePerk;
 
         [SerializeField] GoodModel[] goods;
         [SerializeField] RaceModel[] races;
@@ -38,6 +57,10 @@ namespace Rendania.Model
         [SerializeField] GoalModel[] goals;
         [SerializeField] BiomeModel[] biomes;
         [SerializeField] DifficultyModel[] difficulties;
+        [SerializeField] GoodCategoryModel[] goodsCategories;
+        [SerializeField] ProfessionModel[] professions;
+        [SerializeField] ProfessionModel defaultProfession;
+        [SerializeField] VillagerPerkModel[] villagerPerks;
 
         // Name lookups over the active models of each list, made at first use
         readonly Dictionary<SO[], Dictionary<string, SO>> lookups = new Dictionary<SO[], Dictionary<string, SO>>();
@@ -52,6 +75,10 @@ namespace Rendania.Model
         public IEnumerable<NeedModel> Needs => Active( needs );
         public IEnumerable<BuildingModel> Buildings => Active( buildings );
         public IEnumerable<MetaRewardModel> MetaRewards => Active( metaRewards );
+        public IEnumerable<BiomeModel> Biomes => Active( biomes );
+        public IEnumerable<DifficultyModel> Difficulties => Active( difficulties );
+        public IEnumerable<GoodCategoryModel> GoodsCategories => Active( goodsCategories );
+        public ProfessionModel DefaultProfession => defaultProfession;
 
         public GoodModel GetGood( string name ) => Get( goods, name );
         public bool ContainsGood( string name ) => Contains( goods, name );
@@ -66,6 +93,8 @@ namespace Rendania.Model
         public GoalModel GetGoal( string name ) => Get( goals, name );
         public BiomeModel GetBiome( string name ) => Get( biomes, name );
         public DifficultyModel GetDifficulty( string name ) => Get( difficulties, name );
+        public ProfessionModel GetProfessionModel( string name ) => Get( professions, name );
+        public VillagerPerkModel GetVillagerPerk( string name ) => Get( villagerPerks, name );
 
         IEnumerable<T> Active<T>( T[] models ) where T : SO => models.Where( m => Lookup( models ).ContainsKey( m.Name ) );
 

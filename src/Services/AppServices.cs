@@ -20,10 +20,12 @@ namespace Rendania.Services
         public IDeviceService DeviceService { get; private set; }
         public IExperimentalLogsService ExperimentalLogsService { get; private set; }
         public IImageService ImageService { get; private set; }
+        public IInputService InputService { get; private set; }
         public IPlatformService PlatformService { get; private set; }
         public IProfilesService ProfilesService { get; private set; }
         public IRichTextService RichTextService { get; private set; }
         public IRXService RXService { get; private set; }
+        public ISoundsManager SoundsManager { get; private set; }
         public ITextsService TextsService { get; private set; }
         public ITimeService TimeService { get; private set; }
         public IUIService UIService { get; private set; }
@@ -42,6 +44,8 @@ namespace Rendania.Services
             RichTextService = Add( new RichTextService() );
             DeviceService = Add( new DeviceService() );
             UIService = Add( new UIService() );
+            InputService = Add( new InputService() );
+            SoundsManager = Add( new SoundsManager() );
             ImageService = Add( new ImageService() );
             CorsairService = Add( new CorsairService() );
         }

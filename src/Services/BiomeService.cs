@@ -7,6 +7,7 @@ namespace Rendania.Services
     {
         BiomeModel CurrentBiome { get; }
         DifficultyModel Difficulty { get; }
+        BiomeReputationConfig Reputation { get; }
     }
 
     // The biome and difficulty that the game in progress was started with
@@ -14,5 +15,8 @@ namespace Rendania.Services
     {
         public BiomeModel CurrentBiome => Settings.GetBiome( StateService.Conditions.biome );
         public DifficultyModel Difficulty => Settings.GetDifficulty( StateService.Conditions.difficulty );
+        public BiomeReputationConfig Reputation => CurrentBiome.reputation;
+
+        protected override IService[] GetDependencies() => new IService[] { StateService };
     }
 }

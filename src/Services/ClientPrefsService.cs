@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using Cysharp.Threading.Tasks;
 using Newtonsoft.Json.Linq;
+using Rendania.Model.Effects.Payment;
 using UniRx;
 using UnityEngine;
 
@@ -11,6 +12,13 @@ namespace Rendania.Services
     public interface IClientPrefsService : IService
     {
         ReactiveProperty<string> Language { get; }
+        ReactiveProperty<int> PickMouseButton { get; }
+        ReactiveProperty<int> CancelMouseButton { get; }
+        ReactiveProperty<int> CameraMovementMouseButton { get; }
+        ReactiveProperty<int> CameraRotationMouseButton { get; }
+        ReactiveProperty<int> DefaultAutoPayment { get; }
+        ReactiveProperty<bool> SaveStoragesLimits { get; }
+        ReactiveProperty<bool> SaveMainStorageLimits { get; }
     }
 
     // Player's preferences on this machine, saved on every change
@@ -19,6 +27,13 @@ namespace Rendania.Services
         const string FileName = "ClientPrefs.json";
 
         public ReactiveProperty<string> Language { get; } = new ReactiveProperty<string>();
+        public ReactiveProperty<int> PickMouseButton { get; } = new ReactiveProperty<int>( 0 );
+        public ReactiveProperty<int> CancelMouseButton { get; } = new ReactiveProperty<int>( 1 );
+        public ReactiveProperty<int> CameraMovementMouseButton { get; } = new ReactiveProperty<int>( 1 );
+        public ReactiveProperty<int> CameraRotationMouseButton { get; } = new ReactiveProperty<int>( 2 );
+        public ReactiveProperty<int> DefaultAutoPayment { get; } = new ReactiveProperty<int>( (int)AutoPaymentType.OnDueDate );
+        public ReactiveProperty<bool> SaveStoragesLimits { get; } = new ReactiveProperty<bool>( true );
+        public ReactiveProperty<bool> SaveMainStorageLimits { get; } = new ReactiveProperty<bool>( true );
 
         JObject prefs;
 
@@ -28,6 +43,13 @@ namespace Rendania.Services
         {
             prefs = File.Exists( FilePath ) ? JObject.Parse( File.ReadAllText( FilePath ) ) : new JObject();
             Bind( nameof(Language), Language );
+            Bind( nameof(PickMouseButton), PickMouseButton );
+            Bind( nameof(CancelMouseButton), CancelMouseButton );
+            Bind( nameof(CameraMovementMouseButton), CameraMovementMouseButton );
+            Bind( nameof(CameraRotationMouseButton), CameraRotationMouseButton );
+            Bind( nameof(DefaultAutoPayment), DefaultAutoPayment );
+            Bind( nameof(SaveStoragesLimits), SaveStoragesLimits );
+            Bind( nameof(SaveMainStorageLimits), SaveMainStorageLimits );
             return UniTask.CompletedTask;
         }
 

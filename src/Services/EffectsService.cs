@@ -3,7 +3,6 @@ using Rendania.Buildings;
 using Rendania.Characters;
 using Rendania.Characters.Carts;
 using Rendania.Characters.Villagers;
-using Rendania.Clock;
 using Rendania.Controller.Generator;
 using Rendania.Model;
 using Rendania.Model.Configs;

@@ -15,23 +15,68 @@ namespace Rendania.Services
         public IBiomeService BiomeService { get; private set; }
         public IBuildingsService BuildingsService { get; private set; }
         public ICalendarService CalendarService { get; private set; }
+        public IConditionsService ConditionsService { get; private set; }
+        public ICornerstonesService CornerstonesService { get; private set; }
+        public IDepositsService DepositsService { get; private set; }
         public IEffectsService EffectsService { get; private set; }
         public IFitnessService FitnessService { get; private set; }
+        public IGameInputService GameInputService { get; private set; }
+        public IGameBlackboardService GameBlackboardService { get; private set; }
         public IGameContentService GameContentService { get; private set; }
+        public IGameTimeService GameTimeService { get; private set; }
+        public IMapGenerationService MapGenerationService { get; private set; }
         public IOrdersService OrdersService { get; private set; }
+        public IPaymentsService PaymentsService { get; private set; }
         public IPerksService PerksService { get; private set; }
         public IRacesService RacesService { get; private set; }
+        public IResourcesService ResourcesService { get; private set; }
+        public IRainpunkService RainpunkService { get; private set; }
+        public IReputationService ReputationService { get; private set; }
         public IStateService StateService { get; private set; }
+        public IStatsService StatsService { get; private set; }
+        public IStorageLimitsService StorageLimitsService { get; private set; }
+        public IStorageOperationsService StorageOperationsService { get; private set; }
+        public IStoragePrefsService StoragePrefsService { get; private set; }
         public IStorageService StorageService { get; private set; }
+        public ITimeScaleService TimeScaleService { get; private set; }
         public ITooltipsService TooltipsService { get; private set; }
         public ITradeRoutesService TradeRoutesService { get; private set; }
         public ITradeService TradeService { get; private set; }
+        public ITrendsService TrendsService { get; private set; }
         public IVillagersService VillagersService { get; private set; }
+        public IWorkplacesService WorkplacesService { get; private set; }
 
         public void CreateServices()
         {
-            BiomeService = Add( new BiomeService() );
             StateService = Add( new StateService() );
+            GameTimeService = Add( new GameTimeService() );
+            BiomeService = Add( new BiomeService() );
+            ConditionsService = Add( new ConditionsService() );
+            GameBlackboardService = Add( new GameBlackboardService() );
+            RacesService = Add( new RacesService() );
+            GameContentService = Add( new GameContentService() );
+            PerksService = Add( new PerksService() );
+            FitnessService = Add( new FitnessService() );
+            EffectsService = Add( new EffectsService() );
+            CalendarService = Add( new CalendarService() );
+            TimeScaleService = Add( new TimeScaleService() );
+            BuildingsService = Add( new BuildingsService() );
+            MapGenerationService = Add( new MapGenerationService() );
+            StoragePrefsService = Add( new StoragePrefsService() );
+            StorageService = Add( new StorageService() );
+            StorageLimitsService = Add( new StorageLimitsService() );
+            StorageOperationsService = Add( new StorageOperationsService() );
+            RainpunkService = Add( new RainpunkService() );
+            TrendsService = Add( new TrendsService() );
+            PaymentsService = Add( new PaymentsService() );
+            ResourcesService = Add( new ResourcesService() );
+            WorkplacesService = Add( new WorkplacesService() );
+            GameInputService = Add( new GameInputService() );
+            VillagersService = Add( new VillagersService() );
+            ReputationService = Add( new ReputationService() );
+            DepositsService = Add( new DepositsService() );
+            CornerstonesService = Add( new CornerstonesService() );
+            StatsService = Add( new StatsService() );
             TooltipsService = Add( new TooltipsService() );
         }
 

@@ -1,7 +1,26 @@
+using System.Collections.Generic;
+using Rendania.Buildings;
+using Rendania.Characters.Villagers;
+using Rendania.Model;
+using UnityEngine;
+
 namespace Rendania.Services
 {
     public interface IVillagersService : IService
     {
         int VillagerCount { get; }
+        Dictionary<int, Villager> Villagers { get; }
+        Dictionary<string, List<Villager>> Professions { get; }
+
+        void Register( Villager villager );
+        void Unregister( Villager villager );
+        int GetProfessionCount( string profession );
+        int GetRaceAmount( string race );
+        void SetProfession( Villager villager, string profession, ProductionBuilding building, int workplace, bool manual = true );
+        void ReleaseFromProfession( Villager villager, bool manual = true );
+        Villager GetDefaultProfessionVillager( string race, ProductionBuilding building );
+        Villager SpawnNewVillager( RaceModel race, Vector3 position, Quaternion rotation );
+        void KillVillagers( int amount, VillagerLossType type, string reasonKey );
+        void KillVillagers( string race, int amount, VillagerLossType type, string reasonKey );
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Rendania.Model;
 
 namespace Rendania.Services
@@ -8,6 +9,9 @@ namespace Rendania.Services
         void Add( MetaCurrency currency );
         void Remove( MetaCurrency currency );
         bool Have( MetaCurrency currency );
+        int GetAmount( string name );
+        bool IsMetaCurrency( GoodModel good );
+        int GetGainFor( GoodRef good, DifficultyModel difficulty );
     }
 
     // Keeps the meta currencies of the meta state
@@ -21,6 +25,13 @@ namespace Rendania.Services
 
         public bool Have( MetaCurrency currency ) => GetAmount( currency.name ) >= currency.amount;
 
-        int GetAmount( string name ) => Currencies.TryGetValue( name, out var amount ) ? amount : 0;
+        public int GetAmount( string name ) => Currencies.TryGetValue( name, out var amount ) ? amount : 0;
+
+        public bool IsMetaCurrency( GoodModel good ) => Settings.metaCurrencies.Any( c => c.good == good );
+
+        /// <summary>
+        /// Harder games give more of the meta currencies.
+        /// </summary>
+        public int GetGainFor( GoodRef good, DifficultyModel difficulty ) => ( good.amount * difficulty.metaCurrenciesGainRate ).RoundToIntMath();
     }
 }

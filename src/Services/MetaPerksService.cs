@@ -9,6 +9,7 @@ namespace Rendania.Services
         void GrantBonusPreparationPoints( int amount );
         void GrantBonusTownsVision( int amount );
         void UnlockFaction( FactionModel faction );
+        int GetMetaTradeRoutesLimit();
     }
 
     // Reads and grants the lasting perks of the meta state
@@ -21,6 +22,8 @@ namespace Rendania.Services
         public void GrantBonusPreparationPoints( int amount ) => Perks.bonusPreparationPoints += amount;
 
         public void GrantBonusTownsVision( int amount ) => Perks.bonusTownsVision += amount;
+
+        public int GetMetaTradeRoutesLimit() => Perks.bonusTradeRoutesLimit;
 
         public void UnlockFaction( FactionModel faction )
         {

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Cysharp.Threading.Tasks;
 using Newtonsoft.Json;
 using Rendania.Model.State;
@@ -8,10 +9,16 @@ namespace Rendania.Services
     public interface IStateService : IService
     {
         bool WasLoaded { get; }
-        EngineState Engine { get; }
-        GameStats Stats { get; }
-        GameObjectivesState GameObjectives { get; }
+        ActorsState Actors { get; }
+        BuildingsState Buildings { get; }
+        CalendarState Calendar { get; }
         ConditionsState Conditions { get; }
+        EffectsState Effects { get; }
+        EngineState Engine { get; }
+        GameObjectivesState GameObjectives { get; }
+        GameplayState Gameplay { get; }
+        GameStats Stats { get; }
+        TrendsState Trends { get; }
 
         int GetUniqueId();
         void Register( IIdentifiable state );
@@ -27,6 +34,7 @@ namespace Rendania.Services
         static readonly JsonSerializerSettings JsonSettings = new JsonSerializerSettings
         {
             TypeNameHandling = TypeNameHandling.Auto,
+            ObjectCreationHandling = ObjectCreationHandling.Replace,
             Formatting = Formatting.Indented
         };
 
@@ -34,10 +42,16 @@ namespace Rendania.Services
 
         public bool WasLoaded { get; private set; }
 
-        public EngineState Engine => state.engine;
-        public GameStats Stats => state.stats;
-        public GameObjectivesState GameObjectives => state.gameObjectives;
+        public ActorsState Actors => state.actors;
+        public BuildingsState Buildings => state.buildings;
+        public CalendarState Calendar => state.calendar;
         public ConditionsState Conditions => state.conditions;
+        public EffectsState Effects => state.effects;
+        public EngineState Engine => state.engine;
+        public GameObjectivesState GameObjectives => state.gameObjectives;
+        public GameplayState Gameplay => state.gameplay;
+        public GameStats Stats => state.stats;
+        public TrendsState Trends => state.trends;
 
         static string FilePath => Path.Combine( ProfilesService.GetDefaultFolderPath(), FileName );
 
@@ -51,7 +65,21 @@ namespace Rendania.Services
             return base.OnLoading();
         }
 
-        GameState CreateNewState() => new GameState();
+        /// <summary>
+        /// A new game starts in the first biome at the first difficulty of the settings, on the field
+        /// and with the embark goods picked on the world map; every race of the settings comes along.
+        /// </summary>
+        GameState CreateNewState() => new GameState
+        {
+            conditions = new ConditionsState
+            {
+                biome = Settings.Biomes.First().Name,
+                difficulty = Settings.Difficulties.First().Name,
+                worldMapField = MetaStateService.GameConditions.worldField,
+                embarkGoods = MetaStateService.EmbarkGoods.ToList()
+            },
+            gameplay = new GameplayState { revealedRaces = Settings.Races.ToNamesList() }
+        };
 
         public int GetUniqueId() => ++state.lastId;
 
@@ -61,6 +89,7 @@ namespace Rendania.Services
 
         public UniTask SaveState()
         {
+            TimeScaleService.SaveGameSpeed();
             Directory.CreateDirectory( ProfilesService.GetDefaultFolderPath() );
             File.WriteAllText( FilePath, JsonConvert.SerializeObject( state, JsonSettings ) );
             Log.Info( "[State] Game state saved" );

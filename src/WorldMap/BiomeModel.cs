@@ -7,5 +7,10 @@ namespace Rendania.WorldMap
     public class BiomeModel : SO
     {
         public LocaText displayName;
+        public bool isTutorial;
+        public EffectModel[] earlyEffects;
+        public EffectModel[] effects;
+        public GoodRef[] initialGoods;
+        public BiomeReputationConfig reputation;
     }
 }

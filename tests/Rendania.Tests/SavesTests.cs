@@ -34,17 +34,19 @@ namespace Rendania.Tests
         public void CloudCheckCopiesTheNewerBackups() // J6
         {
             TestHost.Start();
+            var id = Serviceable.StateService.GetUniqueId();
+            Serviceable.StateService.SaveState();
             File.WriteAllText( Path.Combine( DefaultFolder, "Profiles.save" ), "[{ \"lastPickTime\": 10 }]" );
             var backups = Directory.CreateTempSubdirectory( "rendania-backups" ).FullName;
             Directory.CreateDirectory( Path.Combine( backups, "DefaultProfile" ) );
             File.WriteAllText( Path.Combine( backups, "DefaultProfile", "Profiles.save" ), "[{ \"lastPickTime\": 5 }, { \"lastPickTime\": 20 }]" );
-            File.WriteAllText( Path.Combine( backups, "DefaultProfile", "Game.save" ), "{ \"lastId\": 41 }" );
+            File.Move( Path.Combine( DefaultFolder, "Game.save" ), Path.Combine( backups, "DefaultProfile", "Game.save" ) );
             File.WriteAllText( Path.Combine( backups, "Player.log" ), "not synced" );
             Serviceable.Build.backupsPath = backups;
 
             Restart();
             Assert.True( Serviceable.WasLoaded );
-            Assert.Equal( 42, Serviceable.StateService.GetUniqueId() );
+            Assert.Equal( id + 1, Serviceable.StateService.GetUniqueId() );
             Assert.False( File.Exists( Path.Combine( TestHost.DataFolder, "Player.log" ) ) );
         }
 

@@ -19,6 +19,7 @@ namespace Rendania.Model.Configs {
 		/// Water per cyst, 24 by default.
 		/// </summary>
 		public int waterPerCyst = 24;
+		public int tanksCapacity;
 		
 	}
 

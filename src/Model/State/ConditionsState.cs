@@ -11,6 +11,7 @@ namespace Rendania.Model.State
     {
         public string biome;
         public string difficulty;
+        public bool isCustomGame;
         public Vector3Int worldMapField;
         public int embarkPointsUsed;
         public List<Good> embarkGoods = new List<Good>();

@@ -15,6 +15,7 @@ namespace Rendania.Model.State
         public List<TimedGoodsEffectState> goodsToRemove = new List<TimedGoodsEffectState>();
         public List<PaymentState> payments = new List<PaymentState>();
         public List<string> traderAssaultExtraConsequence = new List<string>();
+        public List<string> additionalDeathEffects = new List<string>();
 
         public bool altarActive;
 
@@ -35,10 +36,12 @@ namespace Rendania.Model.State
         public int wildcardPicks;
         public int bonusCorruptionPerRemovedCyst;
         public int bonusSacrificeStacks;
+        public int bonusWaterTanksCapacity;
         public int positiveSeasonalEffectsMinHostilityChange;
         public int negativeSeasonalEffectsMinHostilityChange;
 
         public float globalProductionRateBonus;
+        public float globalExtraProductionChanceBonus;
         public float grassAmountRatio = 1f;
         public float drizzleLength = 1f;
         public float clearanceleLength = 1f;
@@ -111,6 +114,8 @@ namespace Rendania.Model.State
         public List<string> traderAttackPenaltiesLocks = new List<string>();
         public List<string> seasonChangeLocks = new List<string>();
         public List<string> villagersGlobalPerks = new List<string>();
+        public List<string> villagersFoodPerks = new List<string>();
+        public Dictionary<string, List<string>> workplacesPerks = new Dictionary<string, List<string>>();
         public List<string> extraGladesEffects = new List<string>();
         public List<string> lockedEffectsTags = new List<string>();
     }

@@ -6,5 +6,7 @@ namespace Rendania.Model.State
     public class GameObjectivesState
     {
         public bool hasWon;
+        public float reputation;
+        public float reputationPenalty;
     }
 }

@@ -9,9 +9,15 @@ namespace Rendania.Model.State
     {
         public int lastId;
         public EngineState engine = new EngineState();
+        public CalendarState calendar = new CalendarState();
+        public ConditionsState conditions = new ConditionsState();
+        public GameplayState gameplay = new GameplayState();
+        public BuildingsState buildings = new BuildingsState();
+        public ActorsState actors = new ActorsState();
+        public EffectsState effects = new EffectsState();
+        public TrendsState trends = new TrendsState();
         public GameStats stats = new GameStats();
         public GameObjectivesState gameObjectives = new GameObjectivesState();
-        public ConditionsState conditions = new ConditionsState();
         public Dictionary<int, IIdentifiable> registered = new Dictionary<int, IIdentifiable>();
     }
 }

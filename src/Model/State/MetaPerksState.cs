@@ -23,6 +23,7 @@ namespace Rendania.Model.State
         public int bonusTownsVision;
 
         public float bonusEmbarkGoodsAmount;
+        public float constructionSpeedBonusRate;
         public float farmingBonusRate;
         public float fuelConsumptionBonusRate;
         public float globalExtraProductionChanceBonus;

@@ -6,5 +6,7 @@ namespace Rendania.Model.State
     public class RelicState
     {
         public bool investigationFinished;
+        public float bonusWorkingTimeRate;
+        public int decisionIndex;
     }
 }

@@ -8,5 +8,6 @@ namespace Rendania.Model.Trade
         public LocaText displayName;
         public LocaText description;
         public Sprite icon;
+        public int baseMerchandiseAmount;
     }
 }

@@ -1,4 +1,3 @@
-using Rendania.Effects;
 using Rendania.Model;
 
 namespace Rendania.Serivces.StorageOperations

@@ -1,7 +1,8 @@
+using Rendania.Buildings;
 using Rendania.Model;
 using Rendania.Model.State;
 
-namespace Rendania.Buildings
+namespace Rendania
 {
     // A warehouse of the main storage. All warehouses share the main storage's goods, which the first
     // of them keeps.

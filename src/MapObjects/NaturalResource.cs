@@ -1,0 +1,7 @@
+namespace Rendania.MapObjects
+{
+    // A tree or another resource that grows on the map
+    public class NaturalResource : GameMB
+    {
+    }
+}

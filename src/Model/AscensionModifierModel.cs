@@ -1,0 +1,13 @@
+using UnityEngine;
+
+namespace Rendania.Model
+{
+    // An effect that a level of difficulty adds to the game, early or late in its start
+    [CreateAssetMenu( menuName = "Rendania/Ascension Modifier" )]
+    public class AscensionModifierModel : SO
+    {
+        public EffectModel effect;
+        public bool isEarlyEffect;
+        public bool isShown;
+    }
+}

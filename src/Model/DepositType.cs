@@ -1,0 +1,8 @@
+namespace Rendania.Model
+{
+    public enum DepositType
+    {
+        Small,
+        Large
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace Rendania.Model.State
+{
+    [Serializable]
+    public class ResolveEffectState
+    {
+        public int baseResolve;
+    }
+}

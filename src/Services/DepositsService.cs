@@ -1,0 +1,22 @@
+using System;
+using Rendania.MapObjects;
+using UniRx;
+
+namespace Rendania.Services
+{
+    public interface IDepositsService : IService
+    {
+        IObservable<ResourceDeposit> OnDepositRemovalRequested { get; }
+        IObservable<ResourceDeposit> OnChargeUsed { get; }
+    }
+
+    // The deposits of the map, mined charge by charge until they are removed
+    public class DepositsService : GameService, IDepositsService
+    {
+        readonly Subject<ResourceDeposit> onDepositRemovalRequested = new Subject<ResourceDeposit>();
+        readonly Subject<ResourceDeposit> onChargeUsed = new Subject<ResourceDeposit>();
+
+        public IObservable<ResourceDeposit> OnDepositRemovalRequested => onDepositRemovalRequested;
+        public IObservable<ResourceDeposit> OnChargeUsed => onChargeUsed;
+    }
+}

@@ -1,0 +1,14 @@
+using Rendania.Characters.Villagers;
+using Rendania.Model.Effects.Payment;
+using Rendania.Model.State;
+
+namespace Rendania.Services
+{
+    public interface IStatsService : IService
+    {
+        void PaymentAdded( PaymentEffectModel model );
+        void VillagerDied( Villager villager );
+        void TradeRouteStarted();
+        void TradeRouteCollected( RouteState state );
+    }
+}

@@ -1,0 +1,10 @@
+using Rendania.Model;
+
+namespace Rendania.Services
+{
+    public interface IStorageOperationsService : IService
+    {
+        string GetDisplayName( StorageOperation operation );
+        string GetDescription( StorageOperation operation );
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using UniRx;
+
+namespace Rendania.Services
+{
+    public interface ITimeScaleService : IService
+    {
+        ReactiveProperty<float> Scale { get; }
+
+        bool IsPaused();
+        void Lock( object owner, Action playerInputCallback, bool disableLockSound = false );
+        void Release( object owner, bool autoUnpause = true );
+        void SaveGameSpeed();
+    }
+}

@@ -1,0 +1,9 @@
+namespace Rendania.Services
+{
+    public interface ITrendsService : IService
+    {
+        int[] GetGoodTrend( string goodName );
+        int GetGoodAverageAmount( string name, float secPeriod );
+        int GetTrackedAverageAmount( float periodAverageTime );
+    }
+}

@@ -1,0 +1,47 @@
+using System;
+using Cysharp.Threading.Tasks;
+using Rendania.Model;
+using Rendania.Model.State;
+using UniRx;
+
+namespace Rendania.Services
+{
+    public interface IReputationService : IService
+    {
+        IReadOnlyReactiveProperty<float> Reputation { get; }
+        IObservable<Unit> OnReputationPenaltyChanged { get; }
+        IObservable<ReputationChange> OnReputationGained { get; }
+
+        void AddReputation( ReputationChangeSource source, float amount );
+    }
+
+    // The settlement's standing with the crown: the reputation it gains, as the effects raise it
+    public class ReputationService : GameService, IReputationService
+    {
+        readonly ReactiveProperty<float> reputation = new ReactiveProperty<float>();
+        readonly Subject<Unit> onReputationPenaltyChanged = new Subject<Unit>();
+        readonly Subject<ReputationChange> onReputationGained = new Subject<ReputationChange>();
+
+        GameObjectivesState State => StateService.GameObjectives;
+
+        public IReadOnlyReactiveProperty<float> Reputation => reputation;
+        public IObservable<Unit> OnReputationPenaltyChanged => onReputationPenaltyChanged;
+        public IObservable<ReputationChange> OnReputationGained => onReputationGained;
+
+        protected override IService[] GetDependencies() => new IService[] { StateService, EffectsService };
+
+        protected override UniTask OnLoading()
+        {
+            reputation.Value = State.reputation;
+            return base.OnLoading();
+        }
+
+        public void AddReputation( ReputationChangeSource source, float amount )
+        {
+            var change = new ReputationChange { source = source, amount = EffectsService.GetReputationFromSource( source, amount ) };
+            State.reputation += change.amount;
+            reputation.Value = State.reputation;
+            onReputationGained.OnNext( change );
+        }
+    }
+}

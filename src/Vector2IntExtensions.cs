@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Rendania
+{
+    public static class Vector2IntExtensions
+    {
+        /// <summary>
+        /// A field of the map as a point of the world.
+        /// </summary>
+        public static Vector3 ToWorld( this Vector2Int field ) => new Vector3( field.x, 0f, field.y );
+    }
+}

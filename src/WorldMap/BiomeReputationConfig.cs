@@ -1,0 +1,10 @@
+using System;
+
+namespace Rendania.WorldMap
+{
+    [Serializable]
+    public class BiomeReputationConfig
+    {
+        public float baseGracePeriod;
+    }
+}
