@@ -15,6 +15,56 @@ namespace Rendania
             list.Add( value );
         }
 
+        public static TValue GetSafe<TKey, TValue>( this IDictionary<TKey, TValue> dictionary, TKey key ) =>
+            dictionary.TryGetValue( key, out var value ) ? value : default;
+
+        public static void Change<TKey>( this IDictionary<TKey, int> dictionary, TKey key, int amount ) =>
+            dictionary[key] = dictionary.GetSafe( key ) + amount;
+
+        public static void Change<TKey>( this IDictionary<TKey, float> dictionary, TKey key, float amount ) =>
+            dictionary[key] = dictionary.GetSafe( key ) + amount;
+
+        public static IEnumerable<string> SelectNames<T>( this IEnumerable<T> models ) where T : SO => models.Select( m => m.Name );
+
+        public static List<string> ToNamesList<T>( this IEnumerable<T> models ) where T : SO => models.SelectNames().ToList();
+
+        /// <summary>
+        /// Shuffles the list in place and returns it.
+        /// </summary>
+        public static List<T> Shuffle<T>( this List<T> list )
+        {
+            for ( var i = list.Count - 1; i > 0; i-- )
+            {
+                var j = RNG.Int( 0, i + 1 );
+                ( list[i], list[j] ) = ( list[j], list[i] );
+            }
+
+            return list;
+        }
+
+        public static List<T> ShuffleToNew<T>( this IEnumerable<T> source ) => source.ToList().Shuffle();
+
+        /// <summary>
+        /// The state of the id; null when there is none.
+        /// </summary>
+        public static T GetById<T>( this List<T> list, int id ) where T : IIdentifiable => list.Find( s => s.Id == id );
+
+        /// <summary>
+        /// Picked with the chance of its weight among all.
+        /// </summary>
+        public static T GetWeightedRandom<T>( this IEnumerable<Model.IWeightable<T>> source )
+        {
+            var list = source.ToList();
+            var roll = RNG.Int( 0, list.Sum( w => w.Weight ) );
+            foreach ( var weightable in list )
+            {
+                roll -= weightable.Weight;
+                if ( roll < 0 )
+                    return weightable.Value;
+            }
+            return list.Last().Value;
+        }
+
         public static T RandomElement<T>( this IEnumerable<T> source )
         {
             var list = source as IList<T> ?? source.ToList();

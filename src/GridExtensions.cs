@@ -7,8 +7,6 @@ namespace Rendania
     {
         public static Vector2Int ToGrid( this Vector3 position ) => new Vector2Int( Mathf.FloorToInt( position.x ), Mathf.FloorToInt( position.z ) );
 
-        public static Vector3 ToWorld( this Vector2Int field ) => new Vector3( field.x, 0f, field.y );
-
         /// <summary>
         /// The position of the field that holds the position.
         /// </summary>

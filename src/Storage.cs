@@ -1,8 +1,60 @@
+using Rendania.Buildings;
+using Rendania.Model;
+using Rendania.Model.State;
+
 namespace Rendania
 {
-    // The goods kept in one place
-    public abstract class Storage
+    // A warehouse of the main storage. All warehouses share the main storage's goods, which the first
+    // of them keeps.
+    public class Storage : ProductionBuilding, IStorage
     {
-        public abstract int GetAmount( string goodName );
+        public StorageModel model;
+        public StorageState state;
+
+        public override BuildingModel BuildingModel => model;
+        public override BuildingState BuildingState => state;
+        public override ProductionBuildingState ProductionState => state;
+
+        public Building Owner => this;
+        public LockedGoodsCollection Goods => state.goods;
+
+        public override void SetUp( BuildingModel model, BuildingState state )
+        {
+            this.model = (StorageModel)model;
+            this.state = (StorageState)state;
+            base.SetUp( model, state );
+        }
+
+        /// <summary>
+        /// Its haulers serve the buildings within the logistic distance.
+        /// </summary>
+        public bool InDistance( Building building ) => StorageService.InDistance( this, building );
+
+        public int GetAmount( string goodName ) => state.goods.GetAmount( goodName );
+
+        /// <summary>
+        /// What is left above the main storage limit that the player set for the good.
+        /// </summary>
+        public int GetAmountWithLimit( string goodName ) => GetAmount( goodName ) - StoragePrefsService.GetActiveLimit( goodName );
+
+        public bool IsAvailable( Good good ) => GetAmount( good.name ) >= good.amount;
+
+        public bool IsAvailable( string goodName, int amount ) => GetAmount( goodName ) >= amount;
+
+        public bool HasLockedGoodFor( int lockOwnerId ) => state.goods.locked.ContainsKey( lockOwnerId );
+
+        public bool IsSame( IStorage storage ) => storage is Storage;
+
+        public void Store( Good good ) => state.goods.Add( good );
+
+        public void Remove( Good good ) => state.goods.Remove( good );
+
+        public void Lock( int lockOwnerId, Good good ) => state.goods.Lock( lockOwnerId, good );
+
+        public Good PeekLock( int lockOwnerId ) => state.goods.PeekLockedGood( lockOwnerId );
+
+        public void SafeRelease( int lockOwnerId ) => state.goods.SafeRelease( lockOwnerId );
+
+        public Good Take( int lockOwnerId ) => state.goods.Take( lockOwnerId );
     }
 }

@@ -10,8 +10,30 @@ namespace Rendania.Buildings
         [SerializeField] protected LocaText description;
         public Sprite icon;
         public bool hideAsSource;
+        public ProfessionModel profession;
+        public LabelModel displayLabel;
+        public BuildingTagModel[] tags;
+
+        [Header( "Placing" )]
+        public Vector2Int size = Vector2Int.one;
+        public bool movable;
+        public GoodRef movingCost;
+        public bool destroyableByEffects;
+
+        [Header( "Construction" )]
+        public GoodRef[] requiredGoods;
+        public float constructionPerSec;
+
+        [Header( "Work" )]
+        public WorkplaceModel[] workplaces;
+        public int storageCapacity;
 
         public string Description => description.Text;
+        public ProfessionModel Profession => profession;
+        public bool RequiresConstruction => constructionPerSec > 0f;
+        public int WorkplacesCount => workplaces.Length;
+
+        public bool HasMovingCost() => movingCost != null && movingCost.good != null && movingCost.amount > 0;
 
         /// <summary>
         /// The grade of the recipe in which this building makes the good; null where it makes none.

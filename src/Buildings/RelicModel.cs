@@ -1,3 +1,4 @@
+using Rendania.Model;
 using UnityEngine;
 
 namespace Rendania.Buildings
@@ -7,6 +8,11 @@ namespace Rendania.Buildings
     {
         public bool isGladeEvent;
         public DangerLevel dangerLevel;
+        public LabelModel label;
+        public GoodsSet[] requiredGoods;
+        public float workTime;
+        public GoodRef[] rewards;
+        public string workersAnimFlag = "Work";
 
         public bool IsDangerous => dangerLevel != DangerLevel.None;
     }

@@ -7,5 +7,11 @@ namespace Rendania.Model
     public class ProfessionModel : SO
     {
         public LocaText displayName;
+        [SerializeField] int maxCapacity = 1;
+
+        /// <summary>
+        /// How many goods a villager of this profession carries at once.
+        /// </summary>
+        public int MaxCapacity => maxCapacity;
     }
 }

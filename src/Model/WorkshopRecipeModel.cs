@@ -7,5 +7,6 @@ namespace Rendania.Model
     {
         public GoodRef producedGood;
         public GoodsSet[] requiredGoods;
+        public float productionTime;
     }
 }

@@ -1,3 +1,4 @@
+using Rendania.Controller.Generator;
 using Rendania.Model;
 using UnityEngine;
 
@@ -7,5 +8,15 @@ namespace Rendania.WorldMap
     public class BiomeModel : SO
     {
         public LocaText displayName;
+        public bool isTutorial;
+        public EffectModel[] earlyEffects;
+        public EffectModel[] effects;
+        public GoodRef[] initialGoods;
+        public BiomeReputationConfig reputation;
+
+        [Header( "Map" )]
+        public Vector2Int mapSize;
+        public BiomGenerationModel generation;
+        public NaturalResourceModel[] naturalResources;
     }
 }

@@ -1,3 +1,4 @@
+using Rendania.Model;
 using UniRx;
 using UnityEngine;
 using UnityEngine.Assertions;

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading;
 using Cysharp.Threading.Tasks;
 using Rendania.Buildings;
 using Rendania.Model;
@@ -33,6 +34,11 @@ namespace Rendania.Characters.Villagers
         public string Profession => state.profession;
 
         /// <summary>
+        /// Each villager made from a race's prefab starts with a state of its own.
+        /// </summary>
+        void Awake() => state = new VillagerState();
+
+        /// <summary>
         /// A new villager joins the settlement without a profession, as a builder.
         /// </summary>
         public void SetUp()
@@ -40,10 +46,10 @@ namespace Rendania.Characters.Villagers
             state.id = StateService.GetUniqueId();
             state.arrivalTime = GameTime;
             state.lastNeedsFulfillment = GameTime;
-            state.name = GetRandomName();
             state.position = transform.position;
             state.rotation = transform.rotation;
             SetUpModels( Settings.DefaultProfession.Name );
+            state.name = GetRandomName();
             StateService.Actors.villagers.Add( state );
             foreach ( var effect in raceModel.initialEffects )
                 AddEffect( effect );
@@ -130,7 +136,7 @@ namespace Rendania.Characters.Villagers
             state.workId = building == null ? 0 : building.Id;
             state.workplace = workplace;
             if ( building != null )
-                await role.GoTo( building, GetDestroyToken().ToSource() );
+                await role.GoTo( building, CancellationTokenSource.CreateLinkedTokenSource( GetDestroyToken() ) );
             state.inWorkplaceTransition = false;
             role = CreateRole( profession, building, workplace );
         }
@@ -160,10 +166,10 @@ namespace Rendania.Characters.Villagers
                 case WorkshopWorker r: r.ReactToRemovedWorkplace(); break;
                 case Hauler r: r.ReactToRemovedWorkplace(); break;
                 case Clerk r: r.ReactToRemovedInstitution(); break;
-                case CollectorWorker r: r.ReactToRemovedWorkplace(); break;
-                case Geologist r: r.ReactToRemovedWorkplace(); break;
-                case Miner r: r.ReactToRemovedWorkplace(); break;
-                case RainCatcherWorker r: r.ReactToRemovedWorkplace(); break;
+                case CollectorWorker r: r.ReactToRemovedCollector(); break;
+                case Geologist r: r.ReactToRemovedExtractor(); break;
+                case Miner r: r.ReactToRemovedMine(); break;
+                case RainCatcherWorker r: r.ReactToRemovedRainCatcher(); break;
                 case Scout r: r.ReactToRemovedWorkplace(); break;
                 case BlightFighter r: r.ReactToRemovedWorkplace(); break;
             }
@@ -226,6 +232,15 @@ namespace Rendania.Characters.Villagers
 
         #endregion
 
+        /// <summary>
+        /// The villager leaves the settlement for good.
+        /// </summary>
+        public void Leave( string reasonKey )
+        {
+            state.isLeaving = true;
+            Die( VillagerLossType.Leave, reasonKey );
+        }
+
         public void Die( VillagerLossType lossType, string reasonKey )
         {
             if ( !state.isAlive )
@@ -237,6 +252,7 @@ namespace Rendania.Characters.Villagers
             mainRoutine?.Dispose();
             role.Dispose();
             GetHouse()?.Leave( this );
+            StatsService.VillagerDied( this );
             StateService.Actors.villagers.Remove( state );
             VillagersService.Unregister( this );
             Destroy( gameObject );

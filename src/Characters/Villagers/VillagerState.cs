@@ -16,6 +16,7 @@ namespace Rendania.Characters.Villagers
         public int workplace = -1;
         public int house;
         public string lossReason;
+        public VillagerNeedsBrain.NeedPhase needPhase;
         public float lastNeedsFulfillment;
         public VillagerPerksState perks = new VillagerPerksState();
         public Dictionary<string, ResolveEffectState> resolveEffects = new Dictionary<string, ResolveEffectState>();

@@ -9,6 +9,7 @@ namespace Rendania.Model.Needs
         public Sprite icon;
         public LocaText description;
         public LocaText orderDescription;
+        public LocaText missingThought;
 
         public string GetDescription( ResolveEffectModel effect ) => GetText( description.key, effect.GetScalledAmount() );
 

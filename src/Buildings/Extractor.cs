@@ -1,0 +1,28 @@
+using System.Linq;
+using Rendania.Model;
+using Rendania.Model.State;
+
+namespace Rendania.Buildings
+{
+    // A workplace whose workers draw water from the ground into the tanks
+    public class Extractor : RecipesBuilding<ExtractorProductionState>
+    {
+        public ExtractorModel model;
+        public RecipesBuildingState<ExtractorProductionState> state;
+
+        public override BuildingModel BuildingModel => model;
+        public override BuildingState BuildingState => state;
+        protected override RecipesBuildingState<ExtractorProductionState> RecipesState => state;
+
+        public override void SetUp( BuildingModel model, BuildingState state )
+        {
+            this.model = (ExtractorModel)model;
+            this.state = (RecipesBuildingState<ExtractorProductionState>)state;
+            base.SetUp( model, state );
+        }
+
+        protected override WorkshopRecipeModel FindRecipe() => model.recipes.FirstOrDefault();
+
+        protected override WorkshopRecipeModel GetRecipe( string name ) => Find( model.recipes, name );
+    }
+}

@@ -1,0 +1,20 @@
+using Rendania.Model.State;
+
+namespace Rendania.Buildings
+{
+    // A field of a farm, one field of the map in size
+    public class Farmfield : Building
+    {
+        public FarmfieldModel model;
+        public FarmfieldState state;
+
+        public override BuildingModel BuildingModel => model;
+        public override BuildingState BuildingState => state;
+
+        public override void SetUp( BuildingModel model, BuildingState state )
+        {
+            this.model = (FarmfieldModel)model;
+            this.state = (FarmfieldState)state;
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using System.Linq;
+using Rendania.Model;
+using Rendania.Model.State;
+
+namespace Rendania.Buildings
+{
+    // A workplace that makes goods from ingredients
+    public class Workshop : IngredientsBuilding<WorkshopProductionState>
+    {
+        public WorkshopModel model;
+        public WorkshopState state;
+
+        public override BuildingModel BuildingModel => model;
+        public override BuildingState BuildingState => state;
+        protected override RecipesBuildingState<WorkshopProductionState> RecipesState => state;
+        protected override GoodsCollection Ingredients => state.ingredientsStorage;
+        protected override IEnumerable<WorkshopRecipeState> RecipeStates => state.recipes;
+        protected override bool HasProductionStorage => true;
+
+        public override void SetUp( BuildingModel model, BuildingState state )
+        {
+            this.model = (WorkshopModel)model;
+            this.state = (WorkshopState)state;
+            if ( this.state.recipes.Count == 0 )
+                this.state.recipes = this.model.recipes.Select( r => new WorkshopRecipeState( r ) ).ToList();
+            base.SetUp( model, state );
+        }
+
+        protected override WorkshopRecipeModel GetRecipe( string name ) => Find( model.recipes, name );
+
+        public WaterModel GetWaterType() => model.water;
+
+        public void SwitchProductionOf( WorkshopRecipeState recipe ) => recipe.active = !recipe.active;
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Rendania.Model.Configs
+{
+    [CreateAssetMenu( menuName = "Rendania/Configs/Newcomers" )]
+    public class NewcomersConfig : SO
+    {
+        public int initialVillagers;
+        public float interval;
+        public int amount;
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+using System.Collections.Generic;
+using Rendania.Buildings;
+
+namespace Rendania.Model.State
+{
+    [Serializable]
+    public class FarmfieldState : BuildingState
+    {
+        public FarmfieldState()
+        {
+        }
+
+        public FarmfieldState( BuildingModel model, int id, int rotation, IEnumerable<Good> cost ) : base( model, id, rotation, cost )
+        {
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using Rendania.Characters.Villagers;
+using Rendania.Model.Effects.Payment;
+using Rendania.Model.State;
+
+namespace Rendania.Services
+{
+    public interface IStatsService : IService
+    {
+        void PaymentAdded( PaymentEffectModel model );
+        void VillagerDied( Villager villager );
+        void GladeDiscovered( Buildings.DangerLevel level );
+        void TradeRouteStarted();
+        void TradeRouteCollected( RouteState state );
+    }
+}
