@@ -48,6 +48,9 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip { get; set; }
+
+        // Nothing is heard.
+        public void PlayOneShot( AudioClip oneShot ) { }
     }
 
     public class AudioClip : Object { }

@@ -1,0 +1,17 @@
+using System;
+using UniRx;
+
+namespace Rendania
+{
+    public static class ObservableExtensions
+    {
+        /// <summary>
+        /// For handlers that don't need the value.
+        /// </summary>
+        public static IDisposable Subscribe<T>( this IObservable<T> source, Action onNext ) => source.Subscribe( _ => onNext() );
+
+        public static void OnNext( this Subject<Unit> subject ) => subject.OnNext( Unit.Default );
+
+        public static IObservable<T> WhereNot<T>( this IObservable<T> source, Func<T, bool> predicate ) => source.Where( value => !predicate( value ) );
+    }
+}

@@ -1,0 +1,79 @@
+using UnityEngine.InputSystem;
+
+namespace Rendania.Services
+{
+    // The game's input actions and their default bindings: the game's own map and the UI's map
+    public class InputConfig
+    {
+        public GameActions Game { get; } = new GameActions();
+        public UIActions UI { get; } = new UIActions();
+
+        public void Enable()
+        {
+            Game.Enable();
+            UI.Enable();
+        }
+
+        public void Disable()
+        {
+            Game.Disable();
+            UI.Disable();
+        }
+
+        public class GameActions : InputActionMap
+        {
+            public InputAction AnyKeyboard { get; }
+            public InputAction Cancel { get; }
+            public InputAction Pause { get; }
+            public InputAction TimeSlower { get; }
+            public InputAction TimeFaster { get; }
+            public InputAction GameSpeed1 { get; }
+            public InputAction GameSpeed2 { get; }
+            public InputAction GameSpeed3 { get; }
+            public InputAction GameSpeed4 { get; }
+            public InputAction InputModifierMore { get; }
+            public InputAction InputModifierAlternative { get; }
+            public InputAction RemovalButton { get; }
+            public InputAction ResetRecipesPopup { get; }
+
+            public GameActions()
+            {
+                AnyKeyboard = AddAction( nameof(AnyKeyboard), "<Keyboard>/anyKey" );
+                Cancel = AddAction( nameof(Cancel), "<Keyboard>/escape" );
+                Pause = AddAction( nameof(Pause), "<Keyboard>/space" );
+                TimeSlower = AddAction( nameof(TimeSlower), "<Keyboard>/minus" );
+                TimeFaster = AddAction( nameof(TimeFaster), "<Keyboard>/equals" );
+                GameSpeed1 = AddAction( nameof(GameSpeed1), "<Keyboard>/1" );
+                GameSpeed2 = AddAction( nameof(GameSpeed2), "<Keyboard>/2" );
+                GameSpeed3 = AddAction( nameof(GameSpeed3), "<Keyboard>/3" );
+                GameSpeed4 = AddAction( nameof(GameSpeed4), "<Keyboard>/4" );
+                InputModifierMore = AddAction( nameof(InputModifierMore), "<Keyboard>/leftShift" );
+                InputModifierAlternative = AddAction( nameof(InputModifierAlternative), "<Keyboard>/leftAlt" );
+                RemovalButton = AddAction( nameof(RemovalButton), "<Keyboard>/delete" );
+                ResetRecipesPopup = AddAction( nameof(ResetRecipesPopup) );
+            }
+        }
+
+        public class UIActions : InputActionMap
+        {
+            public InputAction Click { get; }
+            public InputAction RightClick { get; }
+            public InputAction MiddleClick { get; }
+            public InputAction VirtualStick { get; }
+            public InputAction VirtualLMB { get; }
+            public InputAction VirtualRMB { get; }
+            public InputAction VirtualMMB { get; }
+
+            public UIActions()
+            {
+                Click = AddAction( nameof(Click), "<Mouse>/leftButton" );
+                RightClick = AddAction( nameof(RightClick), "<Mouse>/rightButton" );
+                MiddleClick = AddAction( nameof(MiddleClick), "<Mouse>/middleButton" );
+                VirtualStick = AddAction( nameof(VirtualStick) );
+                VirtualLMB = AddAction( nameof(VirtualLMB) );
+                VirtualRMB = AddAction( nameof(VirtualRMB) );
+                VirtualMMB = AddAction( nameof(VirtualMMB) );
+            }
+        }
+    }
+}

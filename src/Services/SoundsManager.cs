@@ -1,0 +1,27 @@
+using Cysharp.Threading.Tasks;
+using UnityEngine;
+
+namespace Rendania.Services
+{
+    public interface ISoundsManager : IService
+    {
+        void PlayFailedSound();
+    }
+
+    // Plays the interface sounds through one audio source that lives as long as the boot object
+    public class SoundsManager : Service, ISoundsManager
+    {
+        AudioSource source;
+        AudioClip failedSound;
+
+        protected override UniTask OnLoading()
+        {
+            source = new GameObject( "SoundsManager" ).AddComponent<AudioSource>();
+            source.transform.SetParent( Controller.transform );
+            failedSound = Resources.Load<AudioClip>( "Sounds/Failed" );
+            return base.OnLoading();
+        }
+
+        public void PlayFailedSound() => source.PlayOneShot( failedSound );
+    }
+}
