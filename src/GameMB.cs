@@ -1,9 +1,53 @@
+using System;
 using Rendania.Controller;
+using Rendania.Services;
+using UniRx;
 
 namespace Rendania
 {
     public abstract class GameMB : MB
     {
         public static GameController GameController => GameController.Instance;
+        public static GameServices GameServices => Serviceable.GameServices;
+
+        public static IGameBlackboardService GameBlackboardService => Serviceable.GameBlackboardService;
+        public static IHUDService HUDService => Serviceable.HUDService;
+        public static IModeService ModeService => Serviceable.ModeService;
+        public static IReputationService ReputationService => Serviceable.ReputationService;
+
+        protected virtual float SlowUpdateInterval => 0.5f;
+
+        /// <summary>
+        /// Runs at once when the game services have loaded, else once they have.
+        /// </summary>
+        protected void CallWhenGameReady( Action callback ) => GameServices.AddLoadingCallback( callback );
+
+        /// <summary>
+        /// Runs the action every frame while the object is active, from now until it is destroyed.
+        /// </summary>
+        protected void SetUpUpdate( Action action, bool executeImmediately = false )
+        {
+            RXService.EveryUpdate().Subscribe( _ => RunWhenActive( action ) ).AddTo( this );
+            if ( executeImmediately )
+                action();
+        }
+
+        protected void SetUpSlowUpdate( Action action ) =>
+            RXService.Interval( SlowUpdateInterval ).Subscribe( _ => RunWhenActive( action ) ).AddTo( this );
+
+        /// <summary>
+        /// Only debug builds run it.
+        /// </summary>
+        protected void SetUpDebugUpdate( Action action )
+        {
+            if ( IsDebugMode )
+                SetUpUpdate( action );
+        }
+
+        void RunWhenActive( Action action )
+        {
+            if ( isActiveAndEnabled )
+                action();
+        }
     }
 }

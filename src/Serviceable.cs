@@ -21,14 +21,18 @@ namespace Rendania
         /// </summary>
         public static bool IsGameActive => GameController.Instance != null;
 
+        public static IBackableService BackableService => Services.BackableService;
         public static IBlackboardService BlackboardService => Services.BlackboardService;
         public static IClientPrefsService ClientPrefsService => Services.ClientPrefsService;
         public static ICommandLineArgsService CommandLineArgsService => Services.CommandLineArgsService;
         public static IDeviceService DeviceService => Services.DeviceService;
+        public static IInputService InputService => Services.InputService;
         public static IPlatformService PlatformService => Services.PlatformService;
+        public static IPopupsService PopupsService => Services.PopupsService;
         public static IProfilesService ProfilesService => Services.ProfilesService;
         public static IRichTextService RichTextService => Services.RichTextService;
         public static IRXService RXService => Services.RXService;
+        public static ISoundsManager SoundsManager => Services.SoundsManager;
         public static ITextsService TextsService => Services.TextsService;
         public static ITimeService TimeService => Services.TimeService;
         public static IUIService UIService => Services.UIService;
@@ -44,16 +48,22 @@ namespace Rendania
         public static IWorldStateService WorldStateService => Controller.MetaServices.WorldStateService;
 
         public static bool IsIronman => IronmanService.IsIronmanMode;
+        public static bool IsHandheld => PlatformService.IsHandheldDevice();
+        public static InputConfig.GameActions InputConfig => InputService.Config.Game;
 
         public static IBiomeService BiomeService => GameServices.BiomeService;
         public static IBuildingsService BuildingsService => GameServices.BuildingsService;
         public static ICalendarService CalendarService => GameServices.CalendarService;
         public static IEffectsService EffectsService => GameServices.EffectsService;
         public static IFitnessService FitnessService => GameServices.FitnessService;
+        public static IGameBlackboardService GameBlackboardService => GameServices.GameBlackboardService;
         public static IGameContentService GameContentService => GameServices.GameContentService;
+        public static IHUDService HUDService => GameServices.HUDService;
+        public static IModeService ModeService => GameServices.ModeService;
         public static IOrdersService OrdersService => GameServices.OrdersService;
         public static IPerksService PerksService => GameServices.PerksService;
         public static IRacesService RacesService => GameServices.RacesService;
+        public static IReputationService ReputationService => GameServices.ReputationService;
         public static IStateService StateService => GameServices.StateService;
         public static IStorageService StorageService => GameServices.StorageService;
         public static ITooltipsService TooltipsService => GameServices.TooltipsService;

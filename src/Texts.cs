@@ -14,6 +14,21 @@ namespace Rendania
         public const string Quarter2 = "Season_Quarter2";
         public const string Quarter3 = "Season_Quarter3";
         public const string Quarter4 = "Season_Quarter4";
+        public const string None = "GameUI_None";
+        public const string Other = "GameUI_Other";
+        public const string KeyBindingActionPrefix = "KeyBinding_Action_";
+
+        public static class MainInputTexts
+        {
+            public const string LMB = "MainInput_LMB";
+            public const string RMB = "MainInput_RMB";
+            public const string MMB = "MainInput_MMB";
+        }
+
+        public static class Effects
+        {
+            public const string PerMinute = "Effect_PerMinute";
+        }
 
         public static class Content
         {

@@ -13,6 +13,7 @@ namespace Rendania.Services
 
         public bool Loaded { get; private set; }
 
+        public IBackableService BackableService { get; private set; }
         public IBlackboardService BlackboardService { get; private set; }
         public IClientPrefsService ClientPrefsService { get; private set; }
         public ICommandLineArgsService CommandLineArgsService { get; private set; }
@@ -20,10 +21,13 @@ namespace Rendania.Services
         public IDeviceService DeviceService { get; private set; }
         public IExperimentalLogsService ExperimentalLogsService { get; private set; }
         public IImageService ImageService { get; private set; }
+        public IInputService InputService { get; private set; }
         public IPlatformService PlatformService { get; private set; }
+        public IPopupsService PopupsService { get; private set; }
         public IProfilesService ProfilesService { get; private set; }
         public IRichTextService RichTextService { get; private set; }
         public IRXService RXService { get; private set; }
+        public ISoundsManager SoundsManager { get; private set; }
         public ITextsService TextsService { get; private set; }
         public ITimeService TimeService { get; private set; }
         public IUIService UIService { get; private set; }
@@ -42,6 +46,10 @@ namespace Rendania.Services
             RichTextService = Add( new RichTextService() );
             DeviceService = Add( new DeviceService() );
             UIService = Add( new UIService() );
+            InputService = Add( new InputService() );
+            SoundsManager = Add( new SoundsManager() );
+            BackableService = Add( new BackableService() );
+            PopupsService = Add( new PopupsService() );
             ImageService = Add( new ImageService() );
             CorsairService = Add( new CorsairService() );
         }

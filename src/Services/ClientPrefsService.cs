@@ -11,6 +11,10 @@ namespace Rendania.Services
     public interface IClientPrefsService : IService
     {
         ReactiveProperty<string> Language { get; }
+        ReactiveProperty<int> PickMouseButton { get; }
+        ReactiveProperty<int> CancelMouseButton { get; }
+        ReactiveProperty<int> CameraMovementMouseButton { get; }
+        ReactiveProperty<int> CameraRotationMouseButton { get; }
     }
 
     // Player's preferences on this machine, saved on every change
@@ -19,6 +23,10 @@ namespace Rendania.Services
         const string FileName = "ClientPrefs.json";
 
         public ReactiveProperty<string> Language { get; } = new ReactiveProperty<string>();
+        public ReactiveProperty<int> PickMouseButton { get; } = new ReactiveProperty<int>( 0 );
+        public ReactiveProperty<int> CancelMouseButton { get; } = new ReactiveProperty<int>( 1 );
+        public ReactiveProperty<int> CameraMovementMouseButton { get; } = new ReactiveProperty<int>( 1 );
+        public ReactiveProperty<int> CameraRotationMouseButton { get; } = new ReactiveProperty<int>( 2 );
 
         JObject prefs;
 
@@ -28,6 +36,10 @@ namespace Rendania.Services
         {
             prefs = File.Exists( FilePath ) ? JObject.Parse( File.ReadAllText( FilePath ) ) : new JObject();
             Bind( nameof(Language), Language );
+            Bind( nameof(PickMouseButton), PickMouseButton );
+            Bind( nameof(CancelMouseButton), CancelMouseButton );
+            Bind( nameof(CameraMovementMouseButton), CameraMovementMouseButton );
+            Bind( nameof(CameraRotationMouseButton), CameraRotationMouseButton );
             return UniTask.CompletedTask;
         }
 

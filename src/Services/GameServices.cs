@@ -17,10 +17,14 @@ namespace Rendania.Services
         public ICalendarService CalendarService { get; private set; }
         public IEffectsService EffectsService { get; private set; }
         public IFitnessService FitnessService { get; private set; }
+        public IGameBlackboardService GameBlackboardService { get; private set; }
         public IGameContentService GameContentService { get; private set; }
+        public IHUDService HUDService { get; private set; }
+        public IModeService ModeService { get; private set; }
         public IOrdersService OrdersService { get; private set; }
         public IPerksService PerksService { get; private set; }
         public IRacesService RacesService { get; private set; }
+        public IReputationService ReputationService { get; private set; }
         public IStateService StateService { get; private set; }
         public IStorageService StorageService { get; private set; }
         public ITooltipsService TooltipsService { get; private set; }
@@ -33,6 +37,10 @@ namespace Rendania.Services
             BiomeService = Add( new BiomeService() );
             StateService = Add( new StateService() );
             TooltipsService = Add( new TooltipsService() );
+            GameBlackboardService = Add( new GameBlackboardService() );
+            ReputationService = Add( new ReputationService() );
+            HUDService = Add( new HUDService() );
+            ModeService = Add( new ModeService() );
         }
 
         T Add<T>( T service ) where T : IService

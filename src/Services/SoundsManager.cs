@@ -1,4 +1,5 @@
 using Cysharp.Threading.Tasks;
+using Rendania.Model.Sound;
 using UnityEngine;
 
 namespace Rendania.Services
@@ -6,6 +7,7 @@ namespace Rendania.Services
     public interface ISoundsManager : IService
     {
         void PlayFailedSound();
+        void PlaySoundEffect( SoundModel sound );
     }
 
     // Plays the interface sounds through one audio source that lives as long as the boot object
@@ -23,5 +25,14 @@ namespace Rendania.Services
         }
 
         public void PlayFailedSound() => source.PlayOneShot( failedSound );
+
+        /// <summary>
+        /// A missing sound plays nothing.
+        /// </summary>
+        public void PlaySoundEffect( SoundModel sound )
+        {
+            if ( sound != null )
+                source.PlayOneShot( sound.clip );
+        }
     }
 }

@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Rendania
+{
+    public static class ComponentExtensions
+    {
+        public static void SetActive( this Component component, bool value ) => component.gameObject.SetActive( value );
+
+        public static void SetParentActive( this Component component, bool value ) => component.transform.parent.gameObject.SetActive( value );
+
+        public static RectTransform GetRectTransform( this GameObject go ) => (RectTransform)go.transform;
+
+        public static RectTransform GetRectTransform( this Component component ) => (RectTransform)component.transform;
+
+        /// <summary>
+        /// The pooled element at the index, shown; missing ones are clones of the first, beside it.
+        /// </summary>
+        public static T GetOrCreate<T>( this List<T> pool, int index ) where T : Object
+        {
+            while ( pool.Count <= index )
+                pool.Add( Object.Instantiate( pool[ 0 ], GameObjectOf( pool[ 0 ] ).transform.parent ) );
+
+            GameObjectOf( pool[ index ] ).SetActive( true );
+            return pool[ index ];
+        }
+
+        public static void HideRest<T>( this List<T> pool, int from ) where T : Object
+        {
+            for ( var i = from; i < pool.Count; i++ )
+                GameObjectOf( pool[ i ] ).SetActive( false );
+        }
+
+        static GameObject GameObjectOf( Object o ) => o as GameObject ?? ( (Component)o ).gameObject;
+    }
+}

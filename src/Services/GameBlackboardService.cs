@@ -1,0 +1,69 @@
+using Rendania.Buildings;
+using System;
+using Rendania.Model;
+using Rendania.Model.Orders;
+using UniRx;
+
+namespace Rendania.Services
+{
+    public interface IGameBlackboardService : IService
+    {
+        Subject<string> OnGoodDiscovered { get; }
+        Subject<Unit> OnTrendsUpdated { get; }
+        Subject<bool> OrdersPopupRequested { get; }
+        Subject<bool> OnTraderBlocked { get; }
+        Subject<bool> OnRoutesBlocked { get; }
+        Subject<bool> OnOrdersBlocked { get; }
+        Subject<bool> OnLeavingBlocked { get; }
+        Subject<bool> OnReputationFromResolveBlocked { get; }
+        Subject<bool> OnFavoringBlocked { get; }
+        Subject<bool> OnConsumptionControlBlocked { get; }
+        Subject<ProfessionModel> WorkerAssigned { get; }
+        Subject<ProfessionModel> WorkerUnassigned { get; }
+        Subject<Relic> OnRelicResolved { get; }
+        Subject<Workshop> OnWaterUsed { get; }
+        Subject<Building> BuildingMoveFinished { get; }
+        Subject<Building> BuildingFinished { get; }
+        Subject<Hearth> OnHubLeveledUp { get; }
+        Subject<Unit> OnBlightCystSpawned { get; }
+        Subject<Unit> OnBlightCystRemoved { get; }
+        Subject<Unit> OnBlightCystBurned { get; }
+        Subject<Unit> OnHearthCorrupted { get; }
+        Subject<OrderState> OnExternalOrderStarted { get; }
+        Subject<Unit> TradeRoutesPopupClosed { get; }
+        Subject<Unit> BuildingsCategoryShown { get; }
+        Subject<Type> PreviewPanelOpened { get; }
+        Subject<Type> PreviewPanelClosed { get; }
+    }
+
+    // The game's events, for anyone in the game scene to raise and hear
+    public class GameBlackboardService : GameService, IGameBlackboardService
+    {
+        public Subject<string> OnGoodDiscovered { get; } = new Subject<string>();
+        public Subject<Unit> OnTrendsUpdated { get; } = new Subject<Unit>();
+        public Subject<bool> OrdersPopupRequested { get; } = new Subject<bool>();
+        public Subject<bool> OnTraderBlocked { get; } = new Subject<bool>();
+        public Subject<bool> OnRoutesBlocked { get; } = new Subject<bool>();
+        public Subject<bool> OnOrdersBlocked { get; } = new Subject<bool>();
+        public Subject<bool> OnLeavingBlocked { get; } = new Subject<bool>();
+        public Subject<bool> OnReputationFromResolveBlocked { get; } = new Subject<bool>();
+        public Subject<bool> OnFavoringBlocked { get; } = new Subject<bool>();
+        public Subject<bool> OnConsumptionControlBlocked { get; } = new Subject<bool>();
+        public Subject<ProfessionModel> WorkerAssigned { get; } = new Subject<ProfessionModel>();
+        public Subject<ProfessionModel> WorkerUnassigned { get; } = new Subject<ProfessionModel>();
+        public Subject<Relic> OnRelicResolved { get; } = new Subject<Relic>();
+        public Subject<Workshop> OnWaterUsed { get; } = new Subject<Workshop>();
+        public Subject<Building> BuildingMoveFinished { get; } = new Subject<Building>();
+        public Subject<Building> BuildingFinished { get; } = new Subject<Building>();
+        public Subject<Hearth> OnHubLeveledUp { get; } = new Subject<Hearth>();
+        public Subject<Unit> OnBlightCystSpawned { get; } = new Subject<Unit>();
+        public Subject<Unit> OnBlightCystRemoved { get; } = new Subject<Unit>();
+        public Subject<Unit> OnBlightCystBurned { get; } = new Subject<Unit>();
+        public Subject<Unit> OnHearthCorrupted { get; } = new Subject<Unit>();
+        public Subject<OrderState> OnExternalOrderStarted { get; } = new Subject<OrderState>();
+        public Subject<Unit> TradeRoutesPopupClosed { get; } = new Subject<Unit>();
+        public Subject<Unit> BuildingsCategoryShown { get; } = new Subject<Unit>();
+        public Subject<Type> PreviewPanelOpened { get; } = new Subject<Type>();
+        public Subject<Type> PreviewPanelClosed { get; } = new Subject<Type>();
+    }
+}

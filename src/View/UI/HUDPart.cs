@@ -1,0 +1,7 @@
+namespace Rendania.View.UI
+{
+    public enum HUDPart
+    {
+        LowerRight
+    }
+}

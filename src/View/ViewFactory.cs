@@ -1,0 +1,112 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Rendania.View
+{
+    // Makes views in code, as the engine's scenes and prefabs hold them: a view's object gets its component,
+    // whose editor set-up (Reset, EditorSetUp) then makes and wires the children its paths name. Art stays blank.
+    public static class ViewFactory
+    {
+        static readonly Dictionary<Type, Type> concreteTypes = new Dictionary<Type, Type>
+        {
+            { typeof(TMP_Text), typeof(TextMeshProUGUI) },
+            { typeof(Graphic), typeof(Image) },
+            { typeof(MaskableGraphic), typeof(Image) },
+            { typeof(Selectable), typeof(Button) },
+            { typeof(LayoutGroup), typeof(VerticalLayoutGroup) }
+        };
+
+        static GameObject workshop;
+
+        /// <summary>
+        /// The view is set up under an inactive object, so that it wakes only once it stands under its parent.
+        /// </summary>
+        public static T Create<T>( Transform parent ) where T : Component
+        {
+            if ( workshop == null )
+            {
+                workshop = new GameObject( "ViewFactory" );
+                workshop.SetActive( false );
+            }
+
+            var go = new GameObject( typeof(T).Name );
+            go.transform.SetParent( workshop.transform, false );
+            var view = (T)Add( go, typeof(T) );
+            go.transform.SetParent( parent, false );
+            return view;
+        }
+
+        internal static T Ensure<T>( Transform owner, string childPath, int parentLevel ) where T : UnityEngine.Object
+        {
+            var target = Child( owner, childPath, parentLevel );
+            if ( typeof(T) == typeof(GameObject) )
+                return target.gameObject as T;
+
+            return target.GetComponent( typeof(T) ) as T ?? Add( target.gameObject, typeof(T) ) as T;
+        }
+
+        internal static List<T> EnsureAll<T>( Transform owner, string childPath, int parentLevel ) where T : Component
+        {
+            var target = Child( owner, childPath, parentLevel );
+            var found = target.GetComponentsInChildren<T>( true ).ToList();
+            if ( found.Count == 0 && Add( new GameObject( typeof(T).Name ), typeof(T) ) is T first )
+            {
+                first.transform.SetParent( target, false );
+                found.Add( first );
+            }
+            return found;
+        }
+
+        /// <summary>
+        /// The child at the path ("Content/Header"), made where it is missing.
+        /// </summary>
+        static Transform Child( Transform owner, string childPath, int parentLevel )
+        {
+            var current = owner;
+            for ( var i = 0; i < parentLevel && current.parent != null; i++ )
+                current = current.parent;
+            if ( string.IsNullOrEmpty( childPath ) )
+                return current;
+
+            foreach ( var part in childPath.Split( '/' ) )
+            {
+                var next = current.Find( part );
+                if ( next == null )
+                {
+                    next = new GameObject( part ).transform;
+                    next.SetParent( current, false );
+                }
+                current = next;
+            }
+            return current;
+        }
+
+        static Component Add( GameObject go, Type type )
+        {
+            if ( type.IsAbstract && !concreteTypes.TryGetValue( type, out type ) )
+                return null;
+
+            var component = go.AddComponent( type );
+            Run( component, "Reset" );
+            Run( component, "EditorSetUp" );
+            return component;
+        }
+
+        static void Run( Component component, string message )
+        {
+            for ( var type = component.GetType(); type != null && type != typeof(MonoBehaviour); type = type.BaseType )
+            {
+                var method = type.GetMethod( message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null );
+                if ( method == null ) continue;
+
+                method.Invoke( component, null );
+                return;
+            }
+        }
+    }
+}
