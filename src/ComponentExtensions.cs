@@ -1,5 +1,8 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
 
 namespace Rendania
 {
@@ -8,6 +11,10 @@ namespace Rendania
         public static void SetActive( this Component component, bool value ) => component.gameObject.SetActive( value );
 
         public static void SetParentActive( this Component component, bool value ) => component.transform.parent.gameObject.SetActive( value );
+
+        public static void AddCallback( this Button button, Action callback ) => button.onClick.AddListener( () => callback() );
+
+        public static void SetWidth( this RectTransform rect, float width ) => rect.sizeDelta = new Vector2( width, rect.sizeDelta.y );
 
         public static RectTransform GetRectTransform( this GameObject go ) => (RectTransform)go.transform;
 

@@ -10,10 +10,17 @@ namespace Rendania
         public static GameController GameController => GameController.Instance;
         public static GameServices GameServices => Serviceable.GameServices;
 
+        public static IBuildingsService BuildingsService => Serviceable.BuildingsService;
         public static IGameBlackboardService GameBlackboardService => Serviceable.GameBlackboardService;
         public static IHUDService HUDService => Serviceable.HUDService;
         public static IModeService ModeService => Serviceable.ModeService;
         public static IReputationService ReputationService => Serviceable.ReputationService;
+        public static IStateService StateService => Serviceable.StateService;
+        public static IStatsService StatsService => Serviceable.StatsService;
+        public static IStoragePrefsService StoragePrefsService => Serviceable.StoragePrefsService;
+        public static IVillagersService VillagersService => Serviceable.VillagersService;
+
+        public static float GameTime => Serviceable.GameTime;
 
         protected virtual float SlowUpdateInterval => 0.5f;
 

@@ -3,6 +3,7 @@ using Rendania.Controller;
 using Rendania.Model;
 using Rendania.Model.Configs;
 using Rendania.Services;
+using Rendania.WorldMap;
 
 namespace Rendania
 {
@@ -45,6 +46,7 @@ namespace Rendania
         public static IMetaPerksService MetaPerksService => Controller.MetaServices.MetaPerksService;
         public static IMetaStateService MetaStateService => Controller.MetaServices.MetaStateService;
         public static IStaticRecipesService StaticRecipesService => Controller.MetaServices.StaticRecipesService;
+        public static ITutorialService TutorialService => Controller.MetaServices.TutorialService;
         public static IWorldStateService WorldStateService => Controller.MetaServices.WorldStateService;
 
         public static bool IsIronman => IronmanService.IsIronmanMode;
@@ -54,22 +56,38 @@ namespace Rendania
         public static IBiomeService BiomeService => GameServices.BiomeService;
         public static IBuildingsService BuildingsService => GameServices.BuildingsService;
         public static ICalendarService CalendarService => GameServices.CalendarService;
+        public static IConditionsService ConditionsService => GameServices.ConditionsService;
+        public static ICornerstonesService CornerstonesService => GameServices.CornerstonesService;
+        public static IDepositsService DepositsService => GameServices.DepositsService;
         public static IEffectsService EffectsService => GameServices.EffectsService;
         public static IFitnessService FitnessService => GameServices.FitnessService;
+        public static IGameInputService GameInputService => GameServices.GameInputService;
         public static IGameBlackboardService GameBlackboardService => GameServices.GameBlackboardService;
         public static IGameContentService GameContentService => GameServices.GameContentService;
+        public static IGameTimeService GameTimeService => GameServices.GameTimeService;
         public static IHUDService HUDService => GameServices.HUDService;
+        public static IMapGenerationService MapGenerationService => GameServices.MapGenerationService;
         public static IModeService ModeService => GameServices.ModeService;
         public static IOrdersService OrdersService => GameServices.OrdersService;
+        public static IPaymentsService PaymentsService => GameServices.PaymentsService;
         public static IPerksService PerksService => GameServices.PerksService;
         public static IRacesService RacesService => GameServices.RacesService;
+        public static IResourcesService ResourcesService => GameServices.ResourcesService;
+        public static IRainpunkService RainpunkService => GameServices.RainpunkService;
         public static IReputationService ReputationService => GameServices.ReputationService;
         public static IStateService StateService => GameServices.StateService;
+        public static IStatsService StatsService => GameServices.StatsService;
+        public static IStorageLimitsService StorageLimitsService => GameServices.StorageLimitsService;
+        public static IStorageOperationsService StorageOperationsService => GameServices.StorageOperationsService;
+        public static IStoragePrefsService StoragePrefsService => GameServices.StoragePrefsService;
         public static IStorageService StorageService => GameServices.StorageService;
+        public static ITimeScaleService TimeScaleService => GameServices.TimeScaleService;
         public static ITooltipsService TooltipsService => GameServices.TooltipsService;
         public static ITradeRoutesService TradeRoutesService => GameServices.TradeRoutesService;
         public static ITradeService TradeService => GameServices.TradeService;
+        public static ITrendsService TrendsService => GameServices.TrendsService;
         public static IVillagersService VillagersService => GameServices.VillagersService;
+        public static IWorkplacesService WorkplacesService => GameServices.WorkplacesService;
 
         public static string GetText( string key ) => TextsGatekeeper.GetText( key );
 
@@ -91,6 +109,8 @@ namespace Rendania
             }
         }
 
+        public static BiomeModel Biome => BiomeService.CurrentBiome;
+        public static float GameTime => GameTimeService.Time;
         public static bool WasLoaded => StateService.WasLoaded;
         public static bool WasNotLoaded => !WasLoaded;
     }

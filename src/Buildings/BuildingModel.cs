@@ -10,8 +10,12 @@ namespace Rendania.Buildings
         [SerializeField] protected LocaText description;
         public Sprite icon;
         public bool hideAsSource;
+        public ProfessionModel profession;
+        public LabelModel displayLabel;
+        public BuildingCategoryModel category;
 
         public string Description => description.Text;
+        public ProfessionModel Profession => profession;
 
         /// <summary>
         /// The grade of the recipe in which this building makes the good; null where it makes none.

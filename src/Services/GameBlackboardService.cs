@@ -1,5 +1,5 @@
-using Rendania.Buildings;
 using System;
+using Rendania.Buildings;
 using Rendania.Model;
 using Rendania.Model.Orders;
 using UniRx;

@@ -94,8 +94,37 @@ namespace Rendania.View
             var component = go.AddComponent( type );
             Run( component, "Reset" );
             Run( component, "EditorSetUp" );
+            FillEmptyFields( component );
             return component;
         }
+
+        /// <summary>
+        /// What the editor would link and no set-up names: an engine part gets a child named after its field,
+        /// a texture or a material a blank one.
+        /// </summary>
+        static void FillEmptyFields( Component component )
+        {
+            for ( var type = component.GetType(); type != null && type != typeof(MonoBehaviour); type = type.BaseType )
+            {
+                foreach ( var field in type.GetFields( BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly ) )
+                {
+                    if ( field.GetValue( component ) is not null || !( field.IsPublic || field.IsDefined( typeof(SerializeField) ) ) )
+                        continue;
+
+                    var fieldType = field.FieldType;
+                    if ( fieldType == typeof(Texture2D) )
+                        field.SetValue( component, new Texture2D( 1, 1 ) { name = field.Name } );
+                    else if ( fieldType == typeof(Material) )
+                        field.SetValue( component, new Material { name = field.Name } );
+                    else if ( fieldType == typeof(GameObject) || IsEnginePart( fieldType ) )
+                        field.SetValue( component, typeof(ViewFactory).GetMethod( nameof(Ensure), BindingFlags.Static | BindingFlags.NonPublic )
+                            .MakeGenericMethod( fieldType ).Invoke( null, new object[] { component.transform, field.Name, 0 } ) );
+                }
+            }
+        }
+
+        static bool IsEnginePart( Type type ) =>
+            typeof(Component).IsAssignableFrom( type ) && ( type.Namespace?.StartsWith( "UnityEngine" ) == true || type.Namespace == "TMPro" );
 
         static void Run( Component component, string message )
         {
