@@ -6,5 +6,7 @@ namespace Rendania.Services
     {
         string GetDisplayName( StorageOperation operation );
         string GetDescription( StorageOperation operation );
+        bool HasPreview( StorageOperation operation );
+        bool ExecutePreview( StorageOperation operation );
     }
 }

@@ -15,5 +15,6 @@ namespace Rendania.Services
         void Remove( Good good, string ownerModel, int ownerId, StorageOperationType type );
         void Lock( Good good, int lockOwnerId, StorageOperationType type );
         void Release( int lockOwnerId, StorageOperationType type );
+        Good Take( int owner );
     }
 }

@@ -1,0 +1,67 @@
+using System.Linq;
+using Rendania.Model;
+using UnityEngine;
+using Xunit;
+
+namespace Rendania.Tests
+{
+    public class StorageTests
+    {
+        [Fact]
+        public void GoodsAreStoredLockedTakenAndReleasedInTheMainStorage() // J9
+        {
+            TestHost.Start();
+            var storage = Serviceable.StorageService;
+            Assert.Equal( 30, storage.GetAmount( "Wood" ) );
+
+            storage.Store( new Good( "Stone", 5 ), StorageOperationType.Production );
+            storage.Lock( new Good( "Wood", 10 ), 7, StorageOperationType.Construction );
+            Assert.Equal( 20, storage.GetAmount( "Wood" ) );
+            storage.Release( 7, StorageOperationType.Construction );
+            Assert.Equal( 30, storage.GetAmount( "Wood" ) );
+            storage.Lock( new Good( "Wood", 10 ), 7, StorageOperationType.Construction );
+            Assert.Equal( new Good( "Wood", 10 ), storage.Take( 7 ) );
+            Assert.Equal( 20, storage.GetAmount( "Wood" ) );
+            Assert.Equal( 5, storage.GetAmount( "Stone" ) );
+
+            Serviceable.StoragePrefsService.SetLimit( "Wood", 15 );
+            Assert.Equal( 5, storage.Main.GetAmountWithLimit( "Wood" ) );
+        }
+
+        [Fact]
+        public void EachStockChangeIsLoggedWithItsNameAndDescription() // J10
+        {
+            TestHost.Start();
+            var operations = Serviceable.StorageOperationsService;
+            var caravan = Serviceable.StateService.Trends.queuedOperations.Single( o => o.type == StorageOperationType.InitialCaravan );
+            Assert.Equal( ( "Wood", 30 ), ( caravan.good, caravan.amount ) );
+            Assert.Equal( "Initial caravan", operations.GetDisplayName( caravan ) );
+            Assert.Equal( "Goods brought to found the settlement.", operations.GetDescription( caravan ) );
+
+            var main = Serviceable.StorageService.Main;
+            Serviceable.StorageService.Remove( new Good( "Wood", 4 ), main.ModelName, main.Id, StorageOperationType.BuildingGeneric );
+            Serviceable.StorageService.Remove( new Good( "Wood", 2 ), main.ModelName, main.Id, StorageOperationType.BuildingGeneric );
+            var removal = Serviceable.StateService.Trends.queuedOperations.Single( o => o.type == StorageOperationType.BuildingGeneric );
+            Assert.Equal( -6, removal.amount );
+            Assert.Equal( "Main Storage", operations.GetDisplayName( removal ) );
+            Assert.True( operations.ExecutePreview( removal ) );
+            Assert.Same( main, Serviceable.GameInputService.FocusedBuilding.Value );
+        }
+
+        [Fact]
+        public void TrendsKeepTheStockHistoryAsGameTimePasses() // J11
+        {
+            TestHost.Start();
+            EngineLoop.Run( 12, 1f );
+            Serviceable.StorageService.Store( new Good( "Wood", 10 ), StorageOperationType.Production );
+            EngineLoop.Run( 11, 1f );
+
+            var trends = Serviceable.TrendsService;
+            Assert.Equal( 35, trends.GetGoodAverageAmount( "Wood", 20f ) );
+            Assert.Equal( 40, trends.GetGoodAverageAmount( "Wood", 10f ) );
+            Serviceable.StoragePrefsService.Track( new Good( "Wood", 0 ) );
+            Assert.Equal( 35, trends.GetTrackedAverageAmount( 20f ) );
+            Assert.Equal( 2, Serviceable.StateService.Trends.goodsOperations["Wood"].Count );
+        }
+    }
+}
