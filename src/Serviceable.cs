@@ -51,6 +51,7 @@ namespace Rendania
         public static bool IsHandheld => PlatformService.IsHandheldDevice();
         public static InputConfig.GameActions InputConfig => InputService.Config.Game;
 
+        public static IAltarService AltarService => GameServices.AltarService;
         public static IBiomeService BiomeService => GameServices.BiomeService;
         public static IBuildingsService BuildingsService => GameServices.BuildingsService;
         public static ICalendarService CalendarService => GameServices.CalendarService;

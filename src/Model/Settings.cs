@@ -30,6 +30,8 @@ namespace Rendania.Model
         public LogisticConfig logisticConfig;
         public StorageOperationsConfig storageOperationsConfig;
         public MetaCurrencyModel[] metaCurrencies;
+        public AltarConfig altarConfig;
+        public AltarEffectModel[] altarEffects;
 
         /// <summary>
         /// The time between a villager's breaks, before the effects change it.
@@ -95,6 +97,7 @@ namespace Rendania.Model
         public DifficultyModel GetDifficulty( string name ) => Get( difficulties, name );
         public ProfessionModel GetProfessionModel( string name ) => Get( professions, name );
         public VillagerPerkModel GetVillagerPerk( string name ) => Get( villagerPerks, name );
+        public MetaCurrencyModel GetMetaCurrency( string name ) => Get( metaCurrencies, name );
 
         IEnumerable<T> Active<T>( T[] models ) where T : SO => models.Where( m => Lookup( models ).ContainsKey( m.Name ) );
 

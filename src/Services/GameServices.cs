@@ -12,6 +12,7 @@ namespace Rendania.Services
 
         public bool Loaded { get; private set; }
 
+        public IAltarService AltarService { get; private set; }
         public IBiomeService BiomeService { get; private set; }
         public IBuildingsService BuildingsService { get; private set; }
         public ICalendarService CalendarService { get; private set; }
@@ -77,6 +78,7 @@ namespace Rendania.Services
             DepositsService = Add( new DepositsService() );
             CornerstonesService = Add( new CornerstonesService() );
             StatsService = Add( new StatsService() );
+            AltarService = Add( new AltarService() );
             TooltipsService = Add( new TooltipsService() );
         }
 

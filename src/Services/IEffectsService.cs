@@ -8,6 +8,7 @@ namespace Rendania.Services
         int GetResolveFor( ResolveEffectModel model );
         bool AreTradeRoutesBlocked();
         bool IsPauseBlocked();
+        bool IsAltarActive();
         void BlockPause( string owner );
         void RemovePauseBlock( string owner );
         bool IsSeasonChangeBlocked();

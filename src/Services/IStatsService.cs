@@ -1,4 +1,5 @@
 using Rendania.Characters.Villagers;
+using Rendania.Model;
 using Rendania.Model.Effects.Payment;
 using Rendania.Model.State;
 
@@ -7,6 +8,10 @@ namespace Rendania.Services
     public interface IStatsService : IService
     {
         void PaymentAdded( PaymentEffectModel model );
+        void GoodProduced( Good good );
+        int GetProducedAmount( string goodName );
+        int GetProducedCycles( string goodName );
+        void GameFinished( bool hasWon );
         void VillagerDied( Villager villager );
         void TradeRouteStarted();
         void TradeRouteCollected( RouteState state );

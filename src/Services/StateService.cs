@@ -10,6 +10,7 @@ namespace Rendania.Services
     {
         bool WasLoaded { get; }
         ActorsState Actors { get; }
+        AltarChargesState Altar { get; }
         BuildingsState Buildings { get; }
         CalendarState Calendar { get; }
         ConditionsState Conditions { get; }
@@ -43,6 +44,7 @@ namespace Rendania.Services
         public bool WasLoaded { get; private set; }
 
         public ActorsState Actors => state.actors;
+        public AltarChargesState Altar => state.altar;
         public BuildingsState Buildings => state.buildings;
         public CalendarState Calendar => state.calendar;
         public ConditionsState Conditions => state.conditions;

@@ -15,6 +15,7 @@ namespace Rendania.Model.State
         public BuildingsState buildings = new BuildingsState();
         public ActorsState actors = new ActorsState();
         public EffectsState effects = new EffectsState();
+        public AltarChargesState altar = new AltarChargesState();
         public TrendsState trends = new TrendsState();
         public GameStats stats = new GameStats();
         public GameObjectivesState gameObjectives = new GameObjectivesState();
