@@ -12,6 +12,7 @@ namespace Rendania.Services
 
         public bool Loaded { get; private set; }
 
+        public IAltarService AltarService { get; private set; }
         public IBiomeService BiomeService { get; private set; }
         public IBuildingsService BuildingsService { get; private set; }
         public ICalendarService CalendarService { get; private set; }
@@ -79,6 +80,7 @@ namespace Rendania.Services
             DepositsService = Add( new DepositsService() );
             CornerstonesService = Add( new CornerstonesService() );
             StatsService = Add( new StatsService() );
+            AltarService = Add( new AltarService() );
             TooltipsService = Add( new TooltipsService() );
             HUDService = Add( new HUDService() );
             ModeService = Add( new ModeService() );
