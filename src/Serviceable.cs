@@ -61,6 +61,7 @@ namespace Rendania
         public static IEffectsService EffectsService => GameServices.EffectsService;
         public static IFitnessService FitnessService => GameServices.FitnessService;
         public static IGameInputService GameInputService => GameServices.GameInputService;
+        public static IGameSealService GameSealService => GameServices.GameSealService;
         public static IGameBlackboardService GameBlackboardService => GameServices.GameBlackboardService;
         public static IGameContentService GameContentService => GameServices.GameContentService;
         public static IGameTimeService GameTimeService => GameServices.GameTimeService;

@@ -31,6 +31,8 @@ namespace Rendania.Model
         public StorageOperationsConfig storageOperationsConfig;
         public MetaCurrencyModel[] metaCurrencies;
         public AltarConfig altarConfig;
+        public WorldConfig worldConfig;
+        public WorldSealModel[] worldSeals;
         public AltarEffectModel[] altarEffects;
 
         /// <summary>

@@ -8,6 +8,7 @@ namespace Rendania.Services
     {
         Dictionary<int, Building> Buildings { get; }
         Dictionary<int, Storage> Storages { get; }
+        Dictionary<int, Seal> Seals { get; }
         Dictionary<int, Relic> Relics { get; }
         Dictionary<int, Hearth> Hearths { get; }
 
@@ -24,6 +25,7 @@ namespace Rendania.Services
     {
         public Dictionary<int, Building> Buildings { get; } = new Dictionary<int, Building>();
         public Dictionary<int, Storage> Storages { get; } = new Dictionary<int, Storage>();
+        public Dictionary<int, Seal> Seals { get; } = new Dictionary<int, Seal>();
         public Dictionary<int, Relic> Relics { get; } = new Dictionary<int, Relic>();
         public Dictionary<int, Hearth> Hearths { get; } = new Dictionary<int, Hearth>();
 
@@ -45,6 +47,8 @@ namespace Rendania.Services
             Buildings.Add( building.Id, building );
             if ( building is Storage storage )
                 Storages.Add( building.Id, storage );
+            if ( building is Seal seal )
+                Seals.Add( building.Id, seal );
         }
     }
 }

@@ -22,6 +22,7 @@ namespace Rendania.Services
         public IEffectsService EffectsService { get; private set; }
         public IFitnessService FitnessService { get; private set; }
         public IGameInputService GameInputService { get; private set; }
+        public IGameSealService GameSealService { get; private set; }
         public IGameBlackboardService GameBlackboardService { get; private set; }
         public IGameContentService GameContentService { get; private set; }
         public IGameTimeService GameTimeService { get; private set; }
@@ -50,6 +51,8 @@ namespace Rendania.Services
         public void CreateServices()
         {
             StateService = Add( new StateService() );
+            GameSealService = Add( new GameSealService() );
+            OrdersService = Add( new OrdersService() );
             GameTimeService = Add( new GameTimeService() );
             BiomeService = Add( new BiomeService() );
             ConditionsService = Add( new ConditionsService() );

@@ -1,6 +1,7 @@
 using System.Linq;
 using Cysharp.Threading.Tasks;
 using Rendania.Buildings;
+using Rendania.Model.Orders;
 using Rendania.Model.State;
 using UnityEngine;
 
@@ -14,18 +15,27 @@ namespace Rendania.Services
     // is put in the scene
     public class MapGenerationService : GameService, IMapGenerationService
     {
-        protected override IService[] GetDependencies() => new IService[] { StateService, BuildingsService };
+        protected override IService[] GetDependencies() => new IService[] { StateService, BuildingsService, BiomeService };
 
         protected override UniTask OnLoading()
         {
             if ( WasNotLoaded )
                 CreateMainStorage();
+            if ( WasNotLoaded && GameSealService.IsSealedBiome() )
+                CreateSeal( Settings.Buildings.OfType<SealModel>().First() );
 
             foreach ( var state in StateService.Buildings.storages )
             {
                 var storage = Spawn<Storage>( state.model );
                 storage.SetUp( state );
                 BuildingsService.Register( storage );
+            }
+
+            foreach ( var state in StateService.Buildings.seals )
+            {
+                var seal = Spawn<Seal>( state.model );
+                seal.SetUp( state );
+                BuildingsService.Register( seal );
             }
 
             return base.OnLoading();
@@ -35,6 +45,19 @@ namespace Rendania.Services
         {
             id = StateService.GetUniqueId(),
             model = Settings.Buildings.OfType<StorageModel>().First().Name
+        } );
+
+        /// <summary>
+        /// Each kit of the seal offers its orders.
+        /// </summary>
+        void CreateSeal( SealModel model ) => StateService.Buildings.seals.Add( new SealState
+        {
+            id = StateService.GetUniqueId(),
+            model = model.Name,
+            kits = model.kits.Select( kit => new SealKitState
+            {
+                orders = kit.orders.Select( order => new OrderState { id = StateService.GetUniqueId(), model = order.Name } ).ToArray()
+            } ).ToList()
         } );
 
         T Spawn<T>( string name ) where T : Building

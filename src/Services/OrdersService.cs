@@ -1,6 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
+using Cysharp.Threading.Tasks;
+using Rendania.Model;
+using Rendania.Model.Effects;
 using Rendania.Model.Orders;
+using UniRx;
 
 namespace Rendania.Services
 {
@@ -9,13 +13,49 @@ namespace Rendania.Services
         Dictionary<int, OrderState> Orders { get; }
 
         int CountSuccessfullyCompletedOrders();
+        void CompleteExternalOrder( OrderState order, OrderModel model, string ownerModel, StorageOperationType type );
+        void CancelExternalOrder( OrderState order );
     }
 
-    // The orders of the game in progress, by id
+    // The orders of the game in progress, by id: its own and those that buildings such as the seal
+    // start
     public class OrdersService : GameService, IOrdersService
     {
         public Dictionary<int, OrderState> Orders { get; } = new Dictionary<int, OrderState>();
 
+        protected override IService[] GetDependencies() => new IService[] { GameBlackboardService };
+
+        protected override UniTask OnLoading()
+        {
+            GameBlackboardService.OnExternalOrderStarted.Subscribe( StartExternalOrder ).AddTo( destroyDisposables );
+            return base.OnLoading();
+        }
+
         public int CountSuccessfullyCompletedOrders() => Orders.Values.Count( o => o.completed && !o.isFailed );
+
+        void StartExternalOrder( OrderState order )
+        {
+            order.started = true;
+            order.startTime = GameTime;
+            Orders[order.id] = order;
+        }
+
+        /// <summary>
+        /// The objectives of the order's set complete with the owner's goods, then the rewards follow:
+        /// the set's own where it overrides them, else the order's.
+        /// </summary>
+        public void CompleteExternalOrder( OrderState order, OrderModel model, string ownerModel, StorageOperationType type )
+        {
+            var set = model.logicsSets[order.setIndex];
+            foreach ( var logic in set.logics )
+                logic.Complete( order, type, ownerModel );
+
+            order.completed = true;
+            order.completedTime = GameTime;
+            foreach ( var reward in set.overrideRewards ? set.rewards : model.rewards )
+                reward.Apply( EffectContextType.Order, model.Name, order.id );
+        }
+
+        public void CancelExternalOrder( OrderState order ) => Orders.Remove( order.id );
     }
 }

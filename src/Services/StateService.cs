@@ -20,6 +20,7 @@ namespace Rendania.Services
         GameplayState Gameplay { get; }
         GameStats Stats { get; }
         TrendsState Trends { get; }
+        GameWorldState World { get; }
 
         int GetUniqueId();
         void Register( IIdentifiable state );
@@ -54,6 +55,7 @@ namespace Rendania.Services
         public GameplayState Gameplay => state.gameplay;
         public GameStats Stats => state.stats;
         public TrendsState Trends => state.trends;
+        public GameWorldState World => state.world;
 
         static string FilePath => Path.Combine( ProfilesService.GetDefaultFolderPath(), FileName );
 

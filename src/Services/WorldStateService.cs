@@ -1,12 +1,18 @@
 using System.IO;
 using Cysharp.Threading.Tasks;
+using System.Linq;
+using Rendania.Model;
 using Rendania.Model.State;
+using Rendania.Utils;
+using UnityEngine;
 
 namespace Rendania.Services
 {
     public interface IWorldStateService : IService
     {
         CycleState Cycle { get; }
+
+        WorldSealModel GetNearbySeal( Vector3Int field );
 
         void SaveState();
     }
@@ -29,6 +35,11 @@ namespace Rendania.Services
                 : new WorldState();
             return UniTask.CompletedTask;
         }
+
+        /// <summary>
+        /// The seal nearest to the field.
+        /// </summary>
+        public WorldSealModel GetNearbySeal( Vector3Int field ) => Settings.worldSeals.OrderBy( s => s.field.CubicDistanceTo( field ) ).FirstOrDefault();
 
         public void SaveState()
         {

@@ -14,6 +14,7 @@ namespace Rendania.Model.Configs
         public bool deepLogs;
         public bool separateExperimentalApp;
         public string backupsPath;
+        public WorldSealModel debugSeal;
         [SerializeField] bool internalDebug;
 
         public bool InternalDebug => internalDebug;

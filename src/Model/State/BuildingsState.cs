@@ -7,5 +7,6 @@ namespace Rendania.Model.State
     public class BuildingsState
     {
         public List<StorageState> storages = new List<StorageState>();
+        public List<SealState> seals = new List<SealState>();
     }
 }

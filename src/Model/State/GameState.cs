@@ -13,6 +13,7 @@ namespace Rendania.Model.State
         public ConditionsState conditions = new ConditionsState();
         public GameplayState gameplay = new GameplayState();
         public BuildingsState buildings = new BuildingsState();
+        public GameWorldState world = new GameWorldState();
         public ActorsState actors = new ActorsState();
         public EffectsState effects = new EffectsState();
         public AltarChargesState altar = new AltarChargesState();

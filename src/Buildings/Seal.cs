@@ -1,0 +1,23 @@
+using System.Linq;
+using Rendania.Model.State;
+
+namespace Rendania.Buildings
+{
+    // The seal of the sealed biome, completed kit by kit
+    public class Seal : Building
+    {
+        public SealModel model;
+        public SealState state;
+
+        public override BuildingModel BuildingModel => model;
+        public override BuildingState BuildingState => state;
+
+        public void SetUp( SealState state )
+        {
+            this.state = state;
+            model = (SealModel)Settings.GetBuilding( state.model );
+        }
+
+        public SealKitState GetFirstUncompletedKit() => state.kits.First( k => k.completedIndex < 0 );
+    }
+}
