@@ -3,7 +3,8 @@
 // read too. "$type" names a subclass by its type name, "$id"/"$ref" share one object between places, and
 // a "$ref" to no "$id" is a reference to another asset by its Resources path, as the engine's are.
 // Fields left out get the engine's defaults: "" for strings, empty arrays and lists, new [Serializable]
-// objects; references to engine objects stay null.
+// objects; references to engine objects stay null. An asset whose "$type" is a component is a prefab: a game
+// object under an inactive holder, outside the scene until Instantiate clones it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -25,11 +26,33 @@ namespace UnityEngine
             ReferenceResolverProvider = () => new AssetReferences()
         };
 
+        static GameObject prefabs;
+
         public static Object Read( string json, Type type )
         {
+            var named = Newtonsoft.Json.Linq.JObject.Parse( json ).Value<string>( "$type" );
+            var componentType = named == null ? null : new ShortNameBinder().BindToType( null, named );
+            if ( componentType != null && typeof(Component).IsAssignableFrom( componentType ) )
+                return ReadPrefab( json, componentType );
+
             var asset = (Object)JsonConvert.DeserializeObject( json, type, settings );
             FillDefaults( asset );
             return asset;
+        }
+
+        static Component ReadPrefab( string json, Type type )
+        {
+            if ( !prefabs )
+            {
+                prefabs = new GameObject( "Prefabs" );
+                prefabs.SetActive( false );
+            }
+            var prefab = new GameObject();
+            prefab.transform.SetParent( prefabs.transform );
+            var component = prefab.AddComponent( type );
+            JsonConvert.PopulateObject( json, component, settings );
+            FillDefaults( component );
+            return component;
         }
 
         internal static void FillDefaults( object root ) => Fill( root, new HashSet<object>( ReferenceEqualityComparer.Instance ), 0 );

@@ -1,3 +1,4 @@
+using System;
 using Cysharp.Threading.Tasks;
 using Rendania.Buildings;
 using Rendania.Model;
@@ -9,7 +10,7 @@ namespace Rendania.Characters.Villagers
     // A villager of the settlement: its race, its profession and where it works
     public class Villager : Actor
     {
-        public VillagerState state;
+        [NonSerialized] public VillagerState state = new VillagerState();
         public ProfessionModel professionModel;
         public RaceModel raceModel;
         [SerializeField] float baseSpeed = 1f;
@@ -39,11 +40,20 @@ namespace Rendania.Characters.Villagers
             professionModel = Settings.GetProfessionModel( profession );
         }
 
+        /// <summary>
+        /// Leaves the workplace held so far, then takes the new one.
+        /// </summary>
         public UniTask ChangeProfession( string profession, ProductionBuilding building, int workplace, bool manual )
         {
+            if ( HasWorkplace() )
+                ( (ProductionBuilding)GetWorkplace() ).ProductionState.workers[state.workplace] = 0;
+
             SetProfession( profession );
             state.workId = building == null ? 0 : building.Id;
             state.workplace = workplace;
+            if ( building != null )
+                building.ProductionState.workers[workplace] = Id;
+
             return UniTask.CompletedTask;
         }
 
