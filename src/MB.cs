@@ -34,6 +34,7 @@ namespace Rendania
         public static ITextsService TextsService => Serviceable.TextsService;
         public static ITimeService TimeService => Serviceable.TimeService;
 
+        public static ICreditsService CreditsService => Serviceable.CreditsService;
         public static IMetaConditionsService MetaConditionsService => Serviceable.MetaConditionsService;
         public static IMetaPerksService MetaPerksService => Serviceable.MetaPerksService;
         public static IMetaStateService MetaStateService => Serviceable.MetaStateService;

@@ -39,6 +39,7 @@ namespace Rendania
         public static IUIService UIService => Services.UIService;
 
         public static IAnalyticsService AnalyticsService => Controller.MetaServices.AnalyticsService;
+        public static ICreditsService CreditsService => Controller.MetaServices.CreditsService;
         public static IGoalsService GoalsService => Controller.MetaServices.GoalsService;
         public static IIronmanService IronmanService => Controller.MetaServices.IronmanService;
         public static IMetaConditionsService MetaConditionsService => Controller.MetaServices.MetaConditionsService;

@@ -1,9 +1,12 @@
 using System;
 using System.Threading;
 using Cysharp.Threading.Tasks;
+using Rendania.Controller.Meta;
+using Rendania.Intro;
 using Rendania.Model;
 using Rendania.Model.Configs;
 using Rendania.Services;
+using Rendania.View;
 using UniRx;
 using UnityEngine;
 
@@ -17,6 +20,7 @@ namespace Rendania.Controller
         const int WorldMapScene = 2;
         const int GameScene = 3;
         const int CreditsScene = 4;
+        const int IntroScene = 5;
 
         public static MainController Instance { get; private set; }
 
@@ -44,6 +48,7 @@ namespace Rendania.Controller
             MetaServices = new MetaServices();
             MetaServices.CreateServices();
             CreateOverlay();
+            ViewFactory.Create<MetaTimeController>( transform );
             Boot().Forget();
         }
 
@@ -71,12 +76,24 @@ namespace Rendania.Controller
 
         public UniTask LoadWorldMap() => LoadScene( WorldMapScene, "WorldMap" );
 
-        public void LoadCredits() => LoadScene( CreditsScene, "Credits" ).Forget();
+        public void LoadCredits() => LoadCutscene<CreditsController>( CreditsScene, "Credits" ).Forget();
+
+        /// <summary>
+        /// The intro of a new game: it loads the game when it ends or is skipped.
+        /// </summary>
+        public UniTask LoadIntro() => LoadCutscene<IntroController>( IntroScene, "Intro" );
 
         public async UniTask LoadGame()
         {
             await LoadScene( GameScene, "Game" );
             await scene.AddComponent<GameController>().Load();
+        }
+
+        async UniTask LoadCutscene<T>( int index, string name ) where T : MB
+        {
+            await LoadScene( index, name );
+            ViewFactory.Create<T>( scene.transform );
+            ViewFactory.Create<SkipCutscenePanel>( scene.transform );
         }
 
         async UniTask LoadScene( int index, string name )

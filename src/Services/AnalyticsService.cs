@@ -2,6 +2,8 @@ namespace Rendania.Services
 {
     public interface IAnalyticsService : IService
     {
+        AnalyticsFunnel Funnel { get; }
+
         void ForceFlush();
     }
 
@@ -9,6 +11,8 @@ namespace Rendania.Services
     // sends nothing and only says so.
     public class AnalyticsService : MetaService, IAnalyticsService
     {
+        public AnalyticsFunnel Funnel { get; } = new AnalyticsFunnel();
+
         public void ForceFlush() => Log.Info( "[Analytics] Flushed" );
     }
 }

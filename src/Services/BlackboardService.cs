@@ -11,6 +11,7 @@ namespace Rendania.Services
         ReactiveProperty<Camera> OverlayCamera { get; }
         ReactiveProperty<GameObject> MainCanvas { get; }
         ReactiveProperty<Func<UniTask>> PostCreditsSceneSource { get; }
+        Subject<Unit> OnCutsceneSkipRequested { get; }
     }
 
     // App-wide values and events shared between scenes
@@ -20,5 +21,6 @@ namespace Rendania.Services
         public ReactiveProperty<Camera> OverlayCamera { get; } = new ReactiveProperty<Camera>();
         public ReactiveProperty<GameObject> MainCanvas { get; } = new ReactiveProperty<GameObject>();
         public ReactiveProperty<Func<UniTask>> PostCreditsSceneSource { get; } = new ReactiveProperty<Func<UniTask>>();
+        public Subject<Unit> OnCutsceneSkipRequested { get; } = new Subject<Unit>();
     }
 }

@@ -99,8 +99,9 @@ namespace Rendania.View
         }
 
         /// <summary>
-        /// What the editor would link and no set-up names: an engine part gets a child named after its field,
-        /// a texture or a material a blank one.
+        /// As the engine's serializer does, saved texts, lists and plain values start empty. What the editor
+        /// would link and no set-up names: an engine part gets a child named after its field, a texture or a
+        /// material a blank one.
         /// </summary>
         static void FillEmptyFields( Component component )
         {
@@ -112,7 +113,13 @@ namespace Rendania.View
                         continue;
 
                     var fieldType = field.FieldType;
-                    if ( fieldType == typeof(Texture2D) )
+                    if ( fieldType == typeof(string) )
+                        field.SetValue( component, "" );
+                    else if ( fieldType.IsArray )
+                        field.SetValue( component, Array.CreateInstance( fieldType.GetElementType(), 0 ) );
+                    else if ( IsSerializedValue( fieldType ) )
+                        field.SetValue( component, Activator.CreateInstance( fieldType ) );
+                    else if ( fieldType == typeof(Texture2D) )
                         field.SetValue( component, new Texture2D( 1, 1 ) { name = field.Name } );
                     else if ( fieldType == typeof(Material) )
                         field.SetValue( component, new Material { name = field.Name } );
@@ -122,6 +129,10 @@ namespace Rendania.View
                 }
             }
         }
+
+        static bool IsSerializedValue( Type type ) =>
+            !typeof(UnityEngine.Object).IsAssignableFrom( type ) && !type.IsAbstract && type.GetConstructor( Type.EmptyTypes ) != null &&
+            ( type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) || type.IsDefined( typeof(SerializableAttribute), false ) );
 
         static bool IsEnginePart( Type type ) =>
             typeof(Component).IsAssignableFrom( type ) && ( type.Namespace?.StartsWith( "UnityEngine" ) == true || type.Namespace == "TMPro" );

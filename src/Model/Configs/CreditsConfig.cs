@@ -7,5 +7,6 @@ namespace Rendania.Model.Configs
     {
         public WorldSealModel firstCreditsSeal;
         public WorldSealModel lastSeal;
+        public CreditsSection[] sections;
     }
 }

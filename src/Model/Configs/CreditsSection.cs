@@ -1,0 +1,14 @@
+using System;
+using UnityEngine;
+
+namespace Rendania.Model.Configs
+{
+    // A part of the credits: its image, its header and its lines
+    [Serializable]
+    public class CreditsSection
+    {
+        public Sprite image;
+        public string header;
+        public CreditsEntry[] credits;
+    }
+}

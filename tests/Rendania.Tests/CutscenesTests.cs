@@ -1,0 +1,45 @@
+using System.Linq;
+using System.Threading;
+using Cysharp.Threading.Tasks;
+using Rendania.Controller;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+namespace Rendania.Tests
+{
+    public class CutscenesTests
+    {
+        static void HoldCancel()
+        {
+            EngineLoop.Hold( "escape" );
+            EngineLoop.Run( 130 );
+            EngineLoop.Release( "escape" );
+            EngineLoop.Run( 2 );
+        }
+
+        [Fact]
+        public void CreditsRollFromTheMenuTheIntroIsSkippedAndMetaTimeTicks() // J24
+        {
+            var main = TestHost.Start();
+            var stats = Serviceable.MetaStateService.Stats;
+            var played = stats.timeSpentInGame;
+            Thread.Sleep( 50 );
+            EngineLoop.Run( 61 );
+            Assert.True( stats.timeSpentInGame >= played + 0.05 );
+
+            Serviceable.CreditsService.ShowMenuCredits();
+            EngineLoop.Run( 3 );
+            var credits = GameObject.Find( "Credits" );
+            Assert.Contains( "The Rendania team", credits.GetComponentsInChildren<TMP_Text>().Select( t => t.text ) );
+            HoldCancel();
+            Assert.NotNull( GameObject.Find( "Menu" ) );
+
+            main.LoadIntro().Forget();
+            EngineLoop.Run( 3 );
+            Assert.Null( GameController.Instance );
+            HoldCancel();
+            Assert.True( EngineLoop.RunUntil( () => GameController.Instance != null && GameController.Instance.GameServices.Loaded, 60 ) );
+        }
+    }
+}
