@@ -3,7 +3,7 @@ using UniRx;
 
 namespace Rendania
 {
-    public abstract class GameService : Service
+    public abstract class GameService : Service, IGameService
     {
         /// <summary>
         /// Calls back every interval, for as long as the service lives.

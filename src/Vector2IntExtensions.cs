@@ -8,5 +8,10 @@ namespace Rendania
         /// A field of the map as a point of the world.
         /// </summary>
         public static Vector3 ToWorld( this Vector2Int field ) => new Vector3( field.x, 0f, field.y );
+
+        /// <summary>
+        /// A random number of the range from x to y, both included.
+        /// </summary>
+        public static int Random( this Vector2Int range ) => RNG.Int( range.x, range.y + 1 );
     }
 }

@@ -1,4 +1,5 @@
 using Rendania.Model.State;
+using UniRx;
 using UnityEngine;
 
 namespace Rendania.Buildings
@@ -15,5 +16,17 @@ namespace Rendania.Buildings
 
         public virtual bool HasUpgrades => false;
         public virtual UpgradableBuildingState UpgradableState => null;
+
+        public ReactiveProperty<bool> IsRemoved { get; } = new ReactiveProperty<bool>();
+
+        /// <summary>
+        /// The building leaves the game, and its state the save; the animation is the engine's.
+        /// </summary>
+        public void Remove( bool animated )
+        {
+            IsRemoved.Value = true;
+            BuildingsService.Unregister( this );
+            Destroy( gameObject );
+        }
     }
 }

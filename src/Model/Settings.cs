@@ -7,6 +7,7 @@ using Rendania.Model.Goals;
 using Rendania.Model.Meta;
 using Rendania.Model.Trade;
 using Rendania.WorldMap;
+using Rendania.WorldMap.Model;
 using UnityEngine;
 
 namespace Rendania.Model
@@ -32,6 +33,8 @@ namespace Rendania.Model
         public MetaCurrencyModel[] metaCurrencies;
         public AltarConfig altarConfig;
         public WorldConfig worldConfig;
+        public TradeRoutesConfig tradeRoutesConfig;
+        public GoodModel tradeCurrency;
         public WorldSealModel[] worldSeals;
         public AltarEffectModel[] altarEffects;
 
@@ -65,6 +68,7 @@ namespace Rendania.Model
         [SerializeField] ProfessionModel[] professions;
         [SerializeField] ProfessionModel defaultProfession;
         [SerializeField] VillagerPerkModel[] villagerPerks;
+        [SerializeField] FactionModel[] factions;
 
         // Name lookups over the active models of each list, made at first use
         readonly Dictionary<SO[], Dictionary<string, SO>> lookups = new Dictionary<SO[], Dictionary<string, SO>>();
@@ -98,6 +102,8 @@ namespace Rendania.Model
         public BiomeModel GetBiome( string name ) => Get( biomes, name );
         public DifficultyModel GetDifficulty( string name ) => Get( difficulties, name );
         public ProfessionModel GetProfessionModel( string name ) => Get( professions, name );
+        public TraderModel GetTrader( string name ) => Get( traders, name );
+        public FactionModel GetFaction( string name ) => Get( factions, name );
         public VillagerPerkModel GetVillagerPerk( string name ) => Get( villagerPerks, name );
         public MetaCurrencyModel GetMetaCurrency( string name ) => Get( metaCurrencies, name );
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Rendania.Buildings;
+using Rendania.Model.State;
 
 namespace Rendania.Services
 {
@@ -18,6 +19,7 @@ namespace Rendania.Services
         Building GetBuilding( int id );
         Storage GetStorage( int id );
         void Register( Building building );
+        void Unregister( Building building );
     }
 
     // The buildings standing in the game, by id and by kind
@@ -49,6 +51,15 @@ namespace Rendania.Services
                 Storages.Add( building.Id, storage );
             if ( building is Seal seal )
                 Seals.Add( building.Id, seal );
+        }
+
+        public void Unregister( Building building )
+        {
+            Buildings.Remove( building.Id );
+            Storages.Remove( building.Id );
+            Seals.Remove( building.Id );
+            StateService.Buildings.storages.Remove( building.BuildingState as StorageState );
+            StateService.Buildings.seals.Remove( building.BuildingState as SealState );
         }
     }
 }

@@ -82,6 +82,8 @@ namespace Rendania.Services
             CornerstonesService = Add( new CornerstonesService() );
             StatsService = Add( new StatsService() );
             AltarService = Add( new AltarService() );
+            TradeService = Add( new TradeService() );
+            TradeRoutesService = Add( new TradeRoutesService() );
             TooltipsService = Add( new TooltipsService() );
         }
 

@@ -1,5 +1,6 @@
 using Rendania.Characters.Villagers;
 using Rendania.Model;
+using Rendania.Model.Trade;
 
 namespace Rendania.Services
 {
@@ -9,6 +10,14 @@ namespace Rendania.Services
         bool AreTradeRoutesBlocked();
         bool IsPauseBlocked();
         bool IsAltarActive();
+        bool IsTradeBlocked();
+        bool AreTraderAttackPenaltiesBlocked();
+        int GetTradeRoutesAmount();
+        float GetTradeRoutesSpeed();
+        Good GetTradeRoutesRewards( Good baseReward );
+        Good GetTradeRoutesFuel( Good baseFuel );
+        float GetTraderIntervalRate();
+        int GetTraderMerchsAmount( TraderModel trader );
         void BlockPause( string owner );
         void RemovePauseBlock( string owner );
         bool IsSeasonChangeBlocked();

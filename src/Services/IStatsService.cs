@@ -12,6 +12,7 @@ namespace Rendania.Services
         int GetProducedAmount( string goodName );
         int GetProducedCycles( string goodName );
         void GameFinished( bool hasWon );
+        void TradeCompleted( float value, bool goodsSold );
         void VillagerDied( Villager villager );
         void TradeRouteStarted();
         void TradeRouteCollected( RouteState state );

@@ -1,7 +1,13 @@
+using Rendania.Model.State;
+
 namespace Rendania.Services
 {
     public interface ITradeRoutesService : IService
     {
         bool IsTradeRoutesContentFitting();
+        bool CanAccept( TownOfferState state );
+        void AcceptOffer( TownOfferState state );
+        bool CanCollect( RouteState route );
+        void Collect( RouteState state );
     }
 }

@@ -20,6 +20,8 @@ namespace Rendania.Services
         GameplayState Gameplay { get; }
         GameStats Stats { get; }
         TrendsState Trends { get; }
+        TradeState Trade { get; }
+        PrefsState Prefs { get; }
         GameWorldState World { get; }
 
         int GetUniqueId();
@@ -55,6 +57,8 @@ namespace Rendania.Services
         public GameplayState Gameplay => state.gameplay;
         public GameStats Stats => state.stats;
         public TrendsState Trends => state.trends;
+        public TradeState Trade => state.trade;
+        public PrefsState Prefs => state.prefs;
         public GameWorldState World => state.world;
 
         static string FilePath => Path.Combine( ProfilesService.GetDefaultFolderPath(), FileName );
@@ -71,7 +75,8 @@ namespace Rendania.Services
 
         /// <summary>
         /// A new game starts in the first biome at the first difficulty of the settings, on the field
-        /// and with the embark goods picked on the world map; every race of the settings comes along.
+        /// and with the embark goods picked on the world map, near the biome's trade towns; every race of
+        /// the settings comes along.
         /// </summary>
         GameState CreateNewState() => new GameState
         {
@@ -80,7 +85,8 @@ namespace Rendania.Services
                 biome = Settings.Biomes.First().Name,
                 difficulty = Settings.Difficulties.First().Name,
                 worldMapField = MetaStateService.GameConditions.worldField,
-                embarkGoods = MetaStateService.EmbarkGoods.ToList()
+                embarkGoods = MetaStateService.EmbarkGoods.ToList(),
+                tradeTowns = Settings.Biomes.First().trade.tradeTowns.ToList()
             },
             gameplay = new GameplayState { revealedRaces = Settings.Races.ToNamesList() }
         };

@@ -13,5 +13,7 @@ namespace Rendania.WorldMap
         public GoodRef[] initialGoods;
         public BiomeReputationConfig reputation;
         public BiomeBlueprintsConfig blueprints;
+        public BiomeTradeConfig trade;
+        public GoodModel[] wantedGoods;
     }
 }

@@ -15,6 +15,7 @@ namespace Rendania.Model.State
         public Vector3Int worldMapField;
         public int embarkPointsUsed;
         public List<Good> embarkGoods = new List<Good>();
+        public List<TradeTownEmbarkState> tradeTowns = new List<TradeTownEmbarkState>();
         public List<string> earlyEffects = new List<string>();
         public List<string> lateEffects = new List<string>();
     }

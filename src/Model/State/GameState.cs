@@ -17,6 +17,8 @@ namespace Rendania.Model.State
         public ActorsState actors = new ActorsState();
         public EffectsState effects = new EffectsState();
         public AltarChargesState altar = new AltarChargesState();
+        public TradeState trade = new TradeState();
+        public PrefsState prefs = new PrefsState();
         public TrendsState trends = new TrendsState();
         public GameStats stats = new GameStats();
         public GameObjectivesState gameObjectives = new GameObjectivesState();

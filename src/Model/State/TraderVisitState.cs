@@ -8,6 +8,7 @@ namespace Rendania.Model.State
     public class TraderVisitState
     {
         public string trader;
+        public float arrivalTime;
         public Good[] goods = new Good[0];
         /// <summary>
         /// The effects on sale; true once bought.

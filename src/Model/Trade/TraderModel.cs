@@ -9,5 +9,11 @@ namespace Rendania.Model.Trade
         public LocaText description;
         public Sprite icon;
         public int baseMerchandiseAmount;
+        public GoodRef[] merchandise;
+        public EffectModel[] effects;
+        public float percentageOfStolenGoods;
+        public float percentageOfStolenEffects;
+        public Vector2Int villagersKilledInAssault;
+        public EffectModel[] assaultEffects;
     }
 }

@@ -1,0 +1,7 @@
+namespace Rendania
+{
+    // A service of the game scene
+    public interface IGameService : IService
+    {
+    }
+}

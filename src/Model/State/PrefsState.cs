@@ -1,0 +1,11 @@
+using System;
+
+namespace Rendania.Model.State
+{
+    // The player's choices for this game
+    [Serializable]
+    public class PrefsState
+    {
+        public bool autoCollectTradeRoutes;
+    }
+}
