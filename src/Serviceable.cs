@@ -22,12 +22,14 @@ namespace Rendania
         /// </summary>
         public static bool IsGameActive => GameController.Instance != null;
 
+        public static IBackableService BackableService => Services.BackableService;
         public static IBlackboardService BlackboardService => Services.BlackboardService;
         public static IClientPrefsService ClientPrefsService => Services.ClientPrefsService;
         public static ICommandLineArgsService CommandLineArgsService => Services.CommandLineArgsService;
         public static IDeviceService DeviceService => Services.DeviceService;
         public static IInputService InputService => Services.InputService;
         public static IPlatformService PlatformService => Services.PlatformService;
+        public static IPopupsService PopupsService => Services.PopupsService;
         public static IProfilesService ProfilesService => Services.ProfilesService;
         public static IRichTextService RichTextService => Services.RichTextService;
         public static IRXService RXService => Services.RXService;
@@ -65,7 +67,9 @@ namespace Rendania
         public static IGameBlackboardService GameBlackboardService => GameServices.GameBlackboardService;
         public static IGameContentService GameContentService => GameServices.GameContentService;
         public static IGameTimeService GameTimeService => GameServices.GameTimeService;
+        public static IHUDService HUDService => GameServices.HUDService;
         public static IMapGenerationService MapGenerationService => GameServices.MapGenerationService;
+        public static IModeService ModeService => GameServices.ModeService;
         public static IOrdersService OrdersService => GameServices.OrdersService;
         public static IPaymentsService PaymentsService => GameServices.PaymentsService;
         public static IPerksService PerksService => GameServices.PerksService;

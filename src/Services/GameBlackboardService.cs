@@ -1,3 +1,4 @@
+using System;
 using Rendania.Buildings;
 using Rendania.Model;
 using Rendania.Model.Orders;
@@ -30,6 +31,9 @@ namespace Rendania.Services
         Subject<Unit> OnHearthCorrupted { get; }
         Subject<OrderState> OnExternalOrderStarted { get; }
         Subject<Unit> TradeRoutesPopupClosed { get; }
+        Subject<Unit> BuildingsCategoryShown { get; }
+        Subject<Type> PreviewPanelOpened { get; }
+        Subject<Type> PreviewPanelClosed { get; }
     }
 
     // The game's events, for anyone in the game scene to raise and hear
@@ -58,5 +62,8 @@ namespace Rendania.Services
         public Subject<Unit> OnHearthCorrupted { get; } = new Subject<Unit>();
         public Subject<OrderState> OnExternalOrderStarted { get; } = new Subject<OrderState>();
         public Subject<Unit> TradeRoutesPopupClosed { get; } = new Subject<Unit>();
+        public Subject<Unit> BuildingsCategoryShown { get; } = new Subject<Unit>();
+        public Subject<Type> PreviewPanelOpened { get; } = new Subject<Type>();
+        public Subject<Type> PreviewPanelClosed { get; } = new Subject<Type>();
     }
 }

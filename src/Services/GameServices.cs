@@ -26,7 +26,9 @@ namespace Rendania.Services
         public IGameBlackboardService GameBlackboardService { get; private set; }
         public IGameContentService GameContentService { get; private set; }
         public IGameTimeService GameTimeService { get; private set; }
+        public IHUDService HUDService { get; private set; }
         public IMapGenerationService MapGenerationService { get; private set; }
+        public IModeService ModeService { get; private set; }
         public IOrdersService OrdersService { get; private set; }
         public IPaymentsService PaymentsService { get; private set; }
         public IPerksService PerksService { get; private set; }
@@ -85,6 +87,8 @@ namespace Rendania.Services
             TradeService = Add( new TradeService() );
             TradeRoutesService = Add( new TradeRoutesService() );
             TooltipsService = Add( new TooltipsService() );
+            HUDService = Add( new HUDService() );
+            ModeService = Add( new ModeService() );
         }
 
         T Add<T>( T service ) where T : IService
