@@ -84,6 +84,8 @@ namespace Rendania.Services
             CornerstonesService = Add( new CornerstonesService() );
             StatsService = Add( new StatsService() );
             AltarService = Add( new AltarService() );
+            TradeService = Add( new TradeService() );
+            TradeRoutesService = Add( new TradeRoutesService() );
             TooltipsService = Add( new TooltipsService() );
             HUDService = Add( new HUDService() );
             ModeService = Add( new ModeService() );
