@@ -60,5 +60,17 @@ namespace Rendania.Tests
             Press( "Pause" );
             Assert.False( Serviceable.TimeScaleService.IsPaused() );
         }
+
+        [Fact]
+        public void AGameSavedPausedLoadsRunningWhenAnEffectBlocksThePause()
+        {
+            TestHost.Start();
+            Press( "Pause" );
+            Serviceable.Settings.GetEffect( "PauseBlock" ).Apply();
+            Serviceable.StateService.SaveState();
+
+            TestHost.Start( TestHost.DataFolder );
+            Assert.Equal( 1f, Serviceable.TimeScaleService.Scale.Value );
+        }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Rendania.Model.Effects;
 
 namespace Rendania.Model.State
 {
@@ -16,6 +17,7 @@ namespace Rendania.Model.State
         public GameWorldState world = new GameWorldState();
         public ActorsState actors = new ActorsState();
         public EffectsState effects = new EffectsState();
+        public GameHookedEffectsState hookedEffects = new GameHookedEffectsState();
         public AltarChargesState altar = new AltarChargesState();
         public TradeState trade = new TradeState();
         public PrefsState prefs = new PrefsState();

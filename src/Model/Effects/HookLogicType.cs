@@ -1,0 +1,19 @@
+namespace Rendania.Model.Effects
+{
+    // What a hook of a hooked effect waits for
+    public enum HookLogicType
+    {
+        GameTimePassed,
+        GladeDiscovered,
+        GoodProduced,
+        GoodProducedByCategory,
+        GoodProducedByList,
+        ReputationGained,
+        ReputationPenaltyGained,
+        ReputationPointGained,
+        SeasonChange,
+        SeasonsAmount,
+        VillagerDeath,
+        YearChange
+    }
+}
