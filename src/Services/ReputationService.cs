@@ -10,7 +10,6 @@ namespace Rendania.Services
     {
         IReadOnlyReactiveProperty<float> Reputation { get; }
         IObservable<Unit> OnReputationPenaltyChanged { get; }
-        IObservable<ReputationChange> OnReputationGained { get; }
         IObservable<bool> OnGameResult { get; }
 
         void AddReputation( ReputationChangeSource source, float amount );
@@ -21,14 +20,12 @@ namespace Rendania.Services
     {
         readonly ReactiveProperty<float> reputation = new ReactiveProperty<float>();
         readonly Subject<Unit> onReputationPenaltyChanged = new Subject<Unit>();
-        readonly Subject<ReputationChange> onReputationGained = new Subject<ReputationChange>();
         readonly Subject<bool> onGameResult = new Subject<bool>();
 
         GameObjectivesState State => StateService.GameObjectives;
 
         public IReadOnlyReactiveProperty<float> Reputation => reputation;
         public IObservable<Unit> OnReputationPenaltyChanged => onReputationPenaltyChanged;
-        public IObservable<ReputationChange> OnReputationGained => onReputationGained;
         public IObservable<bool> OnGameResult => onGameResult;
 
         protected override IService[] GetDependencies() => new IService[] { StateService, EffectsService };
@@ -41,10 +38,8 @@ namespace Rendania.Services
 
         public void AddReputation( ReputationChangeSource source, float amount )
         {
-            var change = new ReputationChange { source = source, amount = EffectsService.GetReputationFromSource( source, amount ) };
-            State.reputation += change.amount;
+            State.reputation += EffectsService.GetReputationFromSource( source, amount );
             reputation.Value = State.reputation;
-            onReputationGained.OnNext( change );
         }
     }
 }
