@@ -16,6 +16,8 @@ namespace Rendania
 
         public static void SetWidth( this RectTransform rect, float width ) => rect.sizeDelta = new Vector2( width, rect.sizeDelta.y );
 
+        public static void SetLeft( this RectTransform rect, float left ) => rect.offsetMin = new Vector2( left, rect.offsetMin.y );
+
         public static RectTransform GetRectTransform( this GameObject go ) => (RectTransform)go.transform;
 
         public static RectTransform GetRectTransform( this Component component ) => (RectTransform)component.transform;

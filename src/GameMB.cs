@@ -1,6 +1,7 @@
 using System;
 using Rendania.Controller;
 using Rendania.Services;
+using Rendania.WorldMap;
 using UniRx;
 
 namespace Rendania
@@ -10,14 +11,19 @@ namespace Rendania
         public static GameController GameController => GameController.Instance;
         public static GameServices GameServices => Serviceable.GameServices;
 
+        public static BiomeModel Biome => Serviceable.Biome;
+
+        public static IBiomeService BiomeService => Serviceable.BiomeService;
         public static IBuildingsService BuildingsService => Serviceable.BuildingsService;
         public static IGameBlackboardService GameBlackboardService => Serviceable.GameBlackboardService;
+        public static IGameSealService GameSealService => Serviceable.GameSealService;
         public static IHUDService HUDService => Serviceable.HUDService;
         public static IModeService ModeService => Serviceable.ModeService;
         public static IReputationService ReputationService => Serviceable.ReputationService;
         public static IStateService StateService => Serviceable.StateService;
         public static IStatsService StatsService => Serviceable.StatsService;
         public static IStoragePrefsService StoragePrefsService => Serviceable.StoragePrefsService;
+        public static ITimeScaleService TimeScaleService => Serviceable.TimeScaleService;
         public static IVillagersService VillagersService => Serviceable.VillagersService;
 
         public static float GameTime => Serviceable.GameTime;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading;
 using Rendania.Controller;
 using Rendania.Model;
+using Rendania.Model.Sound;
 using Rendania.Services;
 using Rendania.View;
 using UniRx;
@@ -33,11 +34,13 @@ namespace Rendania
         public static ISoundsManager SoundsManager => Serviceable.SoundsManager;
         public static ITextsService TextsService => Serviceable.TextsService;
         public static ITimeService TimeService => Serviceable.TimeService;
+        public static SoundsConfig Sounds => Serviceable.Sounds;
 
         public static ICreditsService CreditsService => Serviceable.CreditsService;
         public static IMetaConditionsService MetaConditionsService => Serviceable.MetaConditionsService;
         public static IMetaPerksService MetaPerksService => Serviceable.MetaPerksService;
         public static IMetaStateService MetaStateService => Serviceable.MetaStateService;
+        public static ITutorialService TutorialService => Serviceable.TutorialService;
         public static IWorldStateService WorldStateService => Serviceable.WorldStateService;
 
         public static ITooltipsService TooltipsService => Serviceable.TooltipsService;

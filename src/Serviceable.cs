@@ -2,6 +2,7 @@ using System;
 using Rendania.Controller;
 using Rendania.Model;
 using Rendania.Model.Configs;
+using Rendania.Model.Sound;
 using Rendania.Services;
 using Rendania.WorldMap;
 
@@ -16,6 +17,7 @@ namespace Rendania
         public static AppServices Services => Controller.AppServices;
         public static GameServices GameServices => GameController.Instance?.GameServices;
         public static Prefabs Prefabs => Settings.prefabs;
+        public static SoundsConfig Sounds => Settings.sounds;
 
         /// <summary>
         /// True while a game scene is up, from the start of its services' loading.

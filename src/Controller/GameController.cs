@@ -2,6 +2,7 @@ using Cysharp.Threading.Tasks;
 using Rendania.Services;
 using Rendania.View;
 using Rendania.View.HUD;
+using Rendania.View.HUD.Result;
 using UniRx;
 using UnityEngine;
 
@@ -44,6 +45,7 @@ namespace Rendania.Controller
             hud.SetParent( transform );
             ViewFactory.Create<GameCursorController>( transform );
             ViewFactory.Create<DestroyBuildingButton>( hud );
+            CreateResultPopup( hud );
 
             foreach ( var tooltip in new Component[]
                      {
@@ -51,6 +53,14 @@ namespace Rendania.Controller
                          ViewFactory.Create<ModelTooltip>( hud ), ViewFactory.Create<SimpleWorldTooltip>( hud )
                      } )
                 GameServices.TooltipsService.Register( tooltip );
+        }
+
+        static void CreateResultPopup( Transform hud )
+        {
+            var result = ViewFactory.Create<GameResultPopup>( hud ).transform.Find( "Content/Main/Result" );
+            ViewFactory.Create<GameResultTabsPanel>( result );
+            ViewFactory.Add<GameScorePanel>( result.Find( "scoreTabContent" ).gameObject );
+            ViewFactory.Add<WorldEventGameResultPanel>( result.Find( "eventTabContent" ).gameObject ).SetActive( false );
         }
 
         void OnDestroy()

@@ -8,6 +8,8 @@ namespace Rendania.Model
     {
         public int index;
         public LocaText displayName;
+        public string shortName;
+        public float scoreMultiplier = 1f;
         public AscensionModifierModel[] modifiers;
         public float blightFootprintRate;
         public float blightCorruptionRate;

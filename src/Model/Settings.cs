@@ -5,6 +5,7 @@ using Rendania.Characters.Villagers;
 using Rendania.Model.Configs;
 using Rendania.Model.Goals;
 using Rendania.Model.Meta;
+using Rendania.Model.Sound;
 using Rendania.Model.Trade;
 using Rendania.WorldMap;
 using Rendania.WorldMap.Model;
@@ -16,7 +17,9 @@ namespace Rendania.Model
     [CreateAssetMenu( menuName = "Rendania/Settings" )]
     public class Settings : SO
     {
+        public ChallengeConfig challengeConfig;
         public CreditsConfig creditsConfig;
+        public SoundsConfig sounds;
         public LocaConfig locaConfig;
         public PlatformsConfig platformsConfig;
         public PluginsConfig pluginsConfig;
@@ -92,6 +95,7 @@ namespace Rendania.Model
         public bool ContainsGood( string name ) => Contains( goods, name );
         public RaceModel GetRace( string name ) => Get( races, name );
         public BuildingModel GetBuilding( string name ) => Get( buildings, name );
+        public RelicModel GetRelic( string name ) => (RelicModel)GetBuilding( name );
         public bool ContainsBuilding( string name ) => Contains( buildings, name );
         public EffectModel GetEffect( string name ) => Get( effects, name );
         public bool ContainsEffect( string name ) => Contains( effects, name );

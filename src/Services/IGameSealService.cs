@@ -9,6 +9,7 @@ namespace Rendania.Services
         Subject<SealKitState> OnKitCompleted { get; }
 
         bool IsSealedBiome();
+        WorldSealModel GetCurrentWorldSeal();
         bool IsSealCompleted();
         void CompletePart( SealKitState state, SealKitModel model, int index );
     }

@@ -9,7 +9,7 @@ namespace Rendania.Services
 
         bool IsPaused();
         void Lock( object owner, Action playerInputCallback, bool disableLockSound = false );
-        void Release( object owner, bool autoUnpause = true );
+        void Release( object owner, bool restorePrevious = true );
         void SaveGameSpeed();
     }
 }

@@ -12,6 +12,7 @@ namespace Rendania.Services
     {
         Dictionary<int, OrderState> Orders { get; }
 
+        int CountCompletedOrders();
         int CountSuccessfullyCompletedOrders();
         void CompleteExternalOrder( OrderState order, OrderModel model, string ownerModel, StorageOperationType type );
         void CancelExternalOrder( OrderState order );
@@ -30,6 +31,8 @@ namespace Rendania.Services
             GameBlackboardService.OnExternalOrderStarted.Subscribe( StartExternalOrder ).AddTo( destroyDisposables );
             return base.OnLoading();
         }
+
+        public int CountCompletedOrders() => Orders.Values.Count( o => o.completed );
 
         public int CountSuccessfullyCompletedOrders() => Orders.Values.Count( o => o.completed && !o.isFailed );
 

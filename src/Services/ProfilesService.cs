@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using Cysharp.Threading.Tasks;
 using UnityEngine;
@@ -9,6 +10,7 @@ namespace Rendania.Services
         string GetBackupsPath();
         string GetPersistentDataPath();
         string GetDefaultFolderPath();
+        void SaveProfiles();
     }
 
     // Knows where the saves live. On load the newer of the saves and their cloud-synced backups wins,
@@ -29,5 +31,15 @@ namespace Rendania.Services
         public string GetPersistentDataPath() => Application.persistentDataPath;
 
         public string GetDefaultFolderPath() => Path.Combine( GetPersistentDataPath(), DefaultProfileFolder );
+
+        /// <summary>
+        /// The profiles manifest: the default profile, picked now. Cloud-save checks compare these times.
+        /// </summary>
+        public void SaveProfiles()
+        {
+            Directory.CreateDirectory( GetDefaultFolderPath() );
+            var profiles = new List<ProfileData> { new ProfileData { lastPickTime = TimeService.Time } };
+            File.WriteAllText( Path.Combine( GetDefaultFolderPath(), "Profiles.save" ), JSON.ToJson( profiles ) );
+        }
     }
 }

@@ -9,22 +9,26 @@ namespace Rendania.Services
     public interface IReputationService : IService
     {
         IReadOnlyReactiveProperty<float> Reputation { get; }
+        IReadOnlyReactiveProperty<float> ReputationPenalty { get; }
         IObservable<Unit> OnReputationPenaltyChanged { get; }
         IObservable<bool> OnGameResult { get; }
 
         void AddReputation( ReputationChangeSource source, float amount );
+        float GetReputationPenaltyToLoose();
     }
 
     // The settlement's standing with the crown: the reputation it gains, as the effects raise it
     public class ReputationService : GameService, IReputationService
     {
         readonly ReactiveProperty<float> reputation = new ReactiveProperty<float>();
+        readonly ReactiveProperty<float> reputationPenalty = new ReactiveProperty<float>();
         readonly Subject<Unit> onReputationPenaltyChanged = new Subject<Unit>();
         readonly Subject<bool> onGameResult = new Subject<bool>();
 
         GameObjectivesState State => StateService.GameObjectives;
 
         public IReadOnlyReactiveProperty<float> Reputation => reputation;
+        public IReadOnlyReactiveProperty<float> ReputationPenalty => reputationPenalty;
         public IObservable<Unit> OnReputationPenaltyChanged => onReputationPenaltyChanged;
         public IObservable<bool> OnGameResult => onGameResult;
 
@@ -33,8 +37,11 @@ namespace Rendania.Services
         protected override UniTask OnLoading()
         {
             reputation.Value = State.reputation;
+            reputationPenalty.Value = State.reputationPenalty;
             return base.OnLoading();
         }
+
+        public float GetReputationPenaltyToLoose() => Biome.reputation.reputationPenaltyToLoose;
 
         public void AddReputation( ReputationChangeSource source, float amount )
         {

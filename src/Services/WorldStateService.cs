@@ -13,6 +13,7 @@ namespace Rendania.Services
         CycleState Cycle { get; }
 
         WorldSealModel GetNearbySeal( Vector3Int field );
+        bool HasEvent( Vector3Int field );
 
         void SaveState();
     }
@@ -40,6 +41,8 @@ namespace Rendania.Services
         /// The seal nearest to the field.
         /// </summary>
         public WorldSealModel GetNearbySeal( Vector3Int field ) => Settings.worldSeals.OrderBy( s => s.field.CubicDistanceTo( field ) ).FirstOrDefault();
+
+        public bool HasEvent( Vector3Int field ) => state.fieldsWithEvents.Contains( field );
 
         public void SaveState()
         {

@@ -24,7 +24,8 @@ namespace Rendania.View
         static GameObject workshop;
 
         /// <summary>
-        /// The view is set up under an inactive object, so that it wakes only once it stands under its parent.
+        /// The view wakes only once it is set up: under an inactive parent it is set up in place, else under an
+        /// inactive object first.
         /// </summary>
         public static T Create<T>( Transform parent ) where T : Component
         {
@@ -35,11 +36,17 @@ namespace Rendania.View
             }
 
             var go = new GameObject( typeof(T).Name );
-            go.transform.SetParent( workshop.transform, false );
-            var view = (T)Add( go, typeof(T) );
+            var inPlace = parent != null && !parent.gameObject.activeInHierarchy;
+            go.transform.SetParent( inPlace ? parent : workshop.transform, false );
+            var view = Add<T>( go );
             go.transform.SetParent( parent, false );
             return view;
         }
+
+        /// <summary>
+        /// Adds the view to an object of a view made in code.
+        /// </summary>
+        public static T Add<T>( GameObject go ) where T : Component => (T)Add( go, typeof(T) );
 
         internal static T Ensure<T>( Transform owner, string childPath, int parentLevel ) where T : UnityEngine.Object
         {
@@ -100,8 +107,8 @@ namespace Rendania.View
 
         /// <summary>
         /// As the engine's serializer does, saved texts, lists and plain values start empty. What the editor
-        /// would link and no set-up names: an engine part gets a child named after its field, a texture or a
-        /// material a blank one.
+        /// would link and no set-up names: an engine part or a view gets a child named after its field (the
+        /// shared tooltips are looked up instead), a texture or a material a blank one.
         /// </summary>
         static void FillEmptyFields( Component component )
         {
@@ -123,7 +130,7 @@ namespace Rendania.View
                         field.SetValue( component, new Texture2D( 1, 1 ) { name = field.Name } );
                     else if ( fieldType == typeof(Material) )
                         field.SetValue( component, new Material { name = field.Name } );
-                    else if ( fieldType == typeof(GameObject) || IsEnginePart( fieldType ) )
+                    else if ( fieldType == typeof(GameObject) || IsEnginePart( fieldType ) || IsOwnView( fieldType ) )
                         field.SetValue( component, typeof(ViewFactory).GetMethod( nameof(Ensure), BindingFlags.Static | BindingFlags.NonPublic )
                             .MakeGenericMethod( fieldType ).Invoke( null, new object[] { component.transform, field.Name, 0 } ) );
                 }
@@ -133,6 +140,10 @@ namespace Rendania.View
         static bool IsSerializedValue( Type type ) =>
             !typeof(UnityEngine.Object).IsAssignableFrom( type ) && !type.IsAbstract && type.GetConstructor( Type.EmptyTypes ) != null &&
             ( type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) || type.IsDefined( typeof(SerializableAttribute), false ) );
+
+        static bool IsOwnView( Type type ) =>
+            typeof(MonoBehaviour).IsAssignableFrom( type ) && type.Namespace?.StartsWith( "Rendania" ) == true &&
+            !typeof(Tooltip).IsAssignableFrom( type ) && !typeof(WorldTooltip).IsAssignableFrom( type );
 
         static bool IsEnginePart( Type type ) =>
             typeof(Component).IsAssignableFrom( type ) && ( type.Namespace?.StartsWith( "UnityEngine" ) == true || type.Namespace == "TMPro" );

@@ -6,5 +6,6 @@ namespace Rendania.WorldMap
     public class BiomeReputationConfig
     {
         public float baseGracePeriod;
+        public float reputationPenaltyToLoose;
     }
 }

@@ -10,5 +10,11 @@ namespace Rendania.Model.Configs
         /// The biome where the seal stands.
         /// </summary>
         public BiomeModel sealedBiome;
+
+        /// <summary>
+        /// The biomes of the main tutorial's two games, in order.
+        /// </summary>
+        public BiomeModel firstTutorialBiome;
+        public BiomeModel secondTutorialBiome;
     }
 }

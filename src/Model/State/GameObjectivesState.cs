@@ -6,6 +6,8 @@ namespace Rendania.Model.State
     public class GameObjectivesState
     {
         public bool hasWon;
+        public bool hasLost;
+        public bool finished;
         public float reputation;
         public float reputationPenalty;
     }

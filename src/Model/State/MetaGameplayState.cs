@@ -8,6 +8,7 @@ namespace Rendania.Model.State
     public class MetaGameplayState
     {
         public bool hasActiveGame;
+        public bool mainTutorialFinished;
         public bool isUsingGridStorageView;
         public List<string> trackedGoods = new List<string>();
         public List<string> mainStoragesLimitsActivation = new List<string>();

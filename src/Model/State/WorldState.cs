@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using UnityEngine;
 
 namespace Rendania.Model.State
 {
@@ -7,5 +9,6 @@ namespace Rendania.Model.State
     public class WorldState
     {
         public CycleState cycle = new CycleState();
+        public List<Vector3Int> fieldsWithEvents = new List<Vector3Int>();
     }
 }

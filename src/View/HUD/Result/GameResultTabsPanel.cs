@@ -19,6 +19,9 @@ namespace Rendania.View.HUD.Result
                 return;
             }
 
+            scoreTab.SetUp(Pick);
+            eventTab.SetUp(Pick);
+
             // The event tab needs both an active cycle goal and an event on this settlement's
             // world map field; otherwise score opens and the event tab is locked.
             if (!HasAnyGoal())
@@ -30,6 +33,13 @@ namespace Rendania.View.HUD.Result
             {
                 eventTab.OnClick();
             }
+        }
+
+        private void Pick(TabsButton tab)
+        {
+            scoreTab.Unpick();
+            eventTab.Unpick();
+            tab.Pick();
         }
 
         private static bool ShouldBeActive()

@@ -1,0 +1,17 @@
+using System;
+
+namespace Rendania.Model.Sound
+{
+    // The sound effects that the game plays on its own events
+    [Serializable]
+    public class SoundsConfig
+    {
+        public SoundModel GameWon;
+        public SoundModel GameLost;
+        public SoundModel SealedBiomeWin;
+        public SoundModel SealedBiomeLost;
+        public SoundModel GoalUnlock;
+        public SoundModel MetaRewardUnlock;
+        public SoundModel WikiPopupShow;
+    }
+}

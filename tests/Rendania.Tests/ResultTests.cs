@@ -1,0 +1,38 @@
+using System.Linq;
+using Rendania.Model.Goals;
+using Rendania.View.HUD.Result;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+namespace Rendania.Tests
+{
+    public class ResultTests
+    {
+        static string[] Texts<T>() where T : Component =>
+            Object.FindObjectsOfType<T>().SelectMany( v => v.GetComponentsInChildren<TMP_Text>() ).Select( t => t.text ).ToArray();
+
+        [Fact]
+        public void AWonGameShowsItsScoreGoalsAndMetaProgression() // J23
+        {
+            TestHost.Start();
+            Serviceable.StateService.Conditions.difficulty = "Veteran";
+            Serviceable.WorldStateService.Cycle.activeCycleGoals.Add( new GoalState { model = "NoDeaths", amount = 1 } );
+            Serviceable.MetaStateService.Rewards.rewardsToGrant.Add( "FarmingRate" );
+
+            Serviceable.GoalsService.GameFinished( true );
+            Serviceable.StateService.GameObjectives.hasWon = true;
+            EngineLoop.Run( 80 );
+
+            Assert.True( Serviceable.TimeScaleService.IsPaused() );
+            Assert.Contains( "Score: 315", Texts<GameScorePanel>() );
+            Assert.Contains( "150", Texts<ScoreSlot>() );
+            Assert.Single( Object.FindObjectsOfType<GoalProgressionSlot>() );
+            Assert.Single( Object.FindObjectsOfType<MetaRewardProgressionSlot>() );
+
+            EngineLoop.Click( GameObject.Find( "MenuButton" ) );
+            Assert.True( EngineLoop.RunUntil( () => GameObject.Find( "Credits" ) != null, 10 ) );
+            Assert.True( Serviceable.MetaStateService.Credits.sealCreditsShown );
+        }
+    }
+}
