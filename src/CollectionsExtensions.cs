@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using Rendania.Model;
 
 namespace Rendania
 {
@@ -43,6 +44,24 @@ namespace Rendania
         }
 
         public static List<T> ShuffleToNew<T>( this IEnumerable<T> source ) => source.ToList().Shuffle();
+
+        public static bool HasIndex<T>( this IList<T> list, int index ) => index >= 0 && index < list.Count;
+
+        /// <summary>
+        /// Each value is drawn with the chance of its weight among all the weights.
+        /// </summary>
+        public static T GetWeightedRandom<T>( this IList<IWeightable<T>> items )
+        {
+            var roll = RNG.Int( 0, items.Sum( i => i.Weight ) );
+            foreach ( var item in items )
+            {
+                roll -= item.Weight;
+                if ( roll < 0 )
+                    return item.Value;
+            }
+
+            return default;
+        }
 
         public static T RandomElement<T>( this IEnumerable<T> source )
         {

@@ -11,7 +11,8 @@ namespace Rendania
         public static Settings Settings => Serviceable.Settings;
         public static Prefabs Prefabs => Serviceable.Prefabs;
         public static AppServices Services => Serviceable.Services;
-        public static bool IsGameActive => Serviceable.IsGameActive;
+        public static IBlackboardService BlackboardService => Serviceable.BlackboardService;
+        public bool IsGameActive => Serviceable.IsGameActive;
 
         public static IIronmanService IronmanService => Serviceable.IronmanService;
         public static IMetaConditionsService MetaConditionsService => Serviceable.MetaConditionsService;
@@ -22,18 +23,27 @@ namespace Rendania
         public static ITutorialService TutorialService => Serviceable.TutorialService;
 
         public static IBiomeService BiomeService => Serviceable.BiomeService;
+        public static IBlightService BlightService => Serviceable.BlightService;
         public static IBuildingsService BuildingsService => Serviceable.BuildingsService;
         public static ICalendarService CalendarService => Serviceable.CalendarService;
+        public static IConditionsService ConditionsService => Serviceable.ConditionsService;
+        public static ICornerstonesService CornerstonesService => Serviceable.CornerstonesService;
         public static IEffectsService EffectsService => Serviceable.EffectsService;
         public static IFitnessService FitnessService => Serviceable.FitnessService;
+        public static IGameBlackboardService GameBlackboardService => Serviceable.GameBlackboardService;
         public static IGameContentService GameContentService => Serviceable.GameContentService;
+        public static INewsService NewsService => Serviceable.NewsService;
         public static IOrdersService OrdersService => Serviceable.OrdersService;
         public static IPaymentsService PaymentsService => Serviceable.PaymentsService;
         public static IPerksService PerksService => Serviceable.PerksService;
         public static IRacesService RacesService => Serviceable.RacesService;
+        public static IRecipesService RecipesService => Serviceable.RecipesService;
+        public static IReputationRewardsService ReputationRewardsService => Serviceable.ReputationRewardsService;
         public static IResourcesService ResourcesService => Serviceable.ResourcesService;
         public static IStateService StateService => Serviceable.StateService;
         public static IStorageService StorageService => Serviceable.StorageService;
+        public static ITradeRoutesService TradeRoutesService => Serviceable.TradeRoutesService;
+        public static ITradeService TradeService => Serviceable.TradeService;
         public static IVillagersService VillagersService => Serviceable.VillagersService;
         public static IWorkplacesService WorkplacesService => Serviceable.WorkplacesService;
 
@@ -61,7 +71,7 @@ namespace Rendania
 
         public string GetText( string key, params object[] args ) => Serviceable.GetText( key, args );
 
-        public string TryFormat( string text, params object[] args ) => Serviceable.TryFormat( text, args );
+        public string TryFormat( string text, params object[] args ) => Serviceable.Format( text, args );
 
         /// <summary>
         /// A rate as a percentage of the current language, 0.25 gives 25%.

@@ -52,6 +52,7 @@ namespace Rendania
         public static InputConfig.GameActions InputConfig => InputService.Config.Game;
 
         public static IBiomeService BiomeService => GameServices.BiomeService;
+        public static IBlightService BlightService => GameServices.BlightService;
         public static IBuildingsService BuildingsService => GameServices.BuildingsService;
         public static ICalendarService CalendarService => GameServices.CalendarService;
         public static IConditionsService ConditionsService => GameServices.ConditionsService;
@@ -64,10 +65,13 @@ namespace Rendania
         public static IGameContentService GameContentService => GameServices.GameContentService;
         public static IGameTimeService GameTimeService => GameServices.GameTimeService;
         public static IMapGenerationService MapGenerationService => GameServices.MapGenerationService;
+        public static INewsService NewsService => GameServices.NewsService;
         public static IOrdersService OrdersService => GameServices.OrdersService;
         public static IPaymentsService PaymentsService => GameServices.PaymentsService;
         public static IPerksService PerksService => GameServices.PerksService;
         public static IRacesService RacesService => GameServices.RacesService;
+        public static IRecipesService RecipesService => GameServices.RecipesService;
+        public static IReputationRewardsService ReputationRewardsService => GameServices.ReputationRewardsService;
         public static IResourcesService ResourcesService => GameServices.ResourcesService;
         public static IRainpunkService RainpunkService => GameServices.RainpunkService;
         public static IReputationService ReputationService => GameServices.ReputationService;
@@ -87,12 +91,14 @@ namespace Rendania
 
         public static string GetText( string key ) => TextsGatekeeper.GetText( key );
 
-        public static string GetText( string key, params object[] args ) => TryFormat( GetText( key ), args );
+        public static string GetText( string key, params object[] args ) => Format( GetText( key ), args );
+
+        public string TryFormat( string text, params object[] args ) => Format( text, args );
 
         /// <summary>
         /// Fills the text's arguments; a text that does not fit them is logged and kept as it is.
         /// </summary>
-        public static string TryFormat( string text, params object[] args )
+        public static string Format( string text, params object[] args )
         {
             try
             {

@@ -15,6 +15,8 @@ namespace Rendania.Buildings
 
         public string Description => description.Text;
         public ProfessionModel Profession => profession;
+        public virtual bool IsProductionBuilding => false;
+        public bool HasProductionStorage => IsProductionBuilding;
 
         /// <summary>
         /// The grade of the recipe in which this building makes the good; null where it makes none.

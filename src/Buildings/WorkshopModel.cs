@@ -8,6 +8,8 @@ namespace Rendania.Buildings
     public class WorkshopModel : BuildingModel
     {
         public WorkshopRecipeModel[] recipes;
+
+        public override bool IsProductionBuilding => true;
         public WaterModel water;
 
         public override RecipeGradeModel GetGradeOf( GoodModel good ) =>

@@ -45,6 +45,17 @@ namespace Rendania.Model
         public Color RewardColorVillagerSpeed;
         public Color RewardColorVillagersDeath;
         public Color RewardColorWorkplacePerk;
+        public Color RewardColorBuildings;
+        public Color RewardColorDepositsCharges;
+        public Color RewardColorExplosion;
+        public Color RewardColorFuelRate;
+        public Color RewardColorGladeInfo;
+        public Color RewardColorNegativeResolveEffect;
+        public Color RewardColorPositiveReputation;
+        public Color RewardColorPositiveResolveEffect;
+        public Color RewardColorProductionSpeed;
+        public Color RewardColorProfessionCapacity;
+        public Color RewardColorRawProduction;
 
         [SerializeField] GoodModel[] goods;
         [SerializeField] RaceModel[] races;
@@ -81,6 +92,7 @@ namespace Rendania.Model
         public ProfessionModel DefaultProfession => defaultProfession;
 
         public GoodModel GetGood( string name ) => Get( goods, name );
+        public GoodModel GetGood( Good good ) => GetGood( good.name );
         public bool ContainsGood( string name ) => Contains( goods, name );
         public RaceModel GetRace( string name ) => Get( races, name );
         public BuildingModel GetBuilding( string name ) => Get( buildings, name );

@@ -8,6 +8,7 @@ namespace Rendania.Services
         BiomeModel CurrentBiome { get; }
         DifficultyModel Difficulty { get; }
         BiomeReputationConfig Reputation { get; }
+        BiomeBlueprintsConfig Blueprints { get; }
     }
 
     // The biome and difficulty that the game in progress was started with
@@ -16,6 +17,7 @@ namespace Rendania.Services
         public BiomeModel CurrentBiome => Settings.GetBiome( StateService.Conditions.biome );
         public DifficultyModel Difficulty => Settings.GetDifficulty( StateService.Conditions.difficulty );
         public BiomeReputationConfig Reputation => CurrentBiome.reputation;
+        public BiomeBlueprintsConfig Blueprints => CurrentBiome.blueprints;
 
         protected override IService[] GetDependencies() => new IService[] { StateService };
     }

@@ -1,5 +1,6 @@
 using System;
 using Cysharp.Threading.Tasks;
+using Rendania.Buildings;
 using UniRx;
 using UnityEngine;
 
@@ -11,6 +12,7 @@ namespace Rendania.Services
         ReactiveProperty<Camera> OverlayCamera { get; }
         ReactiveProperty<GameObject> MainCanvas { get; }
         ReactiveProperty<Func<UniTask>> PostCreditsSceneSource { get; }
+        Subject<BuildingModel> OnBuildingPreviewRequested { get; }
     }
 
     // App-wide values and events shared between scenes
@@ -20,5 +22,6 @@ namespace Rendania.Services
         public ReactiveProperty<Camera> OverlayCamera { get; } = new ReactiveProperty<Camera>();
         public ReactiveProperty<GameObject> MainCanvas { get; } = new ReactiveProperty<GameObject>();
         public ReactiveProperty<Func<UniTask>> PostCreditsSceneSource { get; } = new ReactiveProperty<Func<UniTask>>();
+        public Subject<BuildingModel> OnBuildingPreviewRequested { get; } = new Subject<BuildingModel>();
     }
 }

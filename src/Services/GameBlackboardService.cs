@@ -1,5 +1,6 @@
 using Rendania.Buildings;
 using Rendania.Model;
+using Rendania.Model.Effects;
 using Rendania.Model.Orders;
 using UniRx;
 
@@ -30,6 +31,8 @@ namespace Rendania.Services
         Subject<Unit> OnHearthCorrupted { get; }
         Subject<OrderState> OnExternalOrderStarted { get; }
         Subject<Unit> TradeRoutesPopupClosed { get; }
+        Subject<Unit> OnCropsWitherRequested { get; }
+        ReactiveProperty<IHookedEffectsPreviewProvider> HookedEffectsPreviewProvider { get; }
     }
 
     // The game's events, for anyone in the game scene to raise and hear
@@ -58,5 +61,7 @@ namespace Rendania.Services
         public Subject<Unit> OnHearthCorrupted { get; } = new Subject<Unit>();
         public Subject<OrderState> OnExternalOrderStarted { get; } = new Subject<OrderState>();
         public Subject<Unit> TradeRoutesPopupClosed { get; } = new Subject<Unit>();
+        public Subject<Unit> OnCropsWitherRequested { get; } = new Subject<Unit>();
+        public ReactiveProperty<IHookedEffectsPreviewProvider> HookedEffectsPreviewProvider { get; } = new ReactiveProperty<IHookedEffectsPreviewProvider>();
     }
 }

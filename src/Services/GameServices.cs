@@ -13,6 +13,7 @@ namespace Rendania.Services
         public bool Loaded { get; private set; }
 
         public IBiomeService BiomeService { get; private set; }
+        public IBlightService BlightService { get; private set; }
         public IBuildingsService BuildingsService { get; private set; }
         public ICalendarService CalendarService { get; private set; }
         public IConditionsService ConditionsService { get; private set; }
@@ -25,10 +26,13 @@ namespace Rendania.Services
         public IGameContentService GameContentService { get; private set; }
         public IGameTimeService GameTimeService { get; private set; }
         public IMapGenerationService MapGenerationService { get; private set; }
+        public INewsService NewsService { get; private set; }
         public IOrdersService OrdersService { get; private set; }
         public IPaymentsService PaymentsService { get; private set; }
         public IPerksService PerksService { get; private set; }
         public IRacesService RacesService { get; private set; }
+        public IRecipesService RecipesService { get; private set; }
+        public IReputationRewardsService ReputationRewardsService { get; private set; }
         public IResourcesService ResourcesService { get; private set; }
         public IRainpunkService RainpunkService { get; private set; }
         public IReputationService ReputationService { get; private set; }
@@ -58,6 +62,11 @@ namespace Rendania.Services
             PerksService = Add( new PerksService() );
             FitnessService = Add( new FitnessService() );
             EffectsService = Add( new EffectsService() );
+            BlightService = Add( new BlightService() );
+            RecipesService = Add( new RecipesService() );
+            NewsService = Add( new NewsService() );
+            ReputationRewardsService = Add( new ReputationRewardsService() );
+            Add( new HookedEffectsService() );
             CalendarService = Add( new CalendarService() );
             TimeScaleService = Add( new TimeScaleService() );
             BuildingsService = Add( new BuildingsService() );

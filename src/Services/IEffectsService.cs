@@ -1,5 +1,7 @@
 using Rendania.Characters.Villagers;
+using Rendania.Controller.Generator;
 using Rendania.Model;
+using UniRx;
 
 namespace Rendania.Services
 {
@@ -20,5 +22,39 @@ namespace Rendania.Services
         void GrantWildcardPick( int amount );
         void BlockVillagerDeathEffect( string owner );
         void RemoveVillagerDeathEffectBlock( string owner );
+        void AddBonusReputationFromSourceRate( ReputationChangeSource source, float amount );
+        void GrantRawGoodProduction( string goodName, int amount );
+        void GrantBuildingProductionRate( string building, float amount );
+        void GrantBuildingStorageCapacity( string building, int amount );
+        void GrantBuildingsStorageGlobalCapacity( int amount );
+        void GrantConstructionCostRate( float amount );
+        void GrantProfessionCapacity( string profession, int amount );
+        void GrantProfessionSpeed( string profession, float amount );
+        void GrantRelicsExtraRewardsChance( float amount, bool dangerousOnly );
+        void GrantRelicsExtraRewardsChance( float amount, LabelModel relicLabel );
+        void GrantRelicsWorkingRate( float amount, bool dangerousOnly );
+        void GrantRelicsWorkingRate( float amount, LabelModel label );
+        void GrantTradeRoutesSpeed( float amount );
+        void GrantBuildingPerk( string building, string perk );
+        void RemoveBuildingPerk( string building, string perk );
+        void GrantGladeInfo( string owner );
+        void RemoveGladeInfo( string owner );
+        void BlockDangerousGladesInfo( string owner );
+        void RemoveDangerousGladeInfoBlock( string owner );
+        void BlockHearthSacrifice( string owner );
+        void RemoveHearthSacrificeBlock( string owner );
+        void BlockFavoring( string owner );
+        void RemoveFavoringBlock( string owner );
+        bool IsFavoringBlocked();
+        void BlockConsumptionControl( string owner );
+        void RemoveConsumptionControlBlock( string owner );
+        bool IsConsumptionControlBlocked();
+        bool IsReputationFromResolveBlocked();
+        ReactiveProperty<bool> GladeInfo { get; }
+        ReactiveProperty<bool> DangerousGladeInfo { get; }
+        ReactiveProperty<bool> IsHearthSacrificeBlocked { get; }
+        ReactiveProperty<BiomGenerationModel> MapGenerationOverride { get; }
+        Subject<Unit> OnSacrificeStacksChanged { get; }
+        float GetCorruptionPerCyst();
     }
 }

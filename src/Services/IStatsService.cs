@@ -1,3 +1,4 @@
+using Rendania.Buildings;
 using Rendania.Characters.Villagers;
 using Rendania.Model.Effects.Payment;
 using Rendania.Model.State;
@@ -10,5 +11,10 @@ namespace Rendania.Services
         void VillagerDied( Villager villager );
         void TradeRouteStarted();
         void TradeRouteCollected( RouteState state );
+        int GetProducedAmount( string goodName );
+        int GetProducedCycles( string goodName );
+        int CountDiscoveredGlades();
+        int CountDiscoveredGlades( DangerLevel minLevel );
+        int GetDepositsChargeUsedAmount();
     }
 }

@@ -3,5 +3,6 @@ namespace Rendania.Services
     public interface ITradeRoutesService : IService
     {
         bool IsTradeRoutesContentFitting();
+        int CountActiveRoutes();
     }
 }

@@ -12,6 +12,7 @@ namespace Rendania.Services
         int GetAmount( string name );
         bool IsMetaCurrency( GoodModel good );
         int GetGainFor( GoodRef good, DifficultyModel difficulty );
+        int GetGainFor( Good good, DifficultyModel difficulty );
     }
 
     // Keeps the meta currencies of the meta state
@@ -33,5 +34,7 @@ namespace Rendania.Services
         /// Harder games give more of the meta currencies.
         /// </summary>
         public int GetGainFor( GoodRef good, DifficultyModel difficulty ) => ( good.amount * difficulty.metaCurrenciesGainRate ).RoundToIntMath();
+
+        public int GetGainFor( Good good, DifficultyModel difficulty ) => ( good.amount * difficulty.metaCurrenciesGainRate ).RoundToIntMath();
     }
 }

@@ -10,6 +10,7 @@ namespace Rendania.Services
         void GrantBonusTownsVision( int amount );
         void UnlockFaction( FactionModel faction );
         int GetMetaTradeRoutesLimit();
+        bool IsConsumptionControlEnabled();
     }
 
     // Reads and grants the lasting perks of the meta state
@@ -24,6 +25,8 @@ namespace Rendania.Services
         public void GrantBonusTownsVision( int amount ) => Perks.bonusTownsVision += amount;
 
         public int GetMetaTradeRoutesLimit() => Perks.bonusTradeRoutesLimit;
+
+        public bool IsConsumptionControlEnabled() => Perks.consumptionControlEnabled;
 
         public void UnlockFaction( FactionModel faction )
         {

@@ -9,6 +9,7 @@ namespace Rendania.Services
         void AddPerk( string name, bool hideOnHUD );
         void RemovePerk( string name );
         bool HasPerk( EffectModel effect );
+        bool HasPerk( string name );
         int GetStacks( string name );
     }
 
@@ -39,7 +40,9 @@ namespace Rendania.Services
                 Perks.Remove( name );
         }
 
-        public bool HasPerk( EffectModel effect ) => Perks.ContainsKey( effect.Name );
+        public bool HasPerk( EffectModel effect ) => HasPerk( effect.Name );
+
+        public bool HasPerk( string name ) => Perks.ContainsKey( name );
 
         public int GetStacks( string name ) => Perks.GetSafe( name )?.stacks ?? 0;
     }

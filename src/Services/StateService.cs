@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using Cysharp.Threading.Tasks;
 using Newtonsoft.Json;
+using Rendania.Model.Effects;
 using Rendania.Model.State;
 
 namespace Rendania.Services
@@ -17,6 +18,7 @@ namespace Rendania.Services
         EngineState Engine { get; }
         GameObjectivesState GameObjectives { get; }
         GameplayState Gameplay { get; }
+        GameHookedEffectsState HookedEffects { get; }
         GameStats Stats { get; }
         TrendsState Trends { get; }
 
@@ -50,6 +52,7 @@ namespace Rendania.Services
         public EngineState Engine => state.engine;
         public GameObjectivesState GameObjectives => state.gameObjectives;
         public GameplayState Gameplay => state.gameplay;
+        public GameHookedEffectsState HookedEffects => state.hookedEffects;
         public GameStats Stats => state.stats;
         public TrendsState Trends => state.trends;
 

@@ -12,5 +12,6 @@ namespace Rendania.WorldMap
         public EffectModel[] effects;
         public GoodRef[] initialGoods;
         public BiomeReputationConfig reputation;
+        public BiomeBlueprintsConfig blueprints;
     }
 }

@@ -117,7 +117,7 @@ namespace Rendania.Model.Effects {
     /// previews don't touch services.
     /// </summary>
     public string GetPercentage(int value, bool showPlus, bool showMinus) {
-      return Controller.MainController.Instance == null
+      return Rendania.Controller.MainController.Instance == null
         ? "%"
         : TextsService.GetPercentage(value, showPlus, showMinus);
     }
@@ -125,7 +125,7 @@ namespace Rendania.Model.Effects {
     public string GetTime(float value) {
       // Outside a running game, float.ToString with this pattern is not a time format, so it only
       // provides placeholder text.
-      return Controller.MainController.Instance == null
+      return Rendania.Controller.MainController.Instance == null
         ? value.ToString("mm\\:ss")
         : RichTextService.GetMinSecTimer(value);
     }

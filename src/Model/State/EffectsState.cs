@@ -42,6 +42,7 @@ namespace Rendania.Model.State
 
         public float globalProductionRateBonus;
         public float globalExtraProductionChanceBonus;
+        public float globalNoProductionChanceBonus;
         public float grassAmountRatio = 1f;
         public float drizzleLength = 1f;
         public float clearanceleLength = 1f;
@@ -59,6 +60,8 @@ namespace Rendania.Model.State
         public float leavingRate = 1f;
         public float newcommersGoodsRate = 1f;
         public float constructionSpeed = 1f;
+        public float plantingSpeed = 1f;
+        public float harvestingSpeed = 1f;
         public float relicsBonusDangerousWorkingTimeRate;
         public float relicsWorkingTimeRate = 1f;
         public float bonusGracePeriod;
@@ -74,6 +77,7 @@ namespace Rendania.Model.State
         public float resolveNegativeChangeRate = 1f;
         public float enginesBlightRate = 1f;
         public float bonusGlobalReputationTresholdIncrease;
+        public float bonusReputationPenaltyPerReputation;
 
         public float[] bonusReputationFromSourceRates;
 
@@ -118,5 +122,6 @@ namespace Rendania.Model.State
         public Dictionary<string, List<string>> workplacesPerks = new Dictionary<string, List<string>>();
         public List<string> extraGladesEffects = new List<string>();
         public List<string> lockedEffectsTags = new List<string>();
+        public List<string> cystsActivators = new List<string>();
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Rendania.Model.Effects;
 
 namespace Rendania.Model.State
 {
@@ -15,6 +16,7 @@ namespace Rendania.Model.State
         public BuildingsState buildings = new BuildingsState();
         public ActorsState actors = new ActorsState();
         public EffectsState effects = new EffectsState();
+        public GameHookedEffectsState hookedEffects = new GameHookedEffectsState();
         public TrendsState trends = new TrendsState();
         public GameStats stats = new GameStats();
         public GameObjectivesState gameObjectives = new GameObjectivesState();

@@ -9,5 +9,7 @@ namespace Rendania.Model.State
     {
         public List<string> revealedRaces = new List<string>();
         public List<string> unlockedBuildings = new List<string>();
+        public int cornerstonesRerollsLeft;
+        public int reputationRewardsPicks;
     }
 }

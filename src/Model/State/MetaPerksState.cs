@@ -7,6 +7,7 @@ namespace Rendania.Model.State
     [Serializable]
     public class MetaPerksState
     {
+        public bool consumptionControlEnabled;
         public bool customGameEnabled;
         public bool dailyChallengeEnabled;
         public bool goalsEnabled;

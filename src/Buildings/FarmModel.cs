@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Rendania.Buildings
+{
+    [CreateAssetMenu( menuName = "Rendania/Buildings/Farm" )]
+    public class FarmModel : BuildingModel
+    {
+        public override bool IsProductionBuilding => true;
+    }
+}

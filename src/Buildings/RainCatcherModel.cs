@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Rendania.Buildings
+{
+    [CreateAssetMenu( menuName = "Rendania/Buildings/Rain Catcher" )]
+    public class RainCatcherModel : BuildingModel
+    {
+    }
+}

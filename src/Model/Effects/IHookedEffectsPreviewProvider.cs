@@ -1,0 +1,10 @@
+namespace Rendania.Model.Effects
+{
+    // What a hook would count if its effect were applied now, for the texts of effects not yet picked
+    public interface IHookedEffectsPreviewProvider
+    {
+        float GetInitProgressFloat( HookLogic hook );
+        int GetInitProgress( HookLogic hook );
+        int GetFiredAmountPreview( HookLogic hook );
+    }
+}

@@ -1,0 +1,7 @@
+namespace Rendania
+{
+    public static class ObjectExtensions
+    {
+        public static bool IsNot<T>( this object value ) => value is not T;
+    }
+}
