@@ -1,0 +1,85 @@
+using Rendania.Model;
+using Rendania.Services;
+using UnityEngine;
+using Xunit;
+
+namespace Rendania.Tests
+{
+    public class EffectsTests
+    {
+        static EffectModel Effect( string name ) => Serviceable.Settings.GetEffect( name );
+
+        static int Wood => Serviceable.StorageService.GetAmount( "Wood" );
+
+        // J18
+        [Fact]
+        public void EachKindOfEffectChangesWhatItNamesAndItsRemovalTakesItBack()
+        {
+            TestHost.Start();
+            var effects = (EffectsService)Serviceable.EffectsService;
+            var wood = Wood;
+            var names = new[] { "Builders", "SlowFuel", "BiggerStorages", "WoodCrate", "WoodPerMinute" };
+            foreach ( var name in names )
+                Effect( name ).Apply();
+
+            Assert.Equal( 1.5f, effects.GetConstructionRate() );
+            Assert.True( effects.IsPauseBlocked() );
+            Assert.Equal( 0.1f, effects.GetFuelRate() );
+            Assert.Equal( 5, effects.GetBuildingStorageCapacity( "MainStorage" ) );
+            EngineLoop.Run( 61, 1f );
+            Assert.Equal( wood + 10 + 3, Wood );
+
+            foreach ( var name in names )
+                Effect( name ).Remove();
+
+            Assert.Equal( 1f, effects.GetConstructionRate() );
+            Assert.False( effects.IsPauseBlocked() );
+            Assert.Equal( 1f, effects.GetFuelRate() );
+            Assert.Equal( 0, effects.GetBuildingStorageCapacity( "MainStorage" ) );
+            Assert.Empty( Serviceable.StateService.Effects.goodsPerMin );
+            Assert.False( Serviceable.PerksService.HasPerk( Effect( "Builders" ) ) );
+            Assert.Equal( wood + 13, Wood );
+        }
+
+        // J18
+        [Fact]
+        public void ANewGameGetsItsBiomeAndDifficultyEffectsOnceAndALoadedGameKeepsThem()
+        {
+            TestHost.Start();
+            Assert.Equal( 1.25f, Serviceable.StateService.Effects.plantingSpeed );
+            Assert.Equal( 1.25f, Serviceable.StateService.Effects.harvestingSpeed );
+
+            Serviceable.StateService.SaveState();
+            TestHost.Start( TestHost.DataFolder );
+            Assert.Equal( 1.25f, Serviceable.StateService.Effects.plantingSpeed );
+            Assert.Equal( 1.25f, Serviceable.StateService.Effects.harvestingSpeed );
+        }
+
+        // J19
+        [Fact]
+        public void HooksFireTheirEffectsOnTheirEventsAndRemovalHooksEndTheEffect()
+        {
+            TestHost.Start();
+            var effects = Serviceable.StateService.Effects;
+            var calendar = Serviceable.CalendarService;
+            var wood = Wood;
+            Effect( "ClearanceBuilders" ).Apply();
+            Effect( "ReputationWood" ).Apply();
+            EngineLoop.Step();
+
+            Serviceable.ReputationService.AddReputation( ReputationChangeSource.Resolve, 2f );
+            Assert.Equal( wood + 20, Wood );
+
+            Assert.True( EngineLoop.RunUntil( () => calendar.Season == Season.Clearance, 200, 1f ) );
+            Assert.Equal( 1.5f, effects.constructionSpeed );
+            Assert.True( EngineLoop.RunUntil( () => calendar.Season == Season.Storm, 200, 1f ) );
+            Assert.Equal( 1f, effects.constructionSpeed );
+
+            Assert.True( EngineLoop.RunUntil( () => calendar.Year == 2, 200, 1f ) );
+            EngineLoop.Step();
+            Assert.False( Serviceable.PerksService.HasPerk( Effect( "ReputationWood" ) ) );
+            Serviceable.ReputationService.AddReputation( ReputationChangeSource.Resolve, 1f );
+            Assert.Equal( wood + 20, Wood );
+        }
+    }
+}
