@@ -12,6 +12,7 @@ namespace Rendania.Buildings
         public bool hideAsSource;
         public ProfessionModel profession;
         public LabelModel displayLabel;
+        public BuildingCategoryModel category;
 
         public string Description => description.Text;
         public ProfessionModel Profession => profession;

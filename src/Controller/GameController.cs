@@ -1,6 +1,9 @@
 using Cysharp.Threading.Tasks;
 using Rendania.Services;
+using Rendania.View;
+using Rendania.View.HUD;
 using UniRx;
+using UnityEngine;
 
 namespace Rendania.Controller
 {
@@ -27,8 +30,27 @@ namespace Rendania.Controller
         public async UniTask Load()
         {
             await GameServices.Load();
+            CreateViews();
             Log.Info( "[Game] Game started" );
             OnGameStarted.OnNext( Serviceable.WasNotLoaded );
+        }
+
+        /// <summary>
+        /// The engine's scene holds the HUD, its popups and the shared tooltips; here they are made in code.
+        /// </summary>
+        void CreateViews()
+        {
+            var hud = new GameObject( "HUD" ).transform;
+            hud.SetParent( transform );
+            ViewFactory.Create<GameCursorController>( transform );
+            ViewFactory.Create<DestroyBuildingButton>( hud );
+
+            foreach ( var tooltip in new Component[]
+                     {
+                         ViewFactory.Create<SimpleTooltip>( hud ), ViewFactory.Create<SimpleListTooltip>( hud ),
+                         ViewFactory.Create<ModelTooltip>( hud ), ViewFactory.Create<SimpleWorldTooltip>( hud )
+                     } )
+                GameServices.TooltipsService.Register( tooltip );
         }
 
         void OnDestroy()

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Rendania.Buildings;
+using Rendania.Model.State;
 
 namespace Rendania.Services
 {
@@ -8,6 +9,7 @@ namespace Rendania.Services
     {
         Dictionary<int, Building> Buildings { get; }
         Dictionary<int, Storage> Storages { get; }
+        Dictionary<int, Seal> Seals { get; }
         Dictionary<int, Relic> Relics { get; }
         Dictionary<int, Hearth> Hearths { get; }
 
@@ -17,6 +19,7 @@ namespace Rendania.Services
         Building GetBuilding( int id );
         Storage GetStorage( int id );
         void Register( Building building );
+        void Unregister( Building building );
     }
 
     // The buildings standing in the game, by id and by kind
@@ -24,6 +27,7 @@ namespace Rendania.Services
     {
         public Dictionary<int, Building> Buildings { get; } = new Dictionary<int, Building>();
         public Dictionary<int, Storage> Storages { get; } = new Dictionary<int, Storage>();
+        public Dictionary<int, Seal> Seals { get; } = new Dictionary<int, Seal>();
         public Dictionary<int, Relic> Relics { get; } = new Dictionary<int, Relic>();
         public Dictionary<int, Hearth> Hearths { get; } = new Dictionary<int, Hearth>();
 
@@ -45,6 +49,17 @@ namespace Rendania.Services
             Buildings.Add( building.Id, building );
             if ( building is Storage storage )
                 Storages.Add( building.Id, storage );
+            if ( building is Seal seal )
+                Seals.Add( building.Id, seal );
+        }
+
+        public void Unregister( Building building )
+        {
+            Buildings.Remove( building.Id );
+            Storages.Remove( building.Id );
+            Seals.Remove( building.Id );
+            StateService.Buildings.storages.Remove( building.BuildingState as StorageState );
+            StateService.Buildings.seals.Remove( building.BuildingState as SealState );
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using Rendania.Buildings;
 using Rendania.Model;
 using Rendania.Model.Effects;
@@ -33,6 +34,9 @@ namespace Rendania.Services
         Subject<Unit> TradeRoutesPopupClosed { get; }
         Subject<Unit> OnCropsWitherRequested { get; }
         ReactiveProperty<IHookedEffectsPreviewProvider> HookedEffectsPreviewProvider { get; }
+        Subject<Unit> BuildingsCategoryShown { get; }
+        Subject<Type> PreviewPanelOpened { get; }
+        Subject<Type> PreviewPanelClosed { get; }
     }
 
     // The game's events, for anyone in the game scene to raise and hear
@@ -63,5 +67,8 @@ namespace Rendania.Services
         public Subject<Unit> TradeRoutesPopupClosed { get; } = new Subject<Unit>();
         public Subject<Unit> OnCropsWitherRequested { get; } = new Subject<Unit>();
         public ReactiveProperty<IHookedEffectsPreviewProvider> HookedEffectsPreviewProvider { get; } = new ReactiveProperty<IHookedEffectsPreviewProvider>();
+        public Subject<Unit> BuildingsCategoryShown { get; } = new Subject<Unit>();
+        public Subject<Type> PreviewPanelOpened { get; } = new Subject<Type>();
+        public Subject<Type> PreviewPanelClosed { get; } = new Subject<Type>();
     }
 }

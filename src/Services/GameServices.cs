@@ -12,6 +12,7 @@ namespace Rendania.Services
 
         public bool Loaded { get; private set; }
 
+        public IAltarService AltarService { get; private set; }
         public IBiomeService BiomeService { get; private set; }
         public IBlightService BlightService { get; private set; }
         public IBuildingsService BuildingsService { get; private set; }
@@ -22,10 +23,13 @@ namespace Rendania.Services
         public IEffectsService EffectsService { get; private set; }
         public IFitnessService FitnessService { get; private set; }
         public IGameInputService GameInputService { get; private set; }
+        public IGameSealService GameSealService { get; private set; }
         public IGameBlackboardService GameBlackboardService { get; private set; }
         public IGameContentService GameContentService { get; private set; }
         public IGameTimeService GameTimeService { get; private set; }
+        public IHUDService HUDService { get; private set; }
         public IMapGenerationService MapGenerationService { get; private set; }
+        public IModeService ModeService { get; private set; }
         public INewsService NewsService { get; private set; }
         public IOrdersService OrdersService { get; private set; }
         public IPaymentsService PaymentsService { get; private set; }
@@ -53,6 +57,8 @@ namespace Rendania.Services
         public void CreateServices()
         {
             StateService = Add( new StateService() );
+            GameSealService = Add( new GameSealService() );
+            OrdersService = Add( new OrdersService() );
             GameTimeService = Add( new GameTimeService() );
             BiomeService = Add( new BiomeService() );
             ConditionsService = Add( new ConditionsService() );
@@ -86,7 +92,12 @@ namespace Rendania.Services
             DepositsService = Add( new DepositsService() );
             CornerstonesService = Add( new CornerstonesService() );
             StatsService = Add( new StatsService() );
+            AltarService = Add( new AltarService() );
+            TradeService = Add( new TradeService() );
+            TradeRoutesService = Add( new TradeRoutesService() );
             TooltipsService = Add( new TooltipsService() );
+            HUDService = Add( new HUDService() );
+            ModeService = Add( new ModeService() );
         }
 
         T Add<T>( T service ) where T : IService

@@ -1,6 +1,7 @@
 using Rendania.Characters.Villagers;
 using Rendania.Controller.Generator;
 using Rendania.Model;
+using Rendania.Model.Trade;
 using UniRx;
 
 namespace Rendania.Services
@@ -10,6 +11,15 @@ namespace Rendania.Services
         int GetResolveFor( ResolveEffectModel model );
         bool AreTradeRoutesBlocked();
         bool IsPauseBlocked();
+        bool IsAltarActive();
+        bool IsTradeBlocked();
+        bool AreTraderAttackPenaltiesBlocked();
+        int GetTradeRoutesAmount();
+        float GetTradeRoutesSpeed();
+        Good GetTradeRoutesRewards( Good baseReward );
+        Good GetTradeRoutesFuel( Good baseFuel );
+        float GetTraderIntervalRate();
+        int GetTraderMerchsAmount( TraderModel trader );
         void BlockPause( string owner );
         void RemovePauseBlock( string owner );
         bool IsSeasonChangeBlocked();

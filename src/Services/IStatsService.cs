@@ -1,5 +1,6 @@
 using Rendania.Buildings;
 using Rendania.Characters.Villagers;
+using Rendania.Model;
 using Rendania.Model.Effects.Payment;
 using Rendania.Model.State;
 
@@ -8,11 +9,14 @@ namespace Rendania.Services
     public interface IStatsService : IService
     {
         void PaymentAdded( PaymentEffectModel model );
+        void GoodProduced( Good good );
+        int GetProducedAmount( string goodName );
+        int GetProducedCycles( string goodName );
+        void GameFinished( bool hasWon );
+        void TradeCompleted( float value, bool goodsSold );
         void VillagerDied( Villager villager );
         void TradeRouteStarted();
         void TradeRouteCollected( RouteState state );
-        int GetProducedAmount( string goodName );
-        int GetProducedCycles( string goodName );
         int CountDiscoveredGlades();
         int CountDiscoveredGlades( DangerLevel minLevel );
         int GetDepositsChargeUsedAmount();

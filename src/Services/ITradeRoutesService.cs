@@ -1,8 +1,14 @@
+using Rendania.Model.State;
+
 namespace Rendania.Services
 {
     public interface ITradeRoutesService : IService
     {
         bool IsTradeRoutesContentFitting();
         int CountActiveRoutes();
+        bool CanAccept( TownOfferState state );
+        void AcceptOffer( TownOfferState state );
+        bool CanCollect( RouteState route );
+        void Collect( RouteState state );
     }
 }

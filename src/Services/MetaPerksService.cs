@@ -10,6 +10,7 @@ namespace Rendania.Services
         void GrantBonusTownsVision( int amount );
         void UnlockFaction( FactionModel faction );
         int GetMetaTradeRoutesLimit();
+        bool AreTradeRoutesEnabled();
         bool IsConsumptionControlEnabled();
     }
 
@@ -25,6 +26,8 @@ namespace Rendania.Services
         public void GrantBonusTownsVision( int amount ) => Perks.bonusTownsVision += amount;
 
         public int GetMetaTradeRoutesLimit() => Perks.bonusTradeRoutesLimit;
+
+        public bool AreTradeRoutesEnabled() => Perks.tradeRoutesEnabled;
 
         public bool IsConsumptionControlEnabled() => Perks.consumptionControlEnabled;
 

@@ -11,6 +11,7 @@ namespace Rendania.Services
     {
         bool WasLoaded { get; }
         ActorsState Actors { get; }
+        AltarChargesState Altar { get; }
         BuildingsState Buildings { get; }
         CalendarState Calendar { get; }
         ConditionsState Conditions { get; }
@@ -21,6 +22,9 @@ namespace Rendania.Services
         GameHookedEffectsState HookedEffects { get; }
         GameStats Stats { get; }
         TrendsState Trends { get; }
+        TradeState Trade { get; }
+        PrefsState Prefs { get; }
+        GameWorldState World { get; }
 
         int GetUniqueId();
         void Register( IIdentifiable state );
@@ -45,6 +49,7 @@ namespace Rendania.Services
         public bool WasLoaded { get; private set; }
 
         public ActorsState Actors => state.actors;
+        public AltarChargesState Altar => state.altar;
         public BuildingsState Buildings => state.buildings;
         public CalendarState Calendar => state.calendar;
         public ConditionsState Conditions => state.conditions;
@@ -55,6 +60,9 @@ namespace Rendania.Services
         public GameHookedEffectsState HookedEffects => state.hookedEffects;
         public GameStats Stats => state.stats;
         public TrendsState Trends => state.trends;
+        public TradeState Trade => state.trade;
+        public PrefsState Prefs => state.prefs;
+        public GameWorldState World => state.world;
 
         static string FilePath => Path.Combine( ProfilesService.GetDefaultFolderPath(), FileName );
 
@@ -70,7 +78,8 @@ namespace Rendania.Services
 
         /// <summary>
         /// A new game starts in the first biome at the first difficulty of the settings, on the field
-        /// and with the embark goods picked on the world map; every race of the settings comes along.
+        /// and with the embark goods picked on the world map, near the biome's trade towns; every race of
+        /// the settings comes along.
         /// </summary>
         GameState CreateNewState() => new GameState
         {
@@ -79,7 +88,8 @@ namespace Rendania.Services
                 biome = Settings.Biomes.First().Name,
                 difficulty = Settings.Difficulties.First().Name,
                 worldMapField = MetaStateService.GameConditions.worldField,
-                embarkGoods = MetaStateService.EmbarkGoods.ToList()
+                embarkGoods = MetaStateService.EmbarkGoods.ToList(),
+                tradeTowns = Settings.Biomes.First().trade.tradeTowns.ToList()
             },
             gameplay = new GameplayState { revealedRaces = Settings.Races.ToNamesList() }
         };

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Video;
 
 namespace Rendania.Model.Configs
 {
@@ -6,5 +7,13 @@ namespace Rendania.Model.Configs
     [CreateAssetMenu( menuName = "Rendania/Wiki Topic" )]
     public class WikiTopic : SO
     {
+        [SerializeField] bool isActive = true;
+        public LocaText label;
+        [SerializeField] LocaText text;
+        public VideoClip video;
+        public Sprite image;
+
+        public bool IsActive => isActive;
+        public string Text => text.Text;
     }
 }

@@ -1,12 +1,13 @@
 namespace Rendania.Model.Effects
 {
+    // What a hook of a hooked effect waits for
     public enum HookLogicType
     {
         GameTimePassed,
         GladeDiscovered,
         GoodProduced,
-        GoodProducedByList,
         GoodProducedByCategory,
+        GoodProducedByList,
         ReputationGained,
         ReputationPenaltyGained,
         ReputationPointGained,
