@@ -13,6 +13,7 @@ namespace Rendania.Services
         ReactiveProperty<GameObject> MainCanvas { get; }
         ReactiveProperty<Func<UniTask>> PostCreditsSceneSource { get; }
         Subject<BuildingModel> OnBuildingPreviewRequested { get; }
+        Subject<Unit> OnCutsceneSkipRequested { get; }
     }
 
     // App-wide values and events shared between scenes
@@ -23,5 +24,6 @@ namespace Rendania.Services
         public ReactiveProperty<GameObject> MainCanvas { get; } = new ReactiveProperty<GameObject>();
         public ReactiveProperty<Func<UniTask>> PostCreditsSceneSource { get; } = new ReactiveProperty<Func<UniTask>>();
         public Subject<BuildingModel> OnBuildingPreviewRequested { get; } = new Subject<BuildingModel>();
+        public Subject<Unit> OnCutsceneSkipRequested { get; } = new Subject<Unit>();
     }
 }

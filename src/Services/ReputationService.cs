@@ -10,8 +10,8 @@ namespace Rendania.Services
     {
         IReadOnlyReactiveProperty<float> Reputation { get; }
         IObservable<Unit> OnReputationPenaltyChanged { get; }
-        IObservable<ReputationChange> OnReputationGained { get; }
         IObservable<bool> OnGameResult { get; }
+        IObservable<ReputationChange> OnReputationGained { get; }
 
         void AddReputation( ReputationChangeSource source, float amount );
     }
@@ -21,15 +21,15 @@ namespace Rendania.Services
     {
         readonly ReactiveProperty<float> reputation = new ReactiveProperty<float>();
         readonly Subject<Unit> onReputationPenaltyChanged = new Subject<Unit>();
-        readonly Subject<ReputationChange> onReputationGained = new Subject<ReputationChange>();
         readonly Subject<bool> onGameResult = new Subject<bool>();
+        readonly Subject<ReputationChange> onReputationGained = new Subject<ReputationChange>();
 
         GameObjectivesState State => StateService.GameObjectives;
 
         public IReadOnlyReactiveProperty<float> Reputation => reputation;
         public IObservable<Unit> OnReputationPenaltyChanged => onReputationPenaltyChanged;
-        public IObservable<ReputationChange> OnReputationGained => onReputationGained;
         public IObservable<bool> OnGameResult => onGameResult;
+        public IObservable<ReputationChange> OnReputationGained => onReputationGained;
 
         protected override IService[] GetDependencies() => new IService[] { StateService, EffectsService };
 
