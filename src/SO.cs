@@ -39,6 +39,7 @@ namespace Rendania
         public static IRacesService RacesService => Serviceable.RacesService;
         public static IRecipesService RecipesService => Serviceable.RecipesService;
         public static IReputationRewardsService ReputationRewardsService => Serviceable.ReputationRewardsService;
+        public static IResolveService ResolveService => Serviceable.ResolveService;
         public static IResourcesService ResourcesService => Serviceable.ResourcesService;
         public static IStateService StateService => Serviceable.StateService;
         public static IStorageService StorageService => Serviceable.StorageService;

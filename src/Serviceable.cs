@@ -79,6 +79,7 @@ namespace Rendania
         public static IRacesService RacesService => GameServices.RacesService;
         public static IRecipesService RecipesService => GameServices.RecipesService;
         public static IReputationRewardsService ReputationRewardsService => GameServices.ReputationRewardsService;
+        public static IResolveService ResolveService => GameServices.ResolveService;
         public static IResourcesService ResourcesService => GameServices.ResourcesService;
         public static IRainpunkService RainpunkService => GameServices.RainpunkService;
         public static IReputationService ReputationService => GameServices.ReputationService;

@@ -37,6 +37,7 @@ namespace Rendania.Services
         public IRacesService RacesService { get; private set; }
         public IRecipesService RecipesService { get; private set; }
         public IReputationRewardsService ReputationRewardsService { get; private set; }
+        public IResolveService ResolveService { get; private set; }
         public IResourcesService ResourcesService { get; private set; }
         public IRainpunkService RainpunkService { get; private set; }
         public IReputationService ReputationService { get; private set; }
@@ -72,6 +73,7 @@ namespace Rendania.Services
             RecipesService = Add( new RecipesService() );
             NewsService = Add( new NewsService() );
             ReputationRewardsService = Add( new ReputationRewardsService() );
+            ResolveService = Add( new ResolveService() );
             Add( new HookedEffectsService() );
             CalendarService = Add( new CalendarService() );
             TimeScaleService = Add( new TimeScaleService() );

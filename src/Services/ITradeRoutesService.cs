@@ -6,6 +6,8 @@ namespace Rendania.Services
     {
         bool IsTradeRoutesContentFitting();
         int CountActiveRoutes();
+        bool ReachedMaxOffers( TradeTownState state );
+        void ExtendOfferExtra( TradeTownState state );
         bool CanAccept( TownOfferState state );
         void AcceptOffer( TownOfferState state );
         bool CanCollect( RouteState route );

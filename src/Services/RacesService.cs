@@ -12,6 +12,7 @@ namespace Rendania.Services
         IObservable<RaceModel> OnRaceRevealed { get; }
 
         bool IsRevealed( RaceModel race );
+        bool HasRace( RaceModel race );
     }
 
     // The races that have come to the settlement in this game
@@ -27,5 +28,7 @@ namespace Rendania.Services
         protected override IService[] GetDependencies() => new IService[] { StateService };
 
         public bool IsRevealed( RaceModel race ) => Revealed.Contains( race.Name );
+
+        public bool HasRace( RaceModel race ) => VillagersService.GetRaceAmount( race.Name ) > 0;
     }
 }

@@ -18,6 +18,8 @@ namespace Rendania.Services
         TraderVisitState GetCurrentMainVisit();
         float GetStayingTimeLeft( TraderVisitState visit );
         TraderAssaultResult AssaultTrader( TraderVisitState visit );
+        void AddExtraVisit( TraderModel trader, int sourceId );
+        void RemoveExtraVisit( int sourceId );
     }
 
     // The traders that visit the settlement: one comes after another at the biome's interval, as the
@@ -53,15 +55,30 @@ namespace Rendania.Services
             if ( trader == null )
                 return;
 
-            State.visit = new TraderVisitState
-            {
-                trader = trader.Name,
-                arrivalTime = GameTime,
-                goods = trader.merchandise.ShuffleToNew().Take( EffectsService.GetTraderMerchsAmount( trader ) ).Select( g => g.ToGood() ).ToArray(),
-                effects = trader.effects.ToDictionary( e => e.Name, _ => false )
-            };
+            State.visit = CreateVisit( trader );
             Log.Info( $"[Trade] {trader.Name} arrived" );
         }
+
+        TraderVisitState CreateVisit( TraderModel trader ) => new TraderVisitState
+        {
+            trader = trader.Name,
+            arrivalTime = GameTime,
+            goods = trader.merchandise.ShuffleToNew().Take( EffectsService.GetTraderMerchsAmount( trader ) ).Select( g => g.ToGood() ).ToArray(),
+            effects = trader.effects.ToDictionary( e => e.Name, _ => false )
+        };
+
+        /// <summary>
+        /// A trader that a building's effect brings stays as long as the effect.
+        /// </summary>
+        public void AddExtraVisit( TraderModel trader, int sourceId )
+        {
+            var visit = CreateVisit( trader );
+            visit.isExtra = true;
+            visit.sourceId = sourceId;
+            State.extraVisits.Add( visit );
+        }
+
+        public void RemoveExtraVisit( int sourceId ) => State.extraVisits.RemoveAll( v => v.sourceId == sourceId );
 
         void EndVisit()
         {

@@ -123,5 +123,7 @@ namespace Rendania.Model.State
         public List<string> extraGladesEffects = new List<string>();
         public List<string> lockedEffectsTags = new List<string>();
         public List<string> cystsActivators = new List<string>();
+        public Dictionary<string, int> globalResolveEffects = new Dictionary<string, int>();
+        public Dictionary<string, Dictionary<string, int>> racesResolveEffects = new Dictionary<string, Dictionary<string, int>>();
     }
 }
