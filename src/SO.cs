@@ -28,6 +28,7 @@ namespace Rendania
         public static IFitnessService FitnessService => Serviceable.FitnessService;
         public static IGameContentService GameContentService => Serviceable.GameContentService;
         public static IOrdersService OrdersService => Serviceable.OrdersService;
+        public static IProfilesService ProfilesService => Serviceable.ProfilesService;
         public static IPaymentsService PaymentsService => Serviceable.PaymentsService;
         public static IPerksService PerksService => Serviceable.PerksService;
         public static IRacesService RacesService => Serviceable.RacesService;

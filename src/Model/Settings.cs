@@ -57,6 +57,7 @@ namespace Rendania.Model
         [SerializeField] RaceModel[] races;
         [SerializeField] NeedModel[] needs;
         [SerializeField] BuildingModel[] buildings;
+        [SerializeField] WaterModel[] waters;
         [SerializeField] EffectModel[] effects;
         [SerializeField] TraderModel[] traders;
         [SerializeField] MetaRewardModel[] metaRewards;
@@ -81,6 +82,7 @@ namespace Rendania.Model
         public IEnumerable<GoodModel> Goods => Active( goods );
         public IEnumerable<RaceModel> Races => Active( races );
         public IEnumerable<NeedModel> Needs => Active( needs );
+        public IEnumerable<WaterModel> Waters => Active( waters );
         public IEnumerable<BuildingModel> Buildings => Active( buildings );
         public IEnumerable<MetaRewardModel> MetaRewards => Active( metaRewards );
         public IEnumerable<BiomeModel> Biomes => Active( biomes );

@@ -1,5 +1,6 @@
 using Rendania.Characters.Villagers;
 using Rendania.Model;
+using Rendania.Buildings;
 using Rendania.Model.Effects.Payment;
 using Rendania.Model.State;
 
@@ -16,5 +17,6 @@ namespace Rendania.Services
         void VillagerDied( Villager villager );
         void TradeRouteStarted();
         void TradeRouteCollected( RouteState state );
+        int GetWaterUsed( WaterModel water );
     }
 }

@@ -11,6 +11,7 @@ namespace Rendania.Services
         void UnlockFaction( FactionModel faction );
         int GetMetaTradeRoutesLimit();
         bool AreTradeRoutesEnabled();
+        bool IsRainpunkEnabled();
     }
 
     // Reads and grants the lasting perks of the meta state
@@ -27,6 +28,8 @@ namespace Rendania.Services
         public int GetMetaTradeRoutesLimit() => Perks.bonusTradeRoutesLimit;
 
         public bool AreTradeRoutesEnabled() => Perks.tradeRoutesEnabled;
+
+        public bool IsRainpunkEnabled() => Perks.rainpunkEnabled;
 
         public void UnlockFaction( FactionModel faction )
         {

@@ -7,5 +7,6 @@ namespace Rendania.Services
     public class ProfileData
     {
         public long lastPickTime;
+        public bool ironmanUnlocked;
     }
 }
