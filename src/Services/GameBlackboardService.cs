@@ -1,6 +1,7 @@
 using System;
 using Rendania.Buildings;
 using Rendania.Model;
+using Rendania.Model.Effects;
 using Rendania.Model.Orders;
 using UniRx;
 
@@ -31,6 +32,8 @@ namespace Rendania.Services
         Subject<Unit> OnHearthCorrupted { get; }
         Subject<OrderState> OnExternalOrderStarted { get; }
         Subject<Unit> TradeRoutesPopupClosed { get; }
+        Subject<Unit> OnCropsWitherRequested { get; }
+        ReactiveProperty<IHookedEffectsPreviewProvider> HookedEffectsPreviewProvider { get; }
         Subject<Unit> BuildingsCategoryShown { get; }
         Subject<Type> PreviewPanelOpened { get; }
         Subject<Type> PreviewPanelClosed { get; }
@@ -62,6 +65,8 @@ namespace Rendania.Services
         public Subject<Unit> OnHearthCorrupted { get; } = new Subject<Unit>();
         public Subject<OrderState> OnExternalOrderStarted { get; } = new Subject<OrderState>();
         public Subject<Unit> TradeRoutesPopupClosed { get; } = new Subject<Unit>();
+        public Subject<Unit> OnCropsWitherRequested { get; } = new Subject<Unit>();
+        public ReactiveProperty<IHookedEffectsPreviewProvider> HookedEffectsPreviewProvider { get; } = new ReactiveProperty<IHookedEffectsPreviewProvider>();
         public Subject<Unit> BuildingsCategoryShown { get; } = new Subject<Unit>();
         public Subject<Type> PreviewPanelOpened { get; } = new Subject<Type>();
         public Subject<Type> PreviewPanelClosed { get; } = new Subject<Type>();

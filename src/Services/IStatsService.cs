@@ -1,3 +1,4 @@
+using Rendania.Buildings;
 using Rendania.Characters.Villagers;
 using Rendania.Model;
 using Rendania.Buildings;
@@ -17,6 +18,12 @@ namespace Rendania.Services
         void VillagerDied( Villager villager );
         void TradeRouteStarted();
         void TradeRouteCollected( RouteState state );
+<<<<<<< HEAD
         int GetWaterUsed( WaterModel water );
+=======
+        int CountDiscoveredGlades();
+        int CountDiscoveredGlades( DangerLevel minLevel );
+        int GetDepositsChargeUsedAmount();
+>>>>>>> main
     }
 }

@@ -5,6 +5,7 @@ namespace Rendania.Services
     public interface ITradeRoutesService : IService
     {
         bool IsTradeRoutesContentFitting();
+        int CountActiveRoutes();
         bool CanAccept( TownOfferState state );
         void AcceptOffer( TownOfferState state );
         bool CanCollect( RouteState route );

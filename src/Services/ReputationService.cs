@@ -11,6 +11,7 @@ namespace Rendania.Services
         IReadOnlyReactiveProperty<float> Reputation { get; }
         IObservable<Unit> OnReputationPenaltyChanged { get; }
         IObservable<bool> OnGameResult { get; }
+        IObservable<ReputationChange> OnReputationGained { get; }
 
         void AddReputation( ReputationChangeSource source, float amount );
     }
@@ -21,12 +22,14 @@ namespace Rendania.Services
         readonly ReactiveProperty<float> reputation = new ReactiveProperty<float>();
         readonly Subject<Unit> onReputationPenaltyChanged = new Subject<Unit>();
         readonly Subject<bool> onGameResult = new Subject<bool>();
+        readonly Subject<ReputationChange> onReputationGained = new Subject<ReputationChange>();
 
         GameObjectivesState State => StateService.GameObjectives;
 
         public IReadOnlyReactiveProperty<float> Reputation => reputation;
         public IObservable<Unit> OnReputationPenaltyChanged => onReputationPenaltyChanged;
         public IObservable<bool> OnGameResult => onGameResult;
+        public IObservable<ReputationChange> OnReputationGained => onReputationGained;
 
         protected override IService[] GetDependencies() => new IService[] { StateService, EffectsService };
 
@@ -38,8 +41,10 @@ namespace Rendania.Services
 
         public void AddReputation( ReputationChangeSource source, float amount )
         {
-            State.reputation += EffectsService.GetReputationFromSource( source, amount );
+            var change = new ReputationChange { source = source, amount = EffectsService.GetReputationFromSource( source, amount ) };
+            State.reputation += change.amount;
             reputation.Value = State.reputation;
+            onReputationGained.OnNext( change );
         }
     }
 }

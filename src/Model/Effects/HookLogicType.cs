@@ -14,6 +14,11 @@ namespace Rendania.Model.Effects
         SeasonChange,
         SeasonsAmount,
         VillagerDeath,
-        YearChange
+        YearChange,
+        ActiveTradeRoutes,
+        CystRemoved,
+        CystsAmount,
+        DepositChargeUsed,
+        ExpectedRawCorruption
     }
 }
