@@ -1,7 +1,6 @@
 using Rendania.Buildings;
 using Rendania.Characters.Villagers;
 using Rendania.Model;
-using Rendania.Buildings;
 using Rendania.Model.Effects.Payment;
 using Rendania.Model.State;
 
@@ -18,12 +17,9 @@ namespace Rendania.Services
         void VillagerDied( Villager villager );
         void TradeRouteStarted();
         void TradeRouteCollected( RouteState state );
-<<<<<<< HEAD
         int GetWaterUsed( WaterModel water );
-=======
         int CountDiscoveredGlades();
         int CountDiscoveredGlades( DangerLevel minLevel );
         int GetDepositsChargeUsedAmount();
->>>>>>> main
     }
 }

@@ -11,11 +11,8 @@ namespace Rendania.Services
         void UnlockFaction( FactionModel faction );
         int GetMetaTradeRoutesLimit();
         bool AreTradeRoutesEnabled();
-<<<<<<< HEAD
         bool IsRainpunkEnabled();
-=======
         bool IsConsumptionControlEnabled();
->>>>>>> main
     }
 
     // Reads and grants the lasting perks of the meta state
@@ -33,11 +30,9 @@ namespace Rendania.Services
 
         public bool AreTradeRoutesEnabled() => Perks.tradeRoutesEnabled;
 
-<<<<<<< HEAD
         public bool IsRainpunkEnabled() => Perks.rainpunkEnabled;
-=======
+
         public bool IsConsumptionControlEnabled() => Perks.consumptionControlEnabled;
->>>>>>> main
 
         public void UnlockFaction( FactionModel faction )
         {
