@@ -34,6 +34,7 @@ namespace Rendania
         public static IGameContentService GameContentService => Serviceable.GameContentService;
         public static INewsService NewsService => Serviceable.NewsService;
         public static IOrdersService OrdersService => Serviceable.OrdersService;
+        public static IProfilesService ProfilesService => Serviceable.ProfilesService;
         public static IPaymentsService PaymentsService => Serviceable.PaymentsService;
         public static IPerksService PerksService => Serviceable.PerksService;
         public static IRacesService RacesService => Serviceable.RacesService;

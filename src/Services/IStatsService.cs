@@ -17,6 +17,7 @@ namespace Rendania.Services
         void VillagerDied( Villager villager );
         void TradeRouteStarted();
         void TradeRouteCollected( RouteState state );
+        int GetWaterUsed( WaterModel water );
         int CountDiscoveredGlades();
         int CountDiscoveredGlades( DangerLevel minLevel );
         int GetDepositsChargeUsedAmount();

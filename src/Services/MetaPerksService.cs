@@ -11,6 +11,7 @@ namespace Rendania.Services
         void UnlockFaction( FactionModel faction );
         int GetMetaTradeRoutesLimit();
         bool AreTradeRoutesEnabled();
+        bool IsRainpunkEnabled();
         bool IsConsumptionControlEnabled();
     }
 
@@ -28,6 +29,8 @@ namespace Rendania.Services
         public int GetMetaTradeRoutesLimit() => Perks.bonusTradeRoutesLimit;
 
         public bool AreTradeRoutesEnabled() => Perks.tradeRoutesEnabled;
+
+        public bool IsRainpunkEnabled() => Perks.rainpunkEnabled;
 
         public bool IsConsumptionControlEnabled() => Perks.consumptionControlEnabled;
 
