@@ -55,11 +55,23 @@ namespace Rendania.Model
         public Color RewardColorVillagerSpeed;
         public Color RewardColorVillagersDeath;
         public Color RewardColorWorkplacePerk;
+        public Color RewardColorBuildings;
+        public Color RewardColorDepositsCharges;
+        public Color RewardColorExplosion;
+        public Color RewardColorFuelRate;
+        public Color RewardColorGladeInfo;
+        public Color RewardColorNegativeResolveEffect;
+        public Color RewardColorPositiveReputation;
+        public Color RewardColorPositiveResolveEffect;
+        public Color RewardColorProductionSpeed;
+        public Color RewardColorProfessionCapacity;
+        public Color RewardColorRawProduction;
 
         [SerializeField] GoodModel[] goods;
         [SerializeField] RaceModel[] races;
         [SerializeField] NeedModel[] needs;
         [SerializeField] BuildingModel[] buildings;
+        [SerializeField] WaterModel[] waters;
         [SerializeField] EffectModel[] effects;
         [SerializeField] TraderModel[] traders;
         [SerializeField] MetaRewardModel[] metaRewards;
@@ -84,6 +96,7 @@ namespace Rendania.Model
         public IEnumerable<GoodModel> Goods => Active( goods );
         public IEnumerable<RaceModel> Races => Active( races );
         public IEnumerable<NeedModel> Needs => Active( needs );
+        public IEnumerable<WaterModel> Waters => Active( waters );
         public IEnumerable<BuildingModel> Buildings => Active( buildings );
         public IEnumerable<MetaRewardModel> MetaRewards => Active( metaRewards );
         public IEnumerable<BiomeModel> Biomes => Active( biomes );
@@ -92,6 +105,7 @@ namespace Rendania.Model
         public ProfessionModel DefaultProfession => defaultProfession;
 
         public GoodModel GetGood( string name ) => Get( goods, name );
+        public GoodModel GetGood( Good good ) => GetGood( good.name );
         public bool ContainsGood( string name ) => Contains( goods, name );
         public RaceModel GetRace( string name ) => Get( races, name );
         public BuildingModel GetBuilding( string name ) => Get( buildings, name );

@@ -1,3 +1,4 @@
+using Rendania.Buildings;
 using Rendania.Characters.Villagers;
 using Rendania.Model;
 using Rendania.Model.Effects.Payment;
@@ -16,5 +17,9 @@ namespace Rendania.Services
         void VillagerDied( Villager villager );
         void TradeRouteStarted();
         void TradeRouteCollected( RouteState state );
+        int GetWaterUsed( WaterModel water );
+        int CountDiscoveredGlades();
+        int CountDiscoveredGlades( DangerLevel minLevel );
+        int GetDepositsChargeUsedAmount();
     }
 }

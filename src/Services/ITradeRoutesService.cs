@@ -5,6 +5,9 @@ namespace Rendania.Services
     public interface ITradeRoutesService : IService
     {
         bool IsTradeRoutesContentFitting();
+        int CountActiveRoutes();
+        bool ReachedMaxOffers( TradeTownState state );
+        void ExtendOfferExtra( TradeTownState state );
         bool CanAccept( TownOfferState state );
         void AcceptOffer( TownOfferState state );
         bool CanCollect( RouteState route );

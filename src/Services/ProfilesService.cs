@@ -10,6 +10,8 @@ namespace Rendania.Services
         string GetBackupsPath();
         string GetPersistentDataPath();
         string GetDefaultFolderPath();
+        bool IsIronmanEnabled();
+        void UnlockIronman();
         void SaveProfiles();
     }
 
@@ -18,28 +20,38 @@ namespace Rendania.Services
     public class ProfilesService : Service, IProfilesService
     {
         const string DefaultProfileFolder = "DefaultProfile";
+        const string ManifestFileName = "Profiles.save";
+
+        List<ProfileData> profiles;
+
+        ProfileData Current => profiles[ 0 ];
+
+        string ManifestPath => Path.Combine( GetDefaultFolderPath(), ManifestFileName );
 
         protected override UniTask OnLoading()
         {
             new CloudSaveValidator().ValidateCloudSaves();
             new DefaultProfileFolderFixer().Fix();
+            profiles = File.Exists( ManifestPath )
+                ? JsonIO.GetFromFile<List<ProfileData>>( ManifestPath )
+                : new List<ProfileData> { new ProfileData() };
             return base.OnLoading();
         }
+
+        public bool IsIronmanEnabled() => Current.ironmanUnlocked;
+
+        public void UnlockIronman()
+        {
+            Current.ironmanUnlocked = true;
+            SaveProfiles();
+        }
+
+        public void SaveProfiles() => File.WriteAllText( ManifestPath, JSON.ToJson( profiles ) );
 
         public string GetBackupsPath() => Build.backupsPath;
 
         public string GetPersistentDataPath() => Application.persistentDataPath;
 
         public string GetDefaultFolderPath() => Path.Combine( GetPersistentDataPath(), DefaultProfileFolder );
-
-        /// <summary>
-        /// The profiles manifest: the default profile, picked now. Cloud-save checks compare these times.
-        /// </summary>
-        public void SaveProfiles()
-        {
-            Directory.CreateDirectory( GetDefaultFolderPath() );
-            var profiles = new List<ProfileData> { new ProfileData { lastPickTime = TimeService.Time } };
-            File.WriteAllText( Path.Combine( GetDefaultFolderPath(), "Profiles.save" ), JSON.ToJson( profiles ) );
-        }
     }
 }
