@@ -2,35 +2,26 @@ using DG.Tweening;
 using Rendania.Model;
 using Rendania.Services;
 using Rendania.View.UI;
-using Rendania.Views.Services;
 using Rendania.WorldMap;
 using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Pathfinding;
-using Rendania.VFX;
 using Rendania.Buildings;
 using Cysharp.Threading.Tasks;
-using Rendania.Character.AI;
 using Rendania.Model.State;
 using TMPro;
-using Rendania.Tween;
 using UnityEngine.EventSystems;
 using Rendania.Buildings.UI;
-using Rendania.Controller.Generator.Utils;
 using JetBrains.Annotations;
 using Rendania.Controller.Generator;
-using Rendania.Services.World;
 using Rendania.Controller;
 using Rendania.Model.Configs;
 using UniRx;
 using System.Runtime.CompilerServices;
 using Rendania.Model.Meta;
-using Rendania.Buildings.Placing;
 using Rendania.View;
-using Rendania.Character;
-using Rendania.Tooltips.UI;
 
 namespace Rendania.View.HUD
 {

@@ -1,6 +1,5 @@
 using Rendania.Model;
 using Rendania.Services;
-using Rendania.Views.Services;
 using UnityEngine;
 using UnityEngine.UI;
 using UniRx;

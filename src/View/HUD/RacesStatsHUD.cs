@@ -1,9 +1,7 @@
 using DG.Tweening;
 using Rendania.Model;
-using Rendania.MVC.UI;
 using Rendania.Services;
 using Rendania.View.UI;
-using Rendania.Views.Services;
 using UnityEngine;
 using UniRx;
 

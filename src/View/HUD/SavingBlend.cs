@@ -2,7 +2,6 @@ using Cysharp.Threading.Tasks;
 using Rendania.Controller;
 using Rendania.Model;
 using Rendania.Services;
-using Rendania.Services.Supporters;
 using System;
 using System.Threading;
 using UniRx;

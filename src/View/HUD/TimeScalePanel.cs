@@ -1,4 +1,3 @@
-using Rendania.Views.Services;
 using UnityEngine;
 using UniRx;
 using TMPro;

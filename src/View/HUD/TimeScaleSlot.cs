@@ -1,7 +1,6 @@
 using Rendania.Model;
 using Rendania.Model.Sound;
 using Rendania.Services;
-using Rendania.Views.Services;
 using UnityEngine;
 using UnityEngine.UI;
 using UniRx;
