@@ -81,5 +81,22 @@ namespace Rendania.Tests
             Serviceable.ReputationService.AddReputation( ReputationChangeSource.Resolve, 1f );
             Assert.Equal( wood + 20, Wood );
         }
+
+        // J19
+        [Fact]
+        public void ALoadedGameGoesOnWithTheProgressOfItsHooks()
+        {
+            TestHost.Start();
+            var wood = Wood;
+            Effect( "ReputationWood" ).Apply();
+            EngineLoop.Step();
+            Serviceable.ReputationService.AddReputation( ReputationChangeSource.Resolve, 0.5f );
+            Serviceable.StateService.SaveState();
+
+            TestHost.Start( TestHost.DataFolder );
+            EngineLoop.Step();
+            Serviceable.ReputationService.AddReputation( ReputationChangeSource.Resolve, 0.5f );
+            Assert.Equal( wood + 10, Wood );
+        }
     }
 }
