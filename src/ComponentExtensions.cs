@@ -16,6 +16,17 @@ namespace Rendania
 
         public static void SetWidth( this RectTransform rect, float width ) => rect.sizeDelta = new Vector2( width, rect.sizeDelta.y );
 
+        public static void SetAnchoredY( this RectTransform rect, float y ) => rect.anchoredPosition = new Vector2( rect.anchoredPosition.x, y );
+
+        /// <summary>
+        /// A button that can't be used shows the given material (grey).
+        /// </summary>
+        public static void SetInteractable( this Button button, bool interactable, Material disabledMaterial )
+        {
+            button.interactable = interactable;
+            button.image.material = interactable ? null : disabledMaterial;
+        }
+
         public static void SetLeft( this RectTransform rect, float left ) => rect.offsetMin = new Vector2( left, rect.offsetMin.y );
 
         public static RectTransform GetRectTransform( this GameObject go ) => (RectTransform)go.transform;

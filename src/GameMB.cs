@@ -1,5 +1,6 @@
 using System;
 using Rendania.Controller;
+using Rendania.Model;
 using Rendania.Services;
 using Rendania.WorldMap;
 using UniRx;
@@ -13,17 +14,28 @@ namespace Rendania
 
         public static BiomeModel Biome => Serviceable.Biome;
 
+        public static Prefabs Prefabs => Serviceable.Prefabs;
+
         public static IBiomeService BiomeService => Serviceable.BiomeService;
         public static IBuildingsService BuildingsService => Serviceable.BuildingsService;
+        public static ICornerstonesService CornerstonesService => Serviceable.CornerstonesService;
+        public static IEffectsService EffectsService => Serviceable.EffectsService;
+        public static IFitnessService FitnessService => Serviceable.FitnessService;
         public static IGameBlackboardService GameBlackboardService => Serviceable.GameBlackboardService;
         public static IGameSealService GameSealService => Serviceable.GameSealService;
+        public static IGoodsService GoodsService => Serviceable.GoodsService;
         public static IHUDService HUDService => Serviceable.HUDService;
         public static IModeService ModeService => Serviceable.ModeService;
+        public static IOrdersService OrdersService => Serviceable.OrdersService;
+        public static IRacesService RacesService => Serviceable.RacesService;
         public static IReputationService ReputationService => Serviceable.ReputationService;
         public static IStateService StateService => Serviceable.StateService;
         public static IStatsService StatsService => Serviceable.StatsService;
         public static IStoragePrefsService StoragePrefsService => Serviceable.StoragePrefsService;
+        public static IStorageService StorageService => Serviceable.StorageService;
         public static ITimeScaleService TimeScaleService => Serviceable.TimeScaleService;
+        public static ITradeRoutesService TradeRoutesService => Serviceable.TradeRoutesService;
+        public static ITrendsService TrendsService => Serviceable.TrendsService;
         public static IVillagersService VillagersService => Serviceable.VillagersService;
 
         public static float GameTime => Serviceable.GameTime;

@@ -37,6 +37,7 @@ namespace Rendania
         public static SoundsConfig Sounds => Serviceable.Sounds;
 
         public static ICreditsService CreditsService => Serviceable.CreditsService;
+        public static IGameSaveService GameSaveService => Serviceable.GameSaveService;
         public static IMetaConditionsService MetaConditionsService => Serviceable.MetaConditionsService;
         public static IMetaPerksService MetaPerksService => Serviceable.MetaPerksService;
         public static IMetaStateService MetaStateService => Serviceable.MetaStateService;
@@ -96,9 +97,9 @@ namespace Rendania
         /// Keeps a field that is set; else finds the component on the child at the path, looked up from the
         /// object the given levels up, and adds what is missing there, as a view made in code needs.
         /// </summary>
-        protected void EnsureComponent<T>( T current, out T result, string childPath = null, int parentLevel = 0 ) where T : UnityEngine.Object
+        protected void EnsureComponent<T>( T current, out T result, string childPath = null, int index = 0 ) where T : UnityEngine.Object
         {
-            result = current != null ? current : ViewFactory.Ensure<T>( transform, childPath, parentLevel );
+            result = current != null ? current : ViewFactory.Ensure<T>( transform, childPath, index );
         }
 
         protected void EnsureComponent<T>( ref T field, string childPath = null ) where T : UnityEngine.Object => EnsureComponent( field, out field, childPath );

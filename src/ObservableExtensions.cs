@@ -10,6 +10,11 @@ namespace Rendania
         /// </summary>
         public static IDisposable Subscribe<T>( this IObservable<T> source, Action onNext ) => source.Subscribe( _ => onNext() );
 
+        /// <summary>
+        /// For filters that don't need the value.
+        /// </summary>
+        public static IObservable<T> Where<T>( this IObservable<T> source, Func<bool> predicate ) => source.Where( _ => predicate() );
+
         public static void OnNext( this Subject<Unit> subject ) => subject.OnNext( Unit.Default );
 
         public static IObservable<T> WhereNot<T>( this IObservable<T> source, Func<T, bool> predicate ) => source.Where( value => !predicate( value ) );

@@ -42,6 +42,7 @@ namespace Rendania
 
         public static IAnalyticsService AnalyticsService => Controller.MetaServices.AnalyticsService;
         public static ICreditsService CreditsService => Controller.MetaServices.CreditsService;
+        public static IGameSaveService GameSaveService => Controller.MetaServices.GameSaveService;
         public static IGoalsService GoalsService => Controller.MetaServices.GoalsService;
         public static IIronmanService IronmanService => Controller.MetaServices.IronmanService;
         public static IMetaConditionsService MetaConditionsService => Controller.MetaServices.MetaConditionsService;
@@ -71,6 +72,7 @@ namespace Rendania
         public static IGameBlackboardService GameBlackboardService => GameServices.GameBlackboardService;
         public static IGameContentService GameContentService => GameServices.GameContentService;
         public static IGameTimeService GameTimeService => GameServices.GameTimeService;
+        public static IGoodsService GoodsService => GameServices.GoodsService;
         public static IHUDService HUDService => GameServices.HUDService;
         public static IMapGenerationService MapGenerationService => GameServices.MapGenerationService;
         public static IModeService ModeService => GameServices.ModeService;

@@ -6,5 +6,6 @@ namespace Rendania.Buildings
     [CreateAssetMenu( menuName = "Rendania/Buildings/Tag" )]
     public class BuildingTagModel : SO
     {
+        public LocaText displayName;
     }
 }

@@ -1,8 +1,10 @@
+using System.Linq;
 using Cysharp.Threading.Tasks;
 using Rendania.Services;
 using Rendania.View;
 using Rendania.View.HUD;
 using Rendania.View.HUD.Result;
+using Rendania.WorldMap.UI;
 using UniRx;
 using UnityEngine;
 
@@ -45,14 +47,36 @@ namespace Rendania.Controller
             hud.SetParent( transform );
             ViewFactory.Create<GameCursorController>( transform );
             ViewFactory.Create<DestroyBuildingButton>( hud );
+            ViewFactory.Create<DifficultyHUD>( hud );
+            ViewFactory.Create<FirePanel>( hud );
+            ViewFactory.Create<SeasonRewardsButton>( hud );
+            ViewFactory.Create<TimeScalePanel>( hud );
+            ViewFactory.Create<OrdersPopupButton>( hud );
+            ViewFactory.Create<TrendsPopupButton>( hud );
+            ViewFactory.Create<ResolvePopupButton>( hud );
+            ViewFactory.Create<SavingBlend>( hud );
+            ViewFactory.Create<SaveIOErrorPopup>( hud );
             CreateResultPopup( hud );
+            foreach ( var category in Settings.GoodsCategories.Where( c => c.showOnHUD ) )
+                ViewFactory.Create<GoodsCategoryHUDSlot>( hud ).SetUp( category, PickGoodsCategory, () => { } );
 
             foreach ( var tooltip in new Component[]
                      {
                          ViewFactory.Create<SimpleTooltip>( hud ), ViewFactory.Create<SimpleListTooltip>( hud ),
-                         ViewFactory.Create<ModelTooltip>( hud ), ViewFactory.Create<SimpleWorldTooltip>( hud )
+                         ViewFactory.Create<ModelTooltip>( hud ), ViewFactory.Create<SimpleWorldTooltip>( hud ),
+                         ViewFactory.Create<DifficultyTooltip>( hud ), ViewFactory.Create<RaceSlotTooltip>( hud )
                      } )
                 GameServices.TooltipsService.Register( tooltip );
+        }
+
+        /// <summary>
+        /// One goods category of the HUD is picked at a time.
+        /// </summary>
+        void PickGoodsCategory( GoodsCategoryHUDSlot picked )
+        {
+            foreach ( var slot in GetComponentsInChildren<GoodsCategoryHUDSlot>() )
+                slot.Unpick();
+            picked.Pick();
         }
 
         static void CreateResultPopup( Transform hud )

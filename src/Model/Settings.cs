@@ -20,6 +20,8 @@ namespace Rendania.Model
         public ChallengeConfig challengeConfig;
         public CreditsConfig creditsConfig;
         public SoundsConfig sounds;
+        public TooltipsConfig tooltipsConfig;
+        public float autoSaveInterval = 300f;
         public LocaConfig locaConfig;
         public PlatformsConfig platformsConfig;
         public PluginsConfig pluginsConfig;

@@ -14,6 +14,7 @@ namespace Rendania.Services
         ReactiveProperty<Func<UniTask>> PostCreditsSceneSource { get; }
         Subject<BuildingModel> OnBuildingPreviewRequested { get; }
         Subject<Unit> OnCutsceneSkipRequested { get; }
+        Subject<UniTaskCompletionSource<bool>> OnSaveIOErrorPopupRequested { get; }
     }
 
     // App-wide values and events shared between scenes
@@ -25,5 +26,6 @@ namespace Rendania.Services
         public ReactiveProperty<Func<UniTask>> PostCreditsSceneSource { get; } = new ReactiveProperty<Func<UniTask>>();
         public Subject<BuildingModel> OnBuildingPreviewRequested { get; } = new Subject<BuildingModel>();
         public Subject<Unit> OnCutsceneSkipRequested { get; } = new Subject<Unit>();
+        public Subject<UniTaskCompletionSource<bool>> OnSaveIOErrorPopupRequested { get; } = new Subject<UniTaskCompletionSource<bool>>();
     }
 }

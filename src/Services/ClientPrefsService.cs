@@ -13,6 +13,8 @@ namespace Rendania.Services
     {
         ReactiveProperty<string> Language { get; }
         ReactiveProperty<int> PickMouseButton { get; }
+        ReactiveProperty<bool> DifficultyHudEnabled { get; }
+        ReactiveProperty<Vector2Int> Resolution { get; }
         ReactiveProperty<int> CancelMouseButton { get; }
         ReactiveProperty<int> CameraMovementMouseButton { get; }
         ReactiveProperty<int> CameraRotationMouseButton { get; }
@@ -28,6 +30,8 @@ namespace Rendania.Services
 
         public ReactiveProperty<string> Language { get; } = new ReactiveProperty<string>();
         public ReactiveProperty<int> PickMouseButton { get; } = new ReactiveProperty<int>( 0 );
+        public ReactiveProperty<bool> DifficultyHudEnabled { get; } = new ReactiveProperty<bool>( true );
+        public ReactiveProperty<Vector2Int> Resolution { get; } = new ReactiveProperty<Vector2Int>( new Vector2Int( Screen.width, Screen.height ) );
         public ReactiveProperty<int> CancelMouseButton { get; } = new ReactiveProperty<int>( 1 );
         public ReactiveProperty<int> CameraMovementMouseButton { get; } = new ReactiveProperty<int>( 1 );
         public ReactiveProperty<int> CameraRotationMouseButton { get; } = new ReactiveProperty<int>( 2 );
@@ -44,6 +48,8 @@ namespace Rendania.Services
             prefs = File.Exists( FilePath ) ? JObject.Parse( File.ReadAllText( FilePath ) ) : new JObject();
             Bind( nameof(Language), Language );
             Bind( nameof(PickMouseButton), PickMouseButton );
+            Bind( nameof(DifficultyHudEnabled), DifficultyHudEnabled );
+            Bind( nameof(Resolution), Resolution );
             Bind( nameof(CancelMouseButton), CancelMouseButton );
             Bind( nameof(CameraMovementMouseButton), CameraMovementMouseButton );
             Bind( nameof(CameraRotationMouseButton), CameraRotationMouseButton );

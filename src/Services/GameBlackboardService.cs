@@ -37,6 +37,18 @@ namespace Rendania.Services
         Subject<Unit> BuildingsCategoryShown { get; }
         Subject<Type> PreviewPanelOpened { get; }
         Subject<Type> PreviewPanelClosed { get; }
+        ReactiveProperty<RaceModel> PickedRace { get; }
+        Subject<GoodCategoryModel> GoodsCategoryRequested { get; }
+        Subject<Unit> OrdersPopupCloseRequested { get; }
+        Subject<Unit> OrdersPopupOpened { get; }
+        Subject<Unit> OrdersPopupClosed { get; }
+        Subject<bool> TrendsPopupRequested { get; }
+        Subject<Unit> TrendsPopupCloseRequested { get; }
+        Subject<Unit> TrendsPopupClosed { get; }
+        Subject<bool> TradeRoutesPopupRequested { get; }
+        Subject<Unit> TradeRoutesPopupCloseRequested { get; }
+        Subject<Unit> ResolvePopupRequested { get; }
+        Subject<Unit> OnRewardsPopupRequested { get; }
     }
 
     // The game's events, for anyone in the game scene to raise and hear
@@ -70,5 +82,17 @@ namespace Rendania.Services
         public Subject<Unit> BuildingsCategoryShown { get; } = new Subject<Unit>();
         public Subject<Type> PreviewPanelOpened { get; } = new Subject<Type>();
         public Subject<Type> PreviewPanelClosed { get; } = new Subject<Type>();
+        public ReactiveProperty<RaceModel> PickedRace { get; } = new ReactiveProperty<RaceModel>();
+        public Subject<GoodCategoryModel> GoodsCategoryRequested { get; } = new Subject<GoodCategoryModel>();
+        public Subject<Unit> OrdersPopupCloseRequested { get; } = new Subject<Unit>();
+        public Subject<Unit> OrdersPopupOpened { get; } = new Subject<Unit>();
+        public Subject<Unit> OrdersPopupClosed { get; } = new Subject<Unit>();
+        public Subject<bool> TrendsPopupRequested { get; } = new Subject<bool>();
+        public Subject<Unit> TrendsPopupCloseRequested { get; } = new Subject<Unit>();
+        public Subject<Unit> TrendsPopupClosed { get; } = new Subject<Unit>();
+        public Subject<bool> TradeRoutesPopupRequested { get; } = new Subject<bool>();
+        public Subject<Unit> TradeRoutesPopupCloseRequested { get; } = new Subject<Unit>();
+        public Subject<Unit> ResolvePopupRequested { get; } = new Subject<Unit>();
+        public Subject<Unit> OnRewardsPopupRequested { get; } = new Subject<Unit>();
     }
 }

@@ -27,6 +27,7 @@ namespace Rendania.Services
         public IGameBlackboardService GameBlackboardService { get; private set; }
         public IGameContentService GameContentService { get; private set; }
         public IGameTimeService GameTimeService { get; private set; }
+        public IGoodsService GoodsService { get; private set; }
         public IHUDService HUDService { get; private set; }
         public IMapGenerationService MapGenerationService { get; private set; }
         public IModeService ModeService { get; private set; }
@@ -98,6 +99,7 @@ namespace Rendania.Services
             TradeService = Add( new TradeService() );
             TradeRoutesService = Add( new TradeRoutesService() );
             TooltipsService = Add( new TooltipsService() );
+            GoodsService = Add( new GoodsService() );
             HUDService = Add( new HUDService() );
             ModeService = Add( new ModeService() );
         }

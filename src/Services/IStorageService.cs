@@ -8,6 +8,7 @@ namespace Rendania.Services
         Storage Main { get; }
 
         Storage GetStorage();
+        bool WasDiscovered( string name );
         int GetAmount( string goodName );
         void Store( Good good, StorageOperationType type );
         void Store( Good good, string ownerModel, int ownerId, StorageOperationType type );

@@ -16,6 +16,10 @@ namespace Rendania.Services
         void Unregister( Villager villager );
         int GetProfessionCount( string profession );
         int GetRaceAmount( string race );
+        int GetDefaultProfessionAmount();
+        int GetDefaultProfessionAmount( string race );
+        int GetHomelessAmount();
+        int GetHomelessAmount( string race );
         void SetProfession( Villager villager, string profession, ProductionBuilding building, int workplace, bool manual = true );
         void ReleaseFromProfession( Villager villager, bool manual = true );
         Villager GetDefaultProfessionVillager( string race, ProductionBuilding building );

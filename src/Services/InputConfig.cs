@@ -35,6 +35,10 @@ namespace Rendania.Services
             public InputAction InputModifierAlternative { get; }
             public InputAction RemovalButton { get; }
             public InputAction ResetRecipesPopup { get; }
+            public InputAction OrdersPopup { get; }
+            public InputAction TradeRoutesPopup { get; }
+            public InputAction TrendsPopup { get; }
+            public InputAction DevSeasonRewardsButton { get; }
 
             public GameActions()
             {
@@ -51,6 +55,10 @@ namespace Rendania.Services
                 InputModifierAlternative = AddAction( nameof(InputModifierAlternative), "<Keyboard>/leftAlt" );
                 RemovalButton = AddAction( nameof(RemovalButton), "<Keyboard>/delete" );
                 ResetRecipesPopup = AddAction( nameof(ResetRecipesPopup) );
+                OrdersPopup = AddAction( nameof(OrdersPopup), "<Keyboard>/o" );
+                TradeRoutesPopup = AddAction( nameof(TradeRoutesPopup), "<Keyboard>/r" );
+                TrendsPopup = AddAction( nameof(TrendsPopup), "<Keyboard>/t" );
+                DevSeasonRewardsButton = AddAction( nameof(DevSeasonRewardsButton), "<Keyboard>/f9" );
             }
         }
 

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Cysharp.Threading.Tasks;
@@ -12,6 +13,10 @@ namespace Rendania.Services
     {
         Dictionary<int, OrderState> Orders { get; }
 
+        IObservable<OrderState> OnOrderStarted { get; }
+
+        bool WasAnyOrderStarted();
+        bool IsAnyOrderUnseen();
         int CountCompletedOrders();
         int CountSuccessfullyCompletedOrders();
         void CompleteExternalOrder( OrderState order, OrderModel model, string ownerModel, StorageOperationType type );
@@ -22,7 +27,10 @@ namespace Rendania.Services
     // start
     public class OrdersService : GameService, IOrdersService
     {
+        readonly Subject<OrderState> onOrderStarted = new Subject<OrderState>();
+
         public Dictionary<int, OrderState> Orders { get; } = new Dictionary<int, OrderState>();
+        public IObservable<OrderState> OnOrderStarted => onOrderStarted;
 
         protected override IService[] GetDependencies() => new IService[] { GameBlackboardService };
 
@@ -31,6 +39,10 @@ namespace Rendania.Services
             GameBlackboardService.OnExternalOrderStarted.Subscribe( StartExternalOrder ).AddTo( destroyDisposables );
             return base.OnLoading();
         }
+
+        public bool WasAnyOrderStarted() => Orders.Values.Any( o => o.started );
+
+        public bool IsAnyOrderUnseen() => Orders.Values.Any( o => o.started && !o.seen );
 
         public int CountCompletedOrders() => Orders.Values.Count( o => o.completed );
 
@@ -41,6 +53,7 @@ namespace Rendania.Services
             order.started = true;
             order.startTime = GameTime;
             Orders[order.id] = order;
+            onOrderStarted.OnNext( order );
         }
 
         /// <summary>

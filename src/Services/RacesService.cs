@@ -8,6 +8,7 @@ namespace Rendania.Services
 {
     public interface IRacesService : IService
     {
+        IEnumerable<RaceModel> Races { get; }
         IEnumerable<RaceModel> ReaveledRaces { get; }
         IObservable<RaceModel> OnRaceRevealed { get; }
 
@@ -22,6 +23,7 @@ namespace Rendania.Services
 
         List<string> Revealed => StateService.Gameplay.revealedRaces;
 
+        public IEnumerable<RaceModel> Races => Settings.Races;
         public IEnumerable<RaceModel> ReaveledRaces => Revealed.Select( Settings.GetRace );
         public IObservable<RaceModel> OnRaceRevealed => onRaceRevealed;
 

@@ -13,5 +13,6 @@ namespace Rendania.Model.Sound
         public SoundModel GoalUnlock;
         public SoundModel MetaRewardUnlock;
         public SoundModel WikiPopupShow;
+        public SoundModel SeasonRewardsButtonShow;
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Rendania.Model;
 
 namespace Rendania.Model.State
 {
@@ -11,5 +12,6 @@ namespace Rendania.Model.State
         public List<string> unlockedBuildings = new List<string>();
         public int cornerstonesRerollsLeft;
         public int reputationRewardsPicks;
+        public List<RewardPickState> cornerstonesPicks = new List<RewardPickState>();
     }
 }

@@ -1,0 +1,12 @@
+using System;
+
+namespace Rendania.Model.Configs
+{
+    // How long the pointer rests on a slot before its tooltip opens
+    [Serializable]
+    public class TooltipsConfig
+    {
+        public float raceSlotDelay = 0.3f;
+        public float resolveEffectDelay = 0.3f;
+    }
+}

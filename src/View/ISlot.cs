@@ -1,0 +1,7 @@
+namespace Rendania.View
+{
+    // A view that stands in a list of its kind
+    public interface ISlot
+    {
+    }
+}
