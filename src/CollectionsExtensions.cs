@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using Rendania.Model;
 
 namespace Rendania
 {
@@ -49,20 +50,22 @@ namespace Rendania
         /// </summary>
         public static T GetById<T>( this List<T> list, int id ) where T : IIdentifiable => list.Find( s => s.Id == id );
 
+        public static bool HasIndex<T>( this IList<T> list, int index ) => index >= 0 && index < list.Count;
+
         /// <summary>
-        /// Picked with the chance of its weight among all.
+        /// Each value is drawn with the chance of its weight among all the weights.
         /// </summary>
-        public static T GetWeightedRandom<T>( this IEnumerable<Model.IWeightable<T>> source )
+        public static T GetWeightedRandom<T>( this IList<IWeightable<T>> items )
         {
-            var list = source.ToList();
-            var roll = RNG.Int( 0, list.Sum( w => w.Weight ) );
-            foreach ( var weightable in list )
+            var roll = RNG.Int( 0, items.Sum( i => i.Weight ) );
+            foreach ( var item in items )
             {
-                roll -= weightable.Weight;
+                roll -= item.Weight;
                 if ( roll < 0 )
-                    return weightable.Value;
+                    return item.Value;
             }
-            return list.Last().Value;
+
+            return default;
         }
 
         public static T RandomElement<T>( this IEnumerable<T> source )

@@ -24,12 +24,14 @@ namespace Rendania
         /// </summary>
         public static bool IsGameActive => GameController.Instance != null;
 
+        public static IBackableService BackableService => Services.BackableService;
         public static IBlackboardService BlackboardService => Services.BlackboardService;
         public static IClientPrefsService ClientPrefsService => Services.ClientPrefsService;
         public static ICommandLineArgsService CommandLineArgsService => Services.CommandLineArgsService;
         public static IDeviceService DeviceService => Services.DeviceService;
         public static IInputService InputService => Services.InputService;
         public static IPlatformService PlatformService => Services.PlatformService;
+        public static IPopupsService PopupsService => Services.PopupsService;
         public static IProfilesService ProfilesService => Services.ProfilesService;
         public static IRichTextService RichTextService => Services.RichTextService;
         public static IRXService RXService => Services.RXService;
@@ -39,6 +41,8 @@ namespace Rendania
         public static IUIService UIService => Services.UIService;
 
         public static IAnalyticsService AnalyticsService => Controller.MetaServices.AnalyticsService;
+        public static ICreditsService CreditsService => Controller.MetaServices.CreditsService;
+        public static IGameSaveService GameSaveService => Controller.MetaServices.GameSaveService;
         public static IGoalsService GoalsService => Controller.MetaServices.GoalsService;
         public static IIronmanService IronmanService => Controller.MetaServices.IronmanService;
         public static IMetaConditionsService MetaConditionsService => Controller.MetaServices.MetaConditionsService;
@@ -54,6 +58,7 @@ namespace Rendania
         public static InputConfig.GameActions InputConfig => InputService.Config.Game;
 
         public static IActorsService ActorsService => GameServices.ActorsService;
+        public static IAltarService AltarService => GameServices.AltarService;
         public static IBiomeService BiomeService => GameServices.BiomeService;
         public static IBlightService BlightService => GameServices.BlightService;
         public static IBuildingsFinderService BuildingsFinderService => GameServices.BuildingsFinderService;
@@ -68,19 +73,25 @@ namespace Rendania
         public static IGameBlackboardService GameBlackboardService => GameServices.GameBlackboardService;
         public static IGameContentService GameContentService => GameServices.GameContentService;
         public static IGameInputService GameInputService => GameServices.GameInputService;
+        public static IGameSealService GameSealService => GameServices.GameSealService;
         public static IGameTimeService GameTimeService => GameServices.GameTimeService;
         public static IGladesService GladesService => GameServices.GladesService;
         public static IGoodsService GoodsService => GameServices.GoodsService;
+        public static IHUDService HUDService => GameServices.HUDService;
         public static IItemsPoolService ItemsPoolService => GameServices.ItemsPoolService;
         public static IMapGenerationService MapGenerationService => GameServices.MapGenerationService;
         public static IMapService MapService => GameServices.MapService;
+        public static IModeService ModeService => GameServices.ModeService;
         public static INeedsService NeedsService => GameServices.NeedsService;
         public static INewcomersService NewcomersService => GameServices.NewcomersService;
+        public static INewsService NewsService => GameServices.NewsService;
         public static IOrdersService OrdersService => GameServices.OrdersService;
         public static IPaymentsService PaymentsService => GameServices.PaymentsService;
         public static IPerksService PerksService => GameServices.PerksService;
         public static IRacesService RacesService => GameServices.RacesService;
         public static IRainpunkService RainpunkService => GameServices.RainpunkService;
+        public static IRecipesService RecipesService => GameServices.RecipesService;
+        public static IReputationRewardsService ReputationRewardsService => GameServices.ReputationRewardsService;
         public static IReputationService ReputationService => GameServices.ReputationService;
         public static IResolveService ResolveService => GameServices.ResolveService;
         public static IResourcesService ResourcesService => GameServices.ResourcesService;
@@ -101,12 +112,14 @@ namespace Rendania
 
         public static string GetText( string key ) => TextsGatekeeper.GetText( key );
 
-        public static string GetText( string key, params object[] args ) => TryFormat( GetText( key ), args );
+        public static string GetText( string key, params object[] args ) => Format( GetText( key ), args );
+
+        public string TryFormat( string text, params object[] args ) => Format( text, args );
 
         /// <summary>
         /// Fills the text's arguments; a text that does not fit them is logged and kept as it is.
         /// </summary>
-        public static string TryFormat( string text, params object[] args )
+        public static string Format( string text, params object[] args )
         {
             try
             {

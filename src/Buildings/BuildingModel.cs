@@ -13,6 +13,7 @@ namespace Rendania.Buildings
         public ProfessionModel profession;
         public LabelModel displayLabel;
         public BuildingTagModel[] tags;
+        public BuildingCategoryModel category;
 
         [Header( "Placing" )]
         public Vector2Int size = Vector2Int.one;
@@ -34,6 +35,8 @@ namespace Rendania.Buildings
         public int WorkplacesCount => workplaces.Length;
 
         public bool HasMovingCost() => movingCost != null && movingCost.good != null && movingCost.amount > 0;
+        public virtual bool IsProductionBuilding => false;
+        public bool HasProductionStorage => IsProductionBuilding;
 
         /// <summary>
         /// The grade of the recipe in which this building makes the good; null where it makes none.

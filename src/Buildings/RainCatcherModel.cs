@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace Rendania.Buildings
 {
-    [CreateAssetMenu( menuName = "Rendania/Buildings/RainCatcher" )]
+    [CreateAssetMenu( menuName = "Rendania/Buildings/Rain Catcher" )]
     public class RainCatcherModel : BuildingModel
     {
         public WorkshopRecipeModel[] recipes;

@@ -8,6 +8,7 @@ using Rendania.Model.Meta;
 using Rendania.Model.Sound;
 using Rendania.Model.Trade;
 using Rendania.WorldMap;
+using Rendania.WorldMap.Model;
 using UnityEngine;
 
 namespace Rendania.Model
@@ -16,7 +17,11 @@ namespace Rendania.Model
     [CreateAssetMenu( menuName = "Rendania/Settings" )]
     public class Settings : SO
     {
+        public ChallengeConfig challengeConfig;
         public CreditsConfig creditsConfig;
+        public SoundsConfig sounds;
+        public TooltipsConfig tooltipsConfig;
+        public float autoSaveInterval = 300f;
         public LocaConfig locaConfig;
         public PlatformsConfig platformsConfig;
         public PluginsConfig pluginsConfig;
@@ -33,8 +38,13 @@ namespace Rendania.Model
         public ResolveConfig resolveConfig;
         public NewcomersConfig newcomersConfig;
         public MonitorsConfig monitorsConfig;
-        public SoundsConfig sounds = new SoundsConfig();
         public MetaCurrencyModel[] metaCurrencies;
+        public AltarConfig altarConfig;
+        public WorldConfig worldConfig;
+        public TradeRoutesConfig tradeRoutesConfig;
+        public GoodModel tradeCurrency;
+        public WorldSealModel[] worldSeals;
+        public AltarEffectModel[] altarEffects;
 
         /// <summary>
         /// The time between a villager's breaks, before the effects change it.
@@ -50,11 +60,23 @@ namespace Rendania.Model
         public Color RewardColorVillagerSpeed;
         public Color RewardColorVillagersDeath;
         public Color RewardColorWorkplacePerk;
+        public Color RewardColorBuildings;
+        public Color RewardColorDepositsCharges;
+        public Color RewardColorExplosion;
+        public Color RewardColorFuelRate;
+        public Color RewardColorGladeInfo;
+        public Color RewardColorNegativeResolveEffect;
+        public Color RewardColorPositiveReputation;
+        public Color RewardColorPositiveResolveEffect;
+        public Color RewardColorProductionSpeed;
+        public Color RewardColorProfessionCapacity;
+        public Color RewardColorRawProduction;
 
         [SerializeField] GoodModel[] goods;
         [SerializeField] RaceModel[] races;
         [SerializeField] NeedModel[] needs;
         [SerializeField] BuildingModel[] buildings;
+        [SerializeField] WaterModel[] waters;
         [SerializeField] EffectModel[] effects;
         [SerializeField] TraderModel[] traders;
         [SerializeField] MetaRewardModel[] metaRewards;
@@ -67,6 +89,8 @@ namespace Rendania.Model
         [SerializeField] ProfessionModel defaultProfession;
         [SerializeField] VillagerPerkModel[] villagerPerks;
         [SerializeField] CartModel[] carts;
+        [SerializeField] ResolveEffectModel[] resolveEffects;
+        [SerializeField] FactionModel[] factions;
 
         // Name lookups over the active models of each list, made at first use
         readonly Dictionary<SO[], Dictionary<string, SO>> lookups = new Dictionary<SO[], Dictionary<string, SO>>();
@@ -79,6 +103,7 @@ namespace Rendania.Model
         public IEnumerable<GoodModel> Goods => Active( goods );
         public IEnumerable<RaceModel> Races => Active( races );
         public IEnumerable<NeedModel> Needs => Active( needs );
+        public IEnumerable<WaterModel> Waters => Active( waters );
         public IEnumerable<BuildingModel> Buildings => Active( buildings );
         public IEnumerable<MetaRewardModel> MetaRewards => Active( metaRewards );
         public IEnumerable<BiomeModel> Biomes => Active( biomes );
@@ -87,9 +112,11 @@ namespace Rendania.Model
         public ProfessionModel DefaultProfession => defaultProfession;
 
         public GoodModel GetGood( string name ) => Get( goods, name );
+        public GoodModel GetGood( Good good ) => GetGood( good.name );
         public bool ContainsGood( string name ) => Contains( goods, name );
         public RaceModel GetRace( string name ) => Get( races, name );
         public BuildingModel GetBuilding( string name ) => Get( buildings, name );
+        public RelicModel GetRelic( string name ) => (RelicModel)GetBuilding( name );
         public bool ContainsBuilding( string name ) => Contains( buildings, name );
         public EffectModel GetEffect( string name ) => Get( effects, name );
         public bool ContainsEffect( string name ) => Contains( effects, name );
@@ -100,8 +127,12 @@ namespace Rendania.Model
         public BiomeModel GetBiome( string name ) => Get( biomes, name );
         public DifficultyModel GetDifficulty( string name ) => Get( difficulties, name );
         public ProfessionModel GetProfessionModel( string name ) => Get( professions, name );
+        public TraderModel GetTrader( string name ) => Get( traders, name );
+        public FactionModel GetFaction( string name ) => Get( factions, name );
         public VillagerPerkModel GetVillagerPerk( string name ) => Get( villagerPerks, name );
         public CartModel GetCart( string name ) => Get( carts, name );
+        public ResolveEffectModel GetResolveEffect( string name ) => Get( resolveEffects, name );
+        public MetaCurrencyModel GetMetaCurrency( string name ) => Get( metaCurrencies, name );
 
         IEnumerable<T> Active<T>( T[] models ) where T : SO => models.Where( m => Lookup( models ).ContainsKey( m.Name ) );
 

@@ -13,6 +13,7 @@ namespace Rendania.Services
 
         public bool Loaded { get; private set; }
 
+        public IBackableService BackableService { get; private set; }
         public IBlackboardService BlackboardService { get; private set; }
         public IClientPrefsService ClientPrefsService { get; private set; }
         public ICommandLineArgsService CommandLineArgsService { get; private set; }
@@ -22,6 +23,7 @@ namespace Rendania.Services
         public IImageService ImageService { get; private set; }
         public IInputService InputService { get; private set; }
         public IPlatformService PlatformService { get; private set; }
+        public IPopupsService PopupsService { get; private set; }
         public IProfilesService ProfilesService { get; private set; }
         public IRichTextService RichTextService { get; private set; }
         public IRXService RXService { get; private set; }
@@ -46,6 +48,8 @@ namespace Rendania.Services
             UIService = Add( new UIService() );
             InputService = Add( new InputService() );
             SoundsManager = Add( new SoundsManager() );
+            BackableService = Add( new BackableService() );
+            PopupsService = Add( new PopupsService() );
             ImageService = Add( new ImageService() );
             CorsairService = Add( new CorsairService() );
         }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Rendania.Buildings;
+using Rendania.Model.State;
 
 namespace Rendania.Services
 {
@@ -9,6 +10,7 @@ namespace Rendania.Services
         Dictionary<int, Building> Buildings { get; }
         Dictionary<int, Building> Constructions { get; }
         Dictionary<int, Storage> Storages { get; }
+        Dictionary<int, Seal> Seals { get; }
         Dictionary<int, Relic> Relics { get; }
         Dictionary<int, Hearth> Hearths { get; }
         Dictionary<int, House> Houses { get; }
@@ -43,6 +45,7 @@ namespace Rendania.Services
         public Dictionary<int, Building> Buildings { get; } = new Dictionary<int, Building>();
         public Dictionary<int, Building> Constructions { get; } = new Dictionary<int, Building>();
         public Dictionary<int, Storage> Storages { get; } = new Dictionary<int, Storage>();
+        public Dictionary<int, Seal> Seals { get; } = new Dictionary<int, Seal>();
         public Dictionary<int, Relic> Relics { get; } = new Dictionary<int, Relic>();
         public Dictionary<int, Hearth> Hearths { get; } = new Dictionary<int, Hearth>();
         public Dictionary<int, House> Houses { get; } = new Dictionary<int, House>();
@@ -105,6 +108,7 @@ namespace Rendania.Services
                 case Hearth hearth: Hearths.Add( building.Id, hearth ); break;
                 case House house: Houses.Add( building.Id, house ); break;
                 case Workshop workshop: Workshops.Add( building.Id, workshop ); break;
+                case Seal seal: Seals.Add( building.Id, seal ); break;
             }
         }
 
@@ -117,6 +121,7 @@ namespace Rendania.Services
             Hearths.Remove( building.Id );
             Houses.Remove( building.Id );
             Workshops.Remove( building.Id );
+            Seals.Remove( building.Id );
         }
     }
 }

@@ -1,5 +1,7 @@
+using System;
 using Rendania.Buildings;
 using Rendania.Model;
+using Rendania.Model.Effects;
 using Rendania.Model.Orders;
 using UniRx;
 
@@ -30,6 +32,23 @@ namespace Rendania.Services
         Subject<Unit> OnHearthCorrupted { get; }
         Subject<OrderState> OnExternalOrderStarted { get; }
         Subject<Unit> TradeRoutesPopupClosed { get; }
+        Subject<Unit> OnCropsWitherRequested { get; }
+        ReactiveProperty<IHookedEffectsPreviewProvider> HookedEffectsPreviewProvider { get; }
+        Subject<Unit> BuildingsCategoryShown { get; }
+        Subject<Type> PreviewPanelOpened { get; }
+        Subject<Type> PreviewPanelClosed { get; }
+        ReactiveProperty<RaceModel> PickedRace { get; }
+        Subject<GoodCategoryModel> GoodsCategoryRequested { get; }
+        Subject<Unit> OrdersPopupCloseRequested { get; }
+        Subject<Unit> OrdersPopupOpened { get; }
+        Subject<Unit> OrdersPopupClosed { get; }
+        Subject<bool> TrendsPopupRequested { get; }
+        Subject<Unit> TrendsPopupCloseRequested { get; }
+        Subject<Unit> TrendsPopupClosed { get; }
+        Subject<bool> TradeRoutesPopupRequested { get; }
+        Subject<Unit> TradeRoutesPopupCloseRequested { get; }
+        Subject<Unit> ResolvePopupRequested { get; }
+        Subject<Unit> OnRewardsPopupRequested { get; }
     }
 
     // The game's events, for anyone in the game scene to raise and hear
@@ -58,5 +77,22 @@ namespace Rendania.Services
         public Subject<Unit> OnHearthCorrupted { get; } = new Subject<Unit>();
         public Subject<OrderState> OnExternalOrderStarted { get; } = new Subject<OrderState>();
         public Subject<Unit> TradeRoutesPopupClosed { get; } = new Subject<Unit>();
+        public Subject<Unit> OnCropsWitherRequested { get; } = new Subject<Unit>();
+        public ReactiveProperty<IHookedEffectsPreviewProvider> HookedEffectsPreviewProvider { get; } = new ReactiveProperty<IHookedEffectsPreviewProvider>();
+        public Subject<Unit> BuildingsCategoryShown { get; } = new Subject<Unit>();
+        public Subject<Type> PreviewPanelOpened { get; } = new Subject<Type>();
+        public Subject<Type> PreviewPanelClosed { get; } = new Subject<Type>();
+        public ReactiveProperty<RaceModel> PickedRace { get; } = new ReactiveProperty<RaceModel>();
+        public Subject<GoodCategoryModel> GoodsCategoryRequested { get; } = new Subject<GoodCategoryModel>();
+        public Subject<Unit> OrdersPopupCloseRequested { get; } = new Subject<Unit>();
+        public Subject<Unit> OrdersPopupOpened { get; } = new Subject<Unit>();
+        public Subject<Unit> OrdersPopupClosed { get; } = new Subject<Unit>();
+        public Subject<bool> TrendsPopupRequested { get; } = new Subject<bool>();
+        public Subject<Unit> TrendsPopupCloseRequested { get; } = new Subject<Unit>();
+        public Subject<Unit> TrendsPopupClosed { get; } = new Subject<Unit>();
+        public Subject<bool> TradeRoutesPopupRequested { get; } = new Subject<bool>();
+        public Subject<Unit> TradeRoutesPopupCloseRequested { get; } = new Subject<Unit>();
+        public Subject<Unit> ResolvePopupRequested { get; } = new Subject<Unit>();
+        public Subject<Unit> OnRewardsPopupRequested { get; } = new Subject<Unit>();
     }
 }

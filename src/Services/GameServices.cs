@@ -13,6 +13,7 @@ namespace Rendania.Services
         public bool Loaded { get; private set; }
 
         public IActorsService ActorsService { get; private set; }
+        public IAltarService AltarService { get; private set; }
         public IBiomeService BiomeService { get; private set; }
         public IBlightService BlightService { get; private set; }
         public IBuildingsFinderService BuildingsFinderService { get; private set; }
@@ -27,19 +28,25 @@ namespace Rendania.Services
         public IGameBlackboardService GameBlackboardService { get; private set; }
         public IGameContentService GameContentService { get; private set; }
         public IGameInputService GameInputService { get; private set; }
+        public IGameSealService GameSealService { get; private set; }
         public IGameTimeService GameTimeService { get; private set; }
         public IGladesService GladesService { get; private set; }
         public IGoodsService GoodsService { get; private set; }
+        public IHUDService HUDService { get; private set; }
         public IItemsPoolService ItemsPoolService { get; private set; }
         public IMapGenerationService MapGenerationService { get; private set; }
         public IMapService MapService { get; private set; }
+        public IModeService ModeService { get; private set; }
         public INeedsService NeedsService { get; private set; }
         public INewcomersService NewcomersService { get; private set; }
+        public INewsService NewsService { get; private set; }
         public IOrdersService OrdersService { get; private set; }
         public IPaymentsService PaymentsService { get; private set; }
         public IPerksService PerksService { get; private set; }
         public IRacesService RacesService { get; private set; }
         public IRainpunkService RainpunkService { get; private set; }
+        public IRecipesService RecipesService { get; private set; }
+        public IReputationRewardsService ReputationRewardsService { get; private set; }
         public IReputationService ReputationService { get; private set; }
         public IResolveService ResolveService { get; private set; }
         public IResourcesService ResourcesService { get; private set; }
@@ -61,6 +68,8 @@ namespace Rendania.Services
         public void CreateServices()
         {
             StateService = Add( new StateService() );
+            GameSealService = Add( new GameSealService() );
+            OrdersService = Add( new OrdersService() );
             GameTimeService = Add( new GameTimeService() );
             BiomeService = Add( new BiomeService() );
             ConditionsService = Add( new ConditionsService() );
@@ -70,6 +79,12 @@ namespace Rendania.Services
             PerksService = Add( new PerksService() );
             FitnessService = Add( new FitnessService() );
             EffectsService = Add( new EffectsService() );
+            BlightService = Add( new BlightService() );
+            RecipesService = Add( new RecipesService() );
+            NewsService = Add( new NewsService() );
+            ReputationRewardsService = Add( new ReputationRewardsService() );
+            ResolveService = Add( new ResolveService() );
+            Add( new HookedEffectsService() );
             CalendarService = Add( new CalendarService() );
             TimeScaleService = Add( new TimeScaleService() );
             BuildingsService = Add( new BuildingsService() );
@@ -93,15 +108,18 @@ namespace Rendania.Services
             ActorsService = Add( new ActorsService() );
             NewcomersService = Add( new NewcomersService() );
             ItemsPoolService = Add( new ItemsPoolService() );
-            GoodsService = Add( new GoodsService() );
             NeedsService = Add( new NeedsService() );
-            ResolveService = Add( new ResolveService() );
-            BlightService = Add( new BlightService() );
             ReputationService = Add( new ReputationService() );
             DepositsService = Add( new DepositsService() );
             CornerstonesService = Add( new CornerstonesService() );
             StatsService = Add( new StatsService() );
+            AltarService = Add( new AltarService() );
+            TradeService = Add( new TradeService() );
+            TradeRoutesService = Add( new TradeRoutesService() );
             TooltipsService = Add( new TooltipsService() );
+            GoodsService = Add( new GoodsService() );
+            HUDService = Add( new HUDService() );
+            ModeService = Add( new ModeService() );
         }
 
         T Add<T>( T service ) where T : IService

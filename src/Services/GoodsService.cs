@@ -7,6 +7,7 @@ namespace Rendania.Services
     {
         Good GetAnyPermitedFood( RaceModel race, int amount );
         int CountStoredFood();
+        GoodModel[] Fuels { get; }
     }
 
     // The goods of the settlement as the villagers need them
@@ -22,6 +23,11 @@ namespace Rendania.Services
             var food = Settings.Goods.FirstOrDefault( g => g.eatable && StorageService.GetAmount( g.Name ) >= amount );
             return food == null ? Good.None : new Good( food.Name, amount );
         }
+
+        /// <summary>
+        /// The goods that the hearths can burn.
+        /// </summary>
+        public GoodModel[] Fuels => Settings.Goods.Where( g => g.canBeBurned ).ToArray();
 
         public int CountStoredFood() => Settings.Goods.Where( g => g.eatable ).Sum( g => StorageService.GetAmount( g.Name ) );
     }

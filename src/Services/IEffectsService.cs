@@ -3,7 +3,10 @@ using Rendania.Characters;
 using Rendania.Characters.Carts;
 using Rendania.Controller.Generator;
 using Rendania.Characters.Villagers;
+using Rendania.Controller.Generator;
 using Rendania.Model;
+using Rendania.Model.Trade;
+using UniRx;
 
 namespace Rendania.Services
 {
@@ -12,6 +15,15 @@ namespace Rendania.Services
         int GetResolveFor( ResolveEffectModel model );
         bool AreTradeRoutesBlocked();
         bool IsPauseBlocked();
+        bool IsAltarActive();
+        bool IsTradeBlocked();
+        bool AreTraderAttackPenaltiesBlocked();
+        int GetTradeRoutesAmount();
+        float GetTradeRoutesSpeed();
+        Good GetTradeRoutesRewards( Good baseReward );
+        Good GetTradeRoutesFuel( Good baseFuel );
+        float GetTraderIntervalRate();
+        int GetTraderMerchsAmount( TraderModel trader );
         void BlockPause( string owner );
         void RemovePauseBlock( string owner );
         bool IsSeasonChangeBlocked();
@@ -39,7 +51,40 @@ namespace Rendania.Services
         float GetChanceForNoConsumption( string needCategory );
         float GetChanceForExtraConsumption( Villager villager, string needCategory );
         float GetReputationTreshold( RaceModel race );
-        UniRx.ReactiveProperty<BiomGenerationModel> MapGenerationOverride { get; }
         UniRx.ReactiveProperty<UnityEngine.TextAsset> InitialGladeReplacement { get; }
+        void AddBonusReputationFromSourceRate( ReputationChangeSource source, float amount );
+        void GrantRawGoodProduction( string goodName, int amount );
+        void GrantBuildingProductionRate( string building, float amount );
+        void GrantBuildingStorageCapacity( string building, int amount );
+        void GrantBuildingsStorageGlobalCapacity( int amount );
+        void GrantConstructionCostRate( float amount );
+        void GrantProfessionCapacity( string profession, int amount );
+        void GrantProfessionSpeed( string profession, float amount );
+        void GrantRelicsExtraRewardsChance( float amount, bool dangerousOnly );
+        void GrantRelicsExtraRewardsChance( float amount, LabelModel relicLabel );
+        void GrantRelicsWorkingRate( float amount, bool dangerousOnly );
+        void GrantRelicsWorkingRate( float amount, LabelModel label );
+        void GrantTradeRoutesSpeed( float amount );
+        void GrantBuildingPerk( string building, string perk );
+        void RemoveBuildingPerk( string building, string perk );
+        void GrantGladeInfo( string owner );
+        void RemoveGladeInfo( string owner );
+        void BlockDangerousGladesInfo( string owner );
+        void RemoveDangerousGladeInfoBlock( string owner );
+        void BlockHearthSacrifice( string owner );
+        void RemoveHearthSacrificeBlock( string owner );
+        void BlockFavoring( string owner );
+        void RemoveFavoringBlock( string owner );
+        bool IsFavoringBlocked();
+        void BlockConsumptionControl( string owner );
+        void RemoveConsumptionControlBlock( string owner );
+        bool IsConsumptionControlBlocked();
+        bool IsReputationFromResolveBlocked();
+        ReactiveProperty<bool> GladeInfo { get; }
+        ReactiveProperty<bool> DangerousGladeInfo { get; }
+        ReactiveProperty<bool> IsHearthSacrificeBlocked { get; }
+        ReactiveProperty<BiomGenerationModel> MapGenerationOverride { get; }
+        Subject<Unit> OnSacrificeStacksChanged { get; }
+        float GetCorruptionPerCyst();
     }
 }

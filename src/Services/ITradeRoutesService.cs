@@ -1,7 +1,16 @@
+using Rendania.Model.State;
+
 namespace Rendania.Services
 {
     public interface ITradeRoutesService : IService
     {
         bool IsTradeRoutesContentFitting();
+        int CountActiveRoutes();
+        bool ReachedMaxOffers( TradeTownState state );
+        void ExtendOfferExtra( TradeTownState state );
+        bool CanAccept( TownOfferState state );
+        void AcceptOffer( TownOfferState state );
+        bool CanCollect( RouteState route );
+        void Collect( RouteState state );
     }
 }

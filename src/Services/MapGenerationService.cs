@@ -8,6 +8,7 @@ using Rendania.Controller;
 using Rendania.Controller.Generator;
 using Rendania.MapObjects;
 using Rendania.Model;
+using Rendania.Model.Orders;
 using Rendania.Model.State;
 using UnityEngine;
 using Random = UnityEngine.Random;
@@ -41,6 +42,8 @@ namespace Rendania.Services
             else
                 foreach ( var state in StateService.Buildings.all.ToList() )
                     new BuildingCreator().Restore( state );
+            foreach ( var state in StateService.Buildings.seals )
+                new BuildingCreator().Restore( state );
 
             return base.OnLoading();
         }
@@ -160,6 +163,23 @@ namespace Rendania.Services
             var hearth = Settings.Buildings.OfType<HearthModel>().First();
             new BuildingCreator().CreateCompletedBuilding( hearth, middle );
             new BuildingCreator().CreateCompletedBuilding( Settings.Buildings.OfType<StorageModel>().First(), middle + new Vector2Int( hearth.size.x + 1, 0 ) );
+            if ( GameSealService.IsSealedBiome() )
+                CreateSeal( Settings.Buildings.OfType<SealModel>().First(), middle - new Vector2Int( 0, hearth.size.y + 1 ) );
         }
+
+        /// <summary>
+        /// Each kit of the seal offers its orders.
+        /// </summary>
+        void CreateSeal( SealModel model, Vector2Int field ) => StateService.Buildings.seals.Add( new SealState
+        {
+            id = StateService.GetUniqueId(),
+            model = model.Name,
+            finished = true,
+            position = field.ToWorld(),
+            kits = model.kits.Select( kit => new SealKitState
+            {
+                orders = kit.orders.Select( order => new OrderState { id = StateService.GetUniqueId(), model = order.Name } ).ToArray()
+            } ).ToList()
+        } );
     }
 }

@@ -10,6 +10,9 @@ namespace Rendania.Services
         void GrantBonusTownsVision( int amount );
         void UnlockFaction( FactionModel faction );
         int GetMetaTradeRoutesLimit();
+        bool AreTradeRoutesEnabled();
+        bool IsRainpunkEnabled();
+        bool IsConsumptionControlEnabled();
     }
 
     // Reads and grants the lasting perks of the meta state
@@ -24,6 +27,12 @@ namespace Rendania.Services
         public void GrantBonusTownsVision( int amount ) => Perks.bonusTownsVision += amount;
 
         public int GetMetaTradeRoutesLimit() => Perks.bonusTradeRoutesLimit;
+
+        public bool AreTradeRoutesEnabled() => Perks.tradeRoutesEnabled;
+
+        public bool IsRainpunkEnabled() => Perks.rainpunkEnabled;
+
+        public bool IsConsumptionControlEnabled() => Perks.consumptionControlEnabled;
 
         public void UnlockFaction( FactionModel faction )
         {

@@ -10,8 +10,8 @@ namespace Rendania.Services
         IObservable<Unit> OnNewcomersArrival { get; }
     }
 
-    // The villagers who come to the settlement: the first with a new game, then a group every interval,
-    // each of a race the settlement knows, at the hearth
+    // The villagers who come to the settlement: a group every interval, each of a race the settlement
+    // knows, at the hearth
     public class NewcomersService : GameService, INewcomersService
     {
         readonly Subject<Unit> onNewcomersArrival = new Subject<Unit>();
@@ -25,10 +25,7 @@ namespace Rendania.Services
         protected override UniTask OnLoading()
         {
             if ( WasNotLoaded )
-            {
-                Spawn( Config.initialVillagers );
                 StateService.Gameplay.nextNewcomersTime = Config.interval;
-            }
 
             RXService.EveryUpdate().Subscribe( Update ).AddTo( destroyDisposables );
             return base.OnLoading();
@@ -40,15 +37,10 @@ namespace Rendania.Services
                 return;
 
             StateService.Gameplay.nextNewcomersTime += Config.interval;
-            Spawn( Config.amount + StateService.Effects.newcomersBonus );
+            for ( var i = 0; i < Config.amount + StateService.Effects.newcomersBonus; i++ )
+                VillagersService.SpawnNewVillager( Settings.GetRace( StateService.Gameplay.revealedRaces.RandomElement() ) );
             Log.Info( "[Newcomers] New villagers arrived" );
             onNewcomersArrival.OnNext();
-        }
-
-        void Spawn( int amount )
-        {
-            for ( var i = 0; i < amount; i++ )
-                VillagersService.SpawnNewVillager( Settings.GetRace( StateService.Gameplay.revealedRaces.RandomElement() ) );
         }
     }
 }

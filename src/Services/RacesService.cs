@@ -8,10 +8,12 @@ namespace Rendania.Services
 {
     public interface IRacesService : IService
     {
+        IEnumerable<RaceModel> Races { get; }
         IEnumerable<RaceModel> ReaveledRaces { get; }
         IObservable<RaceModel> OnRaceRevealed { get; }
 
         bool IsRevealed( RaceModel race );
+        bool HasRace( RaceModel race );
     }
 
     // The races that have come to the settlement in this game
@@ -21,11 +23,14 @@ namespace Rendania.Services
 
         List<string> Revealed => StateService.Gameplay.revealedRaces;
 
+        public IEnumerable<RaceModel> Races => Settings.Races;
         public IEnumerable<RaceModel> ReaveledRaces => Revealed.Select( Settings.GetRace );
         public IObservable<RaceModel> OnRaceRevealed => onRaceRevealed;
 
         protected override IService[] GetDependencies() => new IService[] { StateService };
 
         public bool IsRevealed( RaceModel race ) => Revealed.Contains( race.Name );
+
+        public bool HasRace( RaceModel race ) => VillagersService.GetRaceAmount( race.Name ) > 0;
     }
 }

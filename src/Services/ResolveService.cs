@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Rendania.Model;
+using Rendania.Model.State;
 using UnityEngine;
 
 namespace Rendania.Services
@@ -9,10 +10,10 @@ namespace Rendania.Services
     {
         Dictionary<string, Dictionary<ResolveEffectModel, int>> Effects { get; }
 
-        void AddRaceEffect( string race, ResolveEffectModel effect );
-        void RemoveRaceEffect( string race, ResolveEffectModel effect );
         void AddGlobalEffect( ResolveEffectModel effect );
         void RemoveGlobalEffect( ResolveEffectModel effect );
+        void AddRaceEffect( string race, ResolveEffectModel effect );
+        void RemoveRaceEffect( string race, ResolveEffectModel effect );
         int GetRoundedResolveFor( string race );
         float GetMinResolveForReputation( string race );
         bool IsRaceLeaving( string race );
@@ -22,42 +23,38 @@ namespace Rendania.Services
         bool ShouldDisplayAsOther( ResolveEffectModel effect, int stacks, bool positive );
     }
 
-    // The resolve of each race: what its villagers feel on average, with the effects on the whole race
+    // The resolve of the races: the effects that raise or lower it, for every race or for one, each
+    // counted as often as it was given, and what the villagers of each race feel on average
     public class ResolveService : GameService, IResolveService
     {
+        EffectsState EffectsState => StateService.Effects;
+
         /// <summary>
         /// The stacks of each effect on the whole race, by race.
         /// </summary>
-        public Dictionary<string, Dictionary<ResolveEffectModel, int>> Effects { get; } = new Dictionary<string, Dictionary<ResolveEffectModel, int>>();
+        public Dictionary<string, Dictionary<ResolveEffectModel, int>> Effects =>
+            Settings.Races.ToDictionary( r => r.Name, r => EffectsState.globalResolveEffects
+                .Concat( GetRaceEffects( r.Name ) )
+                .Where( e => e.Value > 0 )
+                .GroupBy( e => e.Key )
+                .ToDictionary( g => Settings.GetResolveEffect( g.Key ), g => g.Sum( e => e.Value ) ) );
 
-        protected override IService[] GetDependencies() => new IService[] { StateService, VillagersService, EffectsService };
+        protected override IService[] GetDependencies() => new IService[] { StateService };
 
-        protected override Cysharp.Threading.Tasks.UniTask OnLoading()
+        public void AddGlobalEffect( ResolveEffectModel effect ) => EffectsState.globalResolveEffects.Change( effect.Name, 1 );
+
+        public void RemoveGlobalEffect( ResolveEffectModel effect ) => EffectsState.globalResolveEffects.Change( effect.Name, -1 );
+
+        public void AddRaceEffect( string race, ResolveEffectModel effect ) => GetRaceEffects( race ).Change( effect.Name, 1 );
+
+        public void RemoveRaceEffect( string race, ResolveEffectModel effect ) => GetRaceEffects( race ).Change( effect.Name, -1 );
+
+        Dictionary<string, int> GetRaceEffects( string race )
         {
-            foreach ( var race in Settings.Races )
-                Effects[race.Name] = new Dictionary<ResolveEffectModel, int>();
-            return base.OnLoading();
-        }
+            if ( !EffectsState.racesResolveEffects.ContainsKey( race ) )
+                EffectsState.racesResolveEffects[race] = new Dictionary<string, int>();
 
-        public void AddRaceEffect( string race, ResolveEffectModel effect ) => Effects[race].Change( effect, 1 );
-
-        public void RemoveRaceEffect( string race, ResolveEffectModel effect )
-        {
-            Effects[race].Change( effect, -1 );
-            if ( Effects[race][effect] <= 0 )
-                Effects[race].Remove( effect );
-        }
-
-        public void AddGlobalEffect( ResolveEffectModel effect )
-        {
-            foreach ( var race in Effects.Keys )
-                AddRaceEffect( race, effect );
-        }
-
-        public void RemoveGlobalEffect( ResolveEffectModel effect )
-        {
-            foreach ( var race in Effects.Keys )
-                RemoveRaceEffect( race, effect );
+            return EffectsState.racesResolveEffects[race];
         }
 
         /// <summary>

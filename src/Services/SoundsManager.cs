@@ -2,6 +2,7 @@ using System;
 using Rendania.Model.Sound;
 using UniRx;
 using Cysharp.Threading.Tasks;
+using Rendania.Model.Sound;
 using UnityEngine;
 
 namespace Rendania.Services

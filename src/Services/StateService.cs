@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using Cysharp.Threading.Tasks;
 using Newtonsoft.Json;
+using Rendania.Model.Effects;
 using Rendania.Model.State;
 
 namespace Rendania.Services
@@ -10,6 +11,7 @@ namespace Rendania.Services
     {
         bool WasLoaded { get; }
         ActorsState Actors { get; }
+        AltarChargesState Altar { get; }
         BuildingsState Buildings { get; }
         CalendarState Calendar { get; }
         ConditionsState Conditions { get; }
@@ -18,8 +20,12 @@ namespace Rendania.Services
         GameObjectivesState GameObjectives { get; }
         GameplayState Gameplay { get; }
         MapState Map { get; }
+        GameHookedEffectsState HookedEffects { get; }
         GameStats Stats { get; }
         TrendsState Trends { get; }
+        TradeState Trade { get; }
+        PrefsState Prefs { get; }
+        GameWorldState World { get; }
 
         int GetUniqueId();
         void Register( IIdentifiable state );
@@ -44,6 +50,7 @@ namespace Rendania.Services
         public bool WasLoaded { get; private set; }
 
         public ActorsState Actors => state.actors;
+        public AltarChargesState Altar => state.altar;
         public BuildingsState Buildings => state.buildings;
         public CalendarState Calendar => state.calendar;
         public ConditionsState Conditions => state.conditions;
@@ -52,8 +59,12 @@ namespace Rendania.Services
         public GameObjectivesState GameObjectives => state.gameObjectives;
         public GameplayState Gameplay => state.gameplay;
         public MapState Map => state.map;
+        public GameHookedEffectsState HookedEffects => state.hookedEffects;
         public GameStats Stats => state.stats;
         public TrendsState Trends => state.trends;
+        public TradeState Trade => state.trade;
+        public PrefsState Prefs => state.prefs;
+        public GameWorldState World => state.world;
 
         static string FilePath => Path.Combine( ProfilesService.GetDefaultFolderPath(), FileName );
 
@@ -69,7 +80,8 @@ namespace Rendania.Services
 
         /// <summary>
         /// A new game starts in the first biome at the first difficulty of the settings, on the field
-        /// and with the embark goods picked on the world map; every race of the settings comes along.
+        /// and with the embark goods picked on the world map, near the biome's trade towns; every race of
+        /// the settings comes along.
         /// </summary>
         GameState CreateNewState() => new GameState
         {
@@ -78,7 +90,8 @@ namespace Rendania.Services
                 biome = Settings.Biomes.First().Name,
                 difficulty = Settings.Difficulties.First().Name,
                 worldMapField = MetaStateService.GameConditions.worldField,
-                embarkGoods = MetaStateService.EmbarkGoods.ToList()
+                embarkGoods = MetaStateService.EmbarkGoods.ToList(),
+                tradeTowns = Settings.Biomes.First().trade.tradeTowns.ToList()
             },
             gameplay = new GameplayState { revealedRaces = Settings.Races.ToNamesList() }
         };

@@ -13,6 +13,9 @@ namespace Rendania.WorldMap
         public EffectModel[] effects;
         public GoodRef[] initialGoods;
         public BiomeReputationConfig reputation;
+        public BiomeBlueprintsConfig blueprints;
+        public BiomeTradeConfig trade;
+        public GoodModel[] wantedGoods;
 
         [Header( "Map" )]
         public Vector2Int mapSize;

@@ -62,6 +62,7 @@ namespace Rendania.Buildings.Placing
             RainCatcherModel => typeof(RainCatcher),
             BlightPostModel => typeof(BlightPost),
             FarmfieldModel => typeof(Farmfield),
+            SealModel => typeof(Seal),
             _ => throw new NotImplementedException( model.GetType().Name )
         };
 
@@ -79,6 +80,7 @@ namespace Rendania.Buildings.Placing
             RainCatcherModel => typeof(RecipesBuildingState<RainCatcherProductionState>),
             BlightPostModel => typeof(BlightPostState),
             FarmfieldModel => typeof(FarmfieldState),
+            SealModel => typeof(SealState),
             _ => throw new NotImplementedException( model.GetType().Name )
         };
     }

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Threading;
 using Cysharp.Threading.Tasks;
+using Pathfinding;
 using Rendania.Buildings;
 using Rendania.Model;
 using Rendania.Model.State;
@@ -17,7 +18,7 @@ namespace Rendania.Characters.Villagers
         const float UpdateDelta = 0.5f;
 
         public VillagerView view;
-        public VillagerState state;
+        [NonSerialized] public VillagerState state = new VillagerState();
         public RaceModel raceModel;
         public ProfessionModel professionModel;
         public Role role;
@@ -25,6 +26,7 @@ namespace Rendania.Characters.Villagers
 
         readonly VillagerNeed[] needs = { new Hunger(), new Homeless() };
         IDisposable mainRoutine;
+        CancellationTokenSource transition;
 
         public override ActorState ActorState => state;
         public override ActorView ActorView => view;
@@ -34,9 +36,24 @@ namespace Rendania.Characters.Villagers
         public string Profession => state.profession;
 
         /// <summary>
-        /// Each villager made from a race's prefab starts with a state of its own.
+        /// Its walker, its look and the place for what it carries, where its prefab has none.
         /// </summary>
-        void Awake() => state = new VillagerState();
+        void Awake()
+        {
+            if ( navAgent == null )
+                navAgent = gameObject.AddComponent<AILerp>();
+            if ( view == null )
+            {
+                view = new GameObject( "View" ).AddComponent<VillagerView>();
+                view.transform.SetParent( transform, false );
+                view.gameObject.AddComponent<Animator>();
+            }
+            if ( cargoContainer == null )
+            {
+                cargoContainer = new GameObject( "Cargo" );
+                cargoContainer.transform.SetParent( transform, false );
+            }
+        }
 
         /// <summary>
         /// A new villager joins the settlement without a profession, as a builder.
@@ -124,19 +141,31 @@ namespace Rendania.Characters.Villagers
         }
 
         /// <summary>
-        /// The villager leaves its role and works in the new one once it has reached the new workplace.
+        /// The villager leaves its role and its workplace and takes the new workplace at once; it works in
+        /// the new role once it has reached it. A later change cancels the walk.
         /// </summary>
         public async UniTask ChangeProfession( string profession, ProductionBuilding building, int workplace, bool manual )
         {
             role.Dispose();
+            ( HasWorkplace() ? GetWorkplace() as ProductionBuilding : null )?.Leave( this );
+            building?.Join( workplace, this );
+            transition?.Cancel();
+            transition = CancellationTokenSource.CreateLinkedTokenSource( GetDestroyToken() );
             state.inWorkplaceTransition = true;
             role = new TransitionRole( profession, this );
             state.profession = profession;
             professionModel = Settings.GetProfessionModel( profession );
             state.workId = building == null ? 0 : building.Id;
             state.workplace = workplace;
-            if ( building != null )
-                await role.GoTo( building, CancellationTokenSource.CreateLinkedTokenSource( GetDestroyToken() ) );
+            try
+            {
+                if ( building != null )
+                    await role.GoTo( building, transition );
+            }
+            catch ( Exception e ) when ( e is OperationCanceledException || e is GameStoppedException )
+            {
+                return;
+            }
             state.inWorkplaceTransition = false;
             role = CreateRole( profession, building, workplace );
         }

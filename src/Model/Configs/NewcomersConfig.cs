@@ -5,7 +5,6 @@ namespace Rendania.Model.Configs
     [CreateAssetMenu( menuName = "Rendania/Configs/Newcomers" )]
     public class NewcomersConfig : SO
     {
-        public int initialVillagers;
         public float interval;
         public int amount;
     }

@@ -2,12 +2,17 @@ using System;
 
 namespace Rendania.Model.Sound
 {
-    // One of a few sounds for the same event, a different one each time
+    // A set of sounds played in turn, one each time
     [Serializable]
     public class SoundRef
     {
         public SoundModel[] sounds;
 
-        public SoundModel GetNext() => sounds.RandomElement();
+        int next;
+
+        /// <summary>
+        /// None when the set is empty.
+        /// </summary>
+        public SoundModel GetNext() => sounds == null || sounds.Length == 0 ? null : sounds[ next++ % sounds.Length ];
     }
 }

@@ -6,6 +6,14 @@ namespace Rendania.Model.Sound
     [Serializable]
     public class SoundsConfig
     {
+        public SoundModel GameWon;
+        public SoundModel GameLost;
+        public SoundModel SealedBiomeWin;
+        public SoundModel SealedBiomeLost;
+        public SoundModel GoalUnlock;
+        public SoundModel MetaRewardUnlock;
+        public SoundModel WikiPopupShow;
+        public SoundModel SeasonRewardsButtonShow;
         public SoundModel FlamethrowerLoop;
         public SoundModel GoodStored;
 

@@ -8,5 +8,6 @@ namespace Rendania.Model.State
     public class BuildingsState
     {
         public List<BuildingState> all = new List<BuildingState>();
+        public List<SealState> seals = new List<SealState>();
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Rendania.Model.Effects;
 
 namespace Rendania.Model.State
 {
@@ -13,9 +14,14 @@ namespace Rendania.Model.State
         public ConditionsState conditions = new ConditionsState();
         public GameplayState gameplay = new GameplayState();
         public BuildingsState buildings = new BuildingsState();
+        public GameWorldState world = new GameWorldState();
         public ActorsState actors = new ActorsState();
         public MapState map = new MapState();
         public EffectsState effects = new EffectsState();
+        public GameHookedEffectsState hookedEffects = new GameHookedEffectsState();
+        public AltarChargesState altar = new AltarChargesState();
+        public TradeState trade = new TradeState();
+        public PrefsState prefs = new PrefsState();
         public TrendsState trends = new TrendsState();
         public GameStats stats = new GameStats();
         public GameObjectivesState gameObjectives = new GameObjectivesState();
