@@ -22,6 +22,7 @@ namespace Rendania
         public static IEffectsService EffectsService => Serviceable.EffectsService;
         public static IFitnessService FitnessService => Serviceable.FitnessService;
         public static IGameBlackboardService GameBlackboardService => Serviceable.GameBlackboardService;
+        public static IGameInputService GameInputService => Serviceable.GameInputService;
         public static IGameSealService GameSealService => Serviceable.GameSealService;
         public static IGoodsService GoodsService => Serviceable.GoodsService;
         public static IHUDService HUDService => Serviceable.HUDService;

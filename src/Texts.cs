@@ -18,6 +18,17 @@ namespace Rendania
         public const string Other = "GameUI_Other";
         public const string KeyBindingActionPrefix = "KeyBinding_Action_";
 
+        public static class RarityKeys
+        {
+            public const string Common = "Rarity_Common";
+            public const string Uncommon = "Rarity_Uncommon";
+            public const string Rare = "Rarity_Rare";
+            public const string Epic = "Rarity_Epic";
+            public const string Legendary = "Rarity_Legendary";
+            public const string Mythic = "Rarity_Mythic";
+            public const string None = "Rarity_None";
+        }
+
         public static class MainInputTexts
         {
             public const string LMB = "MainInput_LMB";

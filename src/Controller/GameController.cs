@@ -4,6 +4,7 @@ using Rendania.Services;
 using Rendania.View;
 using Rendania.View.HUD;
 using Rendania.View.HUD.Result;
+using Rendania.View.UI.Wiki;
 using Rendania.WorldMap.UI;
 using UniRx;
 using UnityEngine;
@@ -57,6 +58,7 @@ namespace Rendania.Controller
             ViewFactory.Create<SavingBlend>( hud );
             ViewFactory.Create<SaveIOErrorPopup>( hud );
             CreateResultPopup( hud );
+            CreateWiki( hud );
             foreach ( var category in Settings.GoodsCategories.Where( c => c.showOnHUD ) )
                 ViewFactory.Create<GoodsCategoryHUDSlot>( hud ).SetUp( category, PickGoodsCategory, () => { } );
 
@@ -85,6 +87,17 @@ namespace Rendania.Controller
             ViewFactory.Create<GameResultTabsPanel>( result );
             ViewFactory.Add<GameScorePanel>( result.Find( "scoreTabContent" ).gameObject );
             ViewFactory.Add<WorldEventGameResultPanel>( result.Find( "eventTabContent" ).gameObject ).SetActive( false );
+        }
+
+        static void CreateWiki( Transform hud )
+        {
+            var wiki = ViewFactory.Create<WikiPopup>( hud );
+            var content = wiki.transform.Find( "Content" );
+            // The topics answer requests while the HUD stands
+            ViewFactory.Create<WikiBasicPanel>( content ).transform.Find( "activeMarker" ).SetParent( hud, false );
+            ViewFactory.Create<WikiEffectsPanel>( content );
+            ViewFactory.Create<WikiRacesPanel>( content );
+            ViewFactory.SetUp( wiki );
         }
 
         void OnDestroy()

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Rendania.Model
@@ -6,5 +7,8 @@ namespace Rendania.Model
     [CreateAssetMenu( menuName = "Rendania/Effects Table" )]
     public class EffectsTable : SO
     {
+        public EffectModel[] effects;
+
+        public IEnumerable<EffectModel> GetAllEffects() => effects;
     }
 }

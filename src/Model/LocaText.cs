@@ -11,6 +11,8 @@ namespace Rendania.Model
 
         public string Text => TextsGatekeeper.GetText( key );
 
+        public string GetText() => Text;
+
         public override string ToString() => Text;
     }
 }

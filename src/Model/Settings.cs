@@ -21,6 +21,7 @@ namespace Rendania.Model
         public CreditsConfig creditsConfig;
         public SoundsConfig sounds;
         public TooltipsConfig tooltipsConfig;
+        public WikiTopic[] wikiTopics;
         public float autoSaveInterval = 300f;
         public LocaConfig locaConfig;
         public PlatformsConfig platformsConfig;
@@ -79,7 +80,7 @@ namespace Rendania.Model
         [SerializeField] MetaRewardModel[] metaRewards;
         [SerializeField] OrderModel[] orders;
         [SerializeField] GoalModel[] goals;
-        [SerializeField] BiomeModel[] biomes;
+        public BiomeModel[] biomes;
         [SerializeField] DifficultyModel[] difficulties;
         [SerializeField] GoodCategoryModel[] goodsCategories;
         [SerializeField] ProfessionModel[] professions;

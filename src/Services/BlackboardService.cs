@@ -1,6 +1,7 @@
 using System;
 using Cysharp.Threading.Tasks;
 using Rendania.Buildings;
+using Rendania.Model.Configs;
 using UniRx;
 using UnityEngine;
 
@@ -14,6 +15,10 @@ namespace Rendania.Services
         ReactiveProperty<Func<UniTask>> PostCreditsSceneSource { get; }
         Subject<BuildingModel> OnBuildingPreviewRequested { get; }
         Subject<Unit> OnCutsceneSkipRequested { get; }
+        Subject<Unit> WikiPopupRequested { get; }
+        Subject<WikiTopic> WikiTopicRequested { get; }
+        Subject<Unit> WikiPopupShown { get; }
+        Subject<Unit> WikiPopupClosed { get; }
         Subject<UniTaskCompletionSource<bool>> OnSaveIOErrorPopupRequested { get; }
     }
 
@@ -26,6 +31,10 @@ namespace Rendania.Services
         public ReactiveProperty<Func<UniTask>> PostCreditsSceneSource { get; } = new ReactiveProperty<Func<UniTask>>();
         public Subject<BuildingModel> OnBuildingPreviewRequested { get; } = new Subject<BuildingModel>();
         public Subject<Unit> OnCutsceneSkipRequested { get; } = new Subject<Unit>();
+        public Subject<Unit> WikiPopupRequested { get; } = new Subject<Unit>();
+        public Subject<WikiTopic> WikiTopicRequested { get; } = new Subject<WikiTopic>();
+        public Subject<Unit> WikiPopupShown { get; } = new Subject<Unit>();
+        public Subject<Unit> WikiPopupClosed { get; } = new Subject<Unit>();
         public Subject<UniTaskCompletionSource<bool>> OnSaveIOErrorPopupRequested { get; } = new Subject<UniTaskCompletionSource<bool>>();
     }
 }

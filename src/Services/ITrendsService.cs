@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using UnityEngine;
+
 namespace Rendania.Services
 {
     public interface ITrendsService : IService
@@ -5,6 +8,7 @@ namespace Rendania.Services
         int[] GetGoodTrend( string goodName );
         int GetGoodAverageAmount( string name, float secPeriod );
         int GetCategoryAmount( string categoryName );
+        void GetGoodTrendOrdered( string goodName, List<Vector2> toFill );
         int GetCategoryAverageAmount( string categoryName, float secPeriod );
         int GetTrackedAverageAmount( float periodAverageTime );
     }

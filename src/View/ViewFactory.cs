@@ -44,6 +44,11 @@ namespace Rendania.View
         }
 
         /// <summary>
+        /// Runs the view's editor set-up again, so that it finds the parts added to it since.
+        /// </summary>
+        public static void SetUp( Component view ) => Run( view, "EditorSetUp" );
+
+        /// <summary>
         /// Adds the view to an object of a view made in code.
         /// </summary>
         public static T Add<T>( GameObject go ) where T : Component => (T)Add( go, typeof(T) );

@@ -1,4 +1,5 @@
 using Rendania.Model;
+using Rendania.Model.Configs;
 using UnityEngine;
 
 namespace Rendania.WorldMap
@@ -7,6 +8,8 @@ namespace Rendania.WorldMap
     public class BiomeModel : SO
     {
         public LocaText displayName;
+        public bool canBePicked = true;
+        public SeasonsConfig seasons;
         public bool isTutorial;
         public EffectModel[] earlyEffects;
         public EffectModel[] effects;

@@ -6,6 +6,7 @@ namespace Rendania.Model.Trade
     public class TraderModel : SO
     {
         public LocaText displayName;
+        public LabelModel label;
         public LocaText description;
         public Sprite icon;
         public int baseMerchandiseAmount;

@@ -1,0 +1,11 @@
+using System;
+
+namespace Rendania.Model.Configs
+{
+    // A header that groups the entries of a wiki list
+    [Serializable]
+    public class WikiCategory
+    {
+        public string text;
+    }
+}
