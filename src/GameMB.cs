@@ -18,6 +18,7 @@ namespace Rendania
 
         public static IBiomeService BiomeService => Serviceable.BiomeService;
         public static IBuildingsService BuildingsService => Serviceable.BuildingsService;
+        public static ICalendarService CalendarService => Serviceable.CalendarService;
         public static ICornerstonesService CornerstonesService => Serviceable.CornerstonesService;
         public static IEffectsService EffectsService => Serviceable.EffectsService;
         public static IFitnessService FitnessService => Serviceable.FitnessService;

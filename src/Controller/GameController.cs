@@ -2,6 +2,7 @@ using System.Linq;
 using Cysharp.Threading.Tasks;
 using Rendania.Services;
 using Rendania.View;
+using Rendania.View.Cameras;
 using Rendania.View.HUD;
 using Rendania.View.HUD.Result;
 using Rendania.View.UI.Wiki;
@@ -17,6 +18,8 @@ namespace Rendania.Controller
         public static GameController Instance { get; private set; }
 
         public GameServices GameServices { get; private set; }
+        public Camera MainCamera { get; private set; }
+        public CameraController CameraController { get; private set; }
 
         /// <summary>
         /// Fires once the game services are loaded; true for a new game.
@@ -46,6 +49,7 @@ namespace Rendania.Controller
         {
             var hud = new GameObject( "HUD" ).transform;
             hud.SetParent( transform );
+            CreateWorldView();
             ViewFactory.Create<GameCursorController>( transform );
             ViewFactory.Create<DestroyBuildingButton>( hud );
             ViewFactory.Create<DifficultyHUD>( hud );
@@ -79,6 +83,22 @@ namespace Rendania.Controller
             foreach ( var slot in GetComponentsInChildren<GoodsCategoryHUDSlot>() )
                 slot.Unpick();
             picked.Pick();
+        }
+
+        /// <summary>
+        /// The scene's camera with its listener and post processes, the light and the fog.
+        /// </summary>
+        void CreateWorldView()
+        {
+            CameraController = ViewFactory.Create<CameraController>( transform );
+            CameraController.transform.localPosition = new Vector3( 0f, 0f, -20f );
+            MainCamera = CameraController.gameObject.AddComponent<Camera>();
+            MainCamera.tag = "MainCamera";
+            // The listener stands on the ground that the camera looks at
+            ViewFactory.Create<Listener3D>( CameraController.transform ).transform.localPosition = new Vector3( 0f, 0f, 20f );
+            ViewFactory.Create<PostProcessesAnimator>( transform );
+            ViewFactory.Create<LightAnimator>( transform );
+            ViewFactory.Create<FogAnimator>( transform );
         }
 
         static void CreateResultPopup( Transform hud )

@@ -1,3 +1,4 @@
+using System;
 using Rendania.Model;
 using Rendania.WorldMap;
 
@@ -9,6 +10,9 @@ namespace Rendania.Services
         DifficultyModel Difficulty { get; }
         BiomeReputationConfig Reputation { get; }
         BiomeBlueprintsConfig Blueprints { get; }
+        BiomeGraphicsConfig Graphics { get; }
+
+        void AddLoadingCallback( Action callback );
     }
 
     // The biome and difficulty that the game in progress was started with
@@ -18,6 +22,12 @@ namespace Rendania.Services
         public DifficultyModel Difficulty => Settings.GetDifficulty( StateService.Conditions.difficulty );
         public BiomeReputationConfig Reputation => CurrentBiome.reputation;
         public BiomeBlueprintsConfig Blueprints => CurrentBiome.blueprints;
+        public BiomeGraphicsConfig Graphics => CurrentBiome.graphics;
+
+        /// <summary>
+        /// The biome is there once the game's services have loaded.
+        /// </summary>
+        public void AddLoadingCallback( Action callback ) => GameServices.AddLoadingCallback( callback );
 
         protected override IService[] GetDependencies() => new IService[] { StateService };
     }

@@ -14,6 +14,7 @@ namespace Rendania.Services
         ReactiveProperty<string> Language { get; }
         ReactiveProperty<int> PickMouseButton { get; }
         ReactiveProperty<bool> DifficultyHudEnabled { get; }
+        ReactiveProperty<bool> MotionBlur { get; }
         ReactiveProperty<Vector2Int> Resolution { get; }
         ReactiveProperty<int> CancelMouseButton { get; }
         ReactiveProperty<int> CameraMovementMouseButton { get; }
@@ -31,6 +32,7 @@ namespace Rendania.Services
         public ReactiveProperty<string> Language { get; } = new ReactiveProperty<string>();
         public ReactiveProperty<int> PickMouseButton { get; } = new ReactiveProperty<int>( 0 );
         public ReactiveProperty<bool> DifficultyHudEnabled { get; } = new ReactiveProperty<bool>( true );
+        public ReactiveProperty<bool> MotionBlur { get; } = new ReactiveProperty<bool>( true );
         public ReactiveProperty<Vector2Int> Resolution { get; } = new ReactiveProperty<Vector2Int>( new Vector2Int( Screen.width, Screen.height ) );
         public ReactiveProperty<int> CancelMouseButton { get; } = new ReactiveProperty<int>( 1 );
         public ReactiveProperty<int> CameraMovementMouseButton { get; } = new ReactiveProperty<int>( 1 );
@@ -49,6 +51,7 @@ namespace Rendania.Services
             Bind( nameof(Language), Language );
             Bind( nameof(PickMouseButton), PickMouseButton );
             Bind( nameof(DifficultyHudEnabled), DifficultyHudEnabled );
+            Bind( nameof(MotionBlur), MotionBlur );
             Bind( nameof(Resolution), Resolution );
             Bind( nameof(CancelMouseButton), CancelMouseButton );
             Bind( nameof(CameraMovementMouseButton), CameraMovementMouseButton );

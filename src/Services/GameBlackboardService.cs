@@ -4,6 +4,7 @@ using Rendania.Model;
 using Rendania.Model.Effects;
 using Rendania.Model.Orders;
 using UniRx;
+using UnityEngine;
 
 namespace Rendania.Services
 {
@@ -38,6 +39,9 @@ namespace Rendania.Services
         Subject<Type> PreviewPanelOpened { get; }
         Subject<Type> PreviewPanelClosed { get; }
         ReactiveProperty<RaceModel> PickedRace { get; }
+        ReactiveProperty<Material> GladesFogMaterial { get; }
+        ReactiveProperty<Material> DeepForestFogMaterial { get; }
+        ReactiveProperty<Material> CloudsMaterial { get; }
         Subject<GoodCategoryModel> GoodsCategoryRequested { get; }
         Subject<Unit> OrdersPopupCloseRequested { get; }
         Subject<Unit> OrdersPopupOpened { get; }
@@ -83,6 +87,9 @@ namespace Rendania.Services
         public Subject<Type> PreviewPanelOpened { get; } = new Subject<Type>();
         public Subject<Type> PreviewPanelClosed { get; } = new Subject<Type>();
         public ReactiveProperty<RaceModel> PickedRace { get; } = new ReactiveProperty<RaceModel>();
+        public ReactiveProperty<Material> GladesFogMaterial { get; } = new ReactiveProperty<Material>();
+        public ReactiveProperty<Material> DeepForestFogMaterial { get; } = new ReactiveProperty<Material>();
+        public ReactiveProperty<Material> CloudsMaterial { get; } = new ReactiveProperty<Material>();
         public Subject<GoodCategoryModel> GoodsCategoryRequested { get; } = new Subject<GoodCategoryModel>();
         public Subject<Unit> OrdersPopupCloseRequested { get; } = new Subject<Unit>();
         public Subject<Unit> OrdersPopupOpened { get; } = new Subject<Unit>();

@@ -15,6 +15,7 @@ namespace Rendania.Services
         bool GetKey( Key keyboardKey );
         float GetMouseScrollDelta();
         bool WasCanceled();
+        bool IsOverUI();
         bool IsWorldMouse( int button );
         bool IsWorldMouseDown( int button );
         bool IsWorldMouseUp( int button );

@@ -10,6 +10,7 @@ namespace Rendania.WorldMap
         public LocaText displayName;
         public bool canBePicked = true;
         public SeasonsConfig seasons;
+        public BiomeGraphicsConfig graphics;
         public bool isTutorial;
         public EffectModel[] earlyEffects;
         public EffectModel[] effects;
