@@ -2,8 +2,10 @@ using System.Linq;
 using Cysharp.Threading.Tasks;
 using Rendania.Services;
 using Rendania.View;
+using Rendania.View.Cameras;
 using Rendania.View.HUD;
 using Rendania.View.HUD.Result;
+using Rendania.View.UI.Wiki;
 using Rendania.WorldMap.UI;
 using UniRx;
 using UnityEngine;
@@ -16,6 +18,8 @@ namespace Rendania.Controller
         public static GameController Instance { get; private set; }
 
         public GameServices GameServices { get; private set; }
+        public Camera MainCamera { get; private set; }
+        public CameraController CameraController { get; private set; }
 
         /// <summary>
         /// Fires once the game services are loaded; true for a new game.
@@ -45,6 +49,7 @@ namespace Rendania.Controller
         {
             var hud = new GameObject( "HUD" ).transform;
             hud.SetParent( transform );
+            CreateWorldView();
             ViewFactory.Create<GameCursorController>( transform );
             ViewFactory.Create<DestroyBuildingButton>( hud );
             ViewFactory.Create<DifficultyHUD>( hud );
@@ -57,6 +62,7 @@ namespace Rendania.Controller
             ViewFactory.Create<SavingBlend>( hud );
             ViewFactory.Create<SaveIOErrorPopup>( hud );
             CreateResultPopup( hud );
+            CreateWiki( hud );
             foreach ( var category in Settings.GoodsCategories.Where( c => c.showOnHUD ) )
                 ViewFactory.Create<GoodsCategoryHUDSlot>( hud ).SetUp( category, PickGoodsCategory, () => { } );
 
@@ -79,12 +85,39 @@ namespace Rendania.Controller
             picked.Pick();
         }
 
+        /// <summary>
+        /// The scene's camera with its listener and post processes, the light and the fog.
+        /// </summary>
+        void CreateWorldView()
+        {
+            CameraController = ViewFactory.Create<CameraController>( transform );
+            CameraController.transform.localPosition = new Vector3( 0f, 0f, -20f );
+            MainCamera = CameraController.gameObject.AddComponent<Camera>();
+            MainCamera.tag = "MainCamera";
+            // The listener stands on the ground that the camera looks at
+            ViewFactory.Create<Listener3D>( CameraController.transform ).transform.localPosition = new Vector3( 0f, 0f, 20f );
+            ViewFactory.Create<PostProcessesAnimator>( transform );
+            ViewFactory.Create<LightAnimator>( transform );
+            ViewFactory.Create<FogAnimator>( transform );
+        }
+
         static void CreateResultPopup( Transform hud )
         {
             var result = ViewFactory.Create<GameResultPopup>( hud ).transform.Find( "Content/Main/Result" );
             ViewFactory.Create<GameResultTabsPanel>( result );
             ViewFactory.Add<GameScorePanel>( result.Find( "scoreTabContent" ).gameObject );
             ViewFactory.Add<WorldEventGameResultPanel>( result.Find( "eventTabContent" ).gameObject ).SetActive( false );
+        }
+
+        static void CreateWiki( Transform hud )
+        {
+            var wiki = ViewFactory.Create<WikiPopup>( hud );
+            var content = wiki.transform.Find( "Content" );
+            // The topics answer requests while the HUD stands
+            ViewFactory.Create<WikiBasicPanel>( content ).transform.Find( "activeMarker" ).SetParent( hud, false );
+            ViewFactory.Create<WikiEffectsPanel>( content );
+            ViewFactory.Create<WikiRacesPanel>( content );
+            ViewFactory.SetUp( wiki );
         }
 
         void OnDestroy()

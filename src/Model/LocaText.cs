@@ -12,6 +12,8 @@ namespace Rendania.Model
         public string Text => TextsGatekeeper.GetText( key );
         public bool HasText => key.IsNotNone();
 
+        public string GetText() => Text;
+
         public override string ToString() => Text;
     }
 }

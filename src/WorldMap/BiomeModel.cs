@@ -1,5 +1,6 @@
 using Rendania.Controller.Generator;
 using Rendania.Model;
+using Rendania.Model.Configs;
 using UnityEngine;
 
 namespace Rendania.WorldMap
@@ -8,6 +9,9 @@ namespace Rendania.WorldMap
     public class BiomeModel : SO
     {
         public LocaText displayName;
+        public bool canBePicked = true;
+        public SeasonsConfig seasons;
+        public BiomeGraphicsConfig graphics;
         public bool isTutorial;
         public EffectModel[] earlyEffects;
         public EffectModel[] effects;
