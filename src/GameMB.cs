@@ -19,6 +19,7 @@ namespace Rendania
         public static IBlightService BlightService => Serviceable.BlightService;
         public static IBuildingsService BuildingsService => Serviceable.BuildingsService;
         public static ICalendarService CalendarService => Serviceable.CalendarService;
+        public static ICartsService CartsService => Serviceable.CartsService;
         public static IConstructionService ConstructionService => Serviceable.ConstructionService;
         public static ICornerstonesService CornerstonesService => Serviceable.CornerstonesService;
         public static IEffectsService EffectsService => Serviceable.EffectsService;

@@ -64,6 +64,7 @@ namespace Rendania
         public static IBuildingsFinderService BuildingsFinderService => GameServices.BuildingsFinderService;
         public static IBuildingsService BuildingsService => GameServices.BuildingsService;
         public static ICalendarService CalendarService => GameServices.CalendarService;
+        public static ICartsService CartsService => GameServices.CartsService;
         public static IConditionsService ConditionsService => GameServices.ConditionsService;
         public static IConstructionService ConstructionService => GameServices.ConstructionService;
         public static ICornerstonesService CornerstonesService => GameServices.CornerstonesService;

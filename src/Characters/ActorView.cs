@@ -9,6 +9,8 @@ namespace Rendania.Characters
 
         public Vector3 Position => transform.position;
 
+        void Awake() => EnsureComponent( animator, out animator );
+
         public void Show( string animFlag, bool on ) => animator.SetBool( animFlag, on );
 
         protected void SetTrigger( string trigger ) => animator.SetTrigger( trigger );

@@ -1,5 +1,6 @@
 using System.Linq;
 using Cysharp.Threading.Tasks;
+using Rendania.Characters.UI;
 using Rendania.Services;
 using Rendania.View;
 using Rendania.View.Cameras;
@@ -61,6 +62,7 @@ namespace Rendania.Controller
             ViewFactory.Create<ResolvePopupButton>( hud );
             ViewFactory.Create<SavingBlend>( hud );
             ViewFactory.Create<SaveIOErrorPopup>( hud );
+            ViewFactory.Create<CartPanel>( hud );
             CreateResultPopup( hud );
             CreateWiki( hud );
             foreach ( var category in Settings.GoodsCategories.Where( c => c.showOnHUD ) )

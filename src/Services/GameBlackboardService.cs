@@ -26,6 +26,8 @@ namespace Rendania.Services
         Subject<Workshop> OnWaterUsed { get; }
         Subject<Building> BuildingMoveFinished { get; }
         Subject<Building> BuildingFinished { get; }
+        Subject<Transform> OnFocusTransformRequested { get; }
+        Subject<Transform> OnFocusTransformReleased { get; }
         Subject<Hearth> OnHubLeveledUp { get; }
         Subject<Unit> OnBlightCystSpawned { get; }
         Subject<Unit> OnBlightCystRemoved { get; }
@@ -74,6 +76,8 @@ namespace Rendania.Services
         public Subject<Workshop> OnWaterUsed { get; } = new Subject<Workshop>();
         public Subject<Building> BuildingMoveFinished { get; } = new Subject<Building>();
         public Subject<Building> BuildingFinished { get; } = new Subject<Building>();
+        public Subject<Transform> OnFocusTransformRequested { get; } = new Subject<Transform>();
+        public Subject<Transform> OnFocusTransformReleased { get; } = new Subject<Transform>();
         public Subject<Hearth> OnHubLeveledUp { get; } = new Subject<Hearth>();
         public Subject<Unit> OnBlightCystSpawned { get; } = new Subject<Unit>();
         public Subject<Unit> OnBlightCystRemoved { get; } = new Subject<Unit>();

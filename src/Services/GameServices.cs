@@ -19,6 +19,7 @@ namespace Rendania.Services
         public IBuildingsFinderService BuildingsFinderService { get; private set; }
         public IBuildingsService BuildingsService { get; private set; }
         public ICalendarService CalendarService { get; private set; }
+        public ICartsService CartsService { get; private set; }
         public IConditionsService ConditionsService { get; private set; }
         public IConstructionService ConstructionService { get; private set; }
         public ICornerstonesService CornerstonesService { get; private set; }
@@ -107,6 +108,7 @@ namespace Rendania.Services
             VillagersService = Add( new VillagersService() );
             ActorsService = Add( new ActorsService() );
             NewcomersService = Add( new NewcomersService() );
+            CartsService = Add( new CartsService() );
             ItemsPoolService = Add( new ItemsPoolService() );
             NeedsService = Add( new NeedsService() );
             ReputationService = Add( new ReputationService() );

@@ -52,6 +52,9 @@ namespace UnityEngine
                 return transform;
 
             var component = (Component)Activator.CreateInstance( type, true );
+            // As the engine does, saved fields left empty get their defaults (a serializable object, an empty list)
+            if ( component is MonoBehaviour )
+                EngineSerializer.FillDefaults( component );
             component.Attach( this );
             components.Add( component );
             if ( component is MonoBehaviour mb )

@@ -2,6 +2,7 @@ using Rendania.Buildings.UI;
 using Rendania.Characters.Carts;
 using Rendania.Services;
 using Rendania.View.HUD;
+using Rendania.View.UI;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

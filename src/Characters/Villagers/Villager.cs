@@ -46,7 +46,6 @@ namespace Rendania.Characters.Villagers
             {
                 view = new GameObject( "View" ).AddComponent<VillagerView>();
                 view.transform.SetParent( transform, false );
-                view.gameObject.AddComponent<Animator>();
             }
             if ( cargoContainer == null )
             {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using Rendania.Characters.Carts;
 using Rendania.Characters.Villagers;
 
 namespace Rendania.Model.State
@@ -10,6 +11,7 @@ namespace Rendania.Model.State
     public class ActorsState
     {
         public List<VillagerState> villagers = new List<VillagerState>();
+        public List<CartState> carts = new List<CartState>();
 
         public List<BuilderState> builders = new List<BuilderState>();
         public List<ClerkState> clerks = new List<ClerkState>();
@@ -22,11 +24,16 @@ namespace Rendania.Model.State
         public List<ScoutState> scouts = new List<ScoutState>();
         public List<BlightFighterState> blightFighters = new List<BlightFighterState>();
 
+        public List<ProductionStorageCartState> storageCarts = new List<ProductionStorageCartState>();
+        public List<HaulerCartState> haulersCarts = new List<HaulerCartState>();
+        public List<BlightFighterCartState> blightFightersCarts = new List<BlightFighterCartState>();
+
         /// <summary>
         /// The list that keeps states of the kind.
         /// </summary>
         public IList GetListFor( IIdentifiable state ) => state switch
         {
+            CartState => carts,
             BuilderState => builders,
             ClerkState => clerks,
             CollectorWorkerState => collectorWorkers,
@@ -37,6 +44,9 @@ namespace Rendania.Model.State
             HaulerState => haulers,
             ScoutState => scouts,
             BlightFighterState => blightFighters,
+            ProductionStorageCartState => storageCarts,
+            HaulerCartState => haulersCarts,
+            BlightFighterCartState => blightFightersCarts,
             _ => null
         };
     }

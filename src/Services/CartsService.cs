@@ -1,0 +1,59 @@
+using System.Collections.Generic;
+using Pathfinding;
+using Rendania.Buildings;
+using Rendania.Characters.Carts;
+using Rendania.Model;
+using UnityEngine;
+
+namespace Rendania.Services
+{
+    public interface ICartsService : IService
+    {
+        Dictionary<int, Cart> Carts { get; }
+
+        Cart CreateCart( CartModel model, ProductionBuilding building );
+        void Register( Cart cart );
+        void Unregister( Cart cart );
+    }
+
+    // The carts of the settlement: each is made at the building it serves, and back from the save
+    public class CartsService : GameService, ICartsService
+    {
+        public Dictionary<int, Cart> Carts { get; } = new Dictionary<int, Cart>();
+
+        protected override IService[] GetDependencies() => new IService[] { StateService, MapGenerationService };
+
+        protected override Cysharp.Threading.Tasks.UniTask OnLoading()
+        {
+            foreach ( var state in StateService.Actors.carts.ToArray() )
+                Make( Settings.GetCart( state.model ), state.position ).Restore( state );
+            return base.OnLoading();
+        }
+
+        public Cart CreateCart( CartModel model, ProductionBuilding building )
+        {
+            var cart = Make( model, building.Entrance );
+            cart.state = new CartState { model = model.Name };
+            cart.SetUp( building );
+            return cart;
+        }
+
+        Cart Make( CartModel model, Vector3 position )
+        {
+            var cart = new GameObject( model.Name ).AddComponent<Cart>();
+            cart.transform.SetParent( GameMB.GameController.transform );
+            cart.transform.position = position;
+            cart.navAgent = cart.gameObject.AddComponent<AILerp>();
+            cart.view = new GameObject( "View" ).AddComponent<CartView>();
+            cart.view.transform.SetParent( cart.transform, false );
+            cart.cargoContainer = new GameObject( "Cargo" );
+            cart.cargoContainer.transform.SetParent( cart.transform, false );
+            cart.cargoContainer.SetActive( false );
+            return cart;
+        }
+
+        public void Register( Cart cart ) => Carts[cart.Id] = cart;
+
+        public void Unregister( Cart cart ) => Carts.Remove( cart.Id );
+    }
+}

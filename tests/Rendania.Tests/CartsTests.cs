@@ -1,0 +1,35 @@
+using Rendania.Buildings;
+using Rendania.Buildings.Placing;
+using Rendania.Characters.UI;
+using Rendania.Model;
+using UnityEngine;
+using Xunit;
+
+namespace Rendania.Tests
+{
+    public class CartsTests
+    {
+        [Fact]
+        public void CartCarriesGoodsToTheStorageShowsInItsPanelAndDies() // J28
+        {
+            TestHost.Start();
+            var mine = (Mine)new BuildingCreator().CreateCompletedBuilding( Serviceable.Settings.GetBuilding( "Mine" ), new Vector2Int( 14, 20 ) );
+            mine.ProductionStorage.Store( new Good( "Stone", 3 ) );
+            var cart = Serviceable.CartsService.CreateCart( Serviceable.Settings.GetCart( "StorageCart" ), mine );
+
+            Assert.True( EngineLoop.RunUntil( () => !cart.state.carriedGood.IsNone(), 2000 ) );
+            Assert.True( EngineLoop.RunUntil( () => Serviceable.StorageService.GetAmount( "Stone" ) == 3, 2000 ) );
+            Assert.Equal( 0, mine.ProductionStorage.Goods.CountAll() );
+
+            cart.Pick();
+            EngineLoop.Run( 2 );
+            Assert.Equal( "Storage cart", Object.FindObjectOfType<CartPanel>().transform.Find( "Content/MainPanel/Name" ).GetComponent<TMPro.TMP_Text>().text );
+
+            cart.Die();
+            EngineLoop.Run( 2 );
+            Assert.Empty( EngineLoop.Errors );
+            Assert.True( cart == null );
+            Assert.Empty( Serviceable.StateService.Actors.carts );
+        }
+    }
+}

@@ -1,0 +1,40 @@
+using Rendania.Buildings.Placing;
+using Rendania.Characters.Villagers;
+using Rendania.Model;
+using UnityEngine;
+using Xunit;
+
+namespace Rendania.Tests
+{
+    public class NeedsTests
+    {
+        [Fact]
+        public void VillagerGetsHungryAndHomelessThenEatsMovesInAndTakesAPerk() // J26
+        {
+            TestHost.Start();
+            var settings = Serviceable.Settings;
+            var villager = Serviceable.VillagersService.SpawnNewVillager( settings.GetRace( "Human" ) );
+            var thoughts = new VillagerThoughtGenerator();
+            Assert.Equal( "All is well.", thoughts.GetThought( villager ) );
+
+            EngineLoop.Run( 320, 0.1f );
+            var hunger = settings.GetResolveEffect( "Hunger" );
+            var homeless = settings.GetResolveEffect( "Homeless" );
+            Assert.True( villager.IsImpactedBy( hunger ) && villager.IsImpactedBy( homeless ) );
+            Assert.Equal( -7, villager.GetResolveImpact() );
+            Assert.Equal( 23, Serviceable.ResolveService.GetRoundedResolveFor( "Human" ) );
+            Assert.Contains( thoughts.GetThought( villager ), new[] { "I am hungry.", "I need a roof." } );
+
+            Serviceable.StorageService.Store( new Good( "Berries", 3 ), StorageOperationType.Production );
+            var house = new BuildingCreator().CreateCompletedBuilding( settings.GetBuilding( "Shelter" ), new Vector2Int( 14, 14 ) );
+            EngineLoop.Run( 310, 0.1f );
+            Assert.False( villager.IsImpactedBy( hunger ) || villager.IsImpactedBy( homeless ) );
+            Assert.Equal( 2, Serviceable.StorageService.GetAmount( "Berries" ) );
+            Assert.Same( house, villager.GetHouse() );
+
+            var speed = Serviceable.RoadsService.GetSpeedFor( villager );
+            villager.ApplyOtherPerk( settings.GetVillagerPerk( "Swift" ) );
+            Assert.Equal( speed * 1.5f, Serviceable.RoadsService.GetSpeedFor( villager ), 3 );
+        }
+    }
+}

@@ -1,0 +1,54 @@
+using System.Linq;
+using Rendania.Buildings;
+using Rendania.Buildings.Placing;
+using Rendania.Model;
+using UnityEngine;
+using Xunit;
+
+namespace Rendania.Tests
+{
+    public class RolesTests
+    {
+        static Building Build( string model, int x, int y ) =>
+            new BuildingCreator().CreateCompletedBuilding( Serviceable.Settings.GetBuilding( model ), Serviceable.BuildingsService.Storages.Values.First().Field + new Vector2Int( x, y ) );
+
+        static void Hire( string profession, Building workplace )
+        {
+            var villager = Serviceable.VillagersService.SpawnNewVillager( Serviceable.Settings.GetRace( "Human" ) );
+            if ( workplace != null )
+                Serviceable.VillagersService.SetProfession( villager, profession, (ProductionBuilding)workplace, 0 );
+        }
+
+        static int Stored( string good ) => Serviceable.StorageService.GetAmount( good );
+
+        [Fact]
+        public void EachRoleDoesItsTaskAndResumesAfterLoad() // J27
+        {
+            TestHost.Start();
+            var buildings = Serviceable.BuildingsService;
+            Serviceable.StorageService.Store( new Good( "Wood", 50 ), StorageOperationType.Production );
+            new BuildingCreator().CreateBuilding( Serviceable.Settings.GetBuilding( "Workshop" ) ).Place( buildings.Storages.Values.First().transform.position + new Vector3( -6f, 0f, 4f ) );
+            var served = Build( "Workshop", -3, -4 ).Id;
+            Hire( null, null );
+            Hire( "Hauler", buildings.Storages.Values.First() );
+            Hire( "Crafter", Build( "Workshop", -7, -4 ) );
+            Hire( "Miner", Build( "Mine", 1, -4 ) );
+            Hire( "Gatherer", Build( "Collector", 3, 0 ) );
+            Hire( "Scout", Build( "Relic", -3, 4 ) );
+            Hire( "BlightFighter", Build( "BlightPost", 1, 4 ) );
+            Serviceable.BlightService.AddCystsActivator( "Storm" );
+            buildings.GetBuilding( served ).GetBuildingBlight().SpawnCyst();
+
+            EngineLoop.Run( 100, 0.1f );
+            Serviceable.StateService.SaveState();
+            TestHost.Start( TestHost.DataFolder );
+            buildings = Serviceable.BuildingsService;
+
+            Assert.True( EngineLoop.RunUntil( () => buildings.Constructions.Count == 0 && Stored( "Planks" ) > 0 && Stored( "Stone" ) > 0
+                && Stored( "Berries" ) > 0 && Stored( "Amber" ) > 0, 5000, 0.1f ) );
+            Assert.True( buildings.GetWorkshop( served ).state.ingredientsStorage.GetAmount( "Wood" ) > 0 );
+            Assert.Equal( 0, buildings.GetBuilding( served ).GetBuildingBlight().GetActiveCysts() );
+            Assert.Empty( EngineLoop.Errors );
+        }
+    }
+}
