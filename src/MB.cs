@@ -20,7 +20,6 @@ namespace Rendania
         public static AppServices Services => Serviceable.Services;
 
         public static IAnalyticsService AnalyticsService => Serviceable.AnalyticsService;
-
         public static IBackableService BackableService => Serviceable.BackableService;
         public static IBlackboardService BlackboardService => Serviceable.BlackboardService;
         public static IClientPrefsService ClientPrefsService => Serviceable.ClientPrefsService;

@@ -14,9 +14,15 @@ namespace Rendania.Buildings
             Goods = goods;
         }
 
+        public int GetAmount( string goodName ) => Goods.GetAmount( goodName );
+
+        public Good GetFirstStoredGood( int maxAmount ) => Goods.PeekFirst( maxAmount );
+
         public void Store( Good good ) => Goods.Add( good );
 
         public void Lock( int lockOwnerId, Good good ) => Goods.Lock( lockOwnerId, good );
+
+        public void Release( int lockOwnerId ) => Goods.Release( lockOwnerId );
 
         public void SafeRelease( int lockOwnerId ) => Goods.SafeRelease( lockOwnerId );
 

@@ -6,7 +6,9 @@ namespace Rendania.Buildings
     public interface IStorage
     {
         Building Owner { get; }
+        LockedGoodsCollection Goods { get; }
 
+        int GetAmount( string goodName );
         void Store( Good good );
         void Lock( int lockOwnerId, Good good );
         void SafeRelease( int lockOwnerId );

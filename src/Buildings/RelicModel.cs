@@ -9,6 +9,10 @@ namespace Rendania.Buildings
         public bool isGladeEvent;
         public DangerLevel dangerLevel;
         public LabelModel label;
+        public GoodsSet[] requiredGoods;
+        public float workTime;
+        public GoodRef[] rewards;
+        public string workersAnimFlag = "Work";
 
         public bool IsDangerous => dangerLevel != DangerLevel.None;
     }

@@ -12,10 +12,10 @@ namespace Rendania.Buildings
         public override BuildingModel BuildingModel => model;
         public override BuildingState BuildingState => state;
 
-        public void SetUp( SealState state )
+        public override void SetUp( BuildingModel model, BuildingState state )
         {
-            this.state = state;
-            model = (SealModel)Settings.GetBuilding( state.model );
+            this.model = (SealModel)model;
+            this.state = (SealState)state;
         }
 
         public SealKitState GetFirstUncompletedKit() => state.kits.First( k => k.completedIndex < 0 );

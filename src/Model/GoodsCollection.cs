@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Rendania.Model
@@ -26,5 +27,15 @@ namespace Rendania.Model
         /// Never goes below zero.
         /// </summary>
         public void Remove( Good good ) => goods[good.name] = Mathf.Max( 0, GetAmount( good.name ) - good.amount );
+
+        public void Remove( IEnumerable<Good> toRemove )
+        {
+            foreach ( var good in toRemove )
+                Remove( good );
+        }
+
+        public bool Contains( Good good ) => GetAmount( good.name ) >= good.amount;
+
+        public int CountAll() => goods.Values.Sum();
     }
 }

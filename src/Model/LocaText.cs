@@ -10,6 +10,7 @@ namespace Rendania.Model
         public string key;
 
         public string Text => TextsGatekeeper.GetText( key );
+        public bool HasText => key.IsNotNone();
 
         public string GetText() => Text;
 

@@ -6,5 +6,6 @@ namespace Rendania.Model
     public class NeedCategoryModel : SO
     {
         public LocaText displayName;
+        public bool solveHunger;
     }
 }

@@ -14,6 +14,8 @@ namespace Rendania.Services
         Season Season { get; }
         GameDate GameDate { get; }
         IObservable<Season> OnSeasonChanged { get; }
+
+        float GetTimeTillNextSeasonChange();
     }
 
     // Seasons and years over game time. Each season lasts its length from the seasons config, as the

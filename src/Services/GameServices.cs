@@ -12,36 +12,45 @@ namespace Rendania.Services
 
         public bool Loaded { get; private set; }
 
+        public IActorsService ActorsService { get; private set; }
         public IAltarService AltarService { get; private set; }
         public IBiomeService BiomeService { get; private set; }
         public IBlightService BlightService { get; private set; }
+        public IBuildingsFinderService BuildingsFinderService { get; private set; }
         public IBuildingsService BuildingsService { get; private set; }
         public ICalendarService CalendarService { get; private set; }
         public IConditionsService ConditionsService { get; private set; }
+        public IConstructionService ConstructionService { get; private set; }
         public ICornerstonesService CornerstonesService { get; private set; }
         public IDepositsService DepositsService { get; private set; }
         public IEffectsService EffectsService { get; private set; }
         public IFitnessService FitnessService { get; private set; }
-        public IGameInputService GameInputService { get; private set; }
-        public IGameSealService GameSealService { get; private set; }
         public IGameBlackboardService GameBlackboardService { get; private set; }
         public IGameContentService GameContentService { get; private set; }
+        public IGameInputService GameInputService { get; private set; }
+        public IGameSealService GameSealService { get; private set; }
         public IGameTimeService GameTimeService { get; private set; }
+        public IGladesService GladesService { get; private set; }
         public IGoodsService GoodsService { get; private set; }
         public IHUDService HUDService { get; private set; }
+        public IItemsPoolService ItemsPoolService { get; private set; }
         public IMapGenerationService MapGenerationService { get; private set; }
+        public IMapService MapService { get; private set; }
         public IModeService ModeService { get; private set; }
+        public INeedsService NeedsService { get; private set; }
+        public INewcomersService NewcomersService { get; private set; }
         public INewsService NewsService { get; private set; }
         public IOrdersService OrdersService { get; private set; }
         public IPaymentsService PaymentsService { get; private set; }
         public IPerksService PerksService { get; private set; }
         public IRacesService RacesService { get; private set; }
+        public IRainpunkService RainpunkService { get; private set; }
         public IRecipesService RecipesService { get; private set; }
         public IReputationRewardsService ReputationRewardsService { get; private set; }
+        public IReputationService ReputationService { get; private set; }
         public IResolveService ResolveService { get; private set; }
         public IResourcesService ResourcesService { get; private set; }
-        public IRainpunkService RainpunkService { get; private set; }
-        public IReputationService ReputationService { get; private set; }
+        public IRoadsService RoadsService { get; private set; }
         public IStateService StateService { get; private set; }
         public IStatsService StatsService { get; private set; }
         public IStorageLimitsService StorageLimitsService { get; private set; }
@@ -80,6 +89,11 @@ namespace Rendania.Services
             TimeScaleService = Add( new TimeScaleService() );
             BuildingsService = Add( new BuildingsService() );
             MapGenerationService = Add( new MapGenerationService() );
+            MapService = Add( new MapService() );
+            RoadsService = Add( new RoadsService() );
+            GladesService = Add( new GladesService() );
+            ConstructionService = Add( new ConstructionService() );
+            BuildingsFinderService = Add( new BuildingsFinderService() );
             StoragePrefsService = Add( new StoragePrefsService() );
             StorageService = Add( new StorageService() );
             StorageLimitsService = Add( new StorageLimitsService() );
@@ -91,6 +105,10 @@ namespace Rendania.Services
             WorkplacesService = Add( new WorkplacesService() );
             GameInputService = Add( new GameInputService() );
             VillagersService = Add( new VillagersService() );
+            ActorsService = Add( new ActorsService() );
+            NewcomersService = Add( new NewcomersService() );
+            ItemsPoolService = Add( new ItemsPoolService() );
+            NeedsService = Add( new NeedsService() );
             ReputationService = Add( new ReputationService() );
             DepositsService = Add( new DepositsService() );
             CornerstonesService = Add( new CornerstonesService() );

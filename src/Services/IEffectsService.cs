@@ -1,3 +1,7 @@
+using Rendania.Buildings;
+using Rendania.Characters;
+using Rendania.Characters.Carts;
+using Rendania.Controller.Generator;
 using Rendania.Characters.Villagers;
 using Rendania.Controller.Generator;
 using Rendania.Model;
@@ -32,6 +36,22 @@ namespace Rendania.Services
         void GrantWildcardPick( int amount );
         void BlockVillagerDeathEffect( string owner );
         void RemoveVillagerDeathEffectBlock( string owner );
+        int GetVillagerCapacity( Villager villager );
+        int GetCartCapacity( Cart cart );
+        float GetActorSpeed( Actor actor, bool onRoad, float roadFactor );
+        float GetConstructionRate();
+        float GetConstructionCostRate();
+        float GetBuildingProductionTime( Building building, RecipeModel recipe, float rawTime );
+        Good GetProduction( Building building, Good baseProduction, RecipeModel recipe, bool isExtra = false );
+        int GetBuildingStorageCapacity( string building );
+        int GetHouseCapacity( House house );
+        float GetRelicWorkingTime( float baseTime, Relic relic );
+        float GetCystBurningTime( float baseTime );
+        int GetHungerMultiplier();
+        float GetChanceForNoConsumption( string needCategory );
+        float GetChanceForExtraConsumption( Villager villager, string needCategory );
+        float GetReputationTreshold( RaceModel race );
+        UniRx.ReactiveProperty<UnityEngine.TextAsset> InitialGladeReplacement { get; }
         void AddBonusReputationFromSourceRate( ReputationChangeSource source, float amount );
         void GrantRawGoodProduction( string goodName, int amount );
         void GrantBuildingProductionRate( string building, float amount );

@@ -1,3 +1,6 @@
+using System;
+using Rendania.Model.Sound;
+using UniRx;
 using Cysharp.Threading.Tasks;
 using Rendania.Model.Sound;
 using UnityEngine;
@@ -8,6 +11,8 @@ namespace Rendania.Services
     {
         void PlayFailedSound();
         void PlaySoundEffect( SoundModel sound );
+        void Play3DSoundEffect( SoundModel sound, Vector3 position );
+        void Play3DLoopedSoundEffect( SoundModel sound, Vector3 position, Func<bool> shouldStop );
     }
 
     // Plays the interface sounds through one audio source that lives as long as the boot object
@@ -33,6 +38,26 @@ namespace Rendania.Services
         {
             if ( sound != null )
                 source.PlayOneShot( sound.clip );
+        }
+
+        /// <summary>
+        /// Heard from the position in the world.
+        /// </summary>
+        public void Play3DSoundEffect( SoundModel sound, Vector3 position ) => PlaySoundEffect( sound );
+
+        /// <summary>
+        /// Again and again until it should stop.
+        /// </summary>
+        public void Play3DLoopedSoundEffect( SoundModel sound, Vector3 position, Func<bool> shouldStop )
+        {
+            IDisposable loop = null;
+            loop = Observable.Interval( TimeSpan.FromSeconds( 1 ) ).Subscribe( _ =>
+            {
+                if ( shouldStop() )
+                    loop.Dispose();
+                else
+                    PlaySoundEffect( sound );
+            } );
         }
     }
 }

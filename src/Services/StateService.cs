@@ -19,6 +19,7 @@ namespace Rendania.Services
         EngineState Engine { get; }
         GameObjectivesState GameObjectives { get; }
         GameplayState Gameplay { get; }
+        MapState Map { get; }
         GameHookedEffectsState HookedEffects { get; }
         GameStats Stats { get; }
         TrendsState Trends { get; }
@@ -57,6 +58,7 @@ namespace Rendania.Services
         public EngineState Engine => state.engine;
         public GameObjectivesState GameObjectives => state.gameObjectives;
         public GameplayState Gameplay => state.gameplay;
+        public MapState Map => state.map;
         public GameHookedEffectsState HookedEffects => state.hookedEffects;
         public GameStats Stats => state.stats;
         public TrendsState Trends => state.trends;
@@ -96,9 +98,26 @@ namespace Rendania.Services
 
         public int GetUniqueId() => ++state.lastId;
 
-        public void Register( IIdentifiable registered ) => state.registered[ registered.Id ] = registered;
+        /// <summary>
+        /// The states of the actors and their roles go to the list of their kind.
+        /// </summary>
+        public void Register( IIdentifiable registered )
+        {
+            var list = state.actors.GetListFor( registered );
+            if ( list == null )
+                state.registered[ registered.Id ] = registered;
+            else if ( !list.Contains( registered ) )
+                list.Add( registered );
+        }
 
-        public void Unregister( IIdentifiable registered ) => state.registered.Remove( registered.Id );
+        public void Unregister( IIdentifiable registered )
+        {
+            var list = state.actors.GetListFor( registered );
+            if ( list == null )
+                state.registered.Remove( registered.Id );
+            else
+                list.Remove( registered );
+        }
 
         public UniTask SaveState()
         {

@@ -1,6 +1,5 @@
 using Rendania.Buildings;
 using Rendania.Model;
-using Rendania.Model.State;
 
 namespace Rendania.Characters.Carts
 {
@@ -12,6 +11,7 @@ namespace Rendania.Characters.Carts
         public CartModel model;
 
         public override ActorState ActorState => state;
+        public override ActorView ActorView => null;
         public override float BaseSpeed => model.baseSpeed;
 
         public Building GetWorkplace() { return GameMB.BuildingsService.GetBuilding( state.workId ); }

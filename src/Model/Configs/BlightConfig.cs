@@ -8,5 +8,8 @@ namespace Rendania.Model.Configs
         public EffectModel[] initialEffects;
         public int hearthBaseHP;
         public float corruptioPerCystPerSecond;
+        public GoodModel blightPostFuel;
+        public float blightFightersPreparationTime;
+        public float transitionDuration;
     }
 }

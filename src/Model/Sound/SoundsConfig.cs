@@ -14,5 +14,12 @@ namespace Rendania.Model.Sound
         public SoundModel MetaRewardUnlock;
         public SoundModel WikiPopupShow;
         public SoundModel SeasonRewardsButtonShow;
+        public SoundModel FlamethrowerLoop;
+        public SoundModel GoodStored;
+
+        /// <summary>
+        /// Every good makes the same sound when it is stored.
+        /// </summary>
+        public SoundModel GetStoringSoundFor( Good good ) => GoodStored;
     }
 }

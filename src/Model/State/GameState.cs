@@ -16,6 +16,7 @@ namespace Rendania.Model.State
         public BuildingsState buildings = new BuildingsState();
         public GameWorldState world = new GameWorldState();
         public ActorsState actors = new ActorsState();
+        public MapState map = new MapState();
         public EffectsState effects = new EffectsState();
         public GameHookedEffectsState hookedEffects = new GameHookedEffectsState();
         public AltarChargesState altar = new AltarChargesState();

@@ -3,7 +3,7 @@ using System;
 namespace Rendania.Model.State
 {
     [Serializable]
-    public class StorageState : BuildingState
+    public class StorageState : ProductionBuildingState
     {
         public LockedGoodsCollection goods = new LockedGoodsCollection();
     }

@@ -1,0 +1,11 @@
+using Rendania.Model;
+using UnityEngine;
+
+namespace Rendania.Buildings
+{
+    [CreateAssetMenu( menuName = "Rendania/Buildings/Collector" )]
+    public class CollectorModel : BuildingModel
+    {
+        public WorkshopRecipeModel[] recipes;
+    }
+}

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Rendania.Controller
+{
+    // Plans where a drag of the pointer puts roads or fields
+    public interface IConstructionPlanner
+    {
+        void SetUp();
+        void Cancel();
+        List<Vector2Int> GetPositions();
+    }
+}
