@@ -12,6 +12,7 @@ namespace Rendania
         public static Prefabs Prefabs => Serviceable.Prefabs;
         public static AppServices Services => Serviceable.Services;
         public static IBlackboardService BlackboardService => Serviceable.BlackboardService;
+        public static IClientPrefsService ClientPrefsService => Serviceable.ClientPrefsService;
         public bool IsGameActive => Serviceable.IsGameActive;
 
         public static IIronmanService IronmanService => Serviceable.IronmanService;
@@ -32,6 +33,7 @@ namespace Rendania
         public static IFitnessService FitnessService => Serviceable.FitnessService;
         public static IGameBlackboardService GameBlackboardService => Serviceable.GameBlackboardService;
         public static IGameContentService GameContentService => Serviceable.GameContentService;
+        public static IMapService MapService => Serviceable.MapService;
         public static INewsService NewsService => Serviceable.NewsService;
         public static IOrdersService OrdersService => Serviceable.OrdersService;
         public static IProfilesService ProfilesService => Serviceable.ProfilesService;

@@ -13,5 +13,7 @@ namespace Rendania
         /// A random number of the range from x to y, both included.
         /// </summary>
         public static int Random( this Vector2Int range ) => RNG.Int( range.x, range.y + 1 );
+
+        public static float Random( this Vector2 range ) => RNG.Float( range.x, range.y );
     }
 }

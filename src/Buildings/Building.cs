@@ -4,6 +4,7 @@ using Cysharp.Threading.Tasks;
 using Rendania.MapObjects;
 using Rendania.Model;
 using Rendania.Model.State;
+using Rendania.Services.Monitors;
 using UniRx;
 using UnityEngine;
 
@@ -11,7 +12,7 @@ namespace Rendania.Buildings
 {
     // A building standing in the game scene, made from its model and kept in its state. Placed, it is a
     // construction site until the builders have brought its goods and built it, then it is finished.
-    public abstract class Building : GameMB
+    public abstract class Building : GameMB, IBroadcaster
     {
         readonly ReactiveProperty<bool> isRemoved = new ReactiveProperty<bool>();
         readonly ReactiveProperty<bool> isSleeping = new ReactiveProperty<bool>();
@@ -32,6 +33,7 @@ namespace Rendania.Buildings
         public IReadOnlyReactiveProperty<bool> IsSleeping => isSleeping;
 
         public Vector2Int Field => transform.position.ToGrid();
+        public Vector2Int Size => BuildingModel.size;
         public Vector3 Center => transform.position + new Vector3( BuildingModel.size.x / 2f, 0f, BuildingModel.size.y / 2f );
 
         /// <summary>
@@ -197,6 +199,11 @@ namespace Rendania.Buildings
         protected virtual void OnRemoved()
         {
         }
+
+        /// <summary>
+        /// A news of the building shows it.
+        /// </summary>
+        public void Broadcast() => GameInputService.Focus( this, true );
 
         public override string ToString() => $"[{Id}] {ModelName}";
     }

@@ -62,6 +62,7 @@ namespace Rendania.Model
         public Color RewardColorVillagersDeath;
         public Color RewardColorWorkplacePerk;
         public Color RewardColorBuildings;
+        public Color RewardColorCloning;
         public Color RewardColorDepositsCharges;
         public Color RewardColorExplosion;
         public Color RewardColorFuelRate;

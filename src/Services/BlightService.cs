@@ -45,10 +45,7 @@ namespace Rendania.Services
                 onCystsDeactivation.OnNext();
         }
 
-        /// <summary>
-        /// Every cyst that goes, burned or not, counts as removed.
-        /// </summary>
-        public int GetGlobalActiveCysts() => StateService.Stats.cystsSpawned - StateService.Stats.cystsRemoved;
+        public int GetGlobalActiveCysts() => BuildingsService.BuildingsBlights.Sum( b => b.GetActiveCysts() );
 
         public float GetGlobalCorruptionPerMin() => GetGlobalActiveCysts() * EffectsService.GetCorruptionPerCyst() * 60f;
 

@@ -22,6 +22,7 @@ namespace Rendania.Services
         ReactiveProperty<int> DefaultAutoPayment { get; }
         ReactiveProperty<bool> SaveStoragesLimits { get; }
         ReactiveProperty<bool> SaveMainStorageLimits { get; }
+        ReactiveProperty<bool> AlertsBuildingLoss { get; }
     }
 
     // Player's preferences on this machine, saved on every change
@@ -40,6 +41,7 @@ namespace Rendania.Services
         public ReactiveProperty<int> DefaultAutoPayment { get; } = new ReactiveProperty<int>( (int)AutoPaymentType.OnDueDate );
         public ReactiveProperty<bool> SaveStoragesLimits { get; } = new ReactiveProperty<bool>( true );
         public ReactiveProperty<bool> SaveMainStorageLimits { get; } = new ReactiveProperty<bool>( true );
+        public ReactiveProperty<bool> AlertsBuildingLoss { get; } = new ReactiveProperty<bool>( true );
 
         JObject prefs;
 
@@ -59,6 +61,7 @@ namespace Rendania.Services
             Bind( nameof(DefaultAutoPayment), DefaultAutoPayment );
             Bind( nameof(SaveStoragesLimits), SaveStoragesLimits );
             Bind( nameof(SaveMainStorageLimits), SaveMainStorageLimits );
+            Bind( nameof(AlertsBuildingLoss), AlertsBuildingLoss );
             return UniTask.CompletedTask;
         }
 

@@ -34,6 +34,7 @@ namespace Rendania.Services
         Subject<OrderState> OnExternalOrderStarted { get; }
         Subject<Unit> TradeRoutesPopupClosed { get; }
         Subject<Unit> OnCropsWitherRequested { get; }
+        Subject<Vector2Int> OnFocusRequested { get; }
         ReactiveProperty<IHookedEffectsPreviewProvider> HookedEffectsPreviewProvider { get; }
         Subject<Unit> BuildingsCategoryShown { get; }
         Subject<Type> PreviewPanelOpened { get; }
@@ -82,6 +83,7 @@ namespace Rendania.Services
         public Subject<OrderState> OnExternalOrderStarted { get; } = new Subject<OrderState>();
         public Subject<Unit> TradeRoutesPopupClosed { get; } = new Subject<Unit>();
         public Subject<Unit> OnCropsWitherRequested { get; } = new Subject<Unit>();
+        public Subject<Vector2Int> OnFocusRequested { get; } = new Subject<Vector2Int>();
         public ReactiveProperty<IHookedEffectsPreviewProvider> HookedEffectsPreviewProvider { get; } = new ReactiveProperty<IHookedEffectsPreviewProvider>();
         public Subject<Unit> BuildingsCategoryShown { get; } = new Subject<Unit>();
         public Subject<Type> PreviewPanelOpened { get; } = new Subject<Type>();

@@ -26,6 +26,7 @@ namespace Rendania.Services
             { HookLogicType.VillagerDeath, new VillagerDeathMonitor() },
             { HookLogicType.YearChange, new YearChangeMonitor() },
             { HookLogicType.ActiveTradeRoutes, new ActiveTradeRoutesMonitor() },
+            { HookLogicType.BuildingsWithBlightLevel, new BuildingsWithBlightLevelMonitor() },
             { HookLogicType.CystRemoved, new CystsRemovedMonitor() },
             { HookLogicType.CystsAmount, new CystsAmountMonitor() },
             { HookLogicType.DepositChargeUsed, new DepositChargeUsedMonitor() },

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Cysharp.Threading.Tasks;
 using Rendania.Buildings;
-using Rendania.Buildings.Placing;
 using Rendania.Controller;
 using Rendania.Controller.Generator;
 using Rendania.MapObjects;

@@ -1,5 +1,4 @@
 using Rendania.Buildings;
-using Rendania.Buildings.Placing;
 using Rendania.Model;
 using UnityEngine;
 using Xunit;

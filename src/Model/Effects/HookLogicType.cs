@@ -16,6 +16,7 @@ namespace Rendania.Model.Effects
         VillagerDeath,
         YearChange,
         ActiveTradeRoutes,
+        BuildingsWithBlightLevel,
         CystRemoved,
         CystsAmount,
         DepositChargeUsed,

@@ -1,5 +1,4 @@
 using Rendania.Buildings;
-using Rendania.Buildings.Placing;
 using Rendania.Services;
 using System;
 using Cysharp.Threading.Tasks;

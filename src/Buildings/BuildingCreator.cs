@@ -2,7 +2,7 @@ using System;
 using Rendania.Model.State;
 using UnityEngine;
 
-namespace Rendania.Buildings.Placing
+namespace Rendania.Buildings
 {
     // Makes the object of a building in the game scene, of the kind its model is, with its look as a
     // child; a new building gets a new state
