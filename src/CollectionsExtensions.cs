@@ -63,6 +63,22 @@ namespace Rendania
             return default;
         }
 
+        /// <summary>
+        /// Shuffles the array in place.
+        /// </summary>
+        public static void Shuffle<T>( this T[] array )
+        {
+            for ( var i = array.Length - 1; i > 0; i-- )
+            {
+                var j = RNG.Int( 0, i + 1 );
+                ( array[ i ], array[ j ] ) = ( array[ j ], array[ i ] );
+            }
+        }
+
+        public static T MinBy<T>( this IEnumerable<T> source, Func<T, float> key ) => Enumerable.MinBy( source, key );
+
+        public static T MaxBy<T>( this IEnumerable<T> source, Func<T, float> key ) => Enumerable.MaxBy( source, key );
+
         public static T RandomElement<T>( this IEnumerable<T> source )
         {
             var list = source as IList<T> ?? source.ToList();

@@ -101,6 +101,11 @@ namespace Rendania
         public static IVillagersService VillagersService => GameServices.VillagersService;
         public static IWorkplacesService WorkplacesService => GameServices.WorkplacesService;
 
+        public static ICapitalService CapitalService => WorldController.Instance.CapitalService;
+        public static IWorldBlackboardService WorldBlackboardService => WorldController.Instance.WorldBlackboardService;
+        public static IWorldInputService WorldInputService => WorldController.Instance.WorldInputService;
+        public static IWorldMapService WorldMapService => WorldController.Instance.WorldMapService;
+
         public static string GetText( string key ) => TextsGatekeeper.GetText( key );
 
         public static string GetText( string key, params object[] args ) => Format( GetText( key ), args );

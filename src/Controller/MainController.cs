@@ -74,7 +74,11 @@ namespace Rendania.Controller
 
         public UniTask LoadMenu() => LoadScene( MenuScene, "Menu" );
 
-        public UniTask LoadWorldMap() => LoadScene( WorldMapScene, "WorldMap" );
+        public async UniTask LoadWorldMap()
+        {
+            await LoadScene( WorldMapScene, "WorldMap" );
+            await scene.AddComponent<WorldController>().Load();
+        }
 
         public void LoadCredits() => LoadCutscene<CreditsController>( CreditsScene, "Credits" ).Forget();
 

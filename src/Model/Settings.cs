@@ -22,6 +22,7 @@ namespace Rendania.Model
         public SoundsConfig sounds;
         public TooltipsConfig tooltipsConfig;
         public WikiTopic[] wikiTopics;
+        public CapitalStructureModel[] capitalStructures;
         public float autoSaveInterval = 300f;
         public LocaConfig locaConfig;
         public PlatformsConfig platformsConfig;

@@ -15,6 +15,10 @@ namespace Rendania.Services
         ReactiveProperty<int> PickMouseButton { get; }
         ReactiveProperty<bool> DifficultyHudEnabled { get; }
         ReactiveProperty<bool> MotionBlur { get; }
+        ReactiveProperty<bool> CameraEdgeScrolling { get; }
+        ReactiveProperty<bool> CameraZoomInversion { get; }
+        ReactiveProperty<float> CameraKeyboardSensitivity { get; }
+        ReactiveProperty<float> CameraMouseSensitivity { get; }
         ReactiveProperty<Vector2Int> Resolution { get; }
         ReactiveProperty<int> CancelMouseButton { get; }
         ReactiveProperty<int> CameraMovementMouseButton { get; }
@@ -33,6 +37,10 @@ namespace Rendania.Services
         public ReactiveProperty<int> PickMouseButton { get; } = new ReactiveProperty<int>( 0 );
         public ReactiveProperty<bool> DifficultyHudEnabled { get; } = new ReactiveProperty<bool>( true );
         public ReactiveProperty<bool> MotionBlur { get; } = new ReactiveProperty<bool>( true );
+        public ReactiveProperty<bool> CameraEdgeScrolling { get; } = new ReactiveProperty<bool>( false );
+        public ReactiveProperty<bool> CameraZoomInversion { get; } = new ReactiveProperty<bool>( false );
+        public ReactiveProperty<float> CameraKeyboardSensitivity { get; } = new ReactiveProperty<float>( 1f );
+        public ReactiveProperty<float> CameraMouseSensitivity { get; } = new ReactiveProperty<float>( 1f );
         public ReactiveProperty<Vector2Int> Resolution { get; } = new ReactiveProperty<Vector2Int>( new Vector2Int( Screen.width, Screen.height ) );
         public ReactiveProperty<int> CancelMouseButton { get; } = new ReactiveProperty<int>( 1 );
         public ReactiveProperty<int> CameraMovementMouseButton { get; } = new ReactiveProperty<int>( 1 );
@@ -52,6 +60,10 @@ namespace Rendania.Services
             Bind( nameof(PickMouseButton), PickMouseButton );
             Bind( nameof(DifficultyHudEnabled), DifficultyHudEnabled );
             Bind( nameof(MotionBlur), MotionBlur );
+            Bind( nameof(CameraEdgeScrolling), CameraEdgeScrolling );
+            Bind( nameof(CameraZoomInversion), CameraZoomInversion );
+            Bind( nameof(CameraKeyboardSensitivity), CameraKeyboardSensitivity );
+            Bind( nameof(CameraMouseSensitivity), CameraMouseSensitivity );
             Bind( nameof(Resolution), Resolution );
             Bind( nameof(CancelMouseButton), CancelMouseButton );
             Bind( nameof(CameraMovementMouseButton), CameraMovementMouseButton );

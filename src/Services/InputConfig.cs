@@ -39,6 +39,11 @@ namespace Rendania.Services
             public InputAction TradeRoutesPopup { get; }
             public InputAction TrendsPopup { get; }
             public InputAction DevSeasonRewardsButton { get; }
+            public InputAction CameraForward { get; }
+            public InputAction CameraBackward { get; }
+            public InputAction CameraLeft { get; }
+            public InputAction CameraRight { get; }
+            public InputAction CameraSprint { get; }
 
             public GameActions()
             {
@@ -59,6 +64,11 @@ namespace Rendania.Services
                 TradeRoutesPopup = AddAction( nameof(TradeRoutesPopup), "<Keyboard>/r" );
                 TrendsPopup = AddAction( nameof(TrendsPopup), "<Keyboard>/t" );
                 DevSeasonRewardsButton = AddAction( nameof(DevSeasonRewardsButton), "<Keyboard>/f9" );
+                CameraForward = AddAction( nameof(CameraForward), "<Keyboard>/w" );
+                CameraBackward = AddAction( nameof(CameraBackward), "<Keyboard>/s" );
+                CameraLeft = AddAction( nameof(CameraLeft), "<Keyboard>/a" );
+                CameraRight = AddAction( nameof(CameraRight), "<Keyboard>/d" );
+                CameraSprint = AddAction( nameof(CameraSprint), "<Keyboard>/leftShift" );
             }
         }
 
@@ -71,6 +81,8 @@ namespace Rendania.Services
             public InputAction VirtualLMB { get; }
             public InputAction VirtualRMB { get; }
             public InputAction VirtualMMB { get; }
+            public InputAction VirtualZoomIn { get; }
+            public InputAction VirtualZoomOut { get; }
 
             public UIActions()
             {
@@ -81,6 +93,8 @@ namespace Rendania.Services
                 VirtualLMB = AddAction( nameof(VirtualLMB) );
                 VirtualRMB = AddAction( nameof(VirtualRMB) );
                 VirtualMMB = AddAction( nameof(VirtualMMB) );
+                VirtualZoomIn = AddAction( nameof(VirtualZoomIn) );
+                VirtualZoomOut = AddAction( nameof(VirtualZoomOut) );
             }
         }
     }

@@ -1,3 +1,4 @@
+using Rendania.WorldMap;
 using Rendania.Model.State;
 using Rendania.WorldMap.Model;
 
@@ -11,6 +12,7 @@ namespace Rendania.Services
         void UnlockFaction( FactionModel faction );
         int GetMetaTradeRoutesLimit();
         bool AreTradeRoutesEnabled();
+        bool IsHomeDecorationUnlocked( CapitalHomeDecorationModel model );
         bool IsRainpunkEnabled();
         bool IsConsumptionControlEnabled();
     }
@@ -29,6 +31,8 @@ namespace Rendania.Services
         public int GetMetaTradeRoutesLimit() => Perks.bonusTradeRoutesLimit;
 
         public bool AreTradeRoutesEnabled() => Perks.tradeRoutesEnabled;
+
+        public bool IsHomeDecorationUnlocked( CapitalHomeDecorationModel model ) => MetaStateService.Content.homeDecorations.Contains( model.Name );
 
         public bool IsRainpunkEnabled() => Perks.rainpunkEnabled;
 

@@ -1,5 +1,6 @@
 using Cysharp.Threading.Tasks;
 using Rendania.Model.Sound;
+using Rendania.Sound;
 using UnityEngine;
 
 namespace Rendania.Services
@@ -8,6 +9,7 @@ namespace Rendania.Services
     {
         void PlayFailedSound();
         void PlaySoundEffect( SoundModel sound );
+        MusicManager MusicManager { get; }
     }
 
     // Plays the interface sounds through one audio source that lives as long as the boot object
@@ -21,8 +23,11 @@ namespace Rendania.Services
             source = new GameObject( "SoundsManager" ).AddComponent<AudioSource>();
             source.transform.SetParent( Controller.transform );
             failedSound = Resources.Load<AudioClip>( "Sounds/Failed" );
+            MusicManager = new MusicManager( source.gameObject.AddComponent<AudioSource>(), source.gameObject.AddComponent<AudioSource>() );
             return base.OnLoading();
         }
+
+        public MusicManager MusicManager { get; private set; }
 
         public void PlayFailedSound() => source.PlayOneShot( failedSound );
 

@@ -44,6 +44,12 @@ namespace Rendania.View
         }
 
         /// <summary>
+        /// Gives a saved field of the view the value that the editor would.
+        /// </summary>
+        public static void Set( Component view, string field, object value ) =>
+            view.GetType().GetField( field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic ).SetValue( view, value );
+
+        /// <summary>
         /// Runs the view's editor set-up again, so that it finds the parts added to it since.
         /// </summary>
         public static void SetUp( Component view ) => Run( view, "EditorSetUp" );

@@ -10,6 +10,7 @@ namespace Rendania.Model.Configs
         /// The biome where the seal stands.
         /// </summary>
         public BiomeModel sealedBiome;
+        public int mapRadius = 3;
 
         /// <summary>
         /// The biomes of the main tutorial's two games, in order.

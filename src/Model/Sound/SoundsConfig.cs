@@ -14,5 +14,10 @@ namespace Rendania.Model.Sound
         public SoundModel MetaRewardUnlock;
         public SoundModel WikiPopupShow;
         public SoundModel SeasonRewardsButtonShow;
+        public SoundRef WorldAmbient;
+        public SoundRef WorldMusic;
+        public SoundRef HomeAmbient;
+        public SoundRef HomeMusic;
+        public SoundRef[] CapitalMusicLevels;
     }
 }

@@ -16,5 +16,7 @@ namespace Rendania.Model.State
         public List<string> buildings = new List<string>();
         public List<string> races = new List<string>();
         public List<string> traders = new List<string>();
+        public List<string> homeDecorations = new List<string>();
+        public Dictionary<string, int> capitalStructures = new Dictionary<string, int>();
     }
 }

@@ -22,6 +22,8 @@ namespace UnityEngine
             return new Vector3( Screen.width / 2f + p.x / p.z * Focal, Screen.height / 2f + p.y / p.z * Focal, p.z );
         }
 
+        public Ray ScreenPointToRay( Vector3 position ) => new Ray( transform.position, ScreenDirection( position ) );
+
         internal Vector3 ScreenDirection( Vector2 point ) =>
             ( transform.rotation * new Vector3( point.x - Screen.width / 2f, point.y - Screen.height / 2f, Focal ) ).normalized;
     }

@@ -48,9 +48,15 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip { get; set; }
+        public float pitch { get; set; } = 1f;
+        public bool isPlaying { get; private set; }
 
         // Nothing is heard.
         public void PlayOneShot( AudioClip oneShot ) { }
+
+        public void Play() => isPlaying = true;
+
+        public void Stop() => isPlaying = false;
     }
 
     public class AudioClip : Object { }

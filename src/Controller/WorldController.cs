@@ -1,0 +1,111 @@
+using System;
+using System.Collections.Generic;
+using Cysharp.Threading.Tasks;
+using Rendania.Narration.UI;
+using Rendania.Services;
+using Rendania.Sound;
+using Rendania.View;
+using Rendania.View.Cameras;
+using Rendania.WorldMap;
+using UniRx;
+using UnityEngine;
+
+namespace Rendania.Controller
+{
+    // Root of the world map scene: creates and loads the world's services, then makes its views in code
+    public class WorldController : MB
+    {
+        readonly List<IService> services = new List<IService>();
+        Action loadingCallback;
+
+        public static WorldController Instance { get; private set; }
+
+        public bool Loaded { get; private set; }
+        public Camera MainCamera { get; private set; }
+        public ICapitalService CapitalService { get; private set; }
+        public IWorldBlackboardService WorldBlackboardService { get; private set; }
+        public IWorldInputService WorldInputService { get; private set; }
+        public IWorldMapService WorldMapService { get; private set; }
+
+        void Awake()
+        {
+            Instance = this;
+            CapitalService = Add( new CapitalService() );
+            WorldBlackboardService = Add( new WorldBlackboardService() );
+            WorldInputService = Add( new WorldInputService() );
+            WorldMapService = Add( new WorldMapService() );
+        }
+
+        T Add<T>( T service ) where T : IService
+        {
+            services.Add( service );
+            return service;
+        }
+
+        public async UniTask Load()
+        {
+            CreateViews();
+            await new ServicesLoader( services ).Load();
+            Log.Info( "[Loading] World Services loading completed!" );
+            Loaded = true;
+            loadingCallback?.Invoke();
+            loadingCallback = null;
+        }
+
+        /// <summary>
+        /// Callbacks added after loading run at once.
+        /// </summary>
+        public void AddLoadingCallback( Action callback )
+        {
+            if ( Loaded ) callback();
+            else loadingCallback += callback;
+        }
+
+        /// <summary>
+        /// The engine's scene holds the world's camera, its music and the narration's views; here they are
+        /// made in code. The camera looks at the map's plane from before it.
+        /// </summary>
+        void CreateViews()
+        {
+            var camera = ViewFactory.Create<WorldCameraController>( transform );
+            camera.transform.localPosition = new Vector3( 0f, 0f, -14f );
+            MainCamera = camera.gameObject.AddComponent<Camera>();
+            ViewFactory.Create<WorldMusicPlayer>( transform );
+            CreateGenderPick();
+            ViewFactory.Create<BranchPanel>( transform );
+            CreateHome();
+        }
+
+        /// <summary>
+        /// The popup offers both hands: its first slot (the man's) and the woman's.
+        /// </summary>
+        void CreateGenderPick()
+        {
+            var popup = ViewFactory.Create<GenderPickPopup>( transform );
+            var content = popup.transform.Find( "Content" );
+            popup.transform.Find( nameof(GenderPickSlot) ).SetParent( content, false );
+            ViewFactory.Set( ViewFactory.Create<GenderPickSlot>( content ), "gender", NarrationHandType.Woman );
+            ViewFactory.Set( popup, "slots", null );
+            ViewFactory.SetUp( popup );
+        }
+
+        /// <summary>
+        /// The player's home shows the decorations unlocked when it opens.
+        /// </summary>
+        void CreateHome()
+        {
+            var home = new GameObject( "Home" ).transform;
+            home.SetParent( transform );
+            var decoration = ViewFactory.Create<HomeDecoration>( home );
+            ViewFactory.Set( decoration, "model", Resources.Load<CapitalHomeDecorationModel>( "HomeDecorations/Banner" ) );
+            AddLoadingCallback( () => WorldBlackboardService.HomePopupRequested.Subscribe( _ => decoration.SetUp() ).AddTo( this ) );
+        }
+
+        void OnDestroy()
+        {
+            services.ForEach( s => s.OnDestroy() );
+            if ( Instance == this )
+                Instance = null;
+        }
+    }
+}

@@ -1,0 +1,71 @@
+using System.Linq;
+using Cysharp.Threading.Tasks;
+using Rendania.Controller;
+using Rendania.Model.Narration;
+using Rendania.Narration.UI;
+using Rendania.View.Cameras;
+using Rendania.WorldMap;
+using UniRx;
+using UnityEngine;
+using Xunit;
+
+namespace Rendania.Tests
+{
+    public class WorldTests
+    {
+        static void StartWorldMap()
+        {
+            TestHost.Start().LoadWorldMap().Forget();
+            Assert.True( EngineLoop.RunUntil( () => WorldController.Instance != null && WorldController.Instance.Loaded, 60 ) );
+            EngineLoop.Run( 2 );
+        }
+
+        static AudioSource Music => GameObject.Find( "SoundsManager" ).GetComponents<AudioSource>()[ 1 ];
+
+        [Fact]
+        public void TheWorldCameraMovesAndZoomsAndTheMusicFollowsTheMap() // J35, J37
+        {
+            StartWorldMap();
+            var camera = Object.FindObjectOfType<WorldCameraController>().transform;
+            var start = camera.position;
+            EngineLoop.Hold( "d" );
+            EngineLoop.Run( 30 );
+            EngineLoop.Release( "d" );
+            Assert.True( camera.position.x > start.x );
+
+            Assert.True( Music.isPlaying );
+            Serviceable.WorldBlackboardService.OnCycleEndPhase.OnNext( CycleEndPhase.AnimationsSequenceStartd );
+            Assert.False( Music.isPlaying );
+            Serviceable.WorldBlackboardService.OnCycleEndPhase.OnNext( CycleEndPhase.CycleEnded );
+            Assert.True( Music.isPlaying );
+            Serviceable.WorldBlackboardService.OnCapitalFieldClicked.OnNext();
+            Assert.True( Music.isPlaying );
+        }
+
+        [Fact]
+        public void GenderPickHomeDecorationsAndBranchChoicesTakeAPick() // J36
+        {
+            StartWorldMap();
+            Serviceable.WorldBlackboardService.GenderPickPopupRequested.OnNext();
+            Assert.True( Serviceable.PopupsService.AnyPopupActive() );
+            EngineLoop.Step();
+
+            EngineLoop.Click( Object.FindObjectsOfType<GenderPickSlot>()[ 1 ].GetComponentInChildren<UnityEngine.UI.Button>().gameObject );
+            Assert.Equal( NarrationHandType.Woman, Serviceable.MetaStateService.Narration.handType );
+            Assert.False( Serviceable.PopupsService.AnyPopupActive() );
+            Assert.Null( Object.FindObjectOfType<HomeDecoration>() );
+            Serviceable.MetaStateService.Content.homeDecorations.Add( "Banner" );
+            Serviceable.WorldBlackboardService.HomePopupRequested.OnNext();
+            Assert.NotNull( Object.FindObjectOfType<HomeDecoration>() );
+
+            var branch = Object.FindObjectOfType<BranchPanel>();
+            branch.SetUp( Resources.Load<BranchModel>( "Narration/Welcome" ) );
+            var choices = Object.FindObjectsOfType<ChoiceSlot>();
+            Assert.Single( choices );
+            EngineLoop.Step();
+            EngineLoop.Click( choices[ 0 ].transform.Find( "Button" ).gameObject );
+            Assert.Equal( 0.1f, Serviceable.MetaStateService.Perks.farmingBonusRate );
+            Assert.False( branch.gameObject.activeSelf );
+        }
+    }
+}
