@@ -45,6 +45,11 @@ namespace Rendania
 
         public static List<T> ShuffleToNew<T>( this IEnumerable<T> source ) => source.ToList().Shuffle();
 
+        /// <summary>
+        /// The state of the id; null when there is none.
+        /// </summary>
+        public static T GetById<T>( this List<T> list, int id ) where T : IIdentifiable => list.Find( s => s.Id == id );
+
         public static bool HasIndex<T>( this IList<T> list, int index ) => index >= 0 && index < list.Count;
 
         /// <summary>

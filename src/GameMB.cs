@@ -13,24 +13,30 @@ namespace Rendania
         public static GameServices GameServices => Serviceable.GameServices;
 
         public static BiomeModel Biome => Serviceable.Biome;
-
         public static Prefabs Prefabs => Serviceable.Prefabs;
 
         public static IBiomeService BiomeService => Serviceable.BiomeService;
+        public static IBlightService BlightService => Serviceable.BlightService;
         public static IBuildingsService BuildingsService => Serviceable.BuildingsService;
         public static ICalendarService CalendarService => Serviceable.CalendarService;
+        public static IConstructionService ConstructionService => Serviceable.ConstructionService;
         public static ICornerstonesService CornerstonesService => Serviceable.CornerstonesService;
         public static IEffectsService EffectsService => Serviceable.EffectsService;
         public static IFitnessService FitnessService => Serviceable.FitnessService;
         public static IGameBlackboardService GameBlackboardService => Serviceable.GameBlackboardService;
         public static IGameInputService GameInputService => Serviceable.GameInputService;
         public static IGameSealService GameSealService => Serviceable.GameSealService;
+        public static IGladesService GladesService => Serviceable.GladesService;
         public static IGoodsService GoodsService => Serviceable.GoodsService;
         public static IHUDService HUDService => Serviceable.HUDService;
+        public static IMapService MapService => Serviceable.MapService;
         public static IModeService ModeService => Serviceable.ModeService;
         public static IOrdersService OrdersService => Serviceable.OrdersService;
         public static IRacesService RacesService => Serviceable.RacesService;
         public static IReputationService ReputationService => Serviceable.ReputationService;
+        public static IResolveService ResolveService => Serviceable.ResolveService;
+        public static IResourcesService ResourcesService => Serviceable.ResourcesService;
+        public static IRoadsService RoadsService => Serviceable.RoadsService;
         public static IStateService StateService => Serviceable.StateService;
         public static IStatsService StatsService => Serviceable.StatsService;
         public static IStoragePrefsService StoragePrefsService => Serviceable.StoragePrefsService;

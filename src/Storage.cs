@@ -6,23 +6,29 @@ namespace Rendania
 {
     // A warehouse of the main storage. All warehouses share the main storage's goods, which the first
     // of them keeps.
-    public class Storage : Building, IStorage
+    public class Storage : ProductionBuilding, IStorage
     {
         public StorageModel model;
         public StorageState state;
 
         public override BuildingModel BuildingModel => model;
         public override BuildingState BuildingState => state;
+        public override ProductionBuildingState ProductionState => state;
 
         public Building Owner => this;
-        public GoodsCollection Goods => state.goods;
+        public LockedGoodsCollection Goods => state.goods;
 
-        public void SetUp( StorageState state )
+        public override void SetUp( BuildingModel model, BuildingState state )
         {
-            this.state = state;
-            model = (StorageModel)Settings.GetBuilding( state.model );
-            transform.position = state.position;
+            this.model = (StorageModel)model;
+            this.state = (StorageState)state;
+            base.SetUp( model, state );
         }
+
+        /// <summary>
+        /// Its haulers serve the buildings within the logistic distance.
+        /// </summary>
+        public bool InDistance( Building building ) => StorageService.InDistance( this, building );
 
         public int GetAmount( string goodName ) => state.goods.GetAmount( goodName );
 
@@ -32,6 +38,10 @@ namespace Rendania
         public int GetAmountWithLimit( string goodName ) => GetAmount( goodName ) - StoragePrefsService.GetActiveLimit( goodName );
 
         public bool IsAvailable( Good good ) => GetAmount( good.name ) >= good.amount;
+
+        public bool IsAvailable( string goodName, int amount ) => GetAmount( goodName ) >= amount;
+
+        public bool HasLockedGoodFor( int lockOwnerId ) => state.goods.locked.ContainsKey( lockOwnerId );
 
         public bool IsSame( IStorage storage ) => storage is Storage;
 

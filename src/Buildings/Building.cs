@@ -1,32 +1,203 @@
+using System;
+using System.Linq;
+using Cysharp.Threading.Tasks;
+using Rendania.MapObjects;
+using Rendania.Model;
 using Rendania.Model.State;
 using UniRx;
 using UnityEngine;
 
 namespace Rendania.Buildings
 {
-    // A building standing in the game scene, made from its model and kept in its state
+    // A building standing in the game scene, made from its model and kept in its state. Placed, it is a
+    // construction site until the builders have brought its goods and built it, then it is finished.
     public abstract class Building : GameMB
     {
+        readonly ReactiveProperty<bool> isRemoved = new ReactiveProperty<bool>();
+        readonly ReactiveProperty<bool> isSleeping = new ReactiveProperty<bool>();
+        UniTaskCompletionSource<bool> placing;
+        IDisposable followPointer;
+        BuildingBlight blight;
+
+        public BuildingView view;
+
         public abstract BuildingModel BuildingModel { get; }
         public abstract BuildingState BuildingState { get; }
 
         public int Id => BuildingState.id;
         public string ModelName => BuildingModel.Name;
-        public Vector2 EntranceCenter => new Vector2( transform.position.x, transform.position.z );
+        public string DisplayName => BuildingModel.displayName.Text;
+        public BuildingView BuildingView => view;
+        public IReadOnlyReactiveProperty<bool> IsRemoved => isRemoved;
+        public IReadOnlyReactiveProperty<bool> IsSleeping => isSleeping;
+
+        public Vector2Int Field => transform.position.ToGrid();
+        public Vector3 Center => transform.position + new Vector3( BuildingModel.size.x / 2f, 0f, BuildingModel.size.y / 2f );
+
+        /// <summary>
+        /// Before the middle of the building's front row of fields.
+        /// </summary>
+        public Vector3 Entrance => transform.position + new Vector3( BuildingModel.size.x / 2f, 0f, -0.5f );
+        public Vector2 EntranceCenter => new Vector2( Entrance.x, Entrance.z );
 
         public virtual bool HasUpgrades => false;
         public virtual UpgradableBuildingState UpgradableState => null;
 
-        public ReactiveProperty<bool> IsRemoved { get; } = new ReactiveProperty<bool>();
+        /// <summary>
+        /// Every kind keeps its model and state in fields of its own types.
+        /// </summary>
+        public abstract void SetUp( BuildingModel model, BuildingState state );
+
+        public bool IsSame( object other ) => ReferenceEquals( this, other );
 
         /// <summary>
-        /// The building leaves the game, and its state the save; the animation is the engine's.
+        /// The place for the animation in the building; its entrance where it has none.
         /// </summary>
-        public void Remove( bool animated )
+        public Pose GetHookFor( AnimHookType type )
         {
-            IsRemoved.Value = true;
+            var hook = GetComponentsInChildren<AnimationHook>().FirstOrDefault( h => h.type == type );
+            return hook != null ? new Pose( hook.transform.position, hook.transform.rotation ) : new Pose( Entrance, transform.rotation );
+        }
+
+        public BuildingBlight GetBuildingBlight() => blight ??= new BuildingBlight( this );
+
+        public void SwitchSleep( bool sleep )
+        {
+            BuildingState.isSleeping = sleep;
+            isSleeping.Value = sleep;
+        }
+
+        #region Placing
+
+        /// <summary>
+        /// The building follows the pointer until the player puts it down on fields where it fits.
+        /// </summary>
+        public UniTask<bool> StartPlacing()
+        {
+            placing = new UniTaskCompletionSource<bool>();
+            followPointer = RXService.EveryUpdate().Subscribe( FollowPointer ).AddTo( this );
+            return placing.Task;
+        }
+
+        void FollowPointer()
+        {
+            transform.position = GameInputService.PointerRoundedPosition.Value;
+            if ( InputService.WasTriggered( InputService.Config.UI.Click ) && MapService.CanPlaceOnGrid( BuildingModel, Field ) )
+            {
+                followPointer.Dispose();
+                placing.TrySetResult( true );
+            }
+        }
+
+        public void ManualPlacingFinished() => Place( transform.position );
+
+        /// <summary>
+        /// Takes its fields of the map and starts as a construction site, or finished where nothing has
+        /// to be built.
+        /// </summary>
+        public void Place( Vector3 position )
+        {
+            transform.position = position;
+            BuildingState.position = position;
+            StateService.Buildings.all.Add( BuildingState );
+            Restore();
+        }
+
+        /// <summary>
+        /// Back in the scene from its state.
+        /// </summary>
+        public void Restore()
+        {
+            transform.position = BuildingState.position;
+            isSleeping.Value = BuildingState.isSleeping;
+            MapService.Place( this, Field, BuildingModel.size );
+            BuildingsService.Register( this );
+            if ( !BuildingState.finished && !BuildingModel.RequiresConstruction )
+                Finish();
+            else if ( BuildingState.finished )
+                OnFinished();
+        }
+
+        #endregion
+
+        #region Construction
+
+        public bool AllGoodsDelivered() => BuildingState.deliveredGoods.IsFull();
+
+        public void Deliver( Good good )
+        {
+            BuildingState.deliveredGoods.Add( good );
+            BuildingState.deliveredGoods.UnreserveSpace( good );
+        }
+
+        /// <summary>
+        /// The builders inside build it at the construction speed of the model, once all its goods are there.
+        /// </summary>
+        void Update()
+        {
+            if ( BuildingState.finished )
+                OnUpdate();
+            else if ( AllGoodsDelivered() && BuildingState.villagersInside > 0 )
+                Build();
+        }
+
+        /// <summary>
+        /// Every frame of the finished building.
+        /// </summary>
+        protected virtual void OnUpdate()
+        {
+        }
+
+        void Build()
+        {
+            BuildingState.buildingProgress += BuildingModel.constructionPerSec * EffectsService.GetConstructionRate() * BuildingState.villagersInside * Time.deltaTime;
+            if ( BuildingState.buildingProgress >= 1f )
+                Finish();
+        }
+
+        void Finish()
+        {
+            BuildingState.buildingProgress = 1f;
+            BuildingState.finished = true;
+            BuildingsService.Register( this );
+            OnFinished();
+            Log.Info( $"[Buildings] {this} finished" );
+            GameBlackboardService.BuildingFinished.OnNext( this );
+        }
+
+        /// <summary>
+        /// What a kind sets up once the building stands finished.
+        /// </summary>
+        protected virtual void OnFinished()
+        {
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Leaves the map for good; with a refund, the goods delivered to it go back to the storage.
+        /// </summary>
+        public void Remove( bool refund )
+        {
+            if ( isRemoved.Value )
+                return;
+
+            if ( refund )
+                foreach ( var pair in BuildingState.deliveredGoods.goods.ToList() )
+                    StorageService.Store( new Good( pair.Key, pair.Value ), ModelName, Id, StorageOperationType.BuildingGeneric );
+
+            OnRemoved();
+            isRemoved.Value = true;
+            StateService.Buildings.all.Remove( BuildingState );
+            MapService.Remove( this );
             BuildingsService.Unregister( this );
             Destroy( gameObject );
         }
+
+        protected virtual void OnRemoved()
+        {
+        }
+
+        public override string ToString() => $"[{Id}] {ModelName}";
     }
 }

@@ -12,10 +12,29 @@ namespace Rendania.Buildings
         public bool hideAsSource;
         public ProfessionModel profession;
         public LabelModel displayLabel;
+        public BuildingTagModel[] tags;
         public BuildingCategoryModel category;
+
+        [Header( "Placing" )]
+        public Vector2Int size = Vector2Int.one;
+        public bool movable;
+        public GoodRef movingCost;
+        public bool destroyableByEffects;
+
+        [Header( "Construction" )]
+        public GoodRef[] requiredGoods;
+        public float constructionPerSec;
+
+        [Header( "Work" )]
+        public WorkplaceModel[] workplaces;
+        public int storageCapacity;
 
         public string Description => description.Text;
         public ProfessionModel Profession => profession;
+        public bool RequiresConstruction => constructionPerSec > 0f;
+        public int WorkplacesCount => workplaces.Length;
+
+        public bool HasMovingCost() => movingCost != null && movingCost.good != null && movingCost.amount > 0;
         public virtual bool IsProductionBuilding => false;
         public bool HasProductionStorage => IsProductionBuilding;
 

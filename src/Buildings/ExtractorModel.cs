@@ -1,3 +1,4 @@
+using Rendania.Model;
 using UnityEngine;
 
 namespace Rendania.Buildings
@@ -5,5 +6,6 @@ namespace Rendania.Buildings
     [CreateAssetMenu( menuName = "Rendania/Buildings/Extractor" )]
     public class ExtractorModel : BuildingModel
     {
+        public WorkshopRecipeModel[] recipes;
     }
 }

@@ -1,22 +1,22 @@
-using System.Linq;
-using Rendania.MapObjects;
 using Rendania.Model.State;
-using UnityEngine;
 
 namespace Rendania.Buildings
 {
-    public class Hearth : GameMB
+    // The fire of the settlement, where newcomers arrive and villagers rest
+    public class Hearth : ProductionBuilding
     {
+        public HearthModel model;
         public HearthState state;
 
-        /// <summary>
-        /// The place by the hearth for the animation; the hearth itself where it has none.
-        /// </summary>
-        public Pose GetHookFor( AnimHookType type )
+        public override BuildingModel BuildingModel => model;
+        public override BuildingState BuildingState => state;
+        public override ProductionBuildingState ProductionState => state;
+
+        public override void SetUp( BuildingModel model, BuildingState state )
         {
-            var hook = GetComponentsInChildren<AnimationHook>().FirstOrDefault( h => h.type == type );
-            var point = hook != null ? hook.transform : transform;
-            return new Pose( point.position, point.rotation );
+            this.model = (HearthModel)model;
+            this.state = (HearthState)state;
+            base.SetUp( model, state );
         }
     }
 }

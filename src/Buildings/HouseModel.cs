@@ -1,3 +1,4 @@
+using Rendania.Model;
 using UnityEngine;
 
 namespace Rendania.Buildings
@@ -6,5 +7,11 @@ namespace Rendania.Buildings
     public class HouseModel : BuildingModel
     {
         public int housingPlaces;
+        public int level;
+
+        /// <summary>
+        /// The races that may live in it; any race where none are named.
+        /// </summary>
+        public RaceModel[] housingRaces;
     }
 }

@@ -1,3 +1,4 @@
+using Rendania.Model;
 using UnityEngine;
 
 namespace Rendania.Buildings
@@ -5,5 +6,6 @@ namespace Rendania.Buildings
     [CreateAssetMenu( menuName = "Rendania/Buildings/Rain Catcher" )]
     public class RainCatcherModel : BuildingModel
     {
+        public WorkshopRecipeModel[] recipes;
     }
 }

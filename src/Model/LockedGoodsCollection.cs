@@ -26,6 +26,19 @@ namespace Rendania.Model
                 Add( good );
         }
 
+        public void Release( int owner ) => SafeRelease( owner );
+
+        /// <summary>
+        /// The first good kept, no more than the amount; none when it keeps nothing.
+        /// </summary>
+        public Good PeekFirst( int maxAmount )
+        {
+            foreach ( var pair in goods )
+                if ( pair.Value > 0 )
+                    return new Good( pair.Key, Math.Min( pair.Value, maxAmount ) );
+            return Good.None;
+        }
+
         public Good Take( int owner )
         {
             locked.Remove( owner, out var good );

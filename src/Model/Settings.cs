@@ -37,6 +37,9 @@ namespace Rendania.Model
         public RainpunkConfig rainpunkConfig;
         public LogisticConfig logisticConfig;
         public StorageOperationsConfig storageOperationsConfig;
+        public ResolveConfig resolveConfig;
+        public NewcomersConfig newcomersConfig;
+        public MonitorsConfig monitorsConfig;
         public MetaCurrencyModel[] metaCurrencies;
         public AltarConfig altarConfig;
         public WorldConfig worldConfig;
@@ -87,6 +90,8 @@ namespace Rendania.Model
         [SerializeField] ProfessionModel[] professions;
         [SerializeField] ProfessionModel defaultProfession;
         [SerializeField] VillagerPerkModel[] villagerPerks;
+        [SerializeField] CartModel[] carts;
+        [SerializeField] ResolveEffectModel[] resolveEffects;
         [SerializeField] FactionModel[] factions;
 
         // Name lookups over the active models of each list, made at first use
@@ -127,6 +132,8 @@ namespace Rendania.Model
         public TraderModel GetTrader( string name ) => Get( traders, name );
         public FactionModel GetFaction( string name ) => Get( factions, name );
         public VillagerPerkModel GetVillagerPerk( string name ) => Get( villagerPerks, name );
+        public CartModel GetCart( string name ) => Get( carts, name );
+        public ResolveEffectModel GetResolveEffect( string name ) => Get( resolveEffects, name );
         public MetaCurrencyModel GetMetaCurrency( string name ) => Get( metaCurrencies, name );
 
         IEnumerable<T> Active<T>( T[] models ) where T : SO => models.Where( m => Lookup( models ).ContainsKey( m.Name ) );

@@ -15,6 +15,7 @@ namespace Rendania.Services
         void GameFinished( bool hasWon );
         void TradeCompleted( float value, bool goodsSold );
         void VillagerDied( Villager villager );
+        void GladeDiscovered( Buildings.DangerLevel level );
         void TradeRouteStarted();
         void TradeRouteCollected( RouteState state );
         int GetWaterUsed( WaterModel water );

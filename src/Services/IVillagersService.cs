@@ -11,6 +11,7 @@ namespace Rendania.Services
         int VillagerCount { get; }
         Dictionary<int, Villager> Villagers { get; }
         Dictionary<string, List<Villager>> Professions { get; }
+        Dictionary<string, List<Villager>> Races { get; }
 
         void Register( Villager villager );
         void Unregister( Villager villager );
@@ -23,7 +24,9 @@ namespace Rendania.Services
         void SetProfession( Villager villager, string profession, ProductionBuilding building, int workplace, bool manual = true );
         void ReleaseFromProfession( Villager villager, bool manual = true );
         Villager GetDefaultProfessionVillager( string race, ProductionBuilding building );
+        Villager SpawnNewVillager( RaceModel race );
         Villager SpawnNewVillager( RaceModel race, Vector3 position, Quaternion rotation );
+        Villager GetVillager( int id );
         void KillVillagers( int amount, VillagerLossType type, string reasonKey );
         void KillVillagers( string race, int amount, VillagerLossType type, string reasonKey );
     }

@@ -1,6 +1,8 @@
+using System;
 using Cysharp.Threading.Tasks;
 using Rendania.Model.Sound;
 using Rendania.Sound;
+using UniRx;
 using UnityEngine;
 
 namespace Rendania.Services
@@ -10,6 +12,8 @@ namespace Rendania.Services
         void PlayFailedSound();
         void PlaySoundEffect( SoundModel sound );
         MusicManager MusicManager { get; }
+        void Play3DSoundEffect( SoundModel sound, Vector3 position );
+        void Play3DLoopedSoundEffect( SoundModel sound, Vector3 position, Func<bool> shouldStop );
     }
 
     // Plays the interface sounds through one audio source that lives as long as the boot object
@@ -38,6 +42,26 @@ namespace Rendania.Services
         {
             if ( sound != null )
                 source.PlayOneShot( sound.clip );
+        }
+
+        /// <summary>
+        /// Heard from the position in the world.
+        /// </summary>
+        public void Play3DSoundEffect( SoundModel sound, Vector3 position ) => PlaySoundEffect( sound );
+
+        /// <summary>
+        /// Again and again until it should stop.
+        /// </summary>
+        public void Play3DLoopedSoundEffect( SoundModel sound, Vector3 position, Func<bool> shouldStop )
+        {
+            IDisposable loop = null;
+            loop = Observable.Interval( TimeSpan.FromSeconds( 1 ) ).Subscribe( _ =>
+            {
+                if ( shouldStop() )
+                    loop.Dispose();
+                else
+                    PlaySoundEffect( sound );
+            } );
         }
     }
 }

@@ -1,3 +1,4 @@
+using Rendania.Controller.Generator;
 using Rendania.Model;
 using Rendania.Model.Configs;
 using UnityEngine;
@@ -19,5 +20,10 @@ namespace Rendania.WorldMap
         public BiomeBlueprintsConfig blueprints;
         public BiomeTradeConfig trade;
         public GoodModel[] wantedGoods;
+
+        [Header( "Map" )]
+        public Vector2Int mapSize;
+        public BiomGenerationModel generation;
+        public NaturalResourceModel[] naturalResources;
     }
 }

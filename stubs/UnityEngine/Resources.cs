@@ -1,4 +1,5 @@
-// Stand-in for the engine's Resources: Load(path) reads <path>.json (a text asset: any file <path>.*) from
+// Stand-in for the engine's Resources: Load(path) reads <path>.json (a text asset, or an asset referenced
+// with no .json: any file <path>.*) from
 // the Resources folder beside the program and fills a new object as the engine's serializer does. Loaded
 // assets are kept, so a path gives the same object each time. An asset whose file names no "$type" is
 // made as the type asked for.
@@ -44,13 +45,13 @@ namespace UnityEngine
             var file = Path.GetFileName( path );
             if ( !Directory.Exists( dir ) ) return null;
 
-            if ( type == typeof(TextAsset) )
+            var json = Path.Combine( dir, file + ".json" );
+            if ( type == typeof(TextAsset) || type == typeof(Object) && !File.Exists( json ) )
             {
                 var any = Directory.GetFiles( dir, file + ".*" ).FirstOrDefault();
                 return any == null ? null : new TextAsset( File.ReadAllText( any ) ) { name = file };
             }
 
-            var json = Path.Combine( dir, file + ".json" );
             if ( !File.Exists( json ) ) return null;
 
             var asset = EngineSerializer.Read( File.ReadAllText( json ), type );

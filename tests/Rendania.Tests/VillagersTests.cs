@@ -1,6 +1,6 @@
 using Rendania.Buildings;
+using Rendania.Buildings.Placing;
 using Rendania.Model;
-using Rendania.Model.State;
 using UnityEngine;
 using Xunit;
 
@@ -16,9 +16,7 @@ namespace Rendania.Tests
             var human = Serviceable.Settings.GetRace( "Human" );
             var near = villagers.SpawnNewVillager( human, new Vector3( 2f, 0f, 0f ), Quaternion.identity );
             var far = villagers.SpawnNewVillager( human, new Vector3( 25f, 0f, 0f ), Quaternion.identity );
-            var workshop = new GameObject( "Workshop" ).AddComponent<Workshop>();
-            workshop.state = new ProductionBuildingState { id = Serviceable.StateService.GetUniqueId(), workers = new int[1] };
-            Serviceable.BuildingsService.Register( workshop );
+            var workshop = (Workshop)new BuildingCreator().CreateCompletedBuilding( Serviceable.Settings.GetBuilding( "Workshop" ), new Vector2Int( 2, 2 ) );
             Assert.Equal( 2, villagers.VillagerCount );
 
             Assert.Same( near, villagers.GetDefaultProfessionVillager( "Human", workshop ) );

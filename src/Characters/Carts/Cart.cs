@@ -6,7 +6,6 @@ using Rendania.Characters.UI;
 using Rendania.MapObjects;
 using Rendania.Model;
 using Rendania.Model.Sound;
-using Rendania.Presenter.Save;
 using Rendania.Services;
 using Newtonsoft.Json;
 using UniRx;

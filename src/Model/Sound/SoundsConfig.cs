@@ -19,5 +19,12 @@ namespace Rendania.Model.Sound
         public SoundRef HomeAmbient;
         public SoundRef HomeMusic;
         public SoundRef[] CapitalMusicLevels;
+        public SoundModel FlamethrowerLoop;
+        public SoundModel GoodStored;
+
+        /// <summary>
+        /// Every good makes the same sound when it is stored.
+        /// </summary>
+        public SoundModel GetStoringSoundFor( Good good ) => GoodStored;
     }
 }

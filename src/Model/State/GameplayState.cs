@@ -10,6 +10,8 @@ namespace Rendania.Model.State
     {
         public List<string> revealedRaces = new List<string>();
         public List<string> unlockedBuildings = new List<string>();
+        public string favoredRace;
+        public float nextNewcomersTime;
         public int cornerstonesRerollsLeft;
         public int reputationRewardsPicks;
         public List<RewardPickState> cornerstonesPicks = new List<RewardPickState>();

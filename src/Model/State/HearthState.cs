@@ -3,7 +3,7 @@ using System;
 namespace Rendania.Model.State
 {
     [Serializable]
-    public class HearthState
+    public class HearthState : ProductionBuildingState
     {
         public int hubIndex;
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Rendania.Model.State
 {
@@ -6,5 +7,6 @@ namespace Rendania.Model.State
     public class HouseState : BuildingState
     {
         public int bonusCapacity;
+        public List<int> residents = new List<int>();
     }
 }

@@ -6,5 +6,8 @@ namespace Rendania.Model.State
     public class ResolveEffectState
     {
         public int baseResolve;
+        public int stacks = 1;
+
+        public int Resolve => baseResolve * stacks;
     }
 }

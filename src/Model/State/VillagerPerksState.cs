@@ -8,6 +8,7 @@ namespace Rendania.Model.State
     public class VillagerPerksState
     {
         public float bonusBreakTimeRate;
+        public float speedFactor;
         public float chanceForExtraConsumption;
         public List<string> otherPerks = new List<string>();
     }

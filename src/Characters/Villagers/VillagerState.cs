@@ -1,12 +1,13 @@
 using System;
 using System.Collections.Generic;
-using Rendania.Characters.Villagers;
+using Rendania.Model.State;
 
-namespace Rendania.Model.State
+namespace Rendania.Characters.Villagers
 {
     [Serializable]
     public class VillagerState : ActorState
     {
+        public string name;
         public string race;
         public string profession;
         public bool isMale;
@@ -14,6 +15,7 @@ namespace Rendania.Model.State
         public bool inWorkplaceTransition;
         public int workplace = -1;
         public int house;
+        public string lossReason;
         public VillagerNeedsBrain.NeedPhase needPhase;
         public float lastNeedsFulfillment;
         public VillagerPerksState perks = new VillagerPerksState();

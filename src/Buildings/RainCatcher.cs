@@ -1,0 +1,28 @@
+using System.Linq;
+using Rendania.Model;
+using Rendania.Model.State;
+
+namespace Rendania.Buildings
+{
+    // A workplace whose workers catch the rain into the tanks
+    public class RainCatcher : RecipesBuilding<RainCatcherProductionState>
+    {
+        public RainCatcherModel model;
+        public RecipesBuildingState<RainCatcherProductionState> state;
+
+        public override BuildingModel BuildingModel => model;
+        public override BuildingState BuildingState => state;
+        protected override RecipesBuildingState<RainCatcherProductionState> RecipesState => state;
+
+        public override void SetUp( BuildingModel model, BuildingState state )
+        {
+            this.model = (RainCatcherModel)model;
+            this.state = (RecipesBuildingState<RainCatcherProductionState>)state;
+            base.SetUp( model, state );
+        }
+
+        protected override WorkshopRecipeModel FindRecipe() => model.recipes.FirstOrDefault();
+
+        protected override WorkshopRecipeModel GetRecipe( string name ) => Find( model.recipes, name );
+    }
+}

@@ -1,0 +1,7 @@
+namespace Rendania.Buildings
+{
+    // A building whose level rises by upgrades; what they bought stays in its state
+    public abstract class UpgradableBuilding : Building
+    {
+    }
+}
