@@ -1,8 +1,8 @@
 using System;
-using Rendania.Model.Sound;
-using UniRx;
 using Cysharp.Threading.Tasks;
 using Rendania.Model.Sound;
+using Rendania.Sound;
+using UniRx;
 using UnityEngine;
 
 namespace Rendania.Services
@@ -11,6 +11,7 @@ namespace Rendania.Services
     {
         void PlayFailedSound();
         void PlaySoundEffect( SoundModel sound );
+        MusicManager MusicManager { get; }
         void Play3DSoundEffect( SoundModel sound, Vector3 position );
         void Play3DLoopedSoundEffect( SoundModel sound, Vector3 position, Func<bool> shouldStop );
     }
@@ -26,8 +27,11 @@ namespace Rendania.Services
             source = new GameObject( "SoundsManager" ).AddComponent<AudioSource>();
             source.transform.SetParent( Controller.transform );
             failedSound = Resources.Load<AudioClip>( "Sounds/Failed" );
+            MusicManager = new MusicManager( source.gameObject.AddComponent<AudioSource>(), source.gameObject.AddComponent<AudioSource>() );
             return base.OnLoading();
         }
+
+        public MusicManager MusicManager { get; private set; }
 
         public void PlayFailedSound() => source.PlayOneShot( failedSound );
 
