@@ -15,6 +15,10 @@ namespace Rendania.Services
         ReactiveProperty<int> PickMouseButton { get; }
         ReactiveProperty<bool> DifficultyHudEnabled { get; }
         ReactiveProperty<bool> MotionBlur { get; }
+        ReactiveProperty<bool> CameraEdgeScrolling { get; }
+        ReactiveProperty<bool> CameraZoomInversion { get; }
+        ReactiveProperty<float> CameraKeyboardSensitivity { get; }
+        ReactiveProperty<float> CameraMouseSensitivity { get; }
         ReactiveProperty<Vector2Int> Resolution { get; }
         ReactiveProperty<int> CancelMouseButton { get; }
         ReactiveProperty<int> CameraMovementMouseButton { get; }
@@ -22,6 +26,7 @@ namespace Rendania.Services
         ReactiveProperty<int> DefaultAutoPayment { get; }
         ReactiveProperty<bool> SaveStoragesLimits { get; }
         ReactiveProperty<bool> SaveMainStorageLimits { get; }
+        ReactiveProperty<bool> AlertsBuildingLoss { get; }
     }
 
     // Player's preferences on this machine, saved on every change
@@ -33,6 +38,10 @@ namespace Rendania.Services
         public ReactiveProperty<int> PickMouseButton { get; } = new ReactiveProperty<int>( 0 );
         public ReactiveProperty<bool> DifficultyHudEnabled { get; } = new ReactiveProperty<bool>( true );
         public ReactiveProperty<bool> MotionBlur { get; } = new ReactiveProperty<bool>( true );
+        public ReactiveProperty<bool> CameraEdgeScrolling { get; } = new ReactiveProperty<bool>( false );
+        public ReactiveProperty<bool> CameraZoomInversion { get; } = new ReactiveProperty<bool>( false );
+        public ReactiveProperty<float> CameraKeyboardSensitivity { get; } = new ReactiveProperty<float>( 1f );
+        public ReactiveProperty<float> CameraMouseSensitivity { get; } = new ReactiveProperty<float>( 1f );
         public ReactiveProperty<Vector2Int> Resolution { get; } = new ReactiveProperty<Vector2Int>( new Vector2Int( Screen.width, Screen.height ) );
         public ReactiveProperty<int> CancelMouseButton { get; } = new ReactiveProperty<int>( 1 );
         public ReactiveProperty<int> CameraMovementMouseButton { get; } = new ReactiveProperty<int>( 1 );
@@ -40,6 +49,7 @@ namespace Rendania.Services
         public ReactiveProperty<int> DefaultAutoPayment { get; } = new ReactiveProperty<int>( (int)AutoPaymentType.OnDueDate );
         public ReactiveProperty<bool> SaveStoragesLimits { get; } = new ReactiveProperty<bool>( true );
         public ReactiveProperty<bool> SaveMainStorageLimits { get; } = new ReactiveProperty<bool>( true );
+        public ReactiveProperty<bool> AlertsBuildingLoss { get; } = new ReactiveProperty<bool>( true );
 
         JObject prefs;
 
@@ -52,6 +62,10 @@ namespace Rendania.Services
             Bind( nameof(PickMouseButton), PickMouseButton );
             Bind( nameof(DifficultyHudEnabled), DifficultyHudEnabled );
             Bind( nameof(MotionBlur), MotionBlur );
+            Bind( nameof(CameraEdgeScrolling), CameraEdgeScrolling );
+            Bind( nameof(CameraZoomInversion), CameraZoomInversion );
+            Bind( nameof(CameraKeyboardSensitivity), CameraKeyboardSensitivity );
+            Bind( nameof(CameraMouseSensitivity), CameraMouseSensitivity );
             Bind( nameof(Resolution), Resolution );
             Bind( nameof(CancelMouseButton), CancelMouseButton );
             Bind( nameof(CameraMovementMouseButton), CameraMovementMouseButton );
@@ -59,6 +73,7 @@ namespace Rendania.Services
             Bind( nameof(DefaultAutoPayment), DefaultAutoPayment );
             Bind( nameof(SaveStoragesLimits), SaveStoragesLimits );
             Bind( nameof(SaveMainStorageLimits), SaveMainStorageLimits );
+            Bind( nameof(AlertsBuildingLoss), AlertsBuildingLoss );
             return UniTask.CompletedTask;
         }
 

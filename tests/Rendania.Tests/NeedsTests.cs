@@ -1,4 +1,4 @@
-using Rendania.Buildings.Placing;
+using Rendania.Buildings;
 using Rendania.Characters.Villagers;
 using Rendania.Model;
 using UnityEngine;

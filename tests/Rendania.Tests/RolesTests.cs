@@ -1,6 +1,5 @@
 using System.Linq;
 using Rendania.Buildings;
-using Rendania.Buildings.Placing;
 using Rendania.Model;
 using UnityEngine;
 using Xunit;
