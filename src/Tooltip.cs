@@ -29,7 +29,7 @@ namespace Rendania
             SetActive( true );
         }
 
-        protected void ForceHide()
+        public void ForceHide()
         {
             delayedShow?.Dispose();
             target = null;

@@ -53,12 +53,16 @@ namespace Rendania.Buildings
         public bool IsSame( object other ) => ReferenceEquals( this, other );
 
         /// <summary>
-        /// The place for the animation in the building; its entrance where it has none.
+        /// The place for the animation in the building, each of its places in turn where it has a positioner;
+        /// its entrance where it has none.
         /// </summary>
         public Pose GetHookFor( AnimHookType type )
         {
-            var hook = GetComponentsInChildren<AnimationHook>().FirstOrDefault( h => h.type == type );
-            return hook != null ? new Pose( hook.transform.position, hook.transform.rotation ) : new Pose( Entrance, transform.rotation );
+            var hook = GetComponentsInChildren<AnimationHook>().FirstOrDefault( h => h.type == type )?.transform;
+            var positioner = GetComponent<VillagersPositioner>();
+            if ( positioner != null )
+                hook = positioner.GetHookFor( type, hook );
+            return hook != null ? new Pose( hook.position, hook.rotation ) : new Pose( Entrance, transform.rotation );
         }
 
         public BuildingBlight GetBuildingBlight() => blight ??= new BuildingBlight( this );

@@ -3,17 +3,9 @@ using UnityEngine;
 
 namespace Rendania.Controller
 {
-    // The objects of the game scene, made in code: each gets its component and the values of its saved
-    // fields that the scene would hold
+    // The objects of the game scene are made in code: a saved field that the scene would set is set here
     public static class SceneObjects
     {
-        public static T Create<T>( string name, Transform parent ) where T : Component
-        {
-            var go = new GameObject( name );
-            go.transform.SetParent( parent, false );
-            return go.AddComponent<T>();
-        }
-
         /// <summary>
         /// A saved field of the component, private ones too.
         /// </summary>

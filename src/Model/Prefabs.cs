@@ -12,5 +12,8 @@ namespace Rendania.Model
         public Color epicColor;
         public Color legendaryColor;
         public Color mythicColor;
+        public Color LightRed;
+        public Color LightGreen;
+        public Material UIGreyscaleMaterial;
     }
 }

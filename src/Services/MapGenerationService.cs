@@ -9,6 +9,7 @@ using Rendania.MapObjects;
 using Rendania.Model;
 using Rendania.Model.Orders;
 using Rendania.Model.State;
+using Rendania.View;
 using UnityEngine;
 using Random = UnityEngine.Random;
 
@@ -44,6 +45,7 @@ namespace Rendania.Services
             foreach ( var state in StateService.Buildings.seals )
                 new BuildingCreator().Restore( state );
 
+            CreateSceneObjects();
             return base.OnLoading();
         }
 
@@ -180,5 +182,19 @@ namespace Rendania.Services
                 orders = kit.orders.Select( order => new OrderState { id = StateService.GetUniqueId(), model = order.Name } ).ToArray()
             } ).ToList()
         } );
+
+        /// <summary>
+        /// The fog over the glades, with the effect of a glade revealed, and the forest's animations.
+        /// </summary>
+        void CreateSceneObjects()
+        {
+            var root = GameMB.GameController.transform;
+            ViewFactory.Create<GladesFogController>( root ).With( "sizes", new[]
+            {
+                new GladesFogController.FogParticleSize { minFields = 0, scale = 1f },
+                new GladesFogController.FogParticleSize { minFields = 20, scale = 2f }
+            } );
+            ViewFactory.Create<ForestAnimationsController>( root );
+        }
     }
 }

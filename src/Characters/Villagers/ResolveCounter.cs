@@ -1,5 +1,4 @@
 using Rendania.Model;
-using Rendania.Services.UI;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -1,5 +1,4 @@
 using Rendania.Model;
-using Rendania.Services.UI;
 using Rendania.View;
 using Rendania.WorldMap;
 using TMPro;
