@@ -16,6 +16,9 @@ namespace Rendania
 
         public static void SetWidth( this RectTransform rect, float width ) => rect.sizeDelta = new Vector2( width, rect.sizeDelta.y );
 
+        public static void SetAlpha( this Graphic graphic, float alpha ) =>
+            graphic.color = new Color( graphic.color.r, graphic.color.g, graphic.color.b, alpha );
+
         public static void SetAnchoredY( this RectTransform rect, float y ) => rect.anchoredPosition = new Vector2( rect.anchoredPosition.x, y );
 
         /// <summary>

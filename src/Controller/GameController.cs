@@ -1,5 +1,6 @@
 using System.Linq;
 using Cysharp.Threading.Tasks;
+using Rendania.Orders.Controllers;
 using Rendania.Services;
 using Rendania.View;
 using Rendania.View.Cameras;
@@ -52,6 +53,7 @@ namespace Rendania.Controller
             CreateWorldView();
             ViewFactory.Create<GameCursorController>( transform );
             ViewFactory.Create<DestroyBuildingButton>( hud );
+            ViewFactory.Create<OrdersController>( transform );
             ViewFactory.Create<DifficultyHUD>( hud );
             ViewFactory.Create<FirePanel>( hud );
             ViewFactory.Create<SeasonRewardsButton>( hud );
@@ -63,6 +65,8 @@ namespace Rendania.Controller
             ViewFactory.Create<SaveIOErrorPopup>( hud );
             CreateResultPopup( hud );
             CreateWiki( hud );
+            foreach ( var race in Settings.Races )
+                ViewFactory.Create<RacesHUDSlot>( hud ).SetUp( race, hud, PickRace, () => { } );
             foreach ( var category in Settings.GoodsCategories.Where( c => c.showOnHUD ) )
                 ViewFactory.Create<GoodsCategoryHUDSlot>( hud ).SetUp( category, PickGoodsCategory, () => { } );
 
@@ -73,6 +77,20 @@ namespace Rendania.Controller
                          ViewFactory.Create<DifficultyTooltip>( hud ), ViewFactory.Create<RaceSlotTooltip>( hud )
                      } )
                 GameServices.TooltipsService.Register( tooltip );
+        }
+
+        /// <summary>
+        /// A race slot picks its race, for its free workers to be given work; a second click drops it.
+        /// </summary>
+        void PickRace( RacesHUDSlot picked )
+        {
+            var race = Serviceable.GameBlackboardService.PickedRace;
+            race.Value = race.Value == picked.GetRaceModel() ? null : picked.GetRaceModel();
+            foreach ( var slot in GetComponentsInChildren<RacesHUDSlot>() )
+                if ( slot.GetRaceModel() == race.Value )
+                    slot.Pick();
+                else
+                    slot.UnPick();
         }
 
         /// <summary>

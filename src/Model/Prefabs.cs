@@ -12,5 +12,6 @@ namespace Rendania.Model
         public Color epicColor;
         public Color legendaryColor;
         public Color mythicColor;
+        public Material UISepiaMaterial;
     }
 }

@@ -54,6 +54,8 @@ namespace Rendania.Services
         Subject<Unit> TradeRoutesPopupCloseRequested { get; }
         Subject<Unit> ResolvePopupRequested { get; }
         Subject<Unit> OnRewardsPopupRequested { get; }
+        Subject<RaceModel> OnRacePanelShowRequested { get; }
+        Subject<RaceModel> OnRacePanelHideRequested { get; }
     }
 
     // The game's events, for anyone in the game scene to raise and hear
@@ -103,5 +105,7 @@ namespace Rendania.Services
         public Subject<Unit> TradeRoutesPopupCloseRequested { get; } = new Subject<Unit>();
         public Subject<Unit> ResolvePopupRequested { get; } = new Subject<Unit>();
         public Subject<Unit> OnRewardsPopupRequested { get; } = new Subject<Unit>();
+        public Subject<RaceModel> OnRacePanelShowRequested { get; } = new Subject<RaceModel>();
+        public Subject<RaceModel> OnRacePanelHideRequested { get; } = new Subject<RaceModel>();
     }
 }

@@ -14,6 +14,7 @@ namespace Rendania.Services
         Dictionary<int, OrderState> Orders { get; }
 
         IObservable<OrderState> OnOrderStarted { get; }
+        IObservable<OrderState> OnOrderCompleted { get; }
 
         bool WasAnyOrderStarted();
         bool IsAnyOrderUnseen();
@@ -28,9 +29,11 @@ namespace Rendania.Services
     public class OrdersService : GameService, IOrdersService
     {
         readonly Subject<OrderState> onOrderStarted = new Subject<OrderState>();
+        readonly Subject<OrderState> onOrderCompleted = new Subject<OrderState>();
 
         public Dictionary<int, OrderState> Orders { get; } = new Dictionary<int, OrderState>();
         public IObservable<OrderState> OnOrderStarted => onOrderStarted;
+        public IObservable<OrderState> OnOrderCompleted => onOrderCompleted;
 
         protected override IService[] GetDependencies() => new IService[] { GameBlackboardService };
 
@@ -70,6 +73,7 @@ namespace Rendania.Services
             order.completedTime = GameTime;
             foreach ( var reward in set.overrideRewards ? set.rewards : model.rewards )
                 reward.Apply( EffectContextType.Order, model.Name, order.id );
+            onOrderCompleted.OnNext( order );
         }
 
         public void CancelExternalOrder( OrderState order ) => Orders.Remove( order.id );

@@ -10,6 +10,8 @@ namespace Rendania.Services
     {
         IEnumerable<RaceModel> Races { get; }
         IEnumerable<RaceModel> ReaveledRaces { get; }
+
+        IEnumerable<string> GetRevealedRaces();
         IObservable<RaceModel> OnRaceRevealed { get; }
 
         bool IsRevealed( RaceModel race );
@@ -28,6 +30,8 @@ namespace Rendania.Services
         public IObservable<RaceModel> OnRaceRevealed => onRaceRevealed;
 
         protected override IService[] GetDependencies() => new IService[] { StateService };
+
+        public IEnumerable<string> GetRevealedRaces() => Revealed;
 
         public bool IsRevealed( RaceModel race ) => Revealed.Contains( race.Name );
 

@@ -1,7 +1,10 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Rendania.Model;
+using Rendania.Model.Configs;
 using Rendania.Model.State;
+using UniRx;
 using UnityEngine;
 
 namespace Rendania.Services
@@ -21,13 +24,27 @@ namespace Rendania.Services
         bool IsAnyFavored();
         int GetOthersImpact( string race, bool positive );
         bool ShouldDisplayAsOther( ResolveEffectModel effect, int stacks, bool positive );
+        IObservable<string> OnRaceFavored { get; }
+        void FavorRace( string race );
+        void StopFavoringRace();
+        bool IsFavoringOnCooldown();
+        float GetFavorCooldownLeft();
+        void ChangeRaceEffectPreview( string race, int resolve );
+        int GetResolvePreview( string race );
     }
 
     // The resolve of the races: the effects that raise or lower it, for every race or for one, each
     // counted as often as it was given, and what the villagers of each race feel on average
     public class ResolveService : GameService, IResolveService
     {
+        readonly Subject<string> onRaceFavored = new Subject<string>();
+        readonly Dictionary<string, int> previews = new Dictionary<string, int>();
+
         EffectsState EffectsState => StateService.Effects;
+        GameplayState Gameplay => StateService.Gameplay;
+        ResolveConfig Config => Settings.resolveConfig;
+
+        public IObservable<string> OnRaceFavored => onRaceFavored;
 
         /// <summary>
         /// The stacks of each effect on the whole race, by race.
@@ -84,6 +101,46 @@ namespace Rendania.Services
         /// <summary>
         /// An effect on the whole race, among the positive or the negative ones.
         /// </summary>
+        /// <summary>
+        /// The favored race gets the favoring effect and every other revealed race the penalty, until the favor
+        /// stops; a new favor can start only once the cooldown has passed.
+        /// </summary>
+        public void FavorRace( string race )
+        {
+            StopFavoringRace();
+            Gameplay.favoredRace = race;
+            Gameplay.favoringCooldownEnd = GameTime + Config.favoringCooldown;
+            foreach ( var revealed in RacesService.GetRevealedRaces() )
+                AddRaceEffect( revealed, revealed == race ? Config.favoringEffect : Config.favoringPenalty );
+            onRaceFavored.OnNext( race );
+        }
+
+        public void StopFavoringRace()
+        {
+            if ( !IsAnyFavored() )
+                return;
+
+            foreach ( var pair in EffectsState.racesResolveEffects )
+            {
+                var effect = pair.Key == Gameplay.favoredRace ? Config.favoringEffect : Config.favoringPenalty;
+                if ( pair.Value.TryGetValue( effect.Name, out var stacks ) && stacks > 0 )
+                    RemoveRaceEffect( pair.Key, effect );
+            }
+            Gameplay.favoredRace = null;
+            onRaceFavored.OnNext( null );
+        }
+
+        public bool IsFavoringOnCooldown() => GameTime < Gameplay.favoringCooldownEnd;
+
+        public float GetFavorCooldownLeft() => Mathf.Max( 0f, Gameplay.favoringCooldownEnd - GameTime );
+
+        /// <summary>
+        /// What a player's act would change in a race's resolve, shown until the same change is taken back.
+        /// </summary>
+        public void ChangeRaceEffectPreview( string race, int resolve ) => previews[race] = GetResolvePreview( race ) + resolve;
+
+        public int GetResolvePreview( string race ) => previews.TryGetValue( race, out var resolve ) ? resolve : 0;
+
         public bool ShouldDisplayAsOther( ResolveEffectModel effect, int stacks, bool positive ) =>
             effect.type != ResolveEffectType.Local && stacks > 0 && EffectsService.GetResolveFor( effect ) > 0 == positive;
     }

@@ -109,6 +109,10 @@ namespace Rendania.View
             if ( type.IsAbstract && !concreteTypes.TryGetValue( type, out type ) )
                 return null;
 
+            // As in the engine's UI, a button is made on its image
+            if ( typeof(Selectable).IsAssignableFrom( type ) && go.GetComponent<Graphic>() == null )
+                go.AddComponent<Image>();
+
             var component = go.AddComponent( type );
             Run( component, "Reset" );
             Run( component, "EditorSetUp" );

@@ -27,6 +27,18 @@ namespace Rendania.Tests
             Assert.True( Serviceable.ModeService.FireMode.Value );
             Assert.Single( Object.FindObjectsOfType<FuelButton>() );
 
+            foreach ( var model in Serviceable.RacesService.ReaveledRaces )
+                Serviceable.VillagersService.SpawnNewVillager( model, Vector3.zero, Quaternion.identity );
+            EngineLoop.Run( 40 );
+            var slot = Object.FindObjectsOfType<RacesHUDSlot>().First();
+            var race = slot.GetRaceModel().Name;
+            Assert.Contains( "1", Texts( slot ) );
+            EngineLoop.Click( slot.transform.Find( "PanelButton" ).gameObject );
+            EngineLoop.Step();
+            EngineLoop.Click( Object.FindObjectOfType<FavoringButton>().gameObject );
+            Assert.True( Serviceable.ResolveService.IsFavored( race ) );
+            Assert.True( Serviceable.ResolveService.IsFavoringOnCooldown() );
+
             Assert.Null( Find<SeasonRewardsButton>() );
             Serviceable.CornerstonesService.GrantExtraPick( 1, "Extra" );
             Assert.NotNull( Find<SeasonRewardsButton>() );

@@ -14,6 +14,8 @@ namespace Rendania.Model.Sound
         public SoundModel MetaRewardUnlock;
         public SoundModel WikiPopupShow;
         public SoundModel SeasonRewardsButtonShow;
+        public SoundModel OrderStarted;
+        public SoundModel OrderCompleted;
         public SoundRef WorldAmbient;
         public SoundRef WorldMusic;
         public SoundRef HomeAmbient;

@@ -11,6 +11,7 @@ namespace Rendania.Model.State
         public List<string> revealedRaces = new List<string>();
         public List<string> unlockedBuildings = new List<string>();
         public string favoredRace;
+        public float favoringCooldownEnd;
         public float nextNewcomersTime;
         public int cornerstonesRerollsLeft;
         public int reputationRewardsPicks;
