@@ -1,6 +1,7 @@
 using System.Linq;
 using Cysharp.Threading.Tasks;
 using Rendania.Orders.Controllers;
+using Rendania.Characters.UI;
 using Rendania.Services;
 using Rendania.View;
 using Rendania.View.Cameras;
@@ -63,6 +64,7 @@ namespace Rendania.Controller
             ViewFactory.Create<ResolvePopupButton>( hud );
             ViewFactory.Create<SavingBlend>( hud );
             ViewFactory.Create<SaveIOErrorPopup>( hud );
+            ViewFactory.Create<CartPanel>( hud );
             CreateResultPopup( hud );
             CreateWiki( hud );
             foreach ( var race in Settings.Races )
