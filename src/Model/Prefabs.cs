@@ -15,5 +15,6 @@ namespace Rendania.Model
         public Color LightRed;
         public Color LightGreen;
         public Material UIGreyscaleMaterial;
+        public Material UISepiaMaterial;
     }
 }
