@@ -116,6 +116,8 @@ namespace Rendania
         public static IWorldInputService WorldInputService => WorldController.Instance.WorldInputService;
         public static IWorldMapService WorldMapService => WorldController.Instance.WorldMapService;
 
+        public static T Instantiate<T>( T original ) where T : UnityEngine.Object => UnityEngine.Object.Instantiate( original );
+
         public static string GetText( string key ) => TextsGatekeeper.GetText( key );
 
         public static string GetText( string key, params object[] args ) => Format( GetText( key ), args );

@@ -1,7 +1,9 @@
 using System.Linq;
 using Cysharp.Threading.Tasks;
+using Pathfinding;
 using Rendania.Orders.Controllers;
 using Rendania.Characters.UI;
+using Rendania.MapTools;
 using Rendania.Services;
 using Rendania.View;
 using Rendania.View.Cameras;
@@ -65,6 +67,10 @@ namespace Rendania.Controller
             ViewFactory.Create<SavingBlend>( hud );
             ViewFactory.Create<SaveIOErrorPopup>( hud );
             ViewFactory.Create<CartPanel>( hud );
+            ViewFactory.Create<HarvestAreaSelector>( transform );
+            ViewFactory.Create<FieldsPlanner>( transform );
+            var roads = ViewFactory.Create<RoadPlanner>( transform );
+            roads.With( "seeker", roads.gameObject.AddComponent<Seeker>() );
             CreateResultPopup( hud );
             CreateWiki( hud );
             foreach ( var race in Settings.Races )

@@ -27,6 +27,8 @@ namespace Rendania.Services
         Subject<Building> BuildingMoveFinished { get; }
         Subject<Building> BuildingFinished { get; }
         Subject<Transform> OnFocusTransformRequested { get; }
+        Subject<object> OnPointerLocked { get; }
+        Subject<object> OnPointerReleased { get; }
         Subject<Transform> OnFocusTransformReleased { get; }
         Subject<Hearth> OnHubLeveledUp { get; }
         Subject<Unit> OnBlightCystSpawned { get; }
@@ -80,6 +82,8 @@ namespace Rendania.Services
         public Subject<Building> BuildingMoveFinished { get; } = new Subject<Building>();
         public Subject<Building> BuildingFinished { get; } = new Subject<Building>();
         public Subject<Transform> OnFocusTransformRequested { get; } = new Subject<Transform>();
+        public Subject<object> OnPointerLocked { get; } = new Subject<object>();
+        public Subject<object> OnPointerReleased { get; } = new Subject<object>();
         public Subject<Transform> OnFocusTransformReleased { get; } = new Subject<Transform>();
         public Subject<Hearth> OnHubLeveledUp { get; } = new Subject<Hearth>();
         public Subject<Unit> OnBlightCystSpawned { get; } = new Subject<Unit>();

@@ -1,4 +1,6 @@
+using Cysharp.Threading.Tasks;
 using Rendania.Buildings;
+using Rendania.Controller;
 using UniRx;
 using UnityEngine;
 
@@ -23,6 +25,29 @@ namespace Rendania.Services
         /// </summary>
         public ReactiveProperty<Vector3> PointerPosition { get; } = new ReactiveProperty<Vector3>();
         public ReactiveProperty<Vector3> PointerRoundedPosition { get; } = new ReactiveProperty<Vector3>();
+
+        protected override UniTask OnLoading()
+        {
+            RXService.EveryUpdate().Subscribe( UpdatePointer ).AddTo( destroyDisposables );
+            return base.OnLoading();
+        }
+
+        /// <summary>
+        /// The ray of the scene's camera through the mouse, where it meets the ground.
+        /// </summary>
+        void UpdatePointer()
+        {
+            var camera = GameController.Instance.MainCamera;
+            if ( camera == null )
+                return;
+
+            var ray = camera.ScreenPointToRay( InputService.MousePosition );
+            if ( !new Plane( Vector3.up, Vector3.zero ).Raycast( ray, out var distance ) )
+                return;
+
+            PointerPosition.Value = ray.GetPoint( distance );
+            PointerRoundedPosition.Value = PointerPosition.Value.RoundToGrid();
+        }
 
         /// <summary>
         /// Centering moves the camera onto the building; the cameras follow the focused building.

@@ -33,6 +33,8 @@ namespace Rendania.Services
             public InputAction GameSpeed4 { get; }
             public InputAction InputModifierMore { get; }
             public InputAction InputModifierAlternative { get; }
+            public InputAction InputModifierControl { get; }
+            public InputAction BuildingRotation { get; }
             public InputAction RemovalButton { get; }
             public InputAction ResetRecipesPopup { get; }
             public InputAction OrdersPopup { get; }
@@ -58,6 +60,8 @@ namespace Rendania.Services
                 GameSpeed4 = AddAction( nameof(GameSpeed4), "<Keyboard>/4" );
                 InputModifierMore = AddAction( nameof(InputModifierMore), "<Keyboard>/leftShift" );
                 InputModifierAlternative = AddAction( nameof(InputModifierAlternative), "<Keyboard>/leftAlt" );
+                InputModifierControl = AddAction( nameof(InputModifierControl), "<Keyboard>/leftCtrl" );
+                BuildingRotation = AddAction( nameof(BuildingRotation), "<Keyboard>/r" );
                 RemovalButton = AddAction( nameof(RemovalButton), "<Keyboard>/delete" );
                 ResetRecipesPopup = AddAction( nameof(ResetRecipesPopup) );
                 OrdersPopup = AddAction( nameof(OrdersPopup), "<Keyboard>/o" );

@@ -22,6 +22,7 @@ namespace Rendania.Model.Sound
         public SoundRef HomeMusic;
         public SoundRef[] CapitalMusicLevels;
         public SoundModel FlamethrowerLoop;
+        public SoundModel BuildingPlaced;
         public SoundModel GoodStored;
 
         /// <summary>

@@ -6,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Rendania.Services.World;
 using Rendania.Controller;
 
 namespace Rendania.View.HUD

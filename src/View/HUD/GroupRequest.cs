@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Rendania.Controller;
 using Rendania.Controller.Generator;
-using Rendania.Services.World;
 
 namespace Rendania.View.HUD
 {
