@@ -12,6 +12,9 @@ namespace Rendania.Model
         public Color epicColor;
         public Color legendaryColor;
         public Color mythicColor;
+        public Color LightRed;
+        public Color LightGreen;
+        public Material UIGreyscaleMaterial;
         public Material UISepiaMaterial;
     }
 }
