@@ -34,6 +34,15 @@ namespace Rendania
 
         public static RectTransform GetRectTransform( this GameObject go ) => (RectTransform)go.transform;
 
+        /// <summary>
+        /// The layouts are laid out again from the last to the first, the inner ones before those that hold them.
+        /// </summary>
+        public static void ForceRebuild( this LayoutGroup[] groups )
+        {
+            for ( var i = groups.Length - 1; i >= 0; i-- )
+                LayoutRebuilder.ForceRebuildLayoutImmediate( groups[i].GetRectTransform() );
+        }
+
         public static RectTransform GetRectTransform( this Component component ) => (RectTransform)component.transform;
 
         /// <summary>

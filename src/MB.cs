@@ -6,6 +6,7 @@ using Rendania.Model;
 using Rendania.Model.Sound;
 using Rendania.Services;
 using Rendania.View;
+using Rendania.View.HUD;
 using UniRx;
 using UnityEngine;
 
@@ -132,6 +133,20 @@ namespace Rendania
         }
 
         protected void HideRest<T>( List<T> pool, int from ) where T : UnityEngine.Object => pool.HideRest( from );
+
+        /// <summary>
+        /// A slot of the pool a good, the rest hidden.
+        /// </summary>
+        protected void SetUpGoods( List<GoodSlot> slots, GoodRef[] goods )
+        {
+            for ( var i = 0; i < goods.Length; i++ )
+                GetOrCreate( slots, i ).SetUp( goods[i].ToGood() );
+            HideRest( slots, goods.Length );
+        }
+
+        protected void PlayRegularClickSound() => SoundsManager.PlaySoundEffect( Sounds.RegularClick );
+
+        protected void PlayFailedClickSound() => SoundsManager.PlayFailedSound();
 
         sealed class DestroyCancel : IDisposable
         {

@@ -98,6 +98,18 @@ namespace Rendania.Buildings
         public void ManualPlacingFinished() => Place( transform.position );
 
         /// <summary>
+        /// Leaves its fields and takes those where the player puts it down.
+        /// </summary>
+        public async UniTask Move()
+        {
+            MapService.Remove( this );
+            await StartPlacing();
+            BuildingState.position = transform.position;
+            MapService.Place( this, Field, BuildingModel.size );
+            GameBlackboardService.BuildingMoveFinished.OnNext( this );
+        }
+
+        /// <summary>
         /// Takes its fields of the map and starts as a construction site, or finished where nothing has
         /// to be built.
         /// </summary>

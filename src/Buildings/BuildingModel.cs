@@ -1,3 +1,4 @@
+using System.Linq;
 using Rendania.Model;
 using UnityEngine;
 
@@ -33,6 +34,10 @@ namespace Rendania.Buildings
         public ProfessionModel Profession => profession;
         public bool RequiresConstruction => constructionPerSec > 0f;
         public int WorkplacesCount => workplaces.Length;
+
+        public string GetTagsIconsText() => string.Concat( tags.Select( t => "<sprite name=\"" + t.Name.ToLowerInvariant() + "\">" ) );
+
+        public string GetTagsListText() => string.Join( ", ", tags.Select( t => t.displayName.Text ) );
 
         public bool HasMovingCost() => movingCost != null && movingCost.good != null && movingCost.amount > 0;
         public virtual bool IsProductionBuilding => false;

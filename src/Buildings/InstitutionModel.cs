@@ -7,5 +7,6 @@ namespace Rendania.Buildings
     public class InstitutionModel : BuildingModel
     {
         public InstitutionRecipeModel[] recipes;
+        public EffectModel[] activeEffects;
     }
 }

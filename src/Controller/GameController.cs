@@ -2,6 +2,7 @@ using System.Linq;
 using Cysharp.Threading.Tasks;
 using Pathfinding;
 using Rendania.Orders.Controllers;
+using Rendania.Buildings.UI;
 using Rendania.Characters.UI;
 using Rendania.MapTools;
 using Rendania.Services;
@@ -67,6 +68,7 @@ namespace Rendania.Controller
             ViewFactory.Create<SavingBlend>( hud );
             ViewFactory.Create<SaveIOErrorPopup>( hud );
             ViewFactory.Create<CartPanel>( hud );
+            ViewFactory.Create<WorkshopPanel>( hud );
             ViewFactory.Create<HarvestAreaSelector>( transform );
             ViewFactory.Create<FieldsPlanner>( transform );
             var roads = ViewFactory.Create<RoadPlanner>( transform );

@@ -6,6 +6,7 @@ namespace Rendania.Model
     public class InstitutionRecipeModel : RecipeModel
     {
         public NeedModel servedNeed;
+        public bool isGoodConsumed = true;
         public GoodsSet requiredGoods;
     }
 }

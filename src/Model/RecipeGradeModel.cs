@@ -6,6 +6,8 @@ namespace Rendania.Model
     public class RecipeGradeModel : SO
     {
         public Sprite icon;
+        public Sprite frameIcon;
+        public LocaText description;
 
         public string GetTMPIcon() => "<sprite name=\"" + Name.ToLowerInvariant() + "\">";
     }

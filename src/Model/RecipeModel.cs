@@ -4,5 +4,7 @@ namespace Rendania.Model
     {
         public RecipeGradeModel grade;
         public ModelTag[] tags;
+
+        public string GetGradeDescription() => grade == null ? "" : grade.description.Text;
     }
 }

@@ -135,6 +135,8 @@ namespace Rendania.Model
         public VillagerPerkModel GetVillagerPerk( string name ) => Get( villagerPerks, name );
         public CartModel GetCart( string name ) => Get( carts, name );
         public ResolveEffectModel GetResolveEffect( string name ) => Get( resolveEffects, name );
+        public WorkshopRecipeModel GetWorkshopRecipe( string name ) => Buildings.OfType<WorkshopModel>().SelectMany( w => w.recipes ).First( r => r.Name == name );
+        public BlightPostRecipeModel GetBlightPostRecipe( string name ) => Buildings.OfType<BlightPostModel>().SelectMany( p => p.recipes ).First( r => r.Name == name );
         public MetaCurrencyModel GetMetaCurrency( string name ) => Get( metaCurrencies, name );
 
         IEnumerable<T> Active<T>( T[] models ) where T : SO => models.Where( m => Lookup( models ).ContainsKey( m.Name ) );

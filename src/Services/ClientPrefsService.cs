@@ -25,6 +25,7 @@ namespace Rendania.Services
         ReactiveProperty<int> CameraRotationMouseButton { get; }
         ReactiveProperty<int> DefaultAutoPayment { get; }
         ReactiveProperty<bool> SaveStoragesLimits { get; }
+        ReactiveProperty<bool> AutoRemoveDisabledIngredients { get; }
         ReactiveProperty<bool> SaveMainStorageLimits { get; }
         ReactiveProperty<bool> AlertsBuildingLoss { get; }
     }
@@ -48,6 +49,7 @@ namespace Rendania.Services
         public ReactiveProperty<int> CameraRotationMouseButton { get; } = new ReactiveProperty<int>( 2 );
         public ReactiveProperty<int> DefaultAutoPayment { get; } = new ReactiveProperty<int>( (int)AutoPaymentType.OnDueDate );
         public ReactiveProperty<bool> SaveStoragesLimits { get; } = new ReactiveProperty<bool>( true );
+        public ReactiveProperty<bool> AutoRemoveDisabledIngredients { get; } = new ReactiveProperty<bool>( true );
         public ReactiveProperty<bool> SaveMainStorageLimits { get; } = new ReactiveProperty<bool>( true );
         public ReactiveProperty<bool> AlertsBuildingLoss { get; } = new ReactiveProperty<bool>( true );
 
@@ -72,6 +74,7 @@ namespace Rendania.Services
             Bind( nameof(CameraRotationMouseButton), CameraRotationMouseButton );
             Bind( nameof(DefaultAutoPayment), DefaultAutoPayment );
             Bind( nameof(SaveStoragesLimits), SaveStoragesLimits );
+            Bind( nameof(AutoRemoveDisabledIngredients), AutoRemoveDisabledIngredients );
             Bind( nameof(SaveMainStorageLimits), SaveMainStorageLimits );
             Bind( nameof(AlertsBuildingLoss), AlertsBuildingLoss );
             return UniTask.CompletedTask;

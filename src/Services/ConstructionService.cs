@@ -12,11 +12,20 @@ namespace Rendania.Services
     public interface IConstructionService : IService
     {
         IBuildingRequest CurrentRequest { get; }
+        Lockable MovingBetweenLock { get; }
 
         IEnumerable<Good> GetConstructionCostFor( BuildingModel model );
         bool IsGridEmpty( int x, int y );
         void Request( IBuildingRequest request );
         void FinishRequest();
+        bool CanBeMoved( Building building );
+        bool HasMovingCost( Building building );
+        bool CanAffordMove( Building building );
+        bool CanMoveBetween( BuildingModel model );
+        int GetAggregatedAmount( BuildingModel model );
+        int GetShowIndex( Building building );
+        void ShowNext( string model, int id );
+        void ShowPrev( string model, int id );
     }
 
     // What a building costs to build, where building may go, and what the player is about to build: the
@@ -24,6 +33,7 @@ namespace Rendania.Services
     public class ConstructionService : GameService, IConstructionService
     {
         public IBuildingRequest CurrentRequest { get; private set; }
+        public Lockable MovingBetweenLock { get; } = new Lockable();
 
         protected override IService[] GetDependencies() => new IService[] { EffectsService, MapService };
 
@@ -58,6 +68,43 @@ namespace Rendania.Services
         }
 
         public void FinishRequest() => CurrentRequest = null;
+
+        /// <summary>
+        /// A movable building, unless the effects block moving; the effects may let any building move.
+        /// </summary>
+        public bool CanBeMoved( Building building ) =>
+            EffectsService.IsMovingAllBuildingsEnabled() || building.BuildingModel.movable && !EffectsService.IsMovingBuildingsBlocked();
+
+        public bool HasMovingCost( Building building ) => building.BuildingModel.HasMovingCost();
+
+        public bool CanAffordMove( Building building ) => !HasMovingCost( building ) || StorageService.GetStorage().IsAvailable( building.BuildingModel.movingCost.ToGood() );
+
+        public bool CanMoveBetween( BuildingModel model ) => GetAggregatedAmount( model ) > 1;
+
+        public int GetAggregatedAmount( BuildingModel model ) => BuildingsService.GetBuildingAmount( model, true );
+
+        /// <summary>
+        /// From 1, in the order the buildings of the kind were made.
+        /// </summary>
+        public int GetShowIndex( Building building ) => GetAllOf( building.ModelName ).IndexOf( building ) + 1;
+
+        public void ShowNext( string model, int id ) => Show( model, id, 1 );
+
+        public void ShowPrev( string model, int id ) => Show( model, id, -1 );
+
+        /// <summary>
+        /// The next building of the kind, round, is picked and the camera goes to it.
+        /// </summary>
+        void Show( string model, int id, int step )
+        {
+            var all = GetAllOf( model );
+            var next = all[( all.FindIndex( b => b.Id == id ) + step + all.Count ) % all.Count];
+            GameInputService.Pick( next );
+            GameInputService.Focus( next, true );
+        }
+
+        List<Building> GetAllOf( string model ) =>
+            BuildingsService.Buildings.Values.Concat( BuildingsService.Constructions.Values ).Where( b => b.ModelName == model ).OrderBy( b => b.Id ).ToList();
 
         /// <summary>
         /// The goods of the model as the construction cost effects change them, at least one of each.

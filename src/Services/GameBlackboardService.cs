@@ -3,6 +3,7 @@ using Rendania.Buildings;
 using Rendania.Model;
 using Rendania.Model.Effects;
 using Rendania.Model.Orders;
+using Rendania.View.Popups.Recipes;
 using UniRx;
 using UnityEngine;
 
@@ -28,6 +29,9 @@ namespace Rendania.Services
         Subject<Building> BuildingFinished { get; }
         Subject<Transform> OnFocusTransformRequested { get; }
         Subject<object> OnPointerLocked { get; }
+        Subject<RecipesPopupRequest> RecipesPopupRequested { get; }
+        Subject<Building> OnBuildingPanelShown { get; }
+        Subject<Building> OnBuildingPanelClosed { get; }
         Subject<object> OnPointerReleased { get; }
         Subject<Transform> OnFocusTransformReleased { get; }
         Subject<Hearth> OnHubLeveledUp { get; }
@@ -83,6 +87,9 @@ namespace Rendania.Services
         public Subject<Building> BuildingFinished { get; } = new Subject<Building>();
         public Subject<Transform> OnFocusTransformRequested { get; } = new Subject<Transform>();
         public Subject<object> OnPointerLocked { get; } = new Subject<object>();
+        public Subject<RecipesPopupRequest> RecipesPopupRequested { get; } = new Subject<RecipesPopupRequest>();
+        public Subject<Building> OnBuildingPanelShown { get; } = new Subject<Building>();
+        public Subject<Building> OnBuildingPanelClosed { get; } = new Subject<Building>();
         public Subject<object> OnPointerReleased { get; } = new Subject<object>();
         public Subject<Transform> OnFocusTransformReleased { get; } = new Subject<Transform>();
         public Subject<Hearth> OnHubLeveledUp { get; } = new Subject<Hearth>();

@@ -9,16 +9,23 @@ namespace Rendania.Services
     public interface IGameInputService : IService
     {
         ReactiveProperty<Building> FocusedBuilding { get; }
+        ReactiveProperty<object> PickedObject { get; }
         ReactiveProperty<Vector3> PointerPosition { get; }
         ReactiveProperty<Vector3> PointerRoundedPosition { get; }
 
         void Focus( Building building, bool center );
+        void Pick( object picked );
     }
 
     // What the player points at in the game's world
     public class GameInputService : GameService, IGameInputService
     {
         public ReactiveProperty<Building> FocusedBuilding { get; } = new ReactiveProperty<Building>();
+
+        /// <summary>
+        /// What the player picked in the world, whose panel shows it; null when nothing is.
+        /// </summary>
+        public ReactiveProperty<object> PickedObject { get; } = new ReactiveProperty<object>();
 
         /// <summary>
         /// Where the pointer meets the ground, and the field there.
@@ -53,5 +60,7 @@ namespace Rendania.Services
         /// Centering moves the camera onto the building; the cameras follow the focused building.
         /// </summary>
         public void Focus( Building building, bool center ) => FocusedBuilding.Value = building;
+
+        public void Pick( object picked ) => PickedObject.Value = picked;
     }
 }

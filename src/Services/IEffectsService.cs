@@ -51,6 +51,8 @@ namespace Rendania.Services
         float GetChanceForNoConsumption( string needCategory );
         float GetChanceForExtraConsumption( Villager villager, string needCategory );
         float GetReputationTreshold( RaceModel race );
+        bool IsMovingBuildingsBlocked();
+        bool IsMovingAllBuildingsEnabled();
         UniRx.ReactiveProperty<UnityEngine.TextAsset> InitialGladeReplacement { get; }
         void AddBonusReputationFromSourceRate( ReputationChangeSource source, float amount );
         void GrantRawGoodProduction( string goodName, int amount );

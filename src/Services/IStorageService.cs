@@ -10,6 +10,7 @@ namespace Rendania.Services
         Storage GetStorage();
         bool WasDiscovered( string name );
         int GetAmount( string goodName );
+        int GetAmountWithLimit( string goodName );
         void Store( Good good, StorageOperationType type );
         void Store( Good good, string ownerModel, int ownerId, StorageOperationType type );
         void Remove( Good good, StorageOperationType type );

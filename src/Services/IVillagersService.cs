@@ -27,6 +27,7 @@ namespace Rendania.Services
         Villager SpawnNewVillager( RaceModel race );
         Villager SpawnNewVillager( RaceModel race, Vector3 position, Quaternion rotation );
         Villager GetVillager( int id );
+        bool IsAlive( int id );
         void KillVillagers( int amount, VillagerLossType type, string reasonKey );
         void KillVillagers( string race, int amount, VillagerLossType type, string reasonKey );
     }

@@ -35,6 +35,9 @@ namespace Rendania.Services
             public InputAction InputModifierAlternative { get; }
             public InputAction InputModifierControl { get; }
             public InputAction BuildingRotation { get; }
+            public InputAction MoveBuilding { get; }
+            public InputAction MoveToNextBuilding { get; }
+            public InputAction MoveToPrevBuilding { get; }
             public InputAction RemovalButton { get; }
             public InputAction ResetRecipesPopup { get; }
             public InputAction OrdersPopup { get; }
@@ -62,6 +65,9 @@ namespace Rendania.Services
                 InputModifierAlternative = AddAction( nameof(InputModifierAlternative), "<Keyboard>/leftAlt" );
                 InputModifierControl = AddAction( nameof(InputModifierControl), "<Keyboard>/leftCtrl" );
                 BuildingRotation = AddAction( nameof(BuildingRotation), "<Keyboard>/r" );
+                MoveBuilding = AddAction( nameof(MoveBuilding), "<Keyboard>/m" );
+                MoveToNextBuilding = AddAction( nameof(MoveToNextBuilding), "<Keyboard>/e" );
+                MoveToPrevBuilding = AddAction( nameof(MoveToPrevBuilding), "<Keyboard>/q" );
                 RemovalButton = AddAction( nameof(RemovalButton), "<Keyboard>/delete" );
                 ResetRecipesPopup = AddAction( nameof(ResetRecipesPopup) );
                 OrdersPopup = AddAction( nameof(OrdersPopup), "<Keyboard>/o" );

@@ -14,6 +14,7 @@ namespace Rendania.Services
         MusicManager MusicManager { get; }
         void Play3DSoundEffect( SoundModel sound, Vector3 position );
         void Play3DLoopedSoundEffect( SoundModel sound, Vector3 position, Func<bool> shouldStop );
+        void PlayLoopedSoundEffect( SoundModel sound, Func<bool> shouldStop );
     }
 
     // Plays the interface sounds through one audio source that lives as long as the boot object
@@ -52,7 +53,9 @@ namespace Rendania.Services
         /// <summary>
         /// Again and again until it should stop.
         /// </summary>
-        public void Play3DLoopedSoundEffect( SoundModel sound, Vector3 position, Func<bool> shouldStop )
+        public void Play3DLoopedSoundEffect( SoundModel sound, Vector3 position, Func<bool> shouldStop ) => PlayLoopedSoundEffect( sound, shouldStop );
+
+        public void PlayLoopedSoundEffect( SoundModel sound, Func<bool> shouldStop )
         {
             IDisposable loop = null;
             loop = Observable.Interval( TimeSpan.FromSeconds( 1 ) ).Subscribe( _ =>

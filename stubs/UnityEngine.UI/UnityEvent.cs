@@ -1,5 +1,5 @@
 // Stand-in for the engine's UnityEvent, UnityEvent<T0> and UnityAction (UnityEngine.Events): listeners added
-// at run time, called in order by Invoke.
+// and removed at run time, called in order by Invoke.
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
@@ -15,6 +15,8 @@ namespace UnityEngine.Events
         public void AddListener( UnityAction call ) => calls.Add( call );
 
         public void RemoveListener( UnityAction call ) => calls.Remove( call );
+
+        public void RemoveAllListeners() => calls.Clear();
 
         public void Invoke()
         {

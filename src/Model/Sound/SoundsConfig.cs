@@ -23,6 +23,10 @@ namespace Rendania.Model.Sound
         public SoundRef[] CapitalMusicLevels;
         public SoundModel FlamethrowerLoop;
         public SoundModel BuildingPlaced;
+        public SoundModel BuildingPanelShow;
+        public SoundModel BuildingPanelHide;
+        public SoundModel RecipeSlotMoved;
+        public SoundModel RegularClick;
         public SoundModel GoodStored;
 
         /// <summary>

@@ -1,0 +1,21 @@
+using Cysharp.Threading.Tasks;
+using Rendania.Model;
+
+namespace Rendania.Buildings
+{
+    // Moves a building the player picked to where the player puts it down, for its moving cost
+    public class BuildingMover : Serviceable
+    {
+        public void MoveBuilding( Building building ) => Move( building ).Forget();
+
+        async UniTaskVoid Move( Building building )
+        {
+            if ( ConstructionService.HasMovingCost( building ) )
+                StorageService.Remove( building.BuildingModel.movingCost.ToGood(), building.ModelName, building.Id, StorageOperationType.BuildingGeneric );
+
+            ModeService.BuildingMovingMode.Value = true;
+            await building.Move();
+            ModeService.BuildingMovingMode.Value = false;
+        }
+    }
+}

@@ -1,0 +1,50 @@
+using Rendania.Model;
+using Rendania.View.HUD;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Rendania.Buildings.UI
+{
+    // A recipe of a building in its panel: its product, its time, and a toggle that switches it on or off
+    public abstract class BaseRecipeSlot : GameMB
+    {
+        [SerializeField] protected TMP_Text nameText;
+        [SerializeField] TMP_Text timeText;
+        [SerializeField] GoodSlot productSlot;
+        [SerializeField] Button toggle;
+
+        protected ProductionBuilding building;
+        protected RecipeState recipeState;
+
+        protected virtual void Start() => toggle.AddCallback( OnToggleClicked );
+
+        protected void SetUp( ProductionBuilding building, RecipeModel recipe, RecipeState state )
+        {
+            this.building = building;
+            recipeState = state;
+            SetUpName();
+            SetUpGood();
+        }
+
+        protected void SetUpTime( float time ) => timeText.text = RichTextService.GetMinSecTimer( time );
+
+        protected abstract RecipeModel GetRecipe();
+
+        protected abstract void SetUpName();
+
+        protected virtual void SetUpGood() => productSlot.SetUp( GetProduct() );
+
+        protected abstract Good GetProduct();
+
+        protected abstract void OnToggleClicked();
+
+        protected virtual void EditorSetUp()
+        {
+            EnsureComponent( nameText, out nameText, "Name" );
+            EnsureComponent( timeText, out timeText, "Time" );
+            EnsureComponent( productSlot, out productSlot, "Slots/FinishedGoodSlot" );
+            EnsureComponent( toggle, out toggle, "Toggle" );
+        }
+    }
+}

@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+using UniRx;
+using UnityEngine;
+
+namespace Rendania.Buildings.UI
+{
+    // The panel of a picked workshop: the building's panel with the workshop's recipes
+    public class WorkshopPanel : BuildingPanel
+    {
+        [SerializeField] List<WorkshopRecipeSlot> recipesSlots;
+
+        Workshop workshop;
+
+        protected override void Start()
+        {
+            base.Start();
+            GameInputService.PickedObject.Where( o => o is Workshop ).Subscribe( o => Show( (Workshop)o ) ).AddTo( this );
+        }
+
+        public void Show( Workshop workshop )
+        {
+            this.workshop = workshop;
+            SetUpBuilding( workshop );
+            SetUpRecipes();
+        }
+
+        void SetUpRecipes()
+        {
+            var i = 0;
+            foreach ( var recipe in workshop.state.recipes )
+                GetOrCreate( recipesSlots, i++ ).SetUp( workshop, recipe, _ => SetUpRecipes() );
+            HideRest( recipesSlots, i );
+        }
+
+        protected override void OnUpdate()
+        {
+        }
+
+        protected override void EditorSetUp()
+        {
+            base.EditorSetUp();
+            EnsureArray( recipesSlots, out recipesSlots, "Content/RecipesPanel" );
+        }
+    }
+}

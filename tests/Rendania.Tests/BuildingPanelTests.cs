@@ -1,0 +1,61 @@
+using System.Linq;
+using Rendania.Buildings;
+using Rendania.Buildings.UI;
+using Rendania.Controller;
+using Rendania.View;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+namespace Rendania.Tests
+{
+    public class BuildingPanelTests
+    {
+        static string Text( Component view, string path ) => view.transform.Find( path ).GetComponent<TMP_Text>().text;
+
+        [Fact]
+        public void PanelShowsConstructionRecipesEffectsWorkersAndMovesTheBuilding() // J29
+        {
+            TestHost.Start();
+            var settings = Serviceable.Settings;
+            var site = new BuildingCreator().CreateBuilding( settings.GetBuilding( "Workshop" ) );
+            site.Place( Serviceable.BuildingsService.Storages.Values.First().transform.position + new Vector3( 0f, 0f, -4f ) );
+            var panel = Object.FindObjectOfType<WorkshopPanel>();
+            EngineLoop.Step();
+            Serviceable.GameInputService.Pick( site );
+            EngineLoop.Step();
+            Assert.Equal( "Workshop", Text( panel, "Content/MainPanel/Name" ) );
+            Assert.True( panel.transform.Find( "Content/ConstructionPanel" ).gameObject.activeSelf );
+            Assert.Equal( "Planks", panel.GetComponentInChildren<WorkshopRecipeSlot>().transform.Find( "Name" ).GetComponent<TMP_Text>().text );
+
+            settings.GetEffect( "FastWorkshop" ).Apply();
+            var crafter = Serviceable.VillagersService.SpawnNewVillager( settings.GetRace( "Human" ) );
+            Assert.True( EngineLoop.RunUntil( () => site.BuildingState.finished, 3000, 0.1f ) );
+            Serviceable.VillagersService.SetProfession( crafter, "Crafter", (ProductionBuilding)site, 0 );
+            Serviceable.GameInputService.Pick( null );
+            Serviceable.GameInputService.Pick( site );
+            EngineLoop.Step();
+            Assert.False( panel.transform.Find( "Content/ConstructionPanel" ).gameObject.activeSelf );
+            Assert.True( panel.transform.Find( "Content/EffectsPanel" ).gameObject.activeSelf );
+            Assert.Contains( crafter.GetDisplayName(), panel.transform.Find( "Content/WorkersPanel" ).GetComponentsInChildren<TMP_Text>().Select( t => t.text ) );
+
+            var camera = GameController.Instance.MainCamera;
+            camera.transform.position = new Vector3( 16f, 40f, 16f );
+            camera.transform.rotation = Quaternion.Euler( 90f, 0f, 0f );
+            EngineLoop.Step();
+            var field = Serviceable.GladesService.Glades[0].fields.First( f => Serviceable.MapService.CanPlaceOnGrid( site.BuildingModel, f ) );
+            EngineLoop.MoveMouse( camera.WorldToScreenPoint( field.ToWorld() + Constants.V3FieldCenter ) );
+            new BuildingMover().MoveBuilding( site );
+            EngineLoop.Step();
+            EngineLoop.Press( "leftButton" );
+            EngineLoop.Run( 2 );
+            Assert.Equal( field, site.Field );
+            Assert.Same( site, Serviceable.MapService.GetObjectOn( field ) );
+
+            var preview = ViewFactory.Create<WorkshopPreview>( panel.transform.parent );
+            preview.Show( (WorkshopModel)settings.GetBuilding( "Workshop" ) );
+            Assert.Equal( "x2", Text( preview, "MainPanel/Workers/Text" ) );
+            Assert.Empty( EngineLoop.Errors );
+        }
+    }
+}
