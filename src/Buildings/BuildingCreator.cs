@@ -62,6 +62,8 @@ namespace Rendania.Buildings
             RainCatcherModel => typeof(RainCatcher),
             BlightPostModel => typeof(BlightPost),
             FarmfieldModel => typeof(Farmfield),
+            FarmModel => typeof(Farm),
+            CampModel => typeof(Camp),
             SealModel => typeof(Seal),
             _ => throw new NotImplementedException( model.GetType().Name )
         };
@@ -74,12 +76,14 @@ namespace Rendania.Buildings
             HearthModel => typeof(HearthState),
             InstitutionModel => typeof(InstitutionState),
             RelicModel => typeof(RelicState),
-            CollectorModel => typeof(RecipesBuildingState<CollectorProductionState>),
+            CollectorModel => typeof(CollectorState),
             MineModel => typeof(RecipesBuildingState<MineProductionState>),
             ExtractorModel => typeof(RecipesBuildingState<ExtractorProductionState>),
             RainCatcherModel => typeof(RecipesBuildingState<RainCatcherProductionState>),
             BlightPostModel => typeof(BlightPostState),
             FarmfieldModel => typeof(FarmfieldState),
+            FarmModel => typeof(FarmState),
+            CampModel => typeof(ProductionBuildingState),
             SealModel => typeof(SealState),
             _ => throw new NotImplementedException( model.GetType().Name )
         };

@@ -8,7 +8,7 @@ namespace Rendania.Buildings
     public class Collector : RecipesBuilding<CollectorProductionState>
     {
         public CollectorModel model;
-        public RecipesBuildingState<CollectorProductionState> state;
+        public CollectorState state;
 
         public override BuildingModel BuildingModel => model;
         public override BuildingState BuildingState => state;
@@ -18,12 +18,14 @@ namespace Rendania.Buildings
         public override void SetUp( BuildingModel model, BuildingState state )
         {
             this.model = (CollectorModel)model;
-            this.state = (RecipesBuildingState<CollectorProductionState>)state;
+            this.state = (CollectorState)state;
+            if ( this.state.recipes.Count == 0 )
+                this.state.recipes = GetRecipesOf( this.model, this.model.recipes ).Select( r => new RecipeState( r ) ).ToList();
             base.SetUp( model, state );
         }
 
-        protected override WorkshopRecipeModel FindRecipe() => model.recipes.FirstOrDefault();
+        protected override WorkshopRecipeModel FindRecipe() => state.recipes.Where( r => r.active ).Select( r => GetRecipe( r.model ) ).FirstOrDefault();
 
-        protected override WorkshopRecipeModel GetRecipe( string name ) => Find( model.recipes, name );
+        protected override WorkshopRecipeModel GetRecipe( string name ) => Settings.GetRecipe<CollectorRecipeModel>( name );
     }
 }

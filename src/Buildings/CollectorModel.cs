@@ -6,6 +6,6 @@ namespace Rendania.Buildings
     [CreateAssetMenu( menuName = "Rendania/Buildings/Collector" )]
     public class CollectorModel : BuildingModel
     {
-        public WorkshopRecipeModel[] recipes;
+        public CollectorRecipeModel[] recipes;
     }
 }

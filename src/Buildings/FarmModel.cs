@@ -1,3 +1,4 @@
+using Rendania.Model;
 using UnityEngine;
 
 namespace Rendania.Buildings
@@ -5,6 +6,6 @@ namespace Rendania.Buildings
     [CreateAssetMenu( menuName = "Rendania/Buildings/Farm" )]
     public class FarmModel : BuildingModel
     {
-        public override bool IsProductionBuilding => true;
+        public FarmRecipeModel[] recipes;
     }
 }

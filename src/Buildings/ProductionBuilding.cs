@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Rendania.Characters.Villagers;
+using Rendania.Model;
 using Rendania.Model.State;
 
 namespace Rendania.Buildings
@@ -28,6 +29,12 @@ namespace Rendania.Buildings
             if ( ProductionState.workers.Length != model.workplaces.Length )
                 ProductionState.workers = new int[model.workplaces.Length];
         }
+
+        /// <summary>
+        /// The recipes of the model and those that the effects of this game added to it, by name.
+        /// </summary>
+        protected IEnumerable<string> GetRecipesOf( BuildingModel model, IEnumerable<RecipeModel> recipes ) =>
+            recipes.Select( r => r.Name ).Concat( StateService.Gameplay.addedRecipes.GetSafe( model.Name ) ?? new List<string>() );
 
         public bool IsWorkplaceReserved( int workplace ) => ProductionState.workers[workplace] != 0;
 

@@ -23,14 +23,16 @@ namespace Rendania.Buildings
             this.model = (WorkshopModel)model;
             this.state = (WorkshopState)state;
             if ( this.state.recipes.Count == 0 )
-                this.state.recipes = this.model.recipes.Select( r => new WorkshopRecipeState( r ) ).ToList();
+                this.state.recipes = GetRecipesOf( this.model, this.model.recipes ).Select( r => new WorkshopRecipeState( Settings.GetRecipe<WorkshopRecipeModel>( r ) ) ).ToList();
             base.SetUp( model, state );
         }
 
-        protected override WorkshopRecipeModel GetRecipe( string name ) => Find( model.recipes, name );
+        protected override WorkshopRecipeModel GetRecipe( string name ) => Settings.GetRecipe<WorkshopRecipeModel>( name );
 
         public WaterModel GetWaterType() => model.water;
 
         public void SwitchProductionOf( WorkshopRecipeState recipe ) => recipe.active = !recipe.active;
+
+        public void AddNewRecipe( WorkshopRecipeModel recipe ) => state.recipes.Add( new WorkshopRecipeState( recipe ) );
     }
 }

@@ -62,6 +62,7 @@ namespace Rendania.Model
         public Color RewardColorVillagerSpeed;
         public Color RewardColorVillagersDeath;
         public Color RewardColorWorkplacePerk;
+        public Color RewardColorRecipe;
         public Color RewardColorBuildings;
         public Color RewardColorCloning;
         public Color RewardColorDepositsCharges;
@@ -93,6 +94,7 @@ namespace Rendania.Model
         [SerializeField] VillagerPerkModel[] villagerPerks;
         [SerializeField] CartModel[] carts;
         [SerializeField] ResolveEffectModel[] resolveEffects;
+        [SerializeField] RecipeModel[] recipes;
         [SerializeField] FactionModel[] factions;
 
         // Name lookups over the active models of each list, made at first use
@@ -135,8 +137,9 @@ namespace Rendania.Model
         public VillagerPerkModel GetVillagerPerk( string name ) => Get( villagerPerks, name );
         public CartModel GetCart( string name ) => Get( carts, name );
         public ResolveEffectModel GetResolveEffect( string name ) => Get( resolveEffects, name );
-        public WorkshopRecipeModel GetWorkshopRecipe( string name ) => Buildings.OfType<WorkshopModel>().SelectMany( w => w.recipes ).First( r => r.Name == name );
-        public BlightPostRecipeModel GetBlightPostRecipe( string name ) => Buildings.OfType<BlightPostModel>().SelectMany( p => p.recipes ).First( r => r.Name == name );
+        public T GetRecipe<T>( string name ) where T : RecipeModel => (T)Get( recipes, name );
+        public WorkshopRecipeModel GetWorkshopRecipe( string name ) => GetRecipe<WorkshopRecipeModel>( name );
+        public BlightPostRecipeModel GetBlightPostRecipe( string name ) => GetRecipe<BlightPostRecipeModel>( name );
         public MetaCurrencyModel GetMetaCurrency( string name ) => Get( metaCurrencies, name );
 
         IEnumerable<T> Active<T>( T[] models ) where T : SO => models.Where( m => Lookup( models ).ContainsKey( m.Name ) );

@@ -15,6 +15,7 @@ namespace Rendania.Services
         Dictionary<int, Hearth> Hearths { get; }
         Dictionary<int, House> Houses { get; }
         Dictionary<int, Workshop> Workshops { get; }
+        Dictionary<int, Camp> Camps { get; }
         IEnumerable<ProductionBuilding> ProductionBuildings { get; }
         IEnumerable<BuildingBlight> BuildingsBlights { get; }
 
@@ -50,6 +51,7 @@ namespace Rendania.Services
         public Dictionary<int, Hearth> Hearths { get; } = new Dictionary<int, Hearth>();
         public Dictionary<int, House> Houses { get; } = new Dictionary<int, House>();
         public Dictionary<int, Workshop> Workshops { get; } = new Dictionary<int, Workshop>();
+        public Dictionary<int, Camp> Camps { get; } = new Dictionary<int, Camp>();
         public IEnumerable<ProductionBuilding> ProductionBuildings => Buildings.Values.OfType<ProductionBuilding>();
         public IEnumerable<BuildingBlight> BuildingsBlights => Buildings.Values.Select( b => b.GetBuildingBlight() );
 
@@ -108,6 +110,7 @@ namespace Rendania.Services
                 case Hearth hearth: Hearths.Add( building.Id, hearth ); break;
                 case House house: Houses.Add( building.Id, house ); break;
                 case Workshop workshop: Workshops.Add( building.Id, workshop ); break;
+                case Camp camp: Camps.Add( building.Id, camp ); break;
                 case Seal seal: Seals.Add( building.Id, seal ); break;
             }
         }
@@ -121,6 +124,7 @@ namespace Rendania.Services
             Hearths.Remove( building.Id );
             Houses.Remove( building.Id );
             Workshops.Remove( building.Id );
+            Camps.Remove( building.Id );
             Seals.Remove( building.Id );
         }
     }

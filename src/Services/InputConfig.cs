@@ -38,6 +38,8 @@ namespace Rendania.Services
             public InputAction MoveBuilding { get; }
             public InputAction MoveToNextBuilding { get; }
             public InputAction MoveToPrevBuilding { get; }
+            public InputAction MarkingTrees { get; }
+            public InputAction ClearingTreesMarking { get; }
             public InputAction RemovalButton { get; }
             public InputAction ResetRecipesPopup { get; }
             public InputAction OrdersPopup { get; }
@@ -68,6 +70,8 @@ namespace Rendania.Services
                 MoveBuilding = AddAction( nameof(MoveBuilding), "<Keyboard>/m" );
                 MoveToNextBuilding = AddAction( nameof(MoveToNextBuilding), "<Keyboard>/e" );
                 MoveToPrevBuilding = AddAction( nameof(MoveToPrevBuilding), "<Keyboard>/q" );
+                MarkingTrees = AddAction( nameof(MarkingTrees), "<Keyboard>/t" );
+                ClearingTreesMarking = AddAction( nameof(ClearingTreesMarking), "<Keyboard>/y" );
                 RemovalButton = AddAction( nameof(RemovalButton), "<Keyboard>/delete" );
                 ResetRecipesPopup = AddAction( nameof(ResetRecipesPopup) );
                 OrdersPopup = AddAction( nameof(OrdersPopup), "<Keyboard>/o" );

@@ -29,6 +29,7 @@ namespace Rendania.Tests
             Assert.Equal( "Planks", panel.GetComponentInChildren<WorkshopRecipeSlot>().transform.Find( "Name" ).GetComponent<TMP_Text>().text );
 
             settings.GetEffect( "FastWorkshop" ).Apply();
+            settings.GetEffect( "StoneRecipe" ).Apply();
             var crafter = Serviceable.VillagersService.SpawnNewVillager( settings.GetRace( "Human" ) );
             Assert.True( EngineLoop.RunUntil( () => site.BuildingState.finished, 3000, 0.1f ) );
             Serviceable.VillagersService.SetProfession( crafter, "Crafter", (ProductionBuilding)site, 0 );
@@ -37,6 +38,7 @@ namespace Rendania.Tests
             EngineLoop.Step();
             Assert.False( panel.transform.Find( "Content/ConstructionPanel" ).gameObject.activeSelf );
             Assert.True( panel.transform.Find( "Content/EffectsPanel" ).gameObject.activeSelf );
+            Assert.Equal( 2, panel.GetComponentsInChildren<WorkshopRecipeSlot>().Length );
             Assert.Contains( crafter.GetDisplayName(), panel.transform.Find( "Content/WorkersPanel" ).GetComponentsInChildren<TMP_Text>().Select( t => t.text ) );
 
             var camera = GameController.Instance.MainCamera;

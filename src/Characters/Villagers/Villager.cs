@@ -238,6 +238,8 @@ namespace Rendania.Characters.Villagers
 
         public bool IsImpactedBy( ResolveEffectModel effect ) => state.resolveEffects.ContainsKey( effect.Name );
 
+        public bool IsHungry() => IsImpactedBy( raceModel.hungerEffect );
+
         public int GetResolveImpact() => state.resolveEffects.Values.Sum( e => e.Resolve );
 
         public int GetResolveImpact( ResolveEffectModel effect ) => state.resolveEffects.TryGetValue( effect.Name, out var e ) ? e.Resolve : 0;

@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using Rendania.Buildings;
+using Newtonsoft.Json;
 
 namespace Rendania.Model.State
 {
@@ -9,5 +12,9 @@ namespace Rendania.Model.State
     {
         public List<BuildingState> all = new List<BuildingState>();
         public List<SealState> seals = new List<SealState>();
+
+        [JsonIgnore] public IEnumerable<WorkshopState> workshops => all.OfType<WorkshopState>();
+        [JsonIgnore] public IEnumerable<CollectorState> collectors => all.OfType<CollectorState>();
+        [JsonIgnore] public IEnumerable<FarmState> farms => all.OfType<FarmState>();
     }
 }

@@ -13,6 +13,7 @@ namespace Rendania.Model.State
         public string favoredRace;
         public float favoringCooldownEnd;
         public float nextNewcomersTime;
+        public Dictionary<string, List<string>> addedRecipes = new Dictionary<string, List<string>>();
         public int cornerstonesRerollsLeft;
         public int reputationRewardsPicks;
         public List<RewardPickState> cornerstonesPicks = new List<RewardPickState>();

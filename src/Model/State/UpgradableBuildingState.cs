@@ -6,6 +6,7 @@ namespace Rendania.Model.State
     [Serializable]
     public class UpgradableBuildingState
     {
+        public int level;
         public float productionRateBonus;
         public int workersExtraCapacity;
     }

@@ -1,8 +1,9 @@
 using System;
 using System.Collections.Generic;
-using Rendania.Buildings;
+using Rendania.Model;
+using Rendania.Model.State;
 
-namespace Rendania.Model.State
+namespace Rendania.Buildings
 {
     [Serializable]
     public class WorkshopState : RecipesBuildingState<WorkshopProductionState>

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Rendania.Model
+{
+    [CreateAssetMenu( menuName = "Rendania/Recipes/Collector" )]
+    public class CollectorRecipeModel : WorkshopRecipeModel
+    {
+    }
+}
