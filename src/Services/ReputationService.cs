@@ -52,6 +52,22 @@ namespace Rendania.Services
             State.reputation += change.amount;
             reputation.Value = State.reputation;
             onReputationGained.OnNext( change );
+            if ( State.reputation >= Biome.reputation.reputationToWin )
+                FinishGame( true );
+        }
+
+        /// <summary>
+        /// A game ends once; its stats and the cycle's goals take the result before it is announced.
+        /// </summary>
+        void FinishGame( bool hasWon )
+        {
+            if ( State.hasWon || State.hasLost ) return;
+
+            State.hasWon = hasWon;
+            State.hasLost = !hasWon;
+            StatsService.GameFinished( hasWon );
+            GoalsService.GameFinished( hasWon );
+            onGameResult.OnNext( hasWon );
         }
     }
 }

@@ -6,6 +6,7 @@ namespace Rendania.WorldMap
     public class BiomeReputationConfig
     {
         public float baseGracePeriod;
+        public float reputationToWin;
         public float reputationPenaltyToLoose;
     }
 }

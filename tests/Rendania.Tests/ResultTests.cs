@@ -1,4 +1,5 @@
 using System.Linq;
+using Rendania.Model;
 using Rendania.Model.Goals;
 using Rendania.View.HUD.Result;
 using TMPro;
@@ -20,12 +21,11 @@ namespace Rendania.Tests
             Serviceable.WorldStateService.Cycle.activeCycleGoals.Add( new GoalState { model = "NoDeaths", amount = 1 } );
             Serviceable.MetaStateService.Rewards.rewardsToGrant.Add( "FarmingRate" );
 
-            Serviceable.GoalsService.GameFinished( true );
-            Serviceable.StateService.GameObjectives.hasWon = true;
+            Serviceable.ReputationService.AddReputation( ReputationChangeSource.Resolve, 20 );
             EngineLoop.Run( 80 );
 
             Assert.True( Serviceable.TimeScaleService.IsPaused() );
-            Assert.Contains( "Score: 315", Texts<GameScorePanel>() );
+            Assert.Contains( "Score: 615", Texts<GameScorePanel>() );
             Assert.Contains( "150", Texts<ScoreSlot>() );
             Assert.Single( Object.FindObjectsOfType<GoalProgressionSlot>() );
             Assert.Single( Object.FindObjectsOfType<MetaRewardProgressionSlot>() );
