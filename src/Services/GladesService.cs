@@ -12,7 +12,6 @@ namespace Rendania.Services
         List<GladeState> Glades { get; }
         IObservable<GladeState> OnGladeRevealed { get; }
 
-        GladeState GetGladeAt( Vector2Int field );
         void RevealGladesAround( Vector2Int field );
         void Reveal( GladeState glade );
     }
@@ -26,8 +25,6 @@ namespace Rendania.Services
         public IObservable<GladeState> OnGladeRevealed => onGladeRevealed;
 
         protected override IService[] GetDependencies() => new IService[] { StateService };
-
-        public GladeState GetGladeAt( Vector2Int field ) => Glades.FirstOrDefault( g => g.fields.Contains( field ) );
 
         public void RevealGladesAround( Vector2Int field )
         {

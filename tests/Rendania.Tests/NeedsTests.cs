@@ -36,5 +36,24 @@ namespace Rendania.Tests
             villager.ApplyOtherPerk( settings.GetVillagerPerk( "Swift" ) );
             Assert.Equal( speed * 1.5f, Serviceable.RoadsService.GetSpeedFor( villager ), 3 );
         }
+
+        [Fact]
+        public void VillagerMovesToABetterHouseAndLeavesItWhenItIsCrowded()
+        {
+            TestHost.Start();
+            var settings = Serviceable.Settings;
+            var villager = Serviceable.VillagersService.SpawnNewVillager( settings.GetRace( "Human" ) );
+            var shelter = new BuildingCreator().CreateCompletedBuilding( settings.GetBuilding( "Shelter" ), new Vector2Int( 14, 14 ) );
+            EngineLoop.Run( 310, 0.1f );
+            Assert.Same( shelter, villager.GetHouse() );
+
+            var cottage = new BuildingCreator().CreateCompletedBuilding( settings.GetBuilding( "Cottage" ), new Vector2Int( 15, 14 ) );
+            EngineLoop.Run( 300, 0.1f );
+            Assert.Same( cottage, villager.GetHouse() );
+
+            Serviceable.EffectsService.GrantHousesCapacity( -1, (HouseModel)cottage.BuildingModel );
+            EngineLoop.Run( 300, 0.1f );
+            Assert.Same( shelter, villager.GetHouse() );
+        }
     }
 }

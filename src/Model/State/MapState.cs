@@ -1,10 +1,9 @@
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
 namespace Rendania.Model.State
 {
-    // The map of the game: its size, its glades, what grows in its forest and its roads
+    // The map of the game: its size, its glades and what grows in its forest
     [Serializable]
     public class MapState
     {
@@ -12,6 +11,5 @@ namespace Rendania.Model.State
         public int height;
         public List<GladeState> glades = new List<GladeState>();
         public List<NaturalResourceState> resources = new List<NaturalResourceState>();
-        public List<Vector2Int> roads = new List<Vector2Int>();
     }
 }
