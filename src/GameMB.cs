@@ -32,6 +32,8 @@ namespace Rendania
         public static IHUDService HUDService => Serviceable.HUDService;
         public static IMapService MapService => Serviceable.MapService;
         public static IModeService ModeService => Serviceable.ModeService;
+        public static INewcomersService NewcomersService => Serviceable.NewcomersService;
+        public static INewsService NewsService => Serviceable.NewsService;
         public static IOrdersService OrdersService => Serviceable.OrdersService;
         public static IRacesService RacesService => Serviceable.RacesService;
         public static IReputationService ReputationService => Serviceable.ReputationService;
@@ -43,6 +45,7 @@ namespace Rendania
         public static IStoragePrefsService StoragePrefsService => Serviceable.StoragePrefsService;
         public static IStorageService StorageService => Serviceable.StorageService;
         public static ITimeScaleService TimeScaleService => Serviceable.TimeScaleService;
+        public static ITradeService TradeService => Serviceable.TradeService;
         public static ITradeRoutesService TradeRoutesService => Serviceable.TradeRoutesService;
         public static ITrendsService TrendsService => Serviceable.TrendsService;
         public static IVillagersService VillagersService => Serviceable.VillagersService;

@@ -41,6 +41,20 @@ namespace Rendania
             public const string PerMinute = "Effect_PerMinute";
         }
 
+        public static class AutopauseNews
+        {
+            public const string NewsPrefix = "Autopause_NewsPrefix";
+            public const string ForbiddenGladeNews = "Autopause_ForbiddenGladeNews";
+            public const string DangerousGladeNews = "Autopause_DangerousGladeNews";
+            public const string AnyGladeNews = "Autopause_AnyGladeNews";
+            public const string DrizzleStartNews = "Autopause_DrizzleStartNews";
+            public const string ClearanceStartNews = "Autopause_ClearanceStartNews";
+            public const string StormStartNews = "Autopause_StormStartNews";
+            public const string NewcomersNews = "Autopause_NewcomersNews";
+            public const string TraderArrivalNews = "Autopause_TraderArrivalNews";
+            public const string TraderDepartureNews = "Autopause_TraderDepartureNews";
+        }
+
         public static class Content
         {
             public static class Races

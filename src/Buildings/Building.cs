@@ -115,10 +115,13 @@ namespace Rendania.Buildings
         /// </summary>
         public void Place( Vector3 position )
         {
+            var completed = BuildingState.finished;
             transform.position = position;
             BuildingState.position = position;
             StateService.Buildings.all.Add( BuildingState );
             Restore();
+            if ( completed )
+                ReceivePerks();
         }
 
         /// <summary>
@@ -178,10 +181,16 @@ namespace Rendania.Buildings
             BuildingState.buildingProgress = 1f;
             BuildingState.finished = true;
             BuildingsService.Register( this );
+            ReceivePerks();
             OnFinished();
             Log.Info( $"[Buildings] {this} finished" );
             GameBlackboardService.BuildingFinished.OnNext( this );
         }
+
+        /// <summary>
+        /// A building finished since the effects gave perks to its kind gets them too.
+        /// </summary>
+        void ReceivePerks() => EffectsService.GetPerksFor( BuildingModel )?.ForEach( perk => Settings.GetBuildingPerk( perk ).Apply( this ) );
 
         /// <summary>
         /// What a kind sets up once the building stands finished.

@@ -1,3 +1,4 @@
+using Rendania.Model;
 using UnityEngine;
 
 namespace Rendania.Buildings
@@ -6,5 +7,28 @@ namespace Rendania.Buildings
     [CreateAssetMenu( menuName = "Rendania/Buildings/Perk" )]
     public class BuildingPerkModel : SO
     {
+        public LocaText displayName;
+        public LocaText description;
+        public Sprite icon;
+        public bool isPositive = true;
+
+        public bool IsPositive => isPositive;
+        public string DisplayName => displayName.Text;
+
+        public string GetDescription() => description.Text;
+
+        public Sprite GetIcon() => icon;
+
+        /// <summary>
+        /// A perk has no amount of its own.
+        /// </summary>
+        public string GetAmountText() => null;
+
+        /// <summary>
+        /// The building keeps the perks it holds in its state; one perk given twice is held twice.
+        /// </summary>
+        public void Apply( Building building ) => building.BuildingState.perks.Add( Name );
+
+        public void Remove( Building building ) => building.BuildingState.perks.Remove( Name );
     }
 }

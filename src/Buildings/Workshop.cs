@@ -31,6 +31,10 @@ namespace Rendania.Buildings
 
         public WaterModel GetWaterType() => model.water;
 
+        public bool HasRainpunk() => model.rainpunk != null;
+
+        public int SumEnginesCurrentLevels() => state.enginesLevels.Sum();
+
         public void SwitchProductionOf( WorkshopRecipeState recipe ) => recipe.active = !recipe.active;
 
         public void AddNewRecipe( WorkshopRecipeModel recipe ) => state.recipes.Add( new WorkshopRecipeState( recipe ) );

@@ -11,6 +11,7 @@ namespace Rendania.Buildings
 
         public override bool IsProductionBuilding => true;
         public WaterModel water;
+        [AllowedNull] public RainpunkModel rainpunk;
 
         public override RecipeGradeModel GetGradeOf( GoodModel good ) =>
             Array.Find( recipes, r => r.producedGood.good == good )?.grade;

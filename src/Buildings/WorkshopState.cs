@@ -10,5 +10,11 @@ namespace Rendania.Buildings
     {
         public GoodsCollection ingredientsStorage = new GoodsCollection();
         public List<WorkshopRecipeState> recipes = new List<WorkshopRecipeState>();
+        public bool rainpunkUnlocked;
+
+        /// <summary>
+        /// The current level of each of its engines.
+        /// </summary>
+        public List<int> enginesLevels = new List<int>();
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Cysharp.Threading.Tasks;
 using Pathfinding;
@@ -39,9 +40,21 @@ namespace Rendania.Controller
             gameObject.AddComponent<AnalyticsFlusher>();
         }
 
+        /// <summary>
+        /// A game that cannot be loaded offers a new game or the menu.
+        /// </summary>
         public async UniTask Load()
         {
-            await GameServices.Load();
+            try
+            {
+                await GameServices.Load();
+            }
+            catch ( Exception e )
+            {
+                Log.Exception( e );
+                ViewFactory.Create<ErrorPopup>( transform ).Show( ErrorPopupMode.Generic );
+                return;
+            }
             CreateViews();
             Log.Info( "[Game] Game started" );
             OnGameStarted.OnNext( Serviceable.WasNotLoaded );
@@ -56,6 +69,7 @@ namespace Rendania.Controller
             hud.SetParent( transform );
             CreateWorldView();
             ViewFactory.Create<GameCursorController>( transform );
+            ViewFactory.Create<AutopauseController>( transform );
             ViewFactory.Create<DestroyBuildingButton>( hud );
             ViewFactory.Create<OrdersController>( transform );
             ViewFactory.Create<DifficultyHUD>( hud );

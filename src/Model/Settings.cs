@@ -92,6 +92,7 @@ namespace Rendania.Model
         [SerializeField] ProfessionModel[] professions;
         [SerializeField] ProfessionModel defaultProfession;
         [SerializeField] VillagerPerkModel[] villagerPerks;
+        [SerializeField] BuildingPerkModel[] buildingPerks;
         [SerializeField] CartModel[] carts;
         [SerializeField] ResolveEffectModel[] resolveEffects;
         [SerializeField] RecipeModel[] recipes;
@@ -135,6 +136,7 @@ namespace Rendania.Model
         public TraderModel GetTrader( string name ) => Get( traders, name );
         public FactionModel GetFaction( string name ) => Get( factions, name );
         public VillagerPerkModel GetVillagerPerk( string name ) => Get( villagerPerks, name );
+        public BuildingPerkModel GetBuildingPerk( string name ) => Get( buildingPerks, name );
         public CartModel GetCart( string name ) => Get( carts, name );
         public ResolveEffectModel GetResolveEffect( string name ) => Get( resolveEffects, name );
         public T GetRecipe<T>( string name ) where T : RecipeModel => (T)Get( recipes, name );

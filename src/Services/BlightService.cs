@@ -13,6 +13,7 @@ namespace Rendania.Services
         void RemoveCystsActivator( string owner );
         int GetGlobalActiveCysts();
         float GetGlobalCorruptionPerMin();
+        float GetPredictedPercentageCorruption();
         bool AreCystsActive();
         bool IsActivationTransition();
         float GetTransitionTimeLeft();
@@ -48,6 +49,11 @@ namespace Rendania.Services
         public int GetGlobalActiveCysts() => BuildingsService.BuildingsBlights.Sum( b => b.GetActiveCysts() );
 
         public float GetGlobalCorruptionPerMin() => GetGlobalActiveCysts() * EffectsService.GetCorruptionPerCyst() * 60f;
+
+        /// <summary>
+        /// The share of the hearth's health that the cysts standing now corrupt in a minute, in percent.
+        /// </summary>
+        public float GetPredictedPercentageCorruption() => GetGlobalCorruptionPerMin() / EffectsService.GetHearthMaxHP() * 100f;
 
         public bool AreCystsActive() => Activators.Count > 0;
 

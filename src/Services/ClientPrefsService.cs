@@ -28,6 +28,16 @@ namespace Rendania.Services
         ReactiveProperty<bool> AutoRemoveDisabledIngredients { get; }
         ReactiveProperty<bool> SaveMainStorageLimits { get; }
         ReactiveProperty<bool> AlertsBuildingLoss { get; }
+        ReactiveProperty<bool> AlertsAutopause { get; }
+        ReactiveProperty<bool> ClearanceAutopause { get; }
+        ReactiveProperty<bool> DangerousGladeAutopause { get; }
+        ReactiveProperty<bool> DrizzleAutopause { get; }
+        ReactiveProperty<bool> ForbiddenGladeAutopause { get; }
+        ReactiveProperty<bool> NewcomersAutopause { get; }
+        ReactiveProperty<bool> RegularGladeAutopause { get; }
+        ReactiveProperty<bool> StormAutopause { get; }
+        ReactiveProperty<bool> TraderArrivalAutopause { get; }
+        ReactiveProperty<bool> TraderDepartureAutopause { get; }
     }
 
     // Player's preferences on this machine, saved on every change
@@ -52,6 +62,16 @@ namespace Rendania.Services
         public ReactiveProperty<bool> AutoRemoveDisabledIngredients { get; } = new ReactiveProperty<bool>( true );
         public ReactiveProperty<bool> SaveMainStorageLimits { get; } = new ReactiveProperty<bool>( true );
         public ReactiveProperty<bool> AlertsBuildingLoss { get; } = new ReactiveProperty<bool>( true );
+        public ReactiveProperty<bool> AlertsAutopause { get; } = new ReactiveProperty<bool>( true );
+        public ReactiveProperty<bool> ClearanceAutopause { get; } = new ReactiveProperty<bool>( false );
+        public ReactiveProperty<bool> DangerousGladeAutopause { get; } = new ReactiveProperty<bool>( false );
+        public ReactiveProperty<bool> DrizzleAutopause { get; } = new ReactiveProperty<bool>( false );
+        public ReactiveProperty<bool> ForbiddenGladeAutopause { get; } = new ReactiveProperty<bool>( false );
+        public ReactiveProperty<bool> NewcomersAutopause { get; } = new ReactiveProperty<bool>( false );
+        public ReactiveProperty<bool> RegularGladeAutopause { get; } = new ReactiveProperty<bool>( false );
+        public ReactiveProperty<bool> StormAutopause { get; } = new ReactiveProperty<bool>( false );
+        public ReactiveProperty<bool> TraderArrivalAutopause { get; } = new ReactiveProperty<bool>( false );
+        public ReactiveProperty<bool> TraderDepartureAutopause { get; } = new ReactiveProperty<bool>( false );
 
         JObject prefs;
 
@@ -77,6 +97,16 @@ namespace Rendania.Services
             Bind( nameof(AutoRemoveDisabledIngredients), AutoRemoveDisabledIngredients );
             Bind( nameof(SaveMainStorageLimits), SaveMainStorageLimits );
             Bind( nameof(AlertsBuildingLoss), AlertsBuildingLoss );
+            Bind( nameof(AlertsAutopause), AlertsAutopause );
+            Bind( nameof(ClearanceAutopause), ClearanceAutopause );
+            Bind( nameof(DangerousGladeAutopause), DangerousGladeAutopause );
+            Bind( nameof(DrizzleAutopause), DrizzleAutopause );
+            Bind( nameof(ForbiddenGladeAutopause), ForbiddenGladeAutopause );
+            Bind( nameof(NewcomersAutopause), NewcomersAutopause );
+            Bind( nameof(RegularGladeAutopause), RegularGladeAutopause );
+            Bind( nameof(StormAutopause), StormAutopause );
+            Bind( nameof(TraderArrivalAutopause), TraderArrivalAutopause );
+            Bind( nameof(TraderDepartureAutopause), TraderDepartureAutopause );
             return UniTask.CompletedTask;
         }
 

@@ -8,6 +8,8 @@ namespace Rendania.Services
     {
         IObservable<ResourceDeposit> OnDepositRemovalRequested { get; }
         IObservable<ResourceDeposit> OnChargeUsed { get; }
+
+        void RequestRemoval( ResourceDeposit deposit );
     }
 
     // The deposits of the map, mined charge by charge until they are removed
@@ -18,5 +20,10 @@ namespace Rendania.Services
 
         public IObservable<ResourceDeposit> OnDepositRemovalRequested => onDepositRemovalRequested;
         public IObservable<ResourceDeposit> OnChargeUsed => onChargeUsed;
+
+        /// <summary>
+        /// A deposit with nothing left asks to leave the map.
+        /// </summary>
+        public void RequestRemoval( ResourceDeposit deposit ) => onDepositRemovalRequested.OnNext( deposit );
     }
 }

@@ -30,7 +30,10 @@ namespace Rendania.Services
             { HookLogicType.CystRemoved, new CystsRemovedMonitor() },
             { HookLogicType.CystsAmount, new CystsAmountMonitor() },
             { HookLogicType.DepositChargeUsed, new DepositChargeUsedMonitor() },
-            { HookLogicType.ExpectedRawCorruption, new ExpectedRawCorruptionHooksMonitor() }
+            { HookLogicType.ExpectedRawCorruption, new ExpectedRawCorruptionHooksMonitor() },
+            { HookLogicType.DepositDepleted, new DepositDepletedMonitor() },
+            { HookLogicType.EnginesAmount, new EnginesAmountHooksMonitor() },
+            { HookLogicType.ExpectedCorruption, new ExpectedCorruptionHooksMonitor() }
         };
 
         GameHookedEffectsState State => StateService.HookedEffects;

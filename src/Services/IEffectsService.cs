@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Rendania.Buildings;
 using Rendania.Characters;
 using Rendania.Characters.Carts;
@@ -70,6 +71,7 @@ namespace Rendania.Services
         void GrantTradeRoutesSpeed( float amount );
         void GrantBuildingPerk( string building, string perk );
         void RemoveBuildingPerk( string building, string perk );
+        List<string> GetPerksFor( BuildingModel building );
         void GrantGladeInfo( string owner );
         void RemoveGladeInfo( string owner );
         void BlockDangerousGladesInfo( string owner );
@@ -89,5 +91,6 @@ namespace Rendania.Services
         ReactiveProperty<BiomGenerationModel> MapGenerationOverride { get; }
         Subject<Unit> OnSacrificeStacksChanged { get; }
         float GetCorruptionPerCyst();
+        int GetHearthMaxHP();
     }
 }

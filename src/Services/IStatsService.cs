@@ -22,5 +22,6 @@ namespace Rendania.Services
         int CountDiscoveredGlades();
         int CountDiscoveredGlades( DangerLevel minLevel );
         int GetDepositsChargeUsedAmount();
+        int GetDepositsRemovedAmount();
     }
 }

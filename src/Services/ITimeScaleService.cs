@@ -9,6 +9,7 @@ namespace Rendania.Services
         Subject<bool> OnTimeChanged { get; }
 
         bool IsPaused();
+        void Pause( bool userBased = false );
         void Change( float scale, bool userBased, bool force = false );
         void Lock( object owner, Action playerInputCallback = null, bool disableLockSound = false );
         void Release( object owner, bool restorePrevious = true );

@@ -66,7 +66,7 @@ namespace Rendania.Services
         public PrefsState Prefs => state.prefs;
         public GameWorldState World => state.world;
 
-        static string FilePath => Path.Combine( ProfilesService.GetDefaultFolderPath(), FileName );
+        public static string FilePath => Path.Combine( ProfilesService.GetDefaultFolderPath(), FileName );
 
         protected override UniTask OnLoading()
         {
@@ -121,10 +121,12 @@ namespace Rendania.Services
 
         public UniTask SaveState()
         {
+            GameSaveService.IsSaving.Value = true;
             TimeScaleService.SaveGameSpeed();
             Directory.CreateDirectory( ProfilesService.GetDefaultFolderPath() );
             File.WriteAllText( FilePath, JsonConvert.SerializeObject( state, JsonSettings ) );
             Log.Info( "[State] Game state saved" );
+            GameSaveService.IsSaving.Value = false;
             return UniTask.CompletedTask;
         }
     }

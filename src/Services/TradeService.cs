@@ -5,12 +5,16 @@ using Rendania.Model;
 using Rendania.Model.State;
 using Rendania.Model.Trade;
 using Rendania.WorldMap;
+using UniRx;
 
 namespace Rendania.Services
 {
     public interface ITradeService : IService
     {
         IObservable<TraderModel> OnTraderAssaulted { get; }
+        IObservable<TraderVisitState> OnTraderArrived { get; }
+        IObservable<TraderVisitState> OnTraderDepartured { get; }
+        IObservable<TraderVisitState> OnExtraTraderRemoved { get; }
 
         bool IsTradingBlocked();
         float GetTradeCurrencyValue();
@@ -27,11 +31,17 @@ namespace Rendania.Services
     public class TradeService : GameService, ITradeService
     {
         readonly TraderAssaultManager assaultManager = new TraderAssaultManager();
+        readonly Subject<TraderVisitState> onTraderArrived = new Subject<TraderVisitState>();
+        readonly Subject<TraderVisitState> onTraderDepartured = new Subject<TraderVisitState>();
+        readonly Subject<TraderVisitState> onExtraTraderRemoved = new Subject<TraderVisitState>();
 
         TradeState State => StateService.Trade;
         BiomeTradeConfig Config => Biome.trade;
 
         public IObservable<TraderModel> OnTraderAssaulted => assaultManager.traderAssaultedSubject;
+        public IObservable<TraderVisitState> OnTraderArrived => onTraderArrived;
+        public IObservable<TraderVisitState> OnTraderDepartured => onTraderDepartured;
+        public IObservable<TraderVisitState> OnExtraTraderRemoved => onExtraTraderRemoved;
 
         protected override IService[] GetDependencies() => new IService[] { StateService, BiomeService, EffectsService };
 
@@ -57,6 +67,7 @@ namespace Rendania.Services
 
             State.visit = CreateVisit( trader );
             Log.Info( $"[Trade] {trader.Name} arrived" );
+            onTraderArrived.OnNext( State.visit );
         }
 
         TraderVisitState CreateVisit( TraderModel trader ) => new TraderVisitState
@@ -78,12 +89,21 @@ namespace Rendania.Services
             State.extraVisits.Add( visit );
         }
 
-        public void RemoveExtraVisit( int sourceId ) => State.extraVisits.RemoveAll( v => v.sourceId == sourceId );
+        public void RemoveExtraVisit( int sourceId )
+        {
+            foreach ( var visit in State.extraVisits.FindAll( v => v.sourceId == sourceId ) )
+            {
+                State.extraVisits.Remove( visit );
+                onExtraTraderRemoved.OnNext( visit );
+            }
+        }
 
         void EndVisit()
         {
+            var visit = State.visit;
             State.visit = null;
             State.lastDeparture = GameTime;
+            onTraderDepartured.OnNext( visit );
         }
 
         public bool IsTradingBlocked() => EffectsService.IsTradeBlocked();

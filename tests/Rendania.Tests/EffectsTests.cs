@@ -1,4 +1,7 @@
+using Rendania.Buildings;
+using Rendania.MapObjects;
 using Rendania.Model;
+using Rendania.Model.State;
 using Rendania.Services;
 using UnityEngine;
 using Xunit;
@@ -10,6 +13,8 @@ namespace Rendania.Tests
         static EffectModel Effect( string name ) => Serviceable.Settings.GetEffect( name );
 
         static int Wood => Serviceable.StorageService.GetAmount( "Wood" );
+
+        static Workshop BuildWorkshop( int x ) => (Workshop)new BuildingCreator().CreateCompletedBuilding( Serviceable.Settings.GetBuilding( "Workshop" ), new Vector2Int( x, 2 ) );
 
         // J18
         [Fact]
@@ -97,6 +102,62 @@ namespace Rendania.Tests
             EngineLoop.Step();
             Serviceable.ReputationService.AddReputation( ReputationChangeSource.Resolve, 0.5f );
             Assert.Equal( wood + 10, Wood );
+        }
+
+        // J18
+        [Fact]
+        public void BuildingPerksReachTheWorkshopsBuiltBeforeAndAfterAndEnginesBlightRateFollowsItsEffect()
+        {
+            TestHost.Start();
+            var effects = (EffectsService)Serviceable.EffectsService;
+            var before = BuildWorkshop( 2 );
+            Effect( "TidyWorkshops" ).Apply();
+            Effect( "QuietEngines" ).Apply();
+            var after = BuildWorkshop( 6 );
+            Assert.Equal( new[] { "Tidy" }, before.state.perks );
+            Assert.Equal( new[] { "Tidy" }, after.state.perks );
+            Assert.Equal( 0.5f, effects.GetEnginesBlightRate() );
+
+            Effect( "TidyWorkshops" ).Remove();
+            Effect( "QuietEngines" ).Remove();
+            Assert.Empty( before.state.perks );
+            Assert.Empty( after.state.perks );
+            Assert.Equal( 1f, effects.GetEnginesBlightRate() );
+        }
+
+        // J19
+        [Fact]
+        public void DepositEnginesAndCorruptionHooksFireOnTheirCountsAndRevertWhenTheyFall()
+        {
+            TestHost.Start();
+            var effects = Serviceable.StateService.Effects;
+            Effect( "BlightBuilders" ).Apply();
+            EngineLoop.Step();
+
+            var deposit = new GameObject( "Clay" ).AddComponent<ResourceDeposit>();
+            deposit.SetUp( ScriptableObject.CreateInstance<ResourceDepositModel>(), new ResourceDepositState { id = 7 } );
+            Serviceable.DepositsService.RequestRemoval( deposit );
+            Assert.Equal( 1f, effects.constructionSpeed );
+            Serviceable.DepositsService.RequestRemoval( deposit );
+            Assert.Equal( 1.5f, effects.constructionSpeed );
+
+            var workshop = BuildWorkshop( 2 );
+            workshop.state.rainpunkUnlocked = true;
+            workshop.state.enginesLevels.AddRange( new[] { 1, 1 } );
+            EngineLoop.Run( 2, 1f );
+            Assert.Equal( 2f, effects.constructionSpeed );
+            workshop.state.enginesLevels[0] = 0;
+            EngineLoop.Run( 2, 1f );
+            Assert.Equal( 1.5f, effects.constructionSpeed );
+
+            // Each cyst corrupts 6 % of the hearth a minute
+            for ( var i = 0; i < 4; i++ )
+                workshop.GetBuildingBlight().SpawnCyst();
+            EngineLoop.Run( 2, 0.1f );
+            Assert.Equal( 2.5f, effects.constructionSpeed );
+            workshop.state.cysts = 1;
+            EngineLoop.Run( 2, 0.1f );
+            Assert.Equal( 1.5f, effects.constructionSpeed );
         }
     }
 }

@@ -1,6 +1,9 @@
+using System.Collections.Generic;
 using System.IO;
 using Rendania.Controller;
+using UniRx;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Rendania.Tests
@@ -71,6 +74,33 @@ namespace Rendania.Tests
             Restart();
             Assert.Equal( "last run", File.ReadAllText( Path.Combine( DefaultFolder, "Player-prev.log" ) ) );
             Assert.Contains( "[Game] Game started", File.ReadAllText( Path.Combine( DefaultFolder, "Player.log" ) ) );
+        }
+
+        [Fact]
+        public void TheSaveOverlayFollowsTheGameSave() // J6
+        {
+            TestHost.Start();
+            var seen = new List<bool>();
+            Serviceable.GameSaveService.IsSaving.Subscribe( seen.Add );
+            Serviceable.StateService.SaveState();
+            Assert.Equal( new[] { false, true, false }, seen );
+        }
+
+        [Fact]
+        public void AGameThatCannotBeLoadedOffersANewOne() // J6
+        {
+            TestHost.Start();
+            File.WriteAllText( Path.Combine( DefaultFolder, "Game.save" ), "{ broken" );
+            Object.Destroy( MainController.Instance.gameObject );
+            new GameObject( "Main" ).AddComponent<MainController>();
+            Assert.True( EngineLoop.RunUntil( () => Object.FindObjectOfType<ErrorPopup>() != null, 600 ) );
+            EngineLoop.Step();
+
+            Object.FindObjectOfType<ErrorPopup>().transform.Find( "Content/NewGameButton" ).GetComponent<Button>().onClick.Invoke();
+            Assert.True( EngineLoop.RunUntil( () => WorldController.Instance != null && WorldController.Instance.Loaded, 600 ) );
+            MainController.Instance.LoadGame();
+            Assert.True( EngineLoop.RunUntil( () => GameController.Instance != null && GameController.Instance.GameServices.Loaded, 600 ) );
+            Assert.False( Serviceable.WasLoaded );
         }
     }
 }

@@ -1,3 +1,4 @@
+using Rendania.Model;
 using UnityEngine;
 using Xunit;
 
@@ -71,6 +72,19 @@ namespace Rendania.Tests
 
             TestHost.Start( TestHost.DataFolder );
             Assert.Equal( 1f, Serviceable.TimeScaleService.Scale.Value );
+        }
+
+        [Fact]
+        public void AutopausePausesOnTheSeasonsItsPrefsName() // J5
+        {
+            TestHost.Start();
+            var calendar = Serviceable.CalendarService;
+            Serviceable.ClientPrefsService.StormAutopause.Value = true;
+
+            Assert.True( EngineLoop.RunUntil( () => calendar.Season == Season.Clearance, 200, 1f ) );
+            Assert.False( Serviceable.TimeScaleService.IsPaused() );
+            Assert.True( EngineLoop.RunUntil( () => calendar.Season == Season.Storm, 200, 1f ) );
+            Assert.True( Serviceable.TimeScaleService.IsPaused() );
         }
     }
 }

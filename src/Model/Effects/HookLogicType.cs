@@ -20,6 +20,9 @@ namespace Rendania.Model.Effects
         CystRemoved,
         CystsAmount,
         DepositChargeUsed,
-        ExpectedRawCorruption
+        ExpectedRawCorruption,
+        DepositDepleted,
+        EnginesAmount,
+        ExpectedCorruption
     }
 }

@@ -19,6 +19,7 @@ namespace Rendania.Model.State
         public bool isSleeping;
         public int cysts;
         public List<int> cystsLocks = new List<int>();
+        public List<string> perks = new List<string>();
 
         /// <summary>
         /// The goods brought for its construction, up to its cost.

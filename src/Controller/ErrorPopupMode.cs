@@ -1,0 +1,8 @@
+namespace Rendania.Controller
+{
+    public enum ErrorPopupMode
+    {
+        Generic,
+        Validation
+    }
+}

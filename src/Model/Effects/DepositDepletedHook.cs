@@ -1,0 +1,32 @@
+using Rendania.Buildings;
+using UnityEngine;
+
+namespace Rendania.Model.Effects {
+  /// <summary>
+  /// Fires per amount deposits removed.
+  /// </summary>
+  public class DepositDepletedHook : HookLogic {
+    [Range(1, 50)]
+    public int amount = 1;
+
+    public override HookLogicType Type => HookLogicType.DepositDepleted;
+    protected override string FormatedDescription => this.TryFormat(this.description.Text, this.amount);
+    protected override string GetDescriptionInfo => $"{{0}} - amount";
+
+    public override bool HasImpactOn(BuildingModel building) {
+      return false;
+    }
+
+    public override bool CanBeDrawn() {
+      return true;
+    }
+
+    public override string GetAmountText() {
+      return this.amount.ToString();
+    }
+
+    public override int GetIntAmount() {
+      return this.amount;
+    }
+  }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace Rendania.Model.State
+{
+    [Serializable]
+    public class ResourceDepositState
+    {
+        public int id;
+    }
+}
