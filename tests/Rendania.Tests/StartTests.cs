@@ -9,6 +9,7 @@ namespace Rendania.Tests
 {
     public class StartTests
     {
+        // J1
         [Fact]
         public void BootLoadsServicesInDependencyOrderAndStartsTheGame()
         {
@@ -35,6 +36,7 @@ namespace Rendania.Tests
             Assert.True( Serviceable.TooltipsService.Loaded );
         }
 
+        // J2
         [Fact]
         public void ArgumentIsFoundByKey()
         {
@@ -48,6 +50,7 @@ namespace Rendania.Tests
             Assert.False( args.HasKey( "no-such-key" ) );
         }
 
+        // J3
         [Fact]
         public void TextsComeFromTheLanguageFileAndTheLocalOverride()
         {
@@ -60,6 +63,11 @@ namespace Rendania.Tests
             Assert.Equal( "Here", TextsGatekeeper.GetText( "Local_Only" ) );
             Assert.Equal( ">No_Such_Key<", TextsGatekeeper.GetText( "No_Such_Key" ) );
             Assert.Equal( "+5%", Serviceable.TextsService.GetPercentage( 5, true ) );
+            Assert.Equal( "en-US", System.Globalization.CultureInfo.CurrentCulture.Name );
+
+            Serviceable.TextsService.GetLanguage( "en" ).hasPronouns = true;
+            Serviceable.MetaStateService.Narration.handType = 1;
+            Assert.Equal( "she went", Serviceable.TextsService.GetTextWithPronouns( "{P:he/she} went" ) );
         }
     }
 }
