@@ -65,6 +65,7 @@ namespace Rendania.Buildings
             var recipe = GetRecipe( production.recipe );
             var product = EffectsService.GetProduction( this, recipe.producedGood.ToGood(), recipe );
             Store( product );
+            StatsService.GoodProduced( product );
             Log.Info( $"[Production] {this} made {product}" );
         }
 

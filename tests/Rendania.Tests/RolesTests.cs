@@ -46,6 +46,7 @@ namespace Rendania.Tests
             Assert.True( EngineLoop.RunUntil( () => buildings.Constructions.Count == 0 && Stored( "Planks" ) > 0 && Stored( "Stone" ) > 0
                 && Stored( "Berries" ) > 0 && Stored( "Amber" ) > 0, 5000, 0.1f ) );
             Assert.True( buildings.GetWorkshop( served ).state.ingredientsStorage.GetAmount( "Wood" ) > 0 );
+            Assert.True( Serviceable.StatsService.GetProducedAmount( "Planks" ) > 0 );
             Assert.Equal( 0, buildings.GetBuilding( served ).GetBuildingBlight().GetActiveCysts() );
             Assert.Empty( EngineLoop.Errors );
         }
