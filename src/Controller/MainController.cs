@@ -13,7 +13,8 @@ using UnityEngine;
 namespace Rendania.Controller
 {
     // The boot object: loads the build data and settings, creates and loads the app and meta
-    // services, then loads the game scene. Scenes are made in code, one root object each.
+    // services, then loads the game scene, a new game through its intro. Scenes are made in code,
+    // one root object each.
     public class MainController : MB
     {
         const int MenuScene = 1;
@@ -67,7 +68,10 @@ namespace Rendania.Controller
         {
             await AppServices.Load();
             await MetaServices.Load();
-            await LoadGame();
+            if ( System.IO.File.Exists( StateService.FilePath ) )
+                await LoadGame();
+            else
+                await LoadIntro();
         }
 
         public CancellationToken GetToken() => tokenSource.Token;

@@ -35,8 +35,8 @@ namespace Rendania.Tests
             HoldCancel();
             Assert.NotNull( GameObject.Find( "Menu" ) );
 
-            main.LoadIntro().Forget();
-            EngineLoop.Run( 3 );
+            TestHost.Start( skipIntro: false );
+            Assert.NotNull( GameObject.Find( "Intro" ) );
             Assert.Null( GameController.Instance );
             HoldCancel();
             Assert.True( EngineLoop.RunUntil( () => GameController.Instance != null && GameController.Instance.GameServices.Loaded, 60 ) );

@@ -17,7 +17,7 @@ namespace Rendania.Tests
         {
             Object.Destroy( MainController.Instance.gameObject );
             new GameObject( "Main" ).AddComponent<MainController>();
-            Assert.True( EngineLoop.RunUntil( () => GameController.Instance != null && GameController.Instance.GameServices.Loaded, 600 ) );
+            TestHost.WaitForGame();
         }
 
         [Fact]
