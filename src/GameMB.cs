@@ -44,6 +44,7 @@ namespace Rendania
         public static IStorageService StorageService => Serviceable.StorageService;
         public static ITimeScaleService TimeScaleService => Serviceable.TimeScaleService;
         public static ITradeRoutesService TradeRoutesService => Serviceable.TradeRoutesService;
+        public static ITradeService TradeService => Serviceable.TradeService;
         public static ITrendsService TrendsService => Serviceable.TrendsService;
         public static IVillagersService VillagersService => Serviceable.VillagersService;
 

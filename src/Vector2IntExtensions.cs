@@ -9,6 +9,8 @@ namespace Rendania
         /// </summary>
         public static Vector3 ToWorld( this Vector2Int field ) => new Vector3( field.x, 0f, field.y );
 
+        public static Vector3 ToWorldCenter( this Vector2Int field ) => field.ToWorld() + Constants.V3FieldCenter;
+
         /// <summary>
         /// A random number of the range from x to y, both included.
         /// </summary>

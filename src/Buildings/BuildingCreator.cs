@@ -65,6 +65,7 @@ namespace Rendania.Buildings
             FarmModel => typeof(Farm),
             CampModel => typeof(Camp),
             SealModel => typeof(Seal),
+            TradingPostModel => typeof(TradingPost),
             _ => throw new NotImplementedException( model.GetType().Name )
         };
 
@@ -85,6 +86,7 @@ namespace Rendania.Buildings
             FarmModel => typeof(FarmState),
             CampModel => typeof(ProductionBuildingState),
             SealModel => typeof(SealState),
+            TradingPostModel => typeof(BuildingState),
             _ => throw new NotImplementedException( model.GetType().Name )
         };
     }

@@ -7,5 +7,6 @@ namespace Rendania.Buildings
     public class HearthModel : BuildingModel
     {
         public HearthSacrificeRecipe[] sacrificeRecipes;
+        public float maxBurningTime;
     }
 }

@@ -3,12 +3,14 @@ using Cysharp.Threading.Tasks;
 using Pathfinding;
 using Rendania.Orders.Controllers;
 using Rendania.Buildings.UI;
+using Rendania.Buildings.UI.Trade;
 using Rendania.Characters.UI;
 using Rendania.MapTools;
 using Rendania.Services;
 using Rendania.View;
 using Rendania.View.Cameras;
 using Rendania.View.HUD;
+using Rendania.View.HUD.Conditions;
 using Rendania.View.HUD.Result;
 using Rendania.View.UI.Wiki;
 using Rendania.WorldMap.UI;
@@ -25,6 +27,8 @@ namespace Rendania.Controller
         public GameServices GameServices { get; private set; }
         public Camera MainCamera { get; private set; }
         public CameraController CameraController { get; private set; }
+        public RectTransform HUD { get; private set; }
+        public Camera OverlayCamera => BlackboardService.OverlayCamera.Value;
 
         /// <summary>
         /// Fires once the game services are loaded; true for a new game.
@@ -52,7 +56,7 @@ namespace Rendania.Controller
         /// </summary>
         void CreateViews()
         {
-            var hud = new GameObject( "HUD" ).transform;
+            var hud = HUD = (RectTransform)new GameObject( "HUD" ).transform;
             hud.SetParent( transform );
             CreateWorldView();
             ViewFactory.Create<GameCursorController>( transform );
@@ -65,6 +69,11 @@ namespace Rendania.Controller
             ViewFactory.Create<OrdersPopupButton>( hud );
             ViewFactory.Create<TrendsPopupButton>( hud );
             ViewFactory.Create<ResolvePopupButton>( hud );
+            ViewFactory.Create<ConditionsHUD>( hud );
+            ViewFactory.Create<GlobalFireIndicator>( hud );
+            ViewFactory.Create<RacesStatsHUD>( hud );
+            ViewFactory.Create<RacesPointer>( hud );
+            CreateTradeButtons( hud );
             ViewFactory.Create<SavingBlend>( hud );
             ViewFactory.Create<SaveIOErrorPopup>( hud );
             ViewFactory.Create<CartPanel>( hud );
@@ -84,7 +93,8 @@ namespace Rendania.Controller
                      {
                          ViewFactory.Create<SimpleTooltip>( hud ), ViewFactory.Create<SimpleListTooltip>( hud ),
                          ViewFactory.Create<ModelTooltip>( hud ), ViewFactory.Create<SimpleWorldTooltip>( hud ),
-                         ViewFactory.Create<DifficultyTooltip>( hud ), ViewFactory.Create<RaceSlotTooltip>( hud )
+                         ViewFactory.Create<DifficultyTooltip>( hud ), ViewFactory.Create<RaceSlotTooltip>( hud ),
+                         ViewFactory.Create<HousingHUDTooltip>( hud ), ViewFactory.Create<RaceNeedTooltip>( hud )
                      } )
                 GameServices.TooltipsService.Register( tooltip );
         }
@@ -118,7 +128,12 @@ namespace Rendania.Controller
         /// </summary>
         void CreateWorldView()
         {
-            CameraController = ViewFactory.Create<CameraController>( transform );
+            // It looks down at the ground from above the middle of the map, where the first glade lies
+            var rig = new GameObject( "CameraRig" ).transform;
+            rig.SetParent( transform );
+            rig.localPosition = new Vector3( Serviceable.Biome.mapSize.x / 2f, 0f, Serviceable.Biome.mapSize.y / 2f );
+            rig.localRotation = Quaternion.Euler( 90f, 0f, 0f );
+            CameraController = ViewFactory.Create<CameraController>( rig );
             CameraController.transform.localPosition = new Vector3( 0f, 0f, -20f );
             MainCamera = CameraController.gameObject.AddComponent<Camera>();
             MainCamera.tag = "MainCamera";
@@ -137,6 +152,22 @@ namespace Rendania.Controller
             ViewFactory.Add<WorldEventGameResultPanel>( result.Find( "eventTabContent" ).gameObject ).SetActive( false );
         }
 
+        /// <summary>
+        /// The trade routes' counters show on their badges.
+        /// </summary>
+        static void CreateTradeButtons( Transform hud )
+        {
+            var routes = ViewFactory.Create<TradeRoutesPopupButton>( hud ).transform;
+            foreach ( var counter in new[] { "toCollectCounter", "toStartCounter" } )
+            {
+                var badge = new GameObject( "Badge" ).transform;
+                badge.SetParent( routes, false );
+                routes.Find( counter ).SetParent( badge, false );
+            }
+            ViewFactory.Create<TraderPanelPopupButton>( hud );
+            ViewFactory.Create<TraderPanel>( hud );
+        }
+
         static void CreateWiki( Transform hud )
         {
             var wiki = ViewFactory.Create<WikiPopup>( hud );
@@ -145,6 +176,7 @@ namespace Rendania.Controller
             ViewFactory.Create<WikiBasicPanel>( content ).transform.Find( "activeMarker" ).SetParent( hud, false );
             ViewFactory.Create<WikiEffectsPanel>( content );
             ViewFactory.Create<WikiRacesPanel>( content );
+            ViewFactory.Create<WikiBuildingsPanel>( content ).transform.Find( "activeMarker" ).SetParent( hud, false );
             ViewFactory.SetUp( wiki );
         }
 

@@ -57,6 +57,8 @@ namespace Rendania.Controller
         {
             var overlay = new GameObject( "OverlayCamera" ).AddComponent<Camera>();
             overlay.transform.SetParent( transform );
+            // The canvases that it renders stand at a plane distance before it
+            overlay.transform.localPosition = new Vector3( 0f, 0f, -100f );
             AppServices.BlackboardService.OverlayCamera.Value = overlay;
             var canvas = new GameObject( "MainCanvas" ).AddComponent<Canvas>();
             canvas.transform.SetParent( transform );

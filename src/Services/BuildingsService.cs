@@ -16,6 +16,7 @@ namespace Rendania.Services
         Dictionary<int, House> Houses { get; }
         Dictionary<int, Workshop> Workshops { get; }
         Dictionary<int, Camp> Camps { get; }
+        Dictionary<int, TradingPost> TradingPosts { get; }
         IEnumerable<ProductionBuilding> ProductionBuildings { get; }
         IEnumerable<BuildingBlight> BuildingsBlights { get; }
 
@@ -52,6 +53,7 @@ namespace Rendania.Services
         public Dictionary<int, House> Houses { get; } = new Dictionary<int, House>();
         public Dictionary<int, Workshop> Workshops { get; } = new Dictionary<int, Workshop>();
         public Dictionary<int, Camp> Camps { get; } = new Dictionary<int, Camp>();
+        public Dictionary<int, TradingPost> TradingPosts { get; } = new Dictionary<int, TradingPost>();
         public IEnumerable<ProductionBuilding> ProductionBuildings => Buildings.Values.OfType<ProductionBuilding>();
         public IEnumerable<BuildingBlight> BuildingsBlights => Buildings.Values.Select( b => b.GetBuildingBlight() );
 
@@ -112,6 +114,7 @@ namespace Rendania.Services
                 case Workshop workshop: Workshops.Add( building.Id, workshop ); break;
                 case Camp camp: Camps.Add( building.Id, camp ); break;
                 case Seal seal: Seals.Add( building.Id, seal ); break;
+                case TradingPost post: TradingPosts.Add( building.Id, post ); break;
             }
         }
 
@@ -126,6 +129,7 @@ namespace Rendania.Services
             Workshops.Remove( building.Id );
             Camps.Remove( building.Id );
             Seals.Remove( building.Id );
+            TradingPosts.Remove( building.Id );
         }
     }
 }

@@ -10,6 +10,7 @@ namespace Rendania.Services
         bool Fits( BuildingModel building );
         void AddLockedEffectsTag( ModelTag tag );
         void RemoveLockedEffectsTag( ModelTag tag );
+        bool NoGrassOnMap();
     }
 
     // Whether an effect makes sense in this game: none of its usability tags is locked
@@ -27,5 +28,7 @@ namespace Rendania.Services
         public void AddLockedEffectsTag( ModelTag tag ) => StateService.Effects.lockedEffectsTags.Add( tag.Name );
 
         public void RemoveLockedEffectsTag( ModelTag tag ) => StateService.Effects.lockedEffectsTags.Remove( tag.Name );
+
+        public bool NoGrassOnMap() => MapService.Fields.objects.All( f => f.Type != FieldType.Grass );
     }
 }

@@ -27,6 +27,8 @@ namespace Rendania.Services
         Subject<Workshop> OnWaterUsed { get; }
         Subject<Building> BuildingMoveFinished { get; }
         Subject<Building> BuildingFinished { get; }
+        Subject<TradingPost> TradingPostFinished { get; }
+        Subject<TradingPost> TradingPostRemoved { get; }
         Subject<Transform> OnFocusTransformRequested { get; }
         Subject<object> OnPointerLocked { get; }
         Subject<RecipesPopupRequest> RecipesPopupRequested { get; }
@@ -85,6 +87,8 @@ namespace Rendania.Services
         public Subject<Workshop> OnWaterUsed { get; } = new Subject<Workshop>();
         public Subject<Building> BuildingMoveFinished { get; } = new Subject<Building>();
         public Subject<Building> BuildingFinished { get; } = new Subject<Building>();
+        public Subject<TradingPost> TradingPostFinished { get; } = new Subject<TradingPost>();
+        public Subject<TradingPost> TradingPostRemoved { get; } = new Subject<TradingPost>();
         public Subject<Transform> OnFocusTransformRequested { get; } = new Subject<Transform>();
         public Subject<object> OnPointerLocked { get; } = new Subject<object>();
         public Subject<RecipesPopupRequest> RecipesPopupRequested { get; } = new Subject<RecipesPopupRequest>();

@@ -6,6 +6,7 @@ using Rendania.Characters.Villagers;
 using Rendania.Controller.Generator;
 using Rendania.Model;
 using Rendania.Model.Trade;
+using System.Collections.Generic;
 using UniRx;
 
 namespace Rendania.Services
@@ -13,6 +14,8 @@ namespace Rendania.Services
     public interface IEffectsService : IService
     {
         int GetResolveFor( ResolveEffectModel model );
+        IEnumerable<EffectModel> GetAllConditions();
+        float GetBurningTime( GoodModel good );
         bool AreTradeRoutesBlocked();
         bool IsPauseBlocked();
         bool IsAltarActive();

@@ -6,6 +6,8 @@ namespace Rendania.Services
     {
         bool IsTradeRoutesContentFitting();
         int CountActiveRoutes();
+        int CountRoutesToCollect();
+        int CountMaxRoutesToStart();
         bool ReachedMaxOffers( TradeTownState state );
         void ExtendOfferExtra( TradeTownState state );
         bool CanAccept( TownOfferState state );

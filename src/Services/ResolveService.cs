@@ -23,6 +23,8 @@ namespace Rendania.Services
         bool IsFavored( string race );
         bool IsAnyFavored();
         int GetOthersImpact( string race, bool positive );
+        float GetAverageResolveImpact( string race, ResolveEffectModel effect );
+        int GetAmountOfImpacted( string race, ResolveEffectModel effect );
         bool ShouldDisplayAsOther( ResolveEffectModel effect, int stacks, bool positive );
         IObservable<string> OnRaceFavored { get; }
         void FavorRace( string race );
@@ -99,8 +101,16 @@ namespace Rendania.Services
             Effects[race].Where( e => ShouldDisplayAsOther( e.Key, e.Value, positive ) ).Sum( e => EffectsService.GetResolveFor( e.Key ) * e.Value );
 
         /// <summary>
-        /// An effect on the whole race, among the positive or the negative ones.
+        /// What the effect gives the race's villagers, on average over all of them.
         /// </summary>
+        public float GetAverageResolveImpact( string race, ResolveEffectModel effect )
+        {
+            var villagers = VillagersService.Races[race];
+            return villagers.Count == 0 ? 0f : (float)villagers.Average( v => v.GetResolveImpact( effect ) );
+        }
+
+        public int GetAmountOfImpacted( string race, ResolveEffectModel effect ) => VillagersService.Races[race].Count( v => v.IsImpactedBy( effect ) );
+
         /// <summary>
         /// The favored race gets the favoring effect and every other revealed race the penalty, until the favor
         /// stops; a new favor can start only once the cooldown has passed.
@@ -141,6 +151,9 @@ namespace Rendania.Services
 
         public int GetResolvePreview( string race ) => previews.TryGetValue( race, out var resolve ) ? resolve : 0;
 
+        /// <summary>
+        /// An effect on the whole race, among the positive or the negative ones.
+        /// </summary>
         public bool ShouldDisplayAsOther( ResolveEffectModel effect, int stacks, bool positive ) =>
             effect.type != ResolveEffectType.Local && stacks > 0 && EffectsService.GetResolveFor( effect ) > 0 == positive;
     }

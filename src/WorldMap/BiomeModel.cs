@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Rendania.Controller.Generator;
 using Rendania.Model;
 using Rendania.Model.Configs;
@@ -25,5 +27,11 @@ namespace Rendania.WorldMap
         public Vector2Int mapSize;
         public BiomGenerationModel generation;
         public NaturalResourceModel[] naturalResources;
+        public ResourceDepositModel[] deposits;
+        public LocaText soilGrade;
+
+        public IEnumerable<GoodModel> GetDepositsGoods() => deposits.Select( d => d.refGood.good ).Distinct();
+
+        public IEnumerable<GoodModel> GetTreesGoods() => naturalResources.Select( r => r.refGood.good ).Distinct();
     }
 }

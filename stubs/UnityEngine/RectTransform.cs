@@ -9,11 +9,16 @@ namespace UnityEngine
         public Vector2 pivot { get; set; } = new Vector2( 0.5f, 0.5f );
         public Vector2 sizeDelta { get; set; } = new Vector2( 100f, 100f );
 
+        // The pivot's place from the point of the parent that the anchors name (its middle by default)
         public Vector2 anchoredPosition
         {
-            get => new Vector2( localPosition.x, localPosition.y );
-            set => localPosition = new Vector3( value.x, value.y, localPosition.z );
+            get => new Vector2( localPosition.x, localPosition.y ) - AnchorPoint;
+            set => localPosition = new Vector3( value.x + AnchorPoint.x, value.y + AnchorPoint.y, localPosition.z );
         }
+
+        Vector2 AnchorPoint => parent is RectTransform p
+            ? new Vector2( p.rect.x + Mathf.Lerp( anchorMin.x, anchorMax.x, pivot.x ) * p.rect.width, p.rect.y + Mathf.Lerp( anchorMin.y, anchorMax.y, pivot.y ) * p.rect.height )
+            : Vector2.zero;
 
         public Rect rect => new Rect( -pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y );
 

@@ -42,9 +42,6 @@ namespace Rendania.Tests
             Assert.Contains( crafter.GetDisplayName(), panel.transform.Find( "Content/WorkersPanel" ).GetComponentsInChildren<TMP_Text>().Select( t => t.text ) );
 
             var camera = GameController.Instance.MainCamera;
-            camera.transform.position = new Vector3( 16f, 40f, 16f );
-            camera.transform.rotation = Quaternion.Euler( 90f, 0f, 0f );
-            EngineLoop.Step();
             var field = Serviceable.GladesService.Glades[0].fields.First( f => Serviceable.MapService.CanPlaceOnGrid( site.BuildingModel, f ) );
             EngineLoop.MoveMouse( camera.WorldToScreenPoint( field.ToWorld() + Constants.V3FieldCenter ) );
             new BuildingMover().MoveBuilding( site );

@@ -21,9 +21,6 @@ namespace Rendania.Tests
         public void RequestsPutBuildingAndFieldsDownHarvestAreaMarksTreesAndRoadsArePlanned() // J30
         {
             TestHost.Start();
-            var camera = GameController.Instance.MainCamera.transform;
-            camera.position = new Vector3( 16f, 40f, 16f );
-            camera.rotation = Quaternion.Euler( 90f, 0f, 0f );
             EngineLoop.Step();
             var construction = Serviceable.ConstructionService;
             var map = Serviceable.MapService;

@@ -1,8 +1,13 @@
 using System.Linq;
+using Rendania.Buildings;
+using Rendania.Characters.UI;
+using Rendania.Controller;
 using Rendania.View.HUD;
+using Rendania.View.HUD.Conditions;
 using Rendania.WorldMap.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Rendania.Tests
@@ -14,7 +19,7 @@ namespace Rendania.Tests
         static string[] Texts( Component view ) => view.GetComponentsInChildren<TMP_Text>().Select( t => t.text ).ToArray();
 
         [Fact]
-        public void TheHUDShowsDifficultyGoodsFireAndSeasonRewardsFromTheServices() // J32
+        public void TheHUDShowsDifficultyGoodsFireConditionsRacesAndSeasonRewardsFromTheServices() // J32
         {
             TestHost.Start();
             EngineLoop.Run( 2 );
@@ -26,6 +31,19 @@ namespace Rendania.Tests
             EngineLoop.Step();
             Assert.True( Serviceable.ModeService.FireMode.Value );
             Assert.Single( Object.FindObjectsOfType<FuelButton>() );
+            var hearth = Serviceable.BuildingsService.Hearths.Values.Single();
+            var wood = Serviceable.StorageService.GetAmount( "Wood" );
+            hearth.state.burningTimeLeft = 0f;
+            EngineLoop.Run( 2 );
+            Assert.Equal( wood - 1, Serviceable.StorageService.GetAmount( "Wood" ) );
+            var fire = Find<GlobalFireIndicator>().transform.Find( "Mask/ProgressImage" ).GetComponent<Image>();
+            Assert.InRange( fire.fillAmount, 0.1f, 0.2f );
+            Assert.Equal( "enabledMaterial", fire.material.name );
+
+            var conditions = Find<ConditionsHUD>();
+            Assert.Contains( "Biome_Meadow_Soil", string.Join( " ", Texts( conditions ) ) );
+            Assert.Equal( Serviceable.EffectsService.GetAllConditions().Count(), conditions.GetComponentsInChildren<EffectSlot>().Length );
+            Assert.Single( conditions.transform.Find( "Resources" ).GetComponentsInChildren<WorldFieldResourceSlot>() );
 
             foreach ( var model in Serviceable.RacesService.ReaveledRaces )
                 Serviceable.VillagersService.SpawnNewVillager( model, Vector3.zero, Quaternion.identity );
@@ -38,6 +56,21 @@ namespace Rendania.Tests
             EngineLoop.Click( Object.FindObjectOfType<FavoringButton>().gameObject );
             Assert.True( Serviceable.ResolveService.IsFavored( race ) );
             Assert.True( Serviceable.ResolveService.IsFavoringOnCooldown() );
+            var panel = slot.transform.Find( "Panel" );
+            var rich = Serviceable.RichTextService;
+            EngineLoop.Step();
+            Assert.Equal( rich.GetFormatedCounter( Serviceable.EffectsService.GetResolveFor( Serviceable.Settings.resolveConfig.favoringEffect ) ), Texts( panel.Find( "OtherEffects/Positive" ) ).First() );
+            var need = slot.GetRaceModel().racialHousingNeed;
+            Serviceable.VillagersService.Races[race].Single().AddEffect( need.effect );
+            EngineLoop.Step();
+            Assert.Equal( rich.GetFormatedCounter( 2 ), panel.GetComponentInChildren<RaceNeedSlot>().transform.Find( "AverageText" ).GetComponent<TMP_Text>().text );
+            Assert.Contains( Serviceable.VillagersService.VillagerCount.ToString(), Texts( Find<RacesStatsHUD>() ) );
+
+            Serviceable.GameBlackboardService.PickedRace.Value = slot.GetRaceModel();
+            EngineLoop.MoveMouse( new Vector2( 300f, 200f ) );
+            EngineLoop.Step();
+            var pointer = Find<RacesPointer>().transform.Find( "Content" );
+            Assert.Equal( 300f, GameController.Instance.OverlayCamera.WorldToScreenPoint( pointer.position ).x, 2 );
 
             Assert.Null( Find<SeasonRewardsButton>() );
             Serviceable.CornerstonesService.GrantExtraPick( 1, "Extra" );
@@ -55,6 +88,13 @@ namespace Rendania.Tests
             Assert.Contains( "Difficulty_Settler", string.Join( " ", Texts( tooltip ) ) );
             EngineLoop.PointerExit( Find<DifficultyHUD>().gameObject );
             Assert.Null( Find<DifficultyTooltip>() );
+
+            new BuildingCreator().CreateCompletedBuilding( Serviceable.Settings.GetBuilding( "Shelter" ), new Vector2Int( 2, 2 ) );
+            EngineLoop.PointerEnter( Find<RacesStatsHUD>().transform.Find( "HomelessIcon/Counter" ).gameObject );
+            Assert.Equal( "2", Find<HousingHUDTooltip>().transform.Find( "StatusTexts/Basic/Desc" ).GetComponent<TMP_Text>().text );
+            Serviceable.GameBlackboardService.OnRacePanelShowRequested.OnNext( Find<RacesHUDSlot>().GetRaceModel() );
+            EngineLoop.PointerEnter( Find<RaceNeedSlot>().gameObject );
+            Assert.Contains( "Resolve_RacialHousing", string.Join( " ", Texts( Find<RaceNeedTooltip>() ) ) );
 
             var camera = Serviceable.BlackboardService.OverlayCamera.Value;
             var tooltips = 1 << LayerMask.NameToLayer( "Tooltips" );

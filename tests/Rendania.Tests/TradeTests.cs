@@ -1,6 +1,11 @@
 using System.Linq;
+using Rendania.Buildings;
+using Rendania.Buildings.UI.Trade;
 using Rendania.Model;
+using Rendania.View.HUD;
+using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Rendania.Tests
@@ -12,6 +17,7 @@ namespace Rendania.Tests
         {
             TestHost.Start();
             Serviceable.Settings.GetMetaReward( "TradeRoutesLimit" ).Consume();
+            Serviceable.Settings.GetMetaReward( "TradeRoutesUnlock" ).Consume();
             var routes = Serviceable.TradeRoutesService;
             var storage = Serviceable.StorageService;
             var town = Serviceable.StateService.Trade.tradeTowns.Single();
@@ -27,7 +33,12 @@ namespace Rendania.Tests
             var route = Serviceable.StateService.Trade.routes.Single();
             EngineLoop.Run( 35, 1f );
             Assert.False( routes.CanCollect( route ) );
+            var button = Object.FindObjectOfType<TradeRoutesPopupButton>();
+            Assert.False( button.GetComponent<Button>().interactable );
+            new BuildingCreator().CreateCompletedBuilding( Serviceable.Settings.GetBuilding( "TradingPost" ), new Vector2Int( 2, 2 ) );
             EngineLoop.Run( 6, 1f );
+            Assert.True( button.GetComponent<Button>().interactable );
+            Assert.Equal( "1", button.transform.Find( "Badge/toCollectCounter" ).GetComponent<TMP_Text>().text );
             routes.Collect( route );
             Assert.Equal( 20, storage.GetAmount( "Amber" ) );
             Assert.Equal( 1, town.standingLevel );
@@ -43,6 +54,11 @@ namespace Rendania.Tests
             var trade = Serviceable.TradeService;
             var visit = trade.GetCurrentMainVisit();
             Assert.Equal( "Peddler", visit.trader );
+            new BuildingCreator().CreateCompletedBuilding( Serviceable.Settings.GetBuilding( "TradingPost" ), new Vector2Int( 2, 2 ) );
+            EngineLoop.Step();
+            EngineLoop.Click( Object.FindObjectOfType<TraderPanelPopupButton>().gameObject );
+            Assert.Contains( "Trader_Peddler", string.Join( " ", TraderPanel.Instance.GetComponentsInChildren<TMP_Text>().Select( t => t.text ) ) );
+            Assert.Equal( visit.goods.Length, TraderPanel.Instance.GetComponentsInChildren<GoodSlot>().Length );
 
             var result = trade.AssaultTrader( visit );
 

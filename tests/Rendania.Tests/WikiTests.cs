@@ -33,6 +33,13 @@ namespace Rendania.Tests
             Assert.Equal( 2, Object.FindObjectsOfType<WikiEffectSlot>().Length );
             EngineLoop.Click( Object.FindObjectsOfType<WikiCategoryButton>()[ 2 ].gameObject );
             Assert.Equal( 2, Object.FindObjectsOfType<WikiRaceSlot>().Length );
+
+            EngineLoop.Click( Object.FindObjectsOfType<WikiCategoryButton>()[ 3 ].gameObject );
+            Assert.Equal( Serviceable.Settings.Buildings.Count( b => b.category.isOnHUD ), Object.FindObjectsOfType<WikiBuildingSlot>().Length );
+            Serviceable.BlackboardService.OnBuildingPreviewRequested.OnNext( Serviceable.Settings.GetBuilding( "Workshop" ) );
+            var previews = Object.FindObjectOfType<WikiBuildingsPanel>().transform.Find( "Previews" );
+            Assert.True( previews.Find( "Workshop" ).gameObject.activeSelf );
+            Assert.False( previews.Find( "Simple" ).gameObject.activeSelf );
         }
     }
 }

@@ -2,9 +2,8 @@ using UnityEngine;
 
 namespace Rendania.Model.Needs
 {
-    // How a need shows: its icon and the texts that name its resolve effect
-    [CreateAssetMenu( menuName = "Rendania/Need Presentation" )]
-    public class NeedPresentationModel : SO
+    // How a need shows: its icon, the texts that name its resolve effect and how much of what meets it a race has
+    public abstract class NeedPresentationModel : SO
     {
         public Sprite icon;
         public LocaText description;
@@ -14,5 +13,7 @@ namespace Rendania.Model.Needs
         public string GetDescription( ResolveEffectModel effect ) => GetText( description.key, effect.GetScalledAmount() );
 
         public Sprite GetIcon() => icon;
+
+        public abstract int GetAmountFor( RaceModel race );
     }
 }

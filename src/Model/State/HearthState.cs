@@ -6,5 +6,7 @@ namespace Rendania.Model.State
     public class HearthState : ProductionBuildingState
     {
         public int hubIndex;
+        public float burningTimeLeft;
+        public bool isUsingFire;
     }
 }

@@ -12,6 +12,7 @@ namespace UnityEngine
         public static float Clamp( float value, float min, float max ) => value < min ? min : value > max ? max : value;
         public static int Clamp( int value, int min, int max ) => value < min ? min : value > max ? max : value;
         public static float Clamp01( float value ) => Clamp( value, 0f, 1f );
+        public static float Atan2( float y, float x ) => MathF.Atan2( y, x );
 
         public static float Min( float a, float b ) => a < b ? a : b;
         public static int Min( int a, int b ) => a < b ? a : b;

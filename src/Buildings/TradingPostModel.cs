@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Rendania.Buildings
+{
+    [CreateAssetMenu( menuName = "Rendania/Buildings/Trading Post" )]
+    public class TradingPostModel : BuildingModel
+    {
+    }
+}
