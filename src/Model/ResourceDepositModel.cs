@@ -6,5 +6,6 @@ namespace Rendania.Model
     [CreateAssetMenu( menuName = "Rendania/Map/Resource Deposit" )]
     public class ResourceDepositModel : SO
     {
+        public GoodRef refGood;
     }
 }
