@@ -4,10 +4,8 @@ using Rendania.Characters;
 using Rendania.Characters.Carts;
 using Rendania.Controller.Generator;
 using Rendania.Characters.Villagers;
-using Rendania.Controller.Generator;
 using Rendania.Model;
 using Rendania.Model.Trade;
-using System.Collections.Generic;
 using UniRx;
 
 namespace Rendania.Services
