@@ -67,9 +67,9 @@ namespace Rendania
 
         public virtual Vector2 GetRectSize() => RectTransform.sizeDelta;
 
-        public static string GetText( string key ) => Serviceable.GetText( key );
+        public static string GetText( string key ) => TextsGatekeeper.GetText( key );
 
-        public static string GetText( string key, params object[] args ) => Serviceable.GetText( key, args );
+        public static string GetText( string key, params object[] args ) => Serviceable.Format( TextsGatekeeper.GetText( key ), args );
 
         /// <summary>
         /// Cancelled when the object is destroyed.

@@ -71,9 +71,9 @@ namespace Rendania
         {
         }
 
-        public string GetText( string key ) => Serviceable.GetText( key );
+        public string GetText( string key ) => TextsGatekeeper.GetText( key );
 
-        public string GetText( string key, params object[] args ) => Serviceable.GetText( key, args );
+        public string GetText( string key, params object[] args ) => Serviceable.Format( TextsGatekeeper.GetText( key ), args );
 
         public string TryFormat( string text, params object[] args ) => Serviceable.Format( text, args );
 

@@ -118,9 +118,9 @@ namespace Rendania
 
         public static T Instantiate<T>( T original ) where T : UnityEngine.Object => UnityEngine.Object.Instantiate( original );
 
-        public static string GetText( string key ) => TextsGatekeeper.GetText( key );
+        public string GetText( string key ) => TextsGatekeeper.GetText( key );
 
-        public static string GetText( string key, params object[] args ) => Format( GetText( key ), args );
+        public string GetText( string key, params object[] args ) => Format( TextsGatekeeper.GetText( key ), args );
 
         public string TryFormat( string text, params object[] args ) => Format( text, args );
 

@@ -243,7 +243,7 @@ public class InputService : Service, IInputService {
     public string GetBindingsName(InputAction action) {
         ReadOnlyArray<InputBinding> bindings = action.bindings;
         if (bindings.Count == 0 || StringExtensions.IsNone(bindings[0].effectivePath))
-            return GetText(Texts.None);
+            return this.GetText(Texts.None);
         List<InputControl> controls = this.GetControls(action);
         if (controls.Count == 0 || !this.IsSupportedLoca())
             return bindings[0].ToDisplayString().ToUpperInvariant();
@@ -290,7 +290,7 @@ public class InputService : Service, IInputService {
     }
 
     public string GetShortcutLabel(InputAction action) {
-        return GetText(Texts.KeyBindingActionPrefix + action.name);
+        return this.GetText(Texts.KeyBindingActionPrefix + action.name);
     }
 
     private bool IsSupportedLoca() {
@@ -497,17 +497,17 @@ public class InputService : Service, IInputService {
     }
 
     public string GetLMBText() {
-        return !this.IsGamepad.Value ? GetText(Texts.MainInputTexts.LMB)
+        return !this.IsGamepad.Value ? this.GetText(Texts.MainInputTexts.LMB)
                                      : this.GetBindingsName(this.Config.UI.VirtualLMB);
     }
 
     public string GetRMBText() {
-        return !this.IsGamepad.Value ? GetText(Texts.MainInputTexts.RMB)
+        return !this.IsGamepad.Value ? this.GetText(Texts.MainInputTexts.RMB)
                                      : this.GetBindingsName(this.Config.UI.VirtualRMB);
     }
 
     public string GetMMBText() {
-        return !this.IsGamepad.Value ? GetText(Texts.MainInputTexts.MMB)
+        return !this.IsGamepad.Value ? this.GetText(Texts.MainInputTexts.MMB)
                                      : this.GetBindingsName(this.Config.UI.VirtualMMB);
     }
 

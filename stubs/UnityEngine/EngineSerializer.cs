@@ -101,7 +101,7 @@ namespace UnityEngine
         }
 
         static bool IsSerialized( FieldInfo f ) =>
-            !f.IsInitOnly && !f.Attributes.HasFlag( FieldAttributes.NotSerialized ) && !f.IsDefined( typeof(System.Runtime.CompilerServices.CompilerGeneratedAttribute), false )
+            !f.IsInitOnly && !f.IsDefined( typeof(NonSerializedAttribute), false ) && !f.IsDefined( typeof(System.Runtime.CompilerServices.CompilerGeneratedAttribute), false )
             && ( f.IsPublic || f.IsDefined( typeof(SerializeField), true ) || f.IsDefined( typeof(SerializeReference), true ) );
 
         class FieldsResolver : DefaultContractResolver
