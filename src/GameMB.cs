@@ -16,7 +16,6 @@ namespace Rendania
         public static Prefabs Prefabs => Serviceable.Prefabs;
 
         public static IBiomeService BiomeService => Serviceable.BiomeService;
-        public static IBlightService BlightService => Serviceable.BlightService;
         public static IBuildingsService BuildingsService => Serviceable.BuildingsService;
         public static ICalendarService CalendarService => Serviceable.CalendarService;
         public static ICartsService CartsService => Serviceable.CartsService;

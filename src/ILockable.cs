@@ -5,7 +5,6 @@ namespace Rendania
         void Lock( object owner );
         void Release( object owner );
         void SwitchLock( object owner, bool shouldLock );
-        bool HasLock( object owner );
         bool IsLocked();
     }
 }

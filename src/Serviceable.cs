@@ -27,7 +27,6 @@ namespace Rendania
         public static IBackableService BackableService => Services.BackableService;
         public static IBlackboardService BlackboardService => Services.BlackboardService;
         public static IClientPrefsService ClientPrefsService => Services.ClientPrefsService;
-        public static ICommandLineArgsService CommandLineArgsService => Services.CommandLineArgsService;
         public static IDeviceService DeviceService => Services.DeviceService;
         public static IInputService InputService => Services.InputService;
         public static IPlatformService PlatformService => Services.PlatformService;
@@ -38,7 +37,6 @@ namespace Rendania
         public static ISoundsManager SoundsManager => Services.SoundsManager;
         public static ITextsService TextsService => Services.TextsService;
         public static ITimeService TimeService => Services.TimeService;
-        public static IUIService UIService => Services.UIService;
 
         public static IAnalyticsService AnalyticsService => Controller.MetaServices.AnalyticsService;
         public static ICreditsService CreditsService => Controller.MetaServices.CreditsService;
@@ -58,7 +56,6 @@ namespace Rendania
         public static InputConfig.GameActions InputConfig => InputService.Config.Game;
 
         public static IActorsService ActorsService => GameServices.ActorsService;
-        public static IAltarService AltarService => GameServices.AltarService;
         public static IBiomeService BiomeService => GameServices.BiomeService;
         public static IBlightService BlightService => GameServices.BlightService;
         public static IBuildingsFinderService BuildingsFinderService => GameServices.BuildingsFinderService;
@@ -99,8 +96,6 @@ namespace Rendania
         public static IRoadsService RoadsService => GameServices.RoadsService;
         public static IStateService StateService => GameServices.StateService;
         public static IStatsService StatsService => GameServices.StatsService;
-        public static IStorageLimitsService StorageLimitsService => GameServices.StorageLimitsService;
-        public static IStorageOperationsService StorageOperationsService => GameServices.StorageOperationsService;
         public static IStoragePrefsService StoragePrefsService => GameServices.StoragePrefsService;
         public static IStorageService StorageService => GameServices.StorageService;
         public static ITimeScaleService TimeScaleService => GameServices.TimeScaleService;

@@ -2,8 +2,5 @@ namespace Rendania.Model
 {
     public interface IPickState
     {
-        int Id { get; }
-        int OptionsAmount { get; }
-        PickStateType Type { get; }
     }
 }

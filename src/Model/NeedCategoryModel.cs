@@ -5,7 +5,6 @@ namespace Rendania.Model
     [CreateAssetMenu( menuName = "Rendania/Need Category" )]
     public class NeedCategoryModel : SO
     {
-        public LocaText displayName;
         public bool solveHunger;
     }
 }

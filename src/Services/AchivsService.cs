@@ -1,4 +1,4 @@
-// Plain stand-in for the achievements service; the store's achievements answer through the platform service
+// Plain stand-in for the achievements service
 namespace Rendania.Services
 {
     public interface IAchivsService : IService

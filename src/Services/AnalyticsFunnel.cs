@@ -1,6 +1,6 @@
+// Plain stand-in for the analytics service's funnel
 namespace Rendania.Services
 {
-    // Part of the analytics stand-in: the steps a new player goes through; each is only logged
     public class AnalyticsFunnel
     {
         public void IntroStarted() => Log.Info( "[Analytics] Intro started" );

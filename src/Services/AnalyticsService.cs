@@ -1,3 +1,4 @@
+// Plain stand-in for the analytics service
 namespace Rendania.Services
 {
     public interface IAnalyticsService : IService
@@ -7,8 +8,6 @@ namespace Rendania.Services
         void ForceFlush();
     }
 
-    // Plain stand-in for the analytics service: no analytics backend is part of this program, so a flush
-    // sends nothing and only says so.
     public class AnalyticsService : MetaService, IAnalyticsService
     {
         public AnalyticsFunnel Funnel { get; } = new AnalyticsFunnel();

@@ -1,4 +1,4 @@
-// Plain stand-in for the custom games server; no server is part of this program
+// Plain stand-in for the custom games server
 namespace Rendania.Services
 {
     public interface ICustomGamesService : IService

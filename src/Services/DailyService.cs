@@ -1,4 +1,4 @@
-// Plain stand-in for the daily challenges server; no server is part of this program
+// Plain stand-in for the daily challenges server
 namespace Rendania.Services
 {
     public interface IDailyService : IService

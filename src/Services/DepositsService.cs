@@ -8,11 +8,9 @@ namespace Rendania.Services
     {
         IObservable<ResourceDeposit> OnDepositRemovalRequested { get; }
         IObservable<ResourceDeposit> OnChargeUsed { get; }
-
-        void RequestRemoval( ResourceDeposit deposit );
     }
 
-    // The deposits of the map, mined charge by charge until they are removed
+    // The events of the map's deposits
     public class DepositsService : GameService, IDepositsService
     {
         readonly Subject<ResourceDeposit> onDepositRemovalRequested = new Subject<ResourceDeposit>();
@@ -20,10 +18,5 @@ namespace Rendania.Services
 
         public IObservable<ResourceDeposit> OnDepositRemovalRequested => onDepositRemovalRequested;
         public IObservable<ResourceDeposit> OnChargeUsed => onChargeUsed;
-
-        /// <summary>
-        /// A deposit with nothing left asks to leave the map.
-        /// </summary>
-        public void RequestRemoval( ResourceDeposit deposit ) => onDepositRemovalRequested.OnNext( deposit );
     }
 }

@@ -10,6 +10,5 @@ namespace Rendania.Services
         void ShowSealCredits();
         void ShowLastSealCredits();
         void ShowIronmanCredits();
-        void ShowMenuCredits();
     }
 }

@@ -54,7 +54,6 @@ namespace Rendania.Services
         float GetChanceForExtraConsumption( Villager villager, string needCategory );
         float GetReputationTreshold( RaceModel race );
         bool IsMovingBuildingsBlocked();
-        void GrantHousesCapacity( int amount, HouseModel house );
         bool IsMovingAllBuildingsEnabled();
         UniRx.ReactiveProperty<UnityEngine.TextAsset> InitialGladeReplacement { get; }
         void AddBonusReputationFromSourceRate( ReputationChangeSource source, float amount );

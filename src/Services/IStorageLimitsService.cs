@@ -2,7 +2,5 @@ namespace Rendania.Services
 {
     public interface IStorageLimitsService : IService
     {
-        void LimitChanged( string building, int limit );
-        int GetDefaultLimit( string building );
     }
 }

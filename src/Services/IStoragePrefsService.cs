@@ -1,4 +1,3 @@
-using Rendania.Model;
 using UniRx;
 
 namespace Rendania.Services
@@ -9,9 +8,6 @@ namespace Rendania.Services
 
         bool IsTracked( string goodName );
         bool IsLimitActive( string goodName );
-        void Track( Good good );
-        void Untrack( Good good );
         int GetActiveLimit( string goodName );
-        void SetLimit( string goodName, int amount );
     }
 }

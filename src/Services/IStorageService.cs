@@ -15,8 +15,6 @@ namespace Rendania.Services
         void Store( Good good, string ownerModel, int ownerId, StorageOperationType type );
         void Remove( Good good, StorageOperationType type );
         void Remove( Good good, string ownerModel, int ownerId, StorageOperationType type );
-        void Lock( Good good, int lockOwnerId, StorageOperationType type );
-        void Release( int lockOwnerId, StorageOperationType type );
         void Lock( Good good, int lockOwnerId, string ownerModel, int ownerId, StorageOperationType type );
         void Release( int lockOwnerId, string ownerModel, int ownerId, StorageOperationType type );
         Good Take( int owner );

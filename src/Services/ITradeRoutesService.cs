@@ -10,9 +10,5 @@ namespace Rendania.Services
         int CountMaxRoutesToStart();
         bool ReachedMaxOffers( TradeTownState state );
         void ExtendOfferExtra( TradeTownState state );
-        bool CanAccept( TownOfferState state );
-        void AcceptOffer( TownOfferState state );
-        bool CanCollect( RouteState route );
-        void Collect( RouteState state );
     }
 }

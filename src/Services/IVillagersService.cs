@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using Rendania.Buildings;
 using Rendania.Characters.Villagers;
 using Rendania.Model;
-using UnityEngine;
 
 namespace Rendania.Services
 {
@@ -21,11 +19,8 @@ namespace Rendania.Services
         int GetDefaultProfessionAmount( string race );
         int GetHomelessAmount();
         int GetHomelessAmount( string race );
-        void SetProfession( Villager villager, string profession, ProductionBuilding building, int workplace, bool manual = true );
         void ReleaseFromProfession( Villager villager, bool manual = true );
-        Villager GetDefaultProfessionVillager( string race, ProductionBuilding building );
         Villager SpawnNewVillager( RaceModel race );
-        Villager SpawnNewVillager( RaceModel race, Vector3 position, Quaternion rotation );
         Villager GetVillager( int id );
         bool IsAlive( int id );
         void KillVillagers( int amount, VillagerLossType type, string reasonKey );

@@ -11,7 +11,6 @@ namespace Rendania.Services
 {
     public interface ITradeService : IService
     {
-        IObservable<TraderModel> OnTraderAssaulted { get; }
         IObservable<TraderVisitState> OnTraderArrived { get; }
         IObservable<TraderVisitState> OnTraderDepartured { get; }
         IObservable<TraderVisitState> OnExtraTraderRemoved { get; }
@@ -21,7 +20,6 @@ namespace Rendania.Services
         void TradeRouteCompleted( Good good, Good price );
         TraderVisitState GetCurrentMainVisit();
         float GetStayingTimeLeft( TraderVisitState visit );
-        TraderAssaultResult AssaultTrader( TraderVisitState visit );
         void AddExtraVisit( TraderModel trader, int sourceId );
         void RemoveExtraVisit( int sourceId );
     }
@@ -38,7 +36,6 @@ namespace Rendania.Services
         TradeState State => StateService.Trade;
         BiomeTradeConfig Config => Biome.trade;
 
-        public IObservable<TraderModel> OnTraderAssaulted => assaultManager.traderAssaultedSubject;
         public IObservable<TraderVisitState> OnTraderArrived => onTraderArrived;
         public IObservable<TraderVisitState> OnTraderDepartured => onTraderDepartured;
         public IObservable<TraderVisitState> OnExtraTraderRemoved => onExtraTraderRemoved;

@@ -1,4 +1,5 @@
 using Rendania.Model;
+using Rendania.Services;
 using Xunit;
 
 namespace Rendania.Tests
@@ -10,7 +11,7 @@ namespace Rendania.Tests
         {
             TestHost.Start();
             Serviceable.MetaEconomyService.Add( new MetaCurrency( "Tokens", 15 ) );
-            var altar = Serviceable.AltarService;
+            var altar = (AltarService)Serviceable.GameServices.AltarService;
             var gift = Serviceable.Settings.altarEffects[0];
             Assert.False( altar.HasActivePick() );
 

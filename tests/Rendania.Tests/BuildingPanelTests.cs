@@ -1,3 +1,4 @@
+using Rendania.Services;
 using System.Linq;
 using Rendania.Buildings;
 using Rendania.Buildings.UI;
@@ -32,7 +33,7 @@ namespace Rendania.Tests
             settings.GetEffect( "StoneRecipe" ).Apply();
             var crafter = Serviceable.VillagersService.SpawnNewVillager( settings.GetRace( "Human" ) );
             Assert.True( EngineLoop.RunUntil( () => site.BuildingState.finished, 3000, 0.1f ) );
-            Serviceable.VillagersService.SetProfession( crafter, "Crafter", (ProductionBuilding)site, 0 );
+            ( (VillagersService)Serviceable.VillagersService ).SetProfession( crafter, "Crafter", (ProductionBuilding)site, 0 );
             Serviceable.GameInputService.Pick( null );
             Serviceable.GameInputService.Pick( site );
             EngineLoop.Step();

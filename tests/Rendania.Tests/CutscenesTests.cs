@@ -1,3 +1,4 @@
+using Rendania.Services;
 using System.Linq;
 using System.Threading;
 using Cysharp.Threading.Tasks;
@@ -28,7 +29,7 @@ namespace Rendania.Tests
             EngineLoop.Run( 61 );
             Assert.True( stats.timeSpentInGame >= played + 0.05 );
 
-            Serviceable.CreditsService.ShowMenuCredits();
+            ( (CreditsService)Serviceable.CreditsService ).ShowMenuCredits();
             EngineLoop.Run( 3 );
             var credits = GameObject.Find( "Credits" );
             Assert.Contains( "The Rendania team", credits.GetComponentsInChildren<TMP_Text>().Select( t => t.text ) );

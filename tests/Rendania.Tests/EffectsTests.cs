@@ -1,7 +1,5 @@
 using Rendania.Buildings;
-using Rendania.MapObjects;
 using Rendania.Model;
-using Rendania.Model.State;
 using Rendania.Services;
 using UnityEngine;
 using Xunit;
@@ -23,7 +21,7 @@ namespace Rendania.Tests
             TestHost.Start();
             var effects = (EffectsService)Serviceable.EffectsService;
             var wood = Wood;
-            var names = new[] { "Builders", "SlowFuel", "BiggerStorages", "WoodCrate", "WoodPerMinute" };
+            var names = new[] { "Builders", "SlowFuel", "BiggerStorages", "WoodCrate", "WoodPerMinute", "QuietEngines" };
             foreach ( var name in names )
                 Effect( name ).Apply();
 
@@ -31,6 +29,7 @@ namespace Rendania.Tests
             Assert.True( effects.IsPauseBlocked() );
             Assert.Equal( 0.1f, effects.GetFuelRate() );
             Assert.Equal( 5, effects.GetBuildingStorageCapacity( "MainStorage" ) );
+            Assert.Equal( 0.5f, effects.GetEnginesBlightRate() );
             EngineLoop.Run( 61, 1f );
             Assert.Equal( wood + 10 + 3, Wood );
 
@@ -41,6 +40,7 @@ namespace Rendania.Tests
             Assert.False( effects.IsPauseBlocked() );
             Assert.Equal( 1f, effects.GetFuelRate() );
             Assert.Equal( 0, effects.GetBuildingStorageCapacity( "MainStorage" ) );
+            Assert.Equal( 1f, effects.GetEnginesBlightRate() );
             Assert.Empty( Serviceable.StateService.Effects.goodsPerMin );
             Assert.False( Serviceable.PerksService.HasPerk( Effect( "Builders" ) ) );
             Assert.Equal( wood + 13, Wood );
@@ -106,58 +106,46 @@ namespace Rendania.Tests
 
         // J18
         [Fact]
-        public void BuildingPerksReachTheWorkshopsBuiltBeforeAndAfterAndEnginesBlightRateFollowsItsEffect()
+        public void BuildingPerksReachTheWorkshopsBuiltBeforeAndAfter()
         {
             TestHost.Start();
-            var effects = (EffectsService)Serviceable.EffectsService;
             var before = BuildWorkshop( 2 );
             Effect( "TidyWorkshops" ).Apply();
-            Effect( "QuietEngines" ).Apply();
             var after = BuildWorkshop( 6 );
             Assert.Equal( new[] { "Tidy" }, before.state.perks );
             Assert.Equal( new[] { "Tidy" }, after.state.perks );
-            Assert.Equal( 0.5f, effects.GetEnginesBlightRate() );
 
             Effect( "TidyWorkshops" ).Remove();
-            Effect( "QuietEngines" ).Remove();
             Assert.Empty( before.state.perks );
             Assert.Empty( after.state.perks );
-            Assert.Equal( 1f, effects.GetEnginesBlightRate() );
         }
 
         // J19
         [Fact]
-        public void DepositEnginesAndCorruptionHooksFireOnTheirCountsAndRevertWhenTheyFall()
+        public void EnginesAndCorruptionHooksFireOnTheirCountsAndRevertWhenTheyFall()
         {
             TestHost.Start();
             var effects = Serviceable.StateService.Effects;
             Effect( "BlightBuilders" ).Apply();
             EngineLoop.Step();
 
-            var deposit = new GameObject( "Clay" ).AddComponent<ResourceDeposit>();
-            deposit.SetUp( ScriptableObject.CreateInstance<ResourceDepositModel>(), new ResourceDepositState { id = 7 } );
-            Serviceable.DepositsService.RequestRemoval( deposit );
-            Assert.Equal( 1f, effects.constructionSpeed );
-            Serviceable.DepositsService.RequestRemoval( deposit );
-            Assert.Equal( 1.5f, effects.constructionSpeed );
-
             var workshop = BuildWorkshop( 2 );
             workshop.state.rainpunkUnlocked = true;
             workshop.state.enginesLevels.AddRange( new[] { 1, 1 } );
             EngineLoop.Run( 2, 1f );
-            Assert.Equal( 2f, effects.constructionSpeed );
+            Assert.Equal( 1.5f, effects.constructionSpeed );
             workshop.state.enginesLevels[0] = 0;
             EngineLoop.Run( 2, 1f );
-            Assert.Equal( 1.5f, effects.constructionSpeed );
+            Assert.Equal( 1f, effects.constructionSpeed );
 
             // Each cyst corrupts 6 % of the hearth a minute
             for ( var i = 0; i < 4; i++ )
                 workshop.GetBuildingBlight().SpawnCyst();
             EngineLoop.Run( 2, 0.1f );
-            Assert.Equal( 2.5f, effects.constructionSpeed );
+            Assert.Equal( 2f, effects.constructionSpeed );
             workshop.state.cysts = 1;
             EngineLoop.Run( 2, 0.1f );
-            Assert.Equal( 1.5f, effects.constructionSpeed );
+            Assert.Equal( 1f, effects.constructionSpeed );
         }
     }
 }

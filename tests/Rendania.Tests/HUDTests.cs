@@ -46,7 +46,7 @@ namespace Rendania.Tests
             Assert.Single( conditions.transform.Find( "Resources" ).GetComponentsInChildren<WorldFieldResourceSlot>() );
 
             foreach ( var model in Serviceable.RacesService.ReaveledRaces )
-                Serviceable.VillagersService.SpawnNewVillager( model, Vector3.zero, Quaternion.identity );
+                Serviceable.VillagersService.SpawnNewVillager( model );
             EngineLoop.Run( 40 );
             var slot = Object.FindObjectsOfType<RacesHUDSlot>().First();
             var race = slot.GetRaceModel().Name;
@@ -98,11 +98,11 @@ namespace Rendania.Tests
 
             var camera = Serviceable.BlackboardService.OverlayCamera.Value;
             var tooltips = 1 << LayerMask.NameToLayer( "Tooltips" );
-            Serviceable.UIService.SwitchTooltips( this, true );
-            Serviceable.UIService.SwitchTooltips( camera, true );
-            Serviceable.UIService.SwitchTooltips( this, false );
+            Serviceable.Services.UIService.SwitchTooltips( this, true );
+            Serviceable.Services.UIService.SwitchTooltips( camera, true );
+            Serviceable.Services.UIService.SwitchTooltips( this, false );
             Assert.Equal( 0, camera.cullingMask & tooltips );
-            Serviceable.UIService.SwitchTooltips( camera, false );
+            Serviceable.Services.UIService.SwitchTooltips( camera, false );
             Assert.Equal( tooltips, camera.cullingMask & tooltips );
         }
     }

@@ -1,6 +1,7 @@
 using Rendania.Buildings;
 using Rendania.Characters.Villagers;
 using Rendania.Model;
+using Rendania.Services;
 using UnityEngine;
 using Xunit;
 
@@ -51,7 +52,7 @@ namespace Rendania.Tests
             EngineLoop.Run( 300, 0.1f );
             Assert.Same( cottage, villager.GetHouse() );
 
-            Serviceable.EffectsService.GrantHousesCapacity( -1, (HouseModel)cottage.BuildingModel );
+            ( (EffectsService)Serviceable.EffectsService ).GrantHousesCapacity( -1, (HouseModel)cottage.BuildingModel );
             EngineLoop.Run( 300, 0.1f );
             Assert.Same( shelter, villager.GetHouse() );
         }

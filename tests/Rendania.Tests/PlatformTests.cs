@@ -23,11 +23,10 @@ namespace Rendania.Tests
             TestHost.Start();
             var platform = Serviceable.PlatformService;
 
-            Assert.IsType<DummyPlatformService>( platform );
             Serviceable.Build.isPlatformEnabled = true;
             Assert.IsType<SteamService>( PlatformFactory.Create( Serviceable.Build ) );
 
-            platform.Wishlist();
+            Assert.IsType<DummyPlatformService>( platform ).Wishlist();
             Assert.Equal( Serviceable.Settings.platformsConfig.EpicWishlistURL, EngineLoop.OpenedUrls.Single() );
 
             Assert.False( platform.IsHandheldDevice() );
@@ -46,7 +45,7 @@ namespace Rendania.Tests
         {
             CgSdkClient.Reset();
             TestHost.Start();
-            var corsair = Serviceable.Services.CorsairService;
+            var corsair = (CorsairService)Serviceable.Services.CorsairService;
             var keyboard = CgSdkClient.GetInstance();
 
             corsair.SetState( new[] { "Storm", "Drizzle", "" } );
@@ -63,7 +62,7 @@ namespace Rendania.Tests
         {
             CgSdkClient.Reset();
             TestHost.Start();
-            var corsair = Serviceable.Services.CorsairService;
+            var corsair = (CorsairService)Serviceable.Services.CorsairService;
             var keyboard = CgSdkClient.GetInstance();
 
             keyboard.FailNextCall( "device lost" );
@@ -86,7 +85,7 @@ namespace Rendania.Tests
             File.WriteAllBytes( Path.Combine( folder, "banner.png" ), png );
             using var server = new ImageServer( folder );
             TestHost.Start();
-            var images = Serviceable.Services.ImageService;
+            var images = (ImageService)Serviceable.Services.ImageService;
 
             var first = images.GetImage( server.Url + "banner.png" );
             var second = images.GetImage( server.Url + "banner.png" );

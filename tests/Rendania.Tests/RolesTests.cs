@@ -1,3 +1,4 @@
+using Rendania.Services;
 using System.Linq;
 using Rendania.Buildings;
 using Rendania.Model;
@@ -15,7 +16,7 @@ namespace Rendania.Tests
         {
             var villager = Serviceable.VillagersService.SpawnNewVillager( Serviceable.Settings.GetRace( "Human" ) );
             if ( workplace != null )
-                Serviceable.VillagersService.SetProfession( villager, profession, (ProductionBuilding)workplace, 0 );
+                ( (VillagersService)Serviceable.VillagersService ).SetProfession( villager, profession, (ProductionBuilding)workplace, 0 );
         }
 
         static int Stored( string good ) => Serviceable.StorageService.GetAmount( good );

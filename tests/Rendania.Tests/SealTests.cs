@@ -1,3 +1,4 @@
+using Rendania.Services;
 using System.Collections.Generic;
 using System.Linq;
 using Rendania.Model.Orders;
@@ -12,7 +13,7 @@ namespace Rendania.Tests
         public void CompletingAKitPartRewardsAndStartsTheNextKitsOrders() // J17
         {
             TestHost.Start();
-            var seals = Serviceable.GameSealService;
+            var seals = (GameSealService)Serviceable.GameSealService;
             var seal = Serviceable.BuildingsService.Seals.Values.Single();
             var kit = seal.state.kits[0];
             var started = new List<OrderState>();

@@ -41,7 +41,7 @@ namespace Rendania.Tests
         public void ArgumentIsFoundByKey()
         {
             TestHost.Start();
-            var args = Serviceable.CommandLineArgsService;
+            var args = (CommandLineArgsService)Serviceable.Services.CommandLineArgsService;
 
             // The test host runs with "--role client": a bare flag comes back as it is.
             Assert.Equal( "--role", args.GetArg( "role" ) );

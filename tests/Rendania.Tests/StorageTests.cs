@@ -1,3 +1,4 @@
+using Rendania.Services;
 using System.Linq;
 using Rendania.Model;
 using UnityEngine;
@@ -11,7 +12,7 @@ namespace Rendania.Tests
         public void GoodsAreStoredLockedTakenAndReleasedInTheMainStorage() // J9
         {
             TestHost.Start();
-            var storage = Serviceable.StorageService;
+            var storage = (StorageService)Serviceable.StorageService;
             Assert.Equal( 30, storage.GetAmount( "Wood" ) );
 
             storage.Store( new Good( "Stone", 5 ), StorageOperationType.Production );
@@ -24,7 +25,7 @@ namespace Rendania.Tests
             Assert.Equal( 20, storage.GetAmount( "Wood" ) );
             Assert.Equal( 5, storage.GetAmount( "Stone" ) );
 
-            Serviceable.StoragePrefsService.SetLimit( "Wood", 15 );
+            ( (StoragePrefsService)Serviceable.StoragePrefsService ).SetLimit( "Wood", 15 );
             Assert.Equal( 5, storage.Main.GetAmountWithLimit( "Wood" ) );
         }
 
@@ -32,7 +33,7 @@ namespace Rendania.Tests
         public void EachStockChangeIsLoggedWithItsNameAndDescription() // J10
         {
             TestHost.Start();
-            var operations = Serviceable.StorageOperationsService;
+            var operations = (StorageOperationsService)Serviceable.GameServices.StorageOperationsService;
             var caravan = Serviceable.StateService.Trends.queuedOperations.Single( o => o.type == StorageOperationType.InitialCaravan );
             Assert.Equal( ( "Wood", 30 ), ( caravan.good, caravan.amount ) );
             Assert.Equal( "Initial caravan", operations.GetDisplayName( caravan ) );
@@ -56,10 +57,10 @@ namespace Rendania.Tests
             Serviceable.StorageService.Store( new Good( "Wood", 10 ), StorageOperationType.Production );
             EngineLoop.Run( 11, 1f );
 
-            var trends = Serviceable.TrendsService;
+            var trends = (TrendsService)Serviceable.TrendsService;
             Assert.Equal( 35, trends.GetGoodAverageAmount( "Wood", 20f ) );
             Assert.Equal( 40, trends.GetGoodAverageAmount( "Wood", 10f ) );
-            Serviceable.StoragePrefsService.Track( new Good( "Wood", 0 ) );
+            ( (StoragePrefsService)Serviceable.StoragePrefsService ).Track( new Good( "Wood", 0 ) );
             Assert.Equal( 35, trends.GetTrackedAverageAmount( 20f ) );
             Assert.Equal( 2, Serviceable.StateService.Trends.goodsOperations["Wood"].Count );
         }

@@ -1,3 +1,4 @@
+using Rendania.Services;
 using System.Linq;
 using Rendania.Buildings;
 using Rendania.Buildings.UI.Trade;
@@ -18,7 +19,7 @@ namespace Rendania.Tests
             TestHost.Start();
             Serviceable.Settings.GetMetaReward( "TradeRoutesLimit" ).Consume();
             Serviceable.Settings.GetMetaReward( "TradeRoutesUnlock" ).Consume();
-            var routes = Serviceable.TradeRoutesService;
+            var routes = (TradeRoutesService)Serviceable.TradeRoutesService;
             var storage = Serviceable.StorageService;
             var town = Serviceable.StateService.Trade.tradeTowns.Single();
             var offer = town.offers.Single();
@@ -49,9 +50,9 @@ namespace Rendania.Tests
         public void AnAssaultedTraderLosesGoodsAndNeverReturns() // J13
         {
             TestHost.Start();
-            Serviceable.VillagersService.SpawnNewVillager( Serviceable.Settings.GetRace( "Human" ), Vector3.zero, Quaternion.identity );
+            Serviceable.VillagersService.SpawnNewVillager( Serviceable.Settings.GetRace( "Human" ) );
             EngineLoop.Run( 32, 1f );
-            var trade = Serviceable.TradeService;
+            var trade = (TradeService)Serviceable.TradeService;
             var visit = trade.GetCurrentMainVisit();
             Assert.Equal( "Peddler", visit.trader );
             new BuildingCreator().CreateCompletedBuilding( Serviceable.Settings.GetBuilding( "TradingPost" ), new Vector2Int( 2, 2 ) );

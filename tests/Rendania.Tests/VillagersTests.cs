@@ -1,5 +1,6 @@
 using Rendania.Buildings;
 using Rendania.Model;
+using Rendania.Services;
 using UnityEngine;
 using Xunit;
 
@@ -11,7 +12,7 @@ namespace Rendania.Tests
         public void VillagersTakeAndLeaveProfessionsAndDie() // J25
         {
             TestHost.Start();
-            var villagers = Serviceable.VillagersService;
+            var villagers = (VillagersService)Serviceable.VillagersService;
             var human = Serviceable.Settings.GetRace( "Human" );
             var near = villagers.SpawnNewVillager( human, new Vector3( 2f, 0f, 0f ), Quaternion.identity );
             var far = villagers.SpawnNewVillager( human, new Vector3( 25f, 0f, 0f ), Quaternion.identity );
