@@ -13,7 +13,6 @@ namespace Rendania.Model.Effects {
 
     public override HookLogicType Type => HookLogicType.BuildingsWithBlightLevel;
     protected override string FormatedDescription => this.TryFormat(this.description.Text, this.amount);
-    protected override string GetDescriptionInfo => $"{{0}} - amount";
 
     public override bool HasImpactOn(BuildingModel building) {
       return false;

@@ -11,7 +11,6 @@ namespace Rendania.Model.Effects {
 
     public override HookLogicType Type => HookLogicType.DepositDepleted;
     protected override string FormatedDescription => this.TryFormat(this.description.Text, this.amount);
-    protected override string GetDescriptionInfo => $"{{0}} - amount";
 
     public override bool HasImpactOn(BuildingModel building) {
       return false;

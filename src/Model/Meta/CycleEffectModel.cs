@@ -17,10 +17,6 @@ namespace Rendania.Model.Meta
         public abstract string GetAmountText();
         public virtual string GetRawAmountText() => GetAmountText();
 
-        public void Apply() => OnApply();
-
-        public void Remove() => OnRemove();
-
         protected abstract void OnApply();
 
         protected virtual void OnRemove()
