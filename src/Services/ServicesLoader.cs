@@ -1,47 +1,32 @@
-using System;
 using System.Collections.Generic;
-using System.Linq;
 using Cysharp.Threading.Tasks;
 
 namespace Rendania.Services
 {
-    // Loads services one by one, each after the services it depends on
+    // Loads services one by one, each after the services of its list that it depends on
     public class ServicesLoader
     {
         readonly List<IService> services;
-        readonly HashSet<IService> loaded = new HashSet<IService>();
+        readonly HashSet<IService> started = new HashSet<IService>();
 
         public ServicesLoader( List<IService> services ) => this.services = services;
 
         public async UniTask Load()
         {
             foreach ( var service in services )
-                await Load( service, new List<IService>() );
+                await Load( service );
         }
 
-        async UniTask Load( IService service, List<IService> chain )
+        async UniTask Load( IService service )
         {
-            if ( loaded.Contains( service ) ) return;
-            if ( chain.Contains( service ) )
-                throw new InvalidOperationException( $"[Loading] Circular dependency: {string.Join( " -> ", chain.Append( service ).Select( NameOf ) )}" );
+            if ( !started.Add( service ) ) return;
 
-            chain.Add( service );
             foreach ( var dependency in service.GetDependencies() )
-            {
-                if ( dependency == null )
-                    throw new InvalidOperationException( $"[Loading] {NameOf( service )} depends on a service that was not created" );
                 if ( services.Contains( dependency ) )
-                    await Load( dependency, chain );
-                else if ( !dependency.Loaded )
-                    throw new InvalidOperationException( $"[Loading] {NameOf( service )} depends on {NameOf( dependency )}, which is not loaded" );
-            }
-            chain.Remove( service );
+                    await Load( dependency );
 
-            Log.Info( $"[Loading] {NameOf( service )}" );
+            Log.Info( $"[Loading] {service.GetType().Name}" );
             await service.Load();
-            loaded.Add( service );
         }
-
-        static string NameOf( IService service ) => service.GetType().Name;
     }
 }

@@ -8,6 +8,7 @@ using Rendania.Model.Meta;
 using Rendania.Model.State;
 using Rendania.Services;
 using Rendania.Utils;
+using Rendania.View.HUD;
 using Rendania.WorldMap;
 using UnityEngine;
 
