@@ -17,7 +17,7 @@ new GameObject( "Main" ).AddComponent<MainController>();
 EngineLoop.Run( FramesPerLine );
 
 string line;
-while ( !EngineLoop.QuitRequested && ( line = Console.ReadLine() ) != null )
+while ( ( line = Console.ReadLine() ) != null )
 {
     var words = line.Trim().Split( ' ', StringSplitOptions.RemoveEmptyEntries );
     var command = words.Length > 0 ? words[ 0 ].ToLowerInvariant() : "";

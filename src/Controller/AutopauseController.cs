@@ -14,7 +14,6 @@ using UnityEngine.InputSystem;
 using UnityEngine.Rendering;
 using UniRx;
 using UnityEngine.Rendering.Universal;
-using UnityEngine.Serialization;
 
 namespace Rendania.Controller
 {

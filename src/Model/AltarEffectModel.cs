@@ -1,6 +1,5 @@
 using Rendania.Model.Meta;
 using UnityEngine;
-using UnityEngine.Serialization;
 
 namespace Rendania.Model {
 	[CreateAssetMenu(menuName = "Rendania/Settings/Altar Effect")]

@@ -14,7 +14,7 @@ namespace DG.Tweening
             new Tweener( () => target.localPosition = endValue );
 
         public static Tweener DOLocalRotate( this Transform target, Vector3 endValue, float duration ) =>
-            new Tweener( () => target.localEulerAngles = endValue );
+            new Tweener( () => target.localRotation = Quaternion.Euler( endValue.x, endValue.y, endValue.z ) );
 
         public static Tweener DOSizeDelta( this RectTransform target, Vector2 endValue, float duration ) =>
             new Tweener( () => target.sizeDelta = endValue );

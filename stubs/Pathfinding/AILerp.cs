@@ -28,7 +28,7 @@ namespace Pathfinding
             transform.position = Vector3.MoveTowards( from, destination, speed * Time.deltaTime );
             var heading = new Vector3( destination.x - from.x, 0f, destination.z - from.z );
             if ( enableRotation && heading.sqrMagnitude > 0f )
-                transform.rotation = Quaternion.LookRotation( heading );
+                transform.rotation = Quaternion.LookRotation( heading, Vector3.up );
         }
     }
 }

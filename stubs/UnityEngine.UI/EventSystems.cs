@@ -22,9 +22,8 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        public bool used { get; private set; }
-
-        public void Use() => used = true;
+        // The stand-in hands an event to one object only, so there is nothing further to stop.
+        public void Use() { }
     }
 
     public class PointerEventData : BaseEventData

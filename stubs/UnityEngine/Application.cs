@@ -13,11 +13,7 @@ namespace UnityEngine
         public static event LogCallback logMessageReceived;
 
         public static bool isEditor => false;
-        public static bool isPlaying => true;
         public static bool isFocused => true;
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static string version => "1.0";
-        public static int targetFrameRate { get; set; } = -1;
 
         public static string dataPath => Folder( "RENDANIA_DATA_PATH", Path.Combine( AppContext.BaseDirectory, "Data" ) );
 
@@ -38,19 +34,6 @@ namespace UnityEngine
             EngineLoop.OpenedUrls.Add( url );
         }
 
-        public static void Quit() => EngineLoop.QuitRequested = true;
-
         internal static void RaiseLog( string condition, string stackTrace, LogType type ) =>
             logMessageReceived?.Invoke( condition, stackTrace, type );
-    }
-
-    public enum RuntimePlatform
-    {
-        WindowsPlayer,
-        OSXPlayer,
-        LinuxPlayer,
-        WindowsEditor,
-        OSXEditor,
-        LinuxEditor
-    }
-}
+    }}

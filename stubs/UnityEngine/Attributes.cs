@@ -6,9 +6,6 @@ namespace UnityEngine
     [AttributeUsage( AttributeTargets.Field )]
     public sealed class SerializeField : Attribute { }
 
-    [AttributeUsage( AttributeTargets.Field )]
-    public sealed class SerializeReference : Attribute { }
-
     public class PropertyAttribute : Attribute { }
 
     [AttributeUsage( AttributeTargets.Field | AttributeTargets.Property, AllowMultiple = true )]
@@ -34,39 +31,13 @@ namespace UnityEngine
         public SpaceAttribute( float height ) { }
     }
 
-    public class TextAreaAttribute : PropertyAttribute
-    {
-        public TextAreaAttribute() { }
-        public TextAreaAttribute( int minLines, int maxLines ) { }
-    }
-
-    public class MultilineAttribute : PropertyAttribute { }
-
-    public sealed class HideInInspector : Attribute { }
-
     [AttributeUsage( AttributeTargets.Class )]
     public sealed class CreateAssetMenuAttribute : Attribute
     {
         public string menuName { get; set; }
-        public string fileName { get; set; }
         public int order { get; set; }
-    }
-
-    [AttributeUsage( AttributeTargets.Class, AllowMultiple = true )]
-    public sealed class RequireComponent : Attribute
-    {
-        public RequireComponent( Type type ) { }
     }
 
     [AttributeUsage( AttributeTargets.Class )]
     public sealed class DisallowMultipleComponent : Attribute { }
-}
-
-namespace UnityEngine.Serialization
-{
-    [AttributeUsage( AttributeTargets.Field, AllowMultiple = true )]
-    public sealed class FormerlySerializedAsAttribute : Attribute
-    {
-        public FormerlySerializedAsAttribute( string oldName ) { }
-    }
 }

@@ -24,15 +24,10 @@ namespace UnityEngine
             set => owner.tag = value;
         }
 
-        public bool CompareTag( string other ) => owner.CompareTag( other );
-
         public T GetComponent<T>() => owner.GetComponent<T>();
         public Component GetComponent( Type type ) => owner.GetComponent( type );
-        public bool TryGetComponent<T>( out T component ) => owner.TryGetComponent( out component );
-        public T[] GetComponents<T>() => owner.GetComponents<T>();
         public T GetComponentInChildren<T>( bool includeInactive = false ) => owner.GetComponentInChildren<T>( includeInactive );
         public T[] GetComponentsInChildren<T>( bool includeInactive = false ) => owner.GetComponentsInChildren<T>( includeInactive );
-        public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
     }
 
     public class Behaviour : Component

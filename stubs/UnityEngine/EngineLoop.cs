@@ -24,8 +24,6 @@ namespace UnityEngine
         /// <summary>Addresses the program asked the engine to open in a browser.</summary>
         public static readonly List<string> OpenedUrls = new List<string>();
 
-        public static bool QuitRequested { get; internal set; }
-
         public static void Step( float deltaTime = DefaultDeltaTime )
         {
             Time.Advance( deltaTime );
@@ -82,7 +80,6 @@ namespace UnityEngine
             OnEndOfFrame = null;
             Errors.Clear();
             OpenedUrls.Clear();
-            QuitRequested = false;
             Resources.ClearCache();
             Time.Reset();
             Input.Reset();

@@ -47,7 +47,7 @@ namespace UnityEngine
                 prefabs = new GameObject( "Prefabs" );
                 prefabs.SetActive( false );
             }
-            var prefab = new GameObject();
+            var prefab = new GameObject( "New Game Object" );
             prefab.transform.SetParent( prefabs.transform );
             var component = prefab.AddComponent( type );
             JsonConvert.PopulateObject( json, component, settings );
@@ -102,7 +102,7 @@ namespace UnityEngine
 
         static bool IsSerialized( FieldInfo f ) =>
             !f.IsInitOnly && !f.IsDefined( typeof(NonSerializedAttribute), false ) && !f.IsDefined( typeof(System.Runtime.CompilerServices.CompilerGeneratedAttribute), false )
-            && ( f.IsPublic || f.IsDefined( typeof(SerializeField), true ) || f.IsDefined( typeof(SerializeReference), true ) );
+            && ( f.IsPublic || f.IsDefined( typeof(SerializeField), true ) );
 
         class FieldsResolver : DefaultContractResolver
         {

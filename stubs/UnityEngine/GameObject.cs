@@ -14,8 +14,6 @@ namespace UnityEngine
         readonly List<Component> components = new List<Component>();
         bool activeSelfValue = true;
 
-        public GameObject() : this( "New Game Object" ) { }
-
         public GameObject( string name )
         {
             this.name = name;
@@ -25,24 +23,12 @@ namespace UnityEngine
             All.Add( this );
         }
 
-        public GameObject( string name, params Type[] components ) : this( name )
-        {
-            foreach ( var type in components )
-                AddComponent( type );
-        }
-
         public Transform transform => (Transform)components[ 0 ];
-        public GameObject gameObject => this;
-        public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
-        public bool isStatic { get; set; }
-        public Scene scene => default;
 
         public bool activeSelf => activeSelfValue;
 
         public bool activeInHierarchy => !isDestroyed && activeSelfValue && ( transform.parent == null || transform.parent.gameObject.activeInHierarchy );
-
-        public bool CompareTag( string other ) => tag == other;
 
         public T AddComponent<T>() where T : Component => (T)AddComponent( typeof(T) );
 
@@ -66,12 +52,6 @@ namespace UnityEngine
 
         public Component GetComponent( Type type ) => components.FirstOrDefault( type.IsInstanceOfType );
 
-        public bool TryGetComponent<T>( out T component )
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
         public T GetComponentInChildren<T>( bool includeInactive = false ) => GetComponentsInChildren<T>( includeInactive ).FirstOrDefault();
@@ -89,16 +69,6 @@ namespace UnityEngine
             found.AddRange( go.components.OfType<T>() );
             foreach ( var child in go.transform.Children )
                 Collect( child.gameObject, includeInactive, found );
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            for ( var t = transform; t != null; t = t.parent )
-            {
-                var c = t.gameObject.GetComponent<T>();
-                if ( c != null ) return c;
-            }
-            return default;
         }
 
         public void SetActive( bool value )
@@ -163,7 +133,7 @@ namespace UnityEngine
 
         static GameObject CloneTree( GameObject original, Dictionary<Object, Object> map )
         {
-            var copy = new GameObject( original.name ) { layer = original.layer, tag = original.tag };
+            var copy = new GameObject( original.name ) { tag = original.tag };
             copy.activeSelfValue = original.activeSelfValue;
             original.transform.CopyTo( copy.transform );
             map[ original ] = copy;
@@ -224,11 +194,4 @@ namespace UnityEngine
             foreach ( var child in transform.Children.ToArray() )
                 child.gameObject.Wake();
         }
-    }
-
-    public struct Scene
-    {
-        public string name => "Game";
-        public bool isLoaded => true;
-    }
-}
+    }}

@@ -1,4 +1,4 @@
-// Stand-in for the engine's input state. The host gives keys (by name, as the input system names them:
+// Part of the engine stand-in: the input state. The host gives keys (by name, as the input system names them:
 // "space", "escape", "a", "f1", "leftShift" ...), mouse moves, buttons and scroll through EngineLoop; they
 // hold for the next frame. The input-system stand-in reads the same state.
 using System;
@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public static class Input
+    internal static class Input
     {
         static readonly HashSet<string> held = new HashSet<string>( StringComparer.OrdinalIgnoreCase );
         static readonly HashSet<string> pressed = new HashSet<string>( StringComparer.OrdinalIgnoreCase );
@@ -16,20 +16,10 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; internal set; }
         public static Vector2 mouseScrollDelta { get; private set; }
-        public static bool anyKey => held.Count > 0;
-        public static bool anyKeyDown => pressed.Count > 0;
-
-        /// <summary>Mouse buttons are the keys "leftButton", "rightButton" and "middleButton".</summary>
-        internal static string ButtonName( int button ) => button == 0 ? "leftButton" : button == 1 ? "rightButton" : "middleButton";
-
-        public static bool GetMouseButton( int button ) => IsHeld( ButtonName( button ) );
-        public static bool GetMouseButtonDown( int button ) => WasPressed( ButtonName( button ) );
-        public static bool GetMouseButtonUp( int button ) => WasReleased( ButtonName( button ) );
 
         internal static bool IsHeld( string key ) => held.Contains( key );
         internal static bool WasPressed( string key ) => pressed.Contains( key );
         internal static bool WasReleased( string key ) => released.Contains( key );
-        internal static bool AnyPressed => pressed.Count > 0;
 
         internal static void Queue( string key, bool down ) => pending.Add( (key, down) );
         internal static void QueueScroll( Vector2 delta ) => pendingScroll += delta;

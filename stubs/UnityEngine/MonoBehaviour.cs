@@ -119,10 +119,5 @@ namespace UnityEngine
             isDestroyed = true;
             gameObject?.RemoveComponent( this );
         }
-
-        public void Invoke( string methodName, float time ) =>
-            EngineLoop.After( time, () => { if ( this ) GetType().GetMethod( methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic )?.Invoke( this, null ); } );
-
-        public void print( object message ) => Debug.Log( message );
     }
 }

@@ -21,10 +21,6 @@ namespace UnityEngine
             set => ownName = value;
         }
 
-        public HideFlags hideFlags { get; set; }
-
-        public int GetInstanceID() => instanceId;
-
         public override string ToString() => $"{name} ({GetType().Name})";
 
         static bool IsNull( Object o ) => ReferenceEquals( o, null ) || o.isDestroyed;
@@ -57,40 +53,11 @@ namespace UnityEngine
             obj.DestroyNow();
         }
 
-        public static void DestroyImmediate( Object obj ) => Destroy( obj );
-
-        public static void DontDestroyOnLoad( Object target ) { }
-
         internal virtual void DestroyNow() => isDestroyed = true;
 
         public static T Instantiate<T>( T original ) where T : Object => (T)CloneObject( original, null );
 
         public static T Instantiate<T>( T original, Transform parent ) where T : Object => (T)CloneObject( original, parent );
-
-        public static T Instantiate<T>( T original, Transform parent, bool worldPositionStays ) where T : Object =>
-            (T)CloneObject( original, parent );
-
-        public static T Instantiate<T>( T original, Vector3 position, Quaternion rotation ) where T : Object
-        {
-            var clone = (T)CloneObject( original, null );
-            var t = clone is GameObject g ? g.transform : ( clone as Component )?.transform;
-            if ( t != null )
-            {
-                t.position = position;
-                t.rotation = rotation;
-            }
-            return clone;
-        }
-
-        public static T Instantiate<T>( T original, Vector3 position, Quaternion rotation, Transform parent ) where T : Object
-        {
-            var clone = Instantiate( original, position, rotation );
-            var t = clone is GameObject g ? g.transform : ( clone as Component )?.transform;
-            t?.SetParent( parent, true );
-            return clone;
-        }
-
-        public static Object Instantiate( Object original ) => CloneObject( original, null );
 
         static Object CloneObject( Object original, Transform parent )
         {
@@ -116,19 +83,5 @@ namespace UnityEngine
 
         public static T[] FindObjectsOfType<T>() where T : Object =>
             GameObject.All.Where( g => g.activeInHierarchy ).SelectMany( g => g.GetComponents<T>() ).ToArray();
-    }
-
-    [Flags]
-    public enum HideFlags
-    {
-        None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
-        HideAndDontSave = 61
     }
 }

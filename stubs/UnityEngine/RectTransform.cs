@@ -44,30 +44,12 @@ namespace UnityEngine
             }
         }
 
-        public void SetSizeWithCurrentAnchors( Axis axis, float size ) =>
-            sizeDelta = axis == Axis.Horizontal ? new Vector2( size, sizeDelta.y ) : new Vector2( sizeDelta.x, size );
-
-        public void GetWorldCorners( Vector3[] corners )
-        {
-            var r = rect;
-            corners[ 0 ] = TransformPoint( new Vector3( r.xMin, r.yMin ) );
-            corners[ 1 ] = TransformPoint( new Vector3( r.xMin, r.yMax ) );
-            corners[ 2 ] = TransformPoint( new Vector3( r.xMax, r.yMax ) );
-            corners[ 3 ] = TransformPoint( new Vector3( r.xMax, r.yMin ) );
-        }
-
         internal void CopyRect( RectTransform other )
         {
             other.anchorMin = anchorMin;
             other.anchorMax = anchorMax;
             other.pivot = pivot;
             other.sizeDelta = sizeDelta;
-        }
-
-        public enum Axis
-        {
-            Horizontal,
-            Vertical
         }
     }
 }

@@ -31,14 +31,6 @@ namespace UnityEngine
 
         public static ResourceRequest LoadAsync<T>( string path ) where T : Object => new ResourceRequest( Load<T>( path ) );
 
-        public static T[] LoadAll<T>( string path ) where T : Object
-        {
-            var dir = Path.Combine( Folder, path );
-            if ( !Directory.Exists( dir ) ) return new T[ 0 ];
-            return Directory.GetFiles( dir ).Select( f => Load<T>( Path.Combine( path, Path.GetFileNameWithoutExtension( f ) ) ) )
-                .Where( a => a != null ).ToArray();
-        }
-
         static Object Read( string path, Type type )
         {
             var dir = Path.GetDirectoryName( Path.Combine( Folder, path ) );
@@ -59,8 +51,6 @@ namespace UnityEngine
             return asset;
         }
 
-        public static void UnloadUnusedAssets() { }
-
         internal static void ClearCache() => cache.Clear();
     }
 
@@ -69,8 +59,6 @@ namespace UnityEngine
         Action<AsyncOperation> onCompleted;
 
         public bool isDone { get; internal set; } = true;
-        public float progress => isDone ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
 
         /// <summary>Called when the operation finishes; at once if it has, as in the engine.</summary>
         public event Action<AsyncOperation> completed

@@ -19,11 +19,8 @@ namespace UnityEngine
 
     public class TextAsset : Object
     {
-        public TextAsset() : this( "" ) { }
-
         public TextAsset( string text ) => this.text = text;
 
         public string text { get; }
-        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes( text );
     }
 }

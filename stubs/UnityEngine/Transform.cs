@@ -20,12 +20,6 @@ namespace UnityEngine
             set => SetParent( value, true );
         }
 
-        public Transform root => parentValue == null ? this : parentValue.root;
-
-        public int childCount => children.Count;
-
-        public Transform GetChild( int index ) => children[ index ];
-
         public void SetParent( Transform newParent ) => SetParent( newParent, true );
 
         public void SetParent( Transform newParent, bool worldPositionStays )
@@ -63,21 +57,7 @@ namespace UnityEngine
 
         public Vector3 lossyScale => parentValue == null ? localScale : Vector3.Scale( parentValue.lossyScale, localScale );
 
-        public Vector3 eulerAngles
-        {
-            get => rotation.eulerAngles;
-            set => rotation = Quaternion.Euler( value );
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get => localRotation.eulerAngles;
-            set => localRotation = Quaternion.Euler( value );
-        }
-
         public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
         public Vector3 TransformPoint( Vector3 point ) => position + rotation * Vector3.Scale( lossyScale, point );
 
@@ -89,12 +69,6 @@ namespace UnityEngine
         }
 
         public Vector3 TransformDirection( Vector3 direction ) => rotation * direction;
-
-        public void LookAt( Vector3 worldPosition ) => rotation = Quaternion.LookRotation( worldPosition - position );
-
-        public void Rotate( Vector3 eulers ) => localRotation = localRotation * Quaternion.Euler( eulers );
-
-        public void Translate( Vector3 translation ) => position += translation;
 
         public Transform Find( string path )
         {

@@ -3,7 +3,6 @@ using Rendania.Model.State;
 using Rendania.View;
 using Rendania.View.HUD.Perks;
 using UnityEngine;
-using UnityEngine.Serialization;
 
 namespace Rendania.Buildings.UI {
   /// <summary>

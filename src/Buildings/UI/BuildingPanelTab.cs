@@ -2,7 +2,6 @@ using System;
 using DG.Tweening;
 using Rendania.View;
 using UnityEngine;
-using UnityEngine.Serialization;
 using UnityEngine.UI;
 
 namespace Rendania.Buildings.UI {

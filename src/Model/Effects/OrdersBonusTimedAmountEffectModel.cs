@@ -2,7 +2,6 @@ using UnityEngine;
 using Rendania.Buildings;
 using Rendania.Model.Orders;
 using Rendania.Tutorial;
-using UnityEngine.Serialization;
 
 namespace Rendania.Model.Effects
 {

@@ -1,7 +1,6 @@
 using Rendania.Buildings;
 using Rendania.Tutorial;
 using UnityEngine;
-using UnityEngine.Serialization;
 
 namespace Rendania.Model.Effects
 {

@@ -11,11 +11,10 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
         public float pixelsPerUnit { get; private set; } = 100f;
 
         public static Sprite Create( Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit ) =>
-            new Sprite { texture = texture, rect = rect, pixelsPerUnit = pixelsPerUnit };
+            new Sprite { texture = texture, pixelsPerUnit = pixelsPerUnit };
     }
 
     public class Texture2D : Object
@@ -44,9 +43,6 @@ namespace UnityEngine
 
         public void SetFloat( string name, float value ) => values = values.SetItem( name, value );
         public void SetColor( string name, Color value ) => values = values.SetItem( name, value );
-
-        public float GetFloat( string name ) => values.TryGetValue( name, out var v ) ? (float)v : 0f;
-        public Color GetColor( string name ) => values.TryGetValue( name, out var v ) ? (Color)v : default;
     }
 
     public class Shader : Object
@@ -55,8 +51,5 @@ namespace UnityEngine
 
         public static void SetGlobalFloat( string name, float value ) => globals[ name ] = value;
         public static void SetGlobalVector( string name, Vector4 value ) => globals[ name ] = value;
-
-        public static float GetGlobalFloat( string name ) => globals.TryGetValue( name, out var v ) ? (float)v : 0f;
-        public static Vector4 GetGlobalVector( string name ) => globals.TryGetValue( name, out var v ) ? (Vector4)v : default;
     }
 }

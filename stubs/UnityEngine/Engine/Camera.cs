@@ -8,7 +8,7 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault( c => c.enabled && c.CompareTag( "MainCamera" ) );
+        public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault( c => c.enabled && c.tag == "MainCamera" );
 
         public int cullingMask { get; set; } = -1;
         public float fieldOfView { get; set; } = 60f;

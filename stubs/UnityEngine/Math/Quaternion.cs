@@ -26,8 +26,6 @@ namespace UnityEngine
         public static Quaternion Euler( float x, float y, float z ) =>
             Axis( 0, 1, 0, y ) * Axis( 1, 0, 0, x ) * Axis( 0, 0, 1, z );
 
-        public static Quaternion Euler( Vector3 euler ) => Euler( euler.x, euler.y, euler.z );
-
         static Quaternion Axis( float ax, float ay, float az, float degrees )
         {
             var half = degrees * Mathf.Deg2Rad * 0.5f;
@@ -62,8 +60,6 @@ namespace UnityEngine
             var d = radians * Mathf.Rad2Deg % 360f;
             return d < 0f ? d + 360f : d + 0f;
         }
-
-        public static Quaternion LookRotation( Vector3 forward ) => LookRotation( forward, Vector3.up );
 
         public static Quaternion LookRotation( Vector3 forward, Vector3 upwards )
         {

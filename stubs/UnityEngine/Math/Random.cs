@@ -1,11 +1,9 @@
-// Stand-in for the engine's Random: one shared generator; InitState seeds it so runs can repeat.
+// Stand-in for the engine's Random: one shared generator.
 namespace UnityEngine
 {
     public static class Random
     {
-        static System.Random generator = new System.Random();
-
-        public static void InitState( int seed ) => generator = new System.Random( seed );
+        static readonly System.Random generator = new System.Random();
 
         // Both ends can come out.
         public static float Range( float minInclusive, float maxInclusive ) =>

@@ -1,4 +1,4 @@
-// Stand-in for the engine's Vector2: a 2D vector with the engine's arithmetic and approximate ==.
+// Stand-in for the engine's Vector2: a 2D vector with the engine's arithmetic.
 using System;
 using System.Globalization;
 using Newtonsoft.Json;
@@ -30,9 +30,6 @@ namespace UnityEngine
         public static Vector2 operator +( Vector2 a, Vector2 b ) => new Vector2( a.x + b.x, a.y + b.y );
         public static Vector2 operator -( Vector2 a, Vector2 b ) => new Vector2( a.x - b.x, a.y - b.y );
         public static Vector2 operator *( Vector2 a, float d ) => new Vector2( a.x * d, a.y * d );
-
-        public static bool operator ==( Vector2 a, Vector2 b ) => ( a - b ).sqrMagnitude < 1e-10f;
-        public static bool operator !=( Vector2 a, Vector2 b ) => !( a == b );
 
         public bool Equals( Vector2 other ) => x == other.x && y == other.y;
         public override bool Equals( object obj ) => obj is Vector2 v && Equals( v );

@@ -16,7 +16,6 @@ namespace UnityEngine
             this.y = y;
         }
 
-        public static Vector2Int zero => new Vector2Int( 0, 0 );
         public static Vector2Int one => new Vector2Int( 1, 1 );
         public static Vector2Int up => new Vector2Int( 0, 1 );
         public static Vector2Int down => new Vector2Int( 0, -1 );
