@@ -95,7 +95,7 @@ namespace Rendania.Controller
             ViewFactory.Create<HarvestAreaSelector>( transform );
             ViewFactory.Create<FieldsPlanner>( transform );
             var roads = ViewFactory.Create<RoadPlanner>( transform );
-            roads.With( "seeker", roads.gameObject.AddComponent<Seeker>() );
+            ViewFactory.Set( roads, "seeker", roads.gameObject.AddComponent<Seeker>() );
             CreateResultPopup( hud );
             CreateWiki( hud );
             foreach ( var race in Settings.Races )

@@ -75,8 +75,8 @@ namespace Rendania.Services
                 RemovalButton = AddAction( nameof(RemovalButton), "<Keyboard>/delete" );
                 ResetRecipesPopup = AddAction( nameof(ResetRecipesPopup) );
                 OrdersPopup = AddAction( nameof(OrdersPopup), "<Keyboard>/o" );
-                TradeRoutesPopup = AddAction( nameof(TradeRoutesPopup), "<Keyboard>/r" );
-                TrendsPopup = AddAction( nameof(TrendsPopup), "<Keyboard>/t" );
+                TradeRoutesPopup = AddAction( nameof(TradeRoutesPopup), "<Keyboard>/g" );
+                TrendsPopup = AddAction( nameof(TrendsPopup), "<Keyboard>/n" );
                 DevSeasonRewardsButton = AddAction( nameof(DevSeasonRewardsButton), "<Keyboard>/f9" );
                 CameraForward = AddAction( nameof(CameraForward), "<Keyboard>/w" );
                 CameraBackward = AddAction( nameof(CameraBackward), "<Keyboard>/s" );

@@ -189,7 +189,7 @@ namespace Rendania.Services
         void CreateSceneObjects()
         {
             var root = GameMB.GameController.transform;
-            ViewFactory.Create<GladesFogController>( root ).With( "sizes", new[]
+            ViewFactory.Set( ViewFactory.Create<GladesFogController>( root ), "sizes", new[]
             {
                 new GladesFogController.FogParticleSize { minFields = 0, scale = 1f },
                 new GladesFogController.FogParticleSize { minFields = 20, scale = 2f }

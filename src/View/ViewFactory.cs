@@ -46,8 +46,11 @@ namespace Rendania.View
         /// <summary>
         /// Gives a saved field of the view the value that the editor would.
         /// </summary>
-        public static void Set( Component view, string field, object value ) =>
+        public static T Set<T>( T view, string field, object value ) where T : Component
+        {
             view.GetType().GetField( field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic ).SetValue( view, value );
+            return view;
+        }
 
         /// <summary>
         /// Runs the view's editor set-up again, so that it finds the parts added to it since.
@@ -59,14 +62,11 @@ namespace Rendania.View
         /// </summary>
         public static T Add<T>( GameObject go ) where T : Component => (T)Add( go, typeof(T) );
 
-        internal static T Ensure<T>( Transform owner, string childPath, int parentLevel ) where T : UnityEngine.Object
-        {
-            var target = Child( owner, childPath, parentLevel );
-            if ( typeof(T) == typeof(GameObject) )
-                return target.gameObject as T;
+        internal static T Ensure<T>( Transform owner, string childPath, int parentLevel ) where T : UnityEngine.Object =>
+            (T)Ensure( Child( owner, childPath, parentLevel ), typeof(T) );
 
-            return target.GetComponent( typeof(T) ) as T ?? Add( target.gameObject, typeof(T) ) as T;
-        }
+        static UnityEngine.Object Ensure( Transform target, Type type ) =>
+            type == typeof(GameObject) ? target.gameObject : target.GetComponent( type ) ?? Add( target.gameObject, type );
 
         internal static List<T> EnsureAll<T>( Transform owner, string childPath, int parentLevel ) where T : Component
         {
@@ -146,8 +146,7 @@ namespace Rendania.View
                     else if ( fieldType == typeof(Material) )
                         field.SetValue( component, new Material { name = field.Name } );
                     else if ( fieldType == typeof(GameObject) || IsEnginePart( fieldType ) || IsOwnView( fieldType ) )
-                        field.SetValue( component, typeof(ViewFactory).GetMethod( nameof(Ensure), BindingFlags.Static | BindingFlags.NonPublic )
-                            .MakeGenericMethod( fieldType ).Invoke( null, new object[] { component.transform, field.Name, 0 } ) );
+                        field.SetValue( component, Ensure( Child( component.transform, field.Name, 0 ), fieldType ) );
                 }
             }
         }
