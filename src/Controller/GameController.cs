@@ -79,7 +79,9 @@ namespace Rendania.Controller
             ViewFactory.Create<DifficultyHUD>( hud );
             ViewFactory.Create<FirePanel>( hud );
             ViewFactory.Create<SeasonRewardsButton>( hud );
-            ViewFactory.Create<TimeScalePanel>( hud );
+            var speeds = ViewFactory.Create<TimeScalePanel>( hud ).transform;
+            foreach ( var speed in TimeScaleService.Speeds )
+                ViewFactory.Set( ViewFactory.Create<TimeScaleSlot>( speeds ), "timeScale", speed );
             ViewFactory.Create<OrdersPopupButton>( hud );
             ViewFactory.Create<TrendsPopupButton>( hud );
             ViewFactory.Create<ResolvePopupButton>( hud );

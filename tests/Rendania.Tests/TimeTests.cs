@@ -1,4 +1,5 @@
 using Rendania.Model;
+using Rendania.View.HUD;
 using UnityEngine;
 using Xunit;
 
@@ -27,6 +28,8 @@ namespace Rendania.Tests
             Assert.Equal( 0f, Time.timeScale );
             Press( "Pause" );
             Assert.Equal( 1f, time.Scale.Value );
+            EngineLoop.Click( Object.FindObjectsOfType<TimeScaleSlot>()[ 3 ].gameObject );
+            Assert.Equal( 2f, time.Scale.Value );
             Press( "GameSpeed4" );
             Assert.Equal( 3f, Time.timeScale );
 
