@@ -9,8 +9,6 @@ namespace Rendania.Services
 {
     public interface ICartsService : IService
     {
-        Dictionary<int, Cart> Carts { get; }
-
         Cart CreateCart( CartModel model, ProductionBuilding building );
         void Register( Cart cart );
         void Unregister( Cart cart );
@@ -19,7 +17,7 @@ namespace Rendania.Services
     // The carts of the settlement: each is made at the building it serves, and back from the save
     public class CartsService : GameService, ICartsService
     {
-        public Dictionary<int, Cart> Carts { get; } = new Dictionary<int, Cart>();
+        readonly Dictionary<int, Cart> carts = new Dictionary<int, Cart>();
 
         protected override IService[] GetDependencies() => new IService[] { StateService, MapGenerationService };
 
@@ -52,8 +50,8 @@ namespace Rendania.Services
             return cart;
         }
 
-        public void Register( Cart cart ) => Carts[cart.Id] = cart;
+        public void Register( Cart cart ) => carts[cart.Id] = cart;
 
-        public void Unregister( Cart cart ) => Carts.Remove( cart.Id );
+        public void Unregister( Cart cart ) => carts.Remove( cart.Id );
     }
 }

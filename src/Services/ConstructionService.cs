@@ -11,7 +11,6 @@ namespace Rendania.Services
 {
     public interface IConstructionService : IService
     {
-        IBuildingRequest CurrentRequest { get; }
         Lockable MovingBetweenLock { get; }
 
         IEnumerable<Good> GetConstructionCostFor( BuildingModel model );
@@ -32,7 +31,8 @@ namespace Rendania.Services
     // request goes on each frame until it is done, or cancelled by the player
     public class ConstructionService : GameService, IConstructionService
     {
-        public IBuildingRequest CurrentRequest { get; private set; }
+        IBuildingRequest currentRequest;
+
         public Lockable MovingBetweenLock { get; } = new Lockable();
 
         protected override IService[] GetDependencies() => new IService[] { EffectsService, MapService };
@@ -45,29 +45,29 @@ namespace Rendania.Services
 
         void UpdateRequest()
         {
-            if ( CurrentRequest == null )
+            if ( currentRequest == null )
                 return;
 
             if ( InputService.WasCanceled() )
                 CancelRequest();
             else
-                CurrentRequest.Update();
+                currentRequest.Update();
         }
 
         public void Request( IBuildingRequest request )
         {
             CancelRequest();
-            CurrentRequest = request;
+            currentRequest = request;
             request.SetUp();
         }
 
         void CancelRequest()
         {
-            CurrentRequest?.Dispose();
-            CurrentRequest = null;
+            currentRequest?.Dispose();
+            currentRequest = null;
         }
 
-        public void FinishRequest() => CurrentRequest = null;
+        public void FinishRequest() => currentRequest = null;
 
         /// <summary>
         /// A movable building, unless the effects block moving; the effects may let any building move.

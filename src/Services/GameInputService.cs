@@ -8,7 +8,6 @@ namespace Rendania.Services
 {
     public interface IGameInputService : IService
     {
-        ReactiveProperty<Building> FocusedBuilding { get; }
         ReactiveProperty<object> PickedObject { get; }
         ReactiveProperty<Vector3> PointerPosition { get; }
         ReactiveProperty<Vector3> PointerRoundedPosition { get; }
@@ -20,8 +19,6 @@ namespace Rendania.Services
     // What the player points at in the game's world
     public class GameInputService : GameService, IGameInputService
     {
-        public ReactiveProperty<Building> FocusedBuilding { get; } = new ReactiveProperty<Building>();
-
         /// <summary>
         /// What the player picked in the world, whose panel shows it; null when nothing is.
         /// </summary>
@@ -57,9 +54,13 @@ namespace Rendania.Services
         }
 
         /// <summary>
-        /// Centering moves the camera onto the building; the cameras follow the focused building.
+        /// Centering moves the camera's rig over the building.
         /// </summary>
-        public void Focus( Building building, bool center ) => FocusedBuilding.Value = building;
+        public void Focus( Building building, bool center )
+        {
+            if ( center )
+                GameController.Instance.CameraController.transform.parent.position = building.Center;
+        }
 
         public void Pick( object picked ) => PickedObject.Value = picked;
     }

@@ -13,7 +13,6 @@ namespace Rendania.Services
         IObservable<GladeState> OnGladeRevealed { get; }
 
         void RevealGladesAround( Vector2Int field );
-        void Reveal( GladeState glade );
     }
 
     // The glades of the map; one is discovered when the forest next to it is opened
@@ -32,11 +31,8 @@ namespace Rendania.Services
                 Reveal( glade );
         }
 
-        public void Reveal( GladeState glade )
+        void Reveal( GladeState glade )
         {
-            if ( glade.discovered )
-                return;
-
             glade.discovered = true;
             Log.Info( $"[Glades] A {glade.dangerLevel} glade of {glade.fields.Count} fields discovered" );
             StatsService.GladeDiscovered( glade.dangerLevel );

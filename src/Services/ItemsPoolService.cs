@@ -31,8 +31,6 @@ namespace Rendania.Services
 
         public void ReleaseGood( string name, GameObject item )
         {
-            if ( item == null )
-                return;
             item.SetActive( false );
             item.transform.SetParent( GameMB.GameController.transform, false );
             pool.AddSafe( name, item );

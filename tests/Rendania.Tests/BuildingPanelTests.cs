@@ -38,7 +38,10 @@ namespace Rendania.Tests
             EngineLoop.Step();
             Assert.False( panel.transform.Find( "Content/ConstructionPanel" ).gameObject.activeSelf );
             Assert.True( panel.transform.Find( "Content/EffectsPanel" ).gameObject.activeSelf );
-            Assert.Equal( 2, panel.GetComponentsInChildren<WorkshopRecipeSlot>().Length );
+            var slots = panel.GetComponentsInChildren<WorkshopRecipeSlot>();
+            Assert.Equal( 2, slots.Length );
+            slots[1].transform.Find( "PrioPanel/Up" ).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.Equal( "Stone", Text( panel.GetComponentInChildren<WorkshopRecipeSlot>(), "Name" ) );
             Assert.Contains( crafter.GetDisplayName(), panel.transform.Find( "Content/WorkersPanel" ).GetComponentsInChildren<TMP_Text>().Select( t => t.text ) );
 
             var camera = GameController.Instance.MainCamera;

@@ -47,7 +47,6 @@ namespace Rendania.Tests
             Point( new Vector2Int( to, row ) );
             EngineLoop.Release( "leftButton" );
             EngineLoop.Run( 2 );
-            Assert.Null( construction.CurrentRequest );
             Assert.All( free, f => Assert.IsType<Farmfield>( map.GetObjectOn( f ) ) );
 
             var tree = Serviceable.ResourcesService.NaturalResources.Values.First( r => !r.State.isGladeEdge && r.State.field.x > 2 && r.State.field.y > 2 );

@@ -1,4 +1,5 @@
 using System.Linq;
+using Rendania.Controller;
 using Rendania.Model;
 using UnityEngine;
 using Xunit;
@@ -45,7 +46,7 @@ namespace Rendania.Tests
             Assert.Equal( -6, removal.amount );
             Assert.Equal( "Main Storage", operations.GetDisplayName( removal ) );
             Assert.True( operations.ExecutePreview( removal ) );
-            Assert.Same( main, Serviceable.GameInputService.FocusedBuilding.Value );
+            Assert.Equal( main.Center, GameController.Instance.CameraController.transform.parent.position );
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UniRx;
 using UnityEngine;
 
@@ -24,10 +25,13 @@ namespace Rendania.Buildings.UI
             SetUpRecipes();
         }
 
+        /// <summary>
+        /// In the order of their priority, as the workshop makes them.
+        /// </summary>
         void SetUpRecipes()
         {
             var i = 0;
-            foreach ( var recipe in workshop.state.recipes )
+            foreach ( var recipe in workshop.state.recipes.OrderBy( r => r.prio ) )
                 GetOrCreate( recipesSlots, i++ ).SetUp( workshop, recipe, _ => SetUpRecipes() );
             HideRest( recipesSlots, i );
         }
