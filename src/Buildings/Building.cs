@@ -42,7 +42,7 @@ namespace Rendania.Buildings
         public Vector3 Entrance => transform.position + new Vector3( BuildingModel.size.x / 2f, 0f, -0.5f );
         public Vector2 EntranceCenter => new Vector2( Entrance.x, Entrance.z );
 
-        public virtual bool HasUpgrades => false;
+        public bool HasUpgrades => false;
         public virtual UpgradableBuildingState UpgradableState => null;
 
         /// <summary>

@@ -25,7 +25,7 @@ namespace Rendania.Buildings
         /// <summary>
         /// Into the production storage, or the main storage for the kinds that keep nothing.
         /// </summary>
-        protected virtual void Store( Good product )
+        void Store( Good product )
         {
             if ( ProductionStorage != null )
                 ProductionStorage.Store( product );
