@@ -1,6 +1,7 @@
 // The host's part: plays the engine for the game. It creates the boot object with MainController, runs
 // frames, turns each typed line into input and stops on "quit" or at the end of input. Lines:
 //   key <name>        press a key for a frame (names as the input system has them: space, escape, a, f1 ...)
+//   hold <name> [n]   hold a key down for n frames (150 if not given), e.g. hold escape to skip a cutscene
 //   action <name>     press an input action of the game by its name (e.g. Pause)
 //   click [<x> <y>]   move the mouse there and click the left button
 //   scroll <delta>    turn the mouse wheel
@@ -28,6 +29,12 @@ while ( !EngineLoop.QuitRequested && ( line = Console.ReadLine() ) != null )
             return;
         case "key" when words.Length > 1:
             EngineLoop.Press( words[ 1 ] );
+            break;
+        case "hold" when words.Length > 1:
+            EngineLoop.Hold( words[ 1 ] );
+            EngineLoop.Run( words.Length > 2 ? (int)Number( words[ 2 ] ) : 150 );
+            EngineLoop.Release( words[ 1 ] );
+            frames = 1;
             break;
         case "action" when words.Length > 1:
             if ( !EngineLoop.PressAction( words[ 1 ] ) )
