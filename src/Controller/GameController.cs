@@ -79,7 +79,9 @@ namespace Rendania.Controller
             ViewFactory.Create<DifficultyHUD>( hud );
             ViewFactory.Create<FirePanel>( hud );
             ViewFactory.Create<SeasonRewardsButton>( hud );
-            ViewFactory.Create<TimeScalePanel>( hud );
+            var speeds = ViewFactory.Create<TimeScalePanel>( hud ).transform;
+            foreach ( var speed in TimeScaleService.Speeds )
+                ViewFactory.Set( ViewFactory.Create<TimeScaleSlot>( speeds ), "timeScale", speed );
             ViewFactory.Create<OrdersPopupButton>( hud );
             ViewFactory.Create<TrendsPopupButton>( hud );
             ViewFactory.Create<ResolvePopupButton>( hud );
@@ -95,7 +97,7 @@ namespace Rendania.Controller
             ViewFactory.Create<HarvestAreaSelector>( transform );
             ViewFactory.Create<FieldsPlanner>( transform );
             var roads = ViewFactory.Create<RoadPlanner>( transform );
-            roads.With( "seeker", roads.gameObject.AddComponent<Seeker>() );
+            ViewFactory.Set( roads, "seeker", roads.gameObject.AddComponent<Seeker>() );
             CreateResultPopup( hud );
             CreateWiki( hud );
             foreach ( var race in Settings.Races )

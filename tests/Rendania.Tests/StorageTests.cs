@@ -1,5 +1,6 @@
 using Rendania.Services;
 using System.Linq;
+using Rendania.Controller;
 using Rendania.Model;
 using UnityEngine;
 using Xunit;
@@ -46,7 +47,7 @@ namespace Rendania.Tests
             Assert.Equal( -6, removal.amount );
             Assert.Equal( "Main Storage", operations.GetDisplayName( removal ) );
             Assert.True( operations.ExecutePreview( removal ) );
-            Assert.Same( main, Serviceable.GameInputService.FocusedBuilding.Value );
+            Assert.Equal( main.Center, GameController.Instance.CameraController.transform.parent.position );
         }
 
         [Fact]
