@@ -19,7 +19,6 @@ namespace Rendania.Services
         public ICommandLineArgsService CommandLineArgsService { get; private set; }
         public ICorsairService CorsairService { get; private set; }
         public IDeviceService DeviceService { get; private set; }
-        public IExperimentalLogsService ExperimentalLogsService { get; private set; }
         public IImageService ImageService { get; private set; }
         public IInputService InputService { get; private set; }
         public IPlatformService PlatformService { get; private set; }
@@ -35,7 +34,7 @@ namespace Rendania.Services
         public void CreateServices( BuildData build )
         {
             ProfilesService = Add( new ProfilesService() );
-            ExperimentalLogsService = Add( new ExperimentalLogsService() );
+            Add( new ExperimentalLogsService() );
             CommandLineArgsService = Add( new CommandLineArgsService() );
             RXService = Add( new RXService() );
             TimeService = Add( new TimeService() );

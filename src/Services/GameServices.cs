@@ -54,7 +54,6 @@ namespace Rendania.Services
         public IRoadsService RoadsService { get; private set; }
         public IStateService StateService { get; private set; }
         public IStatsService StatsService { get; private set; }
-        public IStorageLimitsService StorageLimitsService { get; private set; }
         public IStorageOperationsService StorageOperationsService { get; private set; }
         public IStoragePrefsService StoragePrefsService { get; private set; }
         public IStorageService StorageService { get; private set; }
@@ -97,7 +96,7 @@ namespace Rendania.Services
             BuildingsFinderService = Add( new BuildingsFinderService() );
             StoragePrefsService = Add( new StoragePrefsService() );
             StorageService = Add( new StorageService() );
-            StorageLimitsService = Add( new StorageLimitsService() );
+            Add( new StorageLimitsService() );
             StorageOperationsService = Add( new StorageOperationsService() );
             RainpunkService = Add( new RainpunkService() );
             TrendsService = Add( new TrendsService() );
