@@ -33,6 +33,10 @@ namespace Rendania.Tests
             Assert.Equal( 2, Object.FindObjectsOfType<WikiEffectSlot>().Length );
             EngineLoop.Click( Object.FindObjectsOfType<WikiCategoryButton>()[ 2 ].gameObject );
             Assert.Equal( 2, Object.FindObjectsOfType<WikiRaceSlot>().Length );
+            input = Object.FindObjectOfType<RacesSearchBar>().GetComponentInChildren<TMP_InputField>();
+            EngineLoop.Step();
+            input.onEndEdit.Invoke( "beaver" );
+            Assert.Single( Object.FindObjectsOfType<WikiRaceSlot>() );
 
             EngineLoop.Click( Object.FindObjectsOfType<WikiCategoryButton>()[ 3 ].gameObject );
             Assert.Equal( Serviceable.Settings.Buildings.Count( b => b.category.isOnHUD ), Object.FindObjectsOfType<WikiBuildingSlot>().Length );
