@@ -77,13 +77,18 @@ namespace Rendania.Tests
         }
 
         [Fact]
-        public void TheSaveOverlayFollowsTheGameSave() // J6
+        public void TheGameAutosavesAndTheOverlayFollowsTheSave() // J6
         {
             TestHost.Start();
+            EngineLoop.Run( 10 );
             var seen = new List<bool>();
             Serviceable.GameSaveService.IsSaving.Subscribe( seen.Add );
-            Serviceable.StateService.SaveState();
+            var saved = Serviceable.StateService.GetUniqueId();
+
+            EngineLoop.Run( 310, 1f );
+
             Assert.Equal( new[] { false, true, false }, seen );
+            Assert.Contains( $"\"lastId\": {saved}", File.ReadAllText( Path.Combine( DefaultFolder, "Game.save" ) ) );
         }
 
         [Fact]
