@@ -11,8 +11,9 @@ namespace Rendania.Model
 
         public void Lock( int owner, Good good )
         {
-            Remove( good );
-            locked[owner] = good;
+            var taken = new Good( good.name, Math.Min( good.amount, GetAmount( good.name ) ) );
+            Remove( taken );
+            locked[owner] = taken;
         }
 
         public Good PeekLockedGood( int owner ) => locked[owner];

@@ -213,8 +213,8 @@ public class StorageService : GameService, IStorageService
     public void Lock(Good good, int lockOwnerId, string ownerModel, int ownerId, StorageOperationType type)
     {
         // Locking is logged as a removal, matching the positive amount logged later by Release.
-        RegisterOperation(good.name, -good.amount, ownerModel, ownerId, type);
         Main.Lock(lockOwnerId, good);
+        RegisterOperation(good.name, -Main.PeekLock(lockOwnerId).amount, ownerModel, ownerId, type);
     }
 
     public void Release(int lockOwnerId, StorageOperationType type) =>

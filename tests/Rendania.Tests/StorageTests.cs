@@ -17,6 +17,9 @@ namespace Rendania.Tests
             Assert.Equal( 30, storage.GetAmount( "Wood" ) );
 
             storage.Store( new Good( "Stone", 5 ), StorageOperationType.Production );
+            storage.Lock( new Good( "Stone", 8 ), 8, StorageOperationType.Construction );
+            storage.Release( 8, StorageOperationType.Construction );
+            Assert.Equal( 5, storage.GetAmount( "Stone" ) );
             storage.Lock( new Good( "Wood", 10 ), 7, StorageOperationType.Construction );
             Assert.Equal( 20, storage.GetAmount( "Wood" ) );
             storage.Release( 7, StorageOperationType.Construction );
