@@ -41,7 +41,7 @@ namespace Rendania.Tests
             Assert.Equal( "enabledMaterial", fire.material.name );
 
             var conditions = Find<ConditionsHUD>();
-            Assert.Contains( "Biome_Meadow_Soil", string.Join( " ", Texts( conditions ) ) );
+            Assert.Contains( "Fertile soil", string.Join( " ", Texts( conditions ) ) );
             Assert.Equal( Serviceable.EffectsService.GetAllConditions().Count(), conditions.GetComponentsInChildren<EffectSlot>().Length );
             Assert.Single( conditions.transform.Find( "Resources" ).GetComponentsInChildren<WorldFieldResourceSlot>() );
 
@@ -85,7 +85,7 @@ namespace Rendania.Tests
 
             EngineLoop.PointerEnter( Find<DifficultyHUD>().gameObject );
             var tooltip = Find<DifficultyTooltip>();
-            Assert.Contains( "Difficulty_Settler", string.Join( " ", Texts( tooltip ) ) );
+            Assert.Contains( "Settler", string.Join( " ", Texts( tooltip ) ) );
             EngineLoop.PointerExit( Find<DifficultyHUD>().gameObject );
             Assert.Null( Find<DifficultyTooltip>() );
 
@@ -94,7 +94,7 @@ namespace Rendania.Tests
             Assert.Equal( "2", Find<HousingHUDTooltip>().transform.Find( "StatusTexts/Basic/Desc" ).GetComponent<TMP_Text>().text );
             Serviceable.GameBlackboardService.OnRacePanelShowRequested.OnNext( Find<RacesHUDSlot>().GetRaceModel() );
             EngineLoop.PointerEnter( Find<RaceNeedSlot>().gameObject );
-            Assert.Contains( "Resolve_RacialHousing", string.Join( " ", Texts( Find<RaceNeedTooltip>() ) ) );
+            Assert.Contains( "Own house", string.Join( " ", Texts( Find<RaceNeedTooltip>() ) ) );
 
             var camera = Serviceable.BlackboardService.OverlayCamera.Value;
             var tooltips = 1 << LayerMask.NameToLayer( "Tooltips" );

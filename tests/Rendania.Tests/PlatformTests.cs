@@ -29,9 +29,9 @@ namespace Rendania.Tests
             Assert.IsType<DummyPlatformService>( platform ).Wishlist();
             Assert.Equal( Serviceable.Settings.platformsConfig.EpicWishlistURL, EngineLoop.OpenedUrls.Single() );
 
-            Assert.False( platform.IsHandheldDevice() );
+            // Only an internal debug build simulates a handheld
             Serviceable.Build.simulateHandheld = true;
-            Assert.True( platform.IsHandheldDevice() );
+            Assert.False( platform.IsHandheldDevice() );
 
             EngineLoop.SetScreen( 1920, 1200 );
             Assert.True( Serviceable.DeviceService.IsNarrowScreen() );

@@ -1,6 +1,7 @@
 using System.Linq;
 using Rendania.Model;
 using Rendania.Model.Goals;
+using Rendania.View;
 using Rendania.View.HUD.Result;
 using TMPro;
 using UnityEngine;
@@ -29,6 +30,10 @@ namespace Rendania.Tests
             Assert.Contains( "150", Texts<ScoreSlot>() );
             Assert.Single( Object.FindObjectsOfType<GoalProgressionSlot>() );
             Assert.Single( Object.FindObjectsOfType<MetaRewardProgressionSlot>() );
+            EngineLoop.PointerEnter( Object.FindObjectOfType<GoalProgressionSlot>().gameObject );
+            Assert.Contains( "Deed", Texts<ModelTooltip>() );
+            EngineLoop.PointerEnter( Object.FindObjectOfType<MetaRewardProgressionSlot>().gameObject );
+            Assert.Contains( "Upgrade", Texts<ModelTooltip>() );
 
             EngineLoop.Click( GameObject.Find( "MenuButton" ) );
             Assert.True( EngineLoop.RunUntil( () => GameObject.Find( "Credits" ) != null, 10 ) );

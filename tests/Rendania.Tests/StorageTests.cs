@@ -46,6 +46,7 @@ namespace Rendania.Tests
             var removal = Serviceable.StateService.Trends.queuedOperations.Single( o => o.type == StorageOperationType.BuildingGeneric );
             Assert.Equal( -6, removal.amount );
             Assert.Equal( "Main Storage", operations.GetDisplayName( removal ) );
+            Assert.Equal( "Settlement", operations.GetLabel( removal ) );
             Assert.True( operations.ExecutePreview( removal ) );
             Assert.Equal( main.Center, GameController.Instance.CameraController.transform.parent.position );
         }

@@ -58,7 +58,7 @@ namespace Rendania.Tests
             new BuildingCreator().CreateCompletedBuilding( Serviceable.Settings.GetBuilding( "TradingPost" ), new Vector2Int( 2, 2 ) );
             EngineLoop.Step();
             EngineLoop.Click( Object.FindObjectOfType<TraderPanelPopupButton>().gameObject );
-            Assert.Contains( "Trader_Peddler", string.Join( " ", TraderPanel.Instance.GetComponentsInChildren<TMP_Text>().Select( t => t.text ) ) );
+            Assert.Contains( "Peddler", string.Join( " ", TraderPanel.Instance.GetComponentsInChildren<TMP_Text>().Select( t => t.text ) ) );
             Assert.Equal( visit.goods.Length, TraderPanel.Instance.GetComponentsInChildren<GoodSlot>().Length );
 
             var result = trade.AssaultTrader( visit );

@@ -54,7 +54,8 @@ namespace UnityEngine
         // Nothing is heard.
         public void PlayOneShot( AudioClip oneShot ) { }
 
-        public void Play() => isPlaying = true;
+        // As in the engine, a source without a clip plays nothing.
+        public void Play() => isPlaying = clip != null;
 
         public void Stop() => isPlaying = false;
     }
