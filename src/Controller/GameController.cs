@@ -17,6 +17,7 @@ using Rendania.View.UI.Wiki;
 using Rendania.WorldMap.UI;
 using UniRx;
 using UnityEngine;
+using UnityEngine.Rendering;
 
 namespace Rendania.Controller
 {
@@ -69,8 +70,9 @@ namespace Rendania.Controller
         /// </summary>
         void CreateViews()
         {
+            // The HUD stands on the main canvas, which hides it with the rest of the UI
             var hud = HUD = (RectTransform)new GameObject( "HUD" ).transform;
-            hud.SetParent( transform );
+            hud.SetParent( BlackboardService.MainCanvas.Value.transform );
             CreateWorldView();
             ViewFactory.Create<GameCursorController>( transform );
             ViewFactory.Create<AutopauseController>( transform );
@@ -85,7 +87,7 @@ namespace Rendania.Controller
             ViewFactory.Create<OrdersPopupButton>( hud );
             ViewFactory.Create<TrendsPopupButton>( hud );
             ViewFactory.Create<ResolvePopupButton>( hud );
-            ViewFactory.Create<ConditionsHUD>( hud );
+            ViewFactory.Add<NarrowScreenUIPositioner>( ViewFactory.Create<ConditionsHUD>( hud ).gameObject );
             ViewFactory.Create<GlobalFireIndicator>( hud );
             ViewFactory.Create<RacesStatsHUD>( hud );
             ViewFactory.Create<RacesPointer>( hud );
@@ -110,9 +112,14 @@ namespace Rendania.Controller
                          ViewFactory.Create<SimpleTooltip>( hud ), ViewFactory.Create<SimpleListTooltip>( hud ),
                          ViewFactory.Create<ModelTooltip>( hud ), ViewFactory.Create<SimpleWorldTooltip>( hud ),
                          ViewFactory.Create<DifficultyTooltip>( hud ), ViewFactory.Create<RaceSlotTooltip>( hud ),
-                         ViewFactory.Create<HousingHUDTooltip>( hud ), ViewFactory.Create<RaceNeedTooltip>( hud )
+                         ViewFactory.Create<HousingHUDTooltip>( hud ), ViewFactory.Create<RaceNeedTooltip>( hud ),
+                         ViewFactory.Create<TimeTooltip>( hud )
                      } )
+            {
                 GameServices.TooltipsService.Register( tooltip );
+                // The scene holds them hidden until something shows them
+                tooltip.gameObject.SetActive( false );
+            }
         }
 
         /// <summary>
@@ -122,7 +129,7 @@ namespace Rendania.Controller
         {
             var race = Serviceable.GameBlackboardService.PickedRace;
             race.Value = race.Value == picked.GetRaceModel() ? null : picked.GetRaceModel();
-            foreach ( var slot in GetComponentsInChildren<RacesHUDSlot>() )
+            foreach ( var slot in HUD.GetComponentsInChildren<RacesHUDSlot>() )
                 if ( slot.GetRaceModel() == race.Value )
                     slot.Pick();
                 else
@@ -134,7 +141,7 @@ namespace Rendania.Controller
         /// </summary>
         void PickGoodsCategory( GoodsCategoryHUDSlot picked )
         {
-            foreach ( var slot in GetComponentsInChildren<GoodsCategoryHUDSlot>() )
+            foreach ( var slot in HUD.GetComponentsInChildren<GoodsCategoryHUDSlot>() )
                 slot.Unpick();
             picked.Pick();
         }
@@ -155,7 +162,8 @@ namespace Rendania.Controller
             MainCamera.tag = "MainCamera";
             // The listener stands on the ground that the camera looks at
             ViewFactory.Create<Listener3D>( CameraController.transform ).transform.localPosition = new Vector3( 0f, 0f, 20f );
-            ViewFactory.Create<PostProcessesAnimator>( transform );
+            // Its volume holds the scene's post-process profile
+            ViewFactory.Create<PostProcessesAnimator>( transform ).GetComponentInChildren<Volume>( true ).profile = Resources.Load<VolumeProfile>( "PostProcesses/Game" );
             ViewFactory.Create<LightAnimator>( transform );
             ViewFactory.Create<FogAnimator>( transform );
         }
@@ -180,7 +188,9 @@ namespace Rendania.Controller
                 badge.SetParent( routes, false );
                 routes.Find( counter ).SetParent( badge, false );
             }
-            ViewFactory.Create<TraderPanelPopupButton>( hud );
+            var trader = ViewFactory.Create<TraderPanelPopupButton>( hud ).GetComponent<SimpleTooltipTrigger>();
+            ViewFactory.Set( trader, "headerKey", "GameUI_TraderPanelButton_NoTradingPostTooltip_Header" );
+            ViewFactory.Set( trader, "descKey", "GameUI_TraderPanelButton_NoTradingPostTooltip_Desc" );
             ViewFactory.Create<TraderPanel>( hud );
         }
 
@@ -188,16 +198,24 @@ namespace Rendania.Controller
         {
             var wiki = ViewFactory.Create<WikiPopup>( hud );
             var content = wiki.transform.Find( "Content" );
-            // The topics answer requests while the HUD stands
-            ViewFactory.Create<WikiBasicPanel>( content ).transform.Find( "activeMarker" ).SetParent( hud, false );
-            ViewFactory.Create<WikiEffectsPanel>( content );
-            ViewFactory.Create<WikiRacesPanel>( content );
-            ViewFactory.Create<WikiBuildingsPanel>( content ).transform.Find( "activeMarker" ).SetParent( hud, false );
+            // The topics answer requests while the HUD stands; each category's button names it
+            Name( ViewFactory.Create<WikiBasicPanel>( content ), "Basics" ).transform.Find( "activeMarker" ).SetParent( hud, false );
+            Name( ViewFactory.Create<WikiEffectsPanel>( content ), "Effects" );
+            Name( ViewFactory.Create<WikiRacesPanel>( content ), "Races" );
+            Name( ViewFactory.Create<WikiBuildingsPanel>( content ), "Buildings" ).transform.Find( "activeMarker" ).SetParent( hud, false );
             ViewFactory.SetUp( wiki );
+        }
+
+        static T Name<T>( T panel, string category ) where T : WikiCategoryPanel
+        {
+            panel.tooltipText.key = "GameUI_WikiPopup_Category_" + category;
+            return panel;
         }
 
         void OnDestroy()
         {
+            if ( HUD != null )
+                Destroy( HUD.gameObject );
             GameServices.Destroy();
             if ( Instance == this )
                 Instance = null;

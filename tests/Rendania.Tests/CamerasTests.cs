@@ -1,6 +1,8 @@
 using Rendania.Controller;
 using Rendania.View.Cameras;
 using UnityEngine;
+using UnityEngine.Rendering;
+using UnityEngine.Rendering.Universal;
 using Xunit;
 
 namespace Rendania.Tests
@@ -28,6 +30,9 @@ namespace Rendania.Tests
             var post = Object.FindObjectOfType<PostProcessesAnimator>();
             Assert.Same( game.MainCamera.transform, post.transform.parent );
             Assert.True( post.GetComponentInChildren<Animator>().GetBool( Serviceable.CalendarService.Season.ToString() ) );
+            Assert.True( post.GetComponentInChildren<Volume>().profile.TryGet( out MotionBlur blur ) );
+            Serviceable.ClientPrefsService.MotionBlur.Value = !blur.active;
+            Assert.Equal( Serviceable.ClientPrefsService.MotionBlur.Value, blur.active );
 
             var light = Object.FindObjectOfType<Light>();
             Serviceable.ModeService.FireButtonClicked();

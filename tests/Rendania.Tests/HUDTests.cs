@@ -2,6 +2,7 @@ using System.Linq;
 using Rendania.Buildings;
 using Rendania.Characters.UI;
 using Rendania.Controller;
+using Rendania.View;
 using Rendania.View.HUD;
 using Rendania.View.HUD.Conditions;
 using Rendania.WorldMap.UI;
@@ -82,19 +83,46 @@ namespace Rendania.Tests
         {
             TestHost.Start();
             EngineLoop.Run( 2 );
+            Assert.Empty( Object.FindObjectsOfType<Tooltip>() );
+            Assert.Empty( Object.FindObjectsOfType<WorldTooltip>() );
 
             EngineLoop.PointerEnter( Find<DifficultyHUD>().gameObject );
             var tooltip = Find<DifficultyTooltip>();
-            Assert.Contains( "Settler", string.Join( " ", Texts( tooltip ) ) );
+            Assert.Contains( "Settler", Texts( tooltip ) );
             EngineLoop.PointerExit( Find<DifficultyHUD>().gameObject );
             Assert.Null( Find<DifficultyTooltip>() );
 
+            var human = Object.FindObjectsOfType<RacesHUDSlot>().Single( s => s.GetRaceModel().Name == "Human" );
+            EngineLoop.PointerEnter( human.transform.Find( "RaceIcon" ).gameObject );
+            EngineLoop.Run( 30 );
+            Assert.Equal( new[] { "Humans", "Farming", "Warmth", "Locked" }, new[] { "Name", "Speciaization1/Counter", "Speciaization2/Counter", "RevealEffect/Counter" }
+                .Select( path => Find<RaceSlotTooltip>().transform.Find( path ).GetComponent<TMP_Text>().text ) );
+
             new BuildingCreator().CreateCompletedBuilding( Serviceable.Settings.GetBuilding( "Shelter" ), new Vector2Int( 2, 2 ) );
             EngineLoop.PointerEnter( Find<RacesStatsHUD>().transform.Find( "HomelessIcon/Counter" ).gameObject );
+            Assert.Null( Find<RaceSlotTooltip>() );
             Assert.Equal( "2", Find<HousingHUDTooltip>().transform.Find( "StatusTexts/Basic/Desc" ).GetComponent<TMP_Text>().text );
-            Serviceable.GameBlackboardService.OnRacePanelShowRequested.OnNext( Find<RacesHUDSlot>().GetRaceModel() );
+            Assert.Contains( "Humans houses", Texts( Find<HousingHUDTooltip>() ) );
+            Serviceable.GameBlackboardService.OnRacePanelShowRequested.OnNext( human.GetRaceModel() );
             EngineLoop.PointerEnter( Find<RaceNeedSlot>().gameObject );
+            Assert.Null( Find<HousingHUDTooltip>() );
             Assert.Contains( "Own house", string.Join( " ", Texts( Find<RaceNeedTooltip>() ) ) );
+
+            EngineLoop.PointerEnter( Find<TraderPanelPopupButton>().gameObject );
+            Assert.Equal( new[] { "Trader", "Build a trading post to trade with the traders who come by." }, Texts( Find<SimpleTooltip>().transform.Find( "BothContent" ) ) );
+            EngineLoop.PointerEnter( Find<TradeRoutesPopupButton>().gameObject );
+            Assert.Equal( "Trade routes are not unlocked yet.", Find<SimpleTooltip>().transform.Find( "BothContent/Desc" ).GetComponent<TMP_Text>().text );
+
+            var time = Serviceable.TooltipsService.Get<TimeTooltip>();
+            time.Show( Find<TimeScalePanel>().RectTransform, "Storm", GameMB.GameTime + 65f );
+            Assert.Equal( new[] { "Storm", "1:05" }, Texts( Find<TimeTooltip>() ) );
+            EngineLoop.Run( 67, 1f );
+            Assert.Null( Find<TimeTooltip>() );
+
+            Serviceable.Services.UIService.SwitchUI( this, true );
+            Assert.False( Find<FirePanel>() );
+            Serviceable.Services.UIService.SwitchUI( this, false );
+            Assert.True( Find<FirePanel>() );
 
             var camera = Serviceable.BlackboardService.OverlayCamera.Value;
             var tooltips = 1 << LayerMask.NameToLayer( "Tooltips" );

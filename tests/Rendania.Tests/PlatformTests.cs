@@ -9,6 +9,7 @@ using LoopbackServers;
 using Rendania.Controller;
 using Rendania.Services;
 using Rendania.Services.Twitch.Networking;
+using Rendania.View.HUD.Conditions;
 using UnityEngine;
 using Xunit;
 
@@ -33,10 +34,16 @@ namespace Rendania.Tests
             Serviceable.Build.simulateHandheld = true;
             Assert.False( platform.IsHandheldDevice() );
 
+            // The conditions panel moves down on a narrow screen, as the resolution option changes
+            EngineLoop.Run( 2 );
+            var conditions = UnityEngine.Object.FindObjectOfType<ConditionsHUD>().RectTransform;
+            Assert.Equal( -20f, conditions.anchoredPosition.y );
             EngineLoop.SetScreen( 1920, 1200 );
-            Assert.True( Serviceable.DeviceService.IsNarrowScreen() );
+            Serviceable.ClientPrefsService.Resolution.Value = new Vector2Int( 1920, 1200 );
+            Assert.Equal( -145f, conditions.anchoredPosition.y );
             EngineLoop.SetScreen( 1920, 1080 );
-            Assert.False( Serviceable.DeviceService.IsNarrowScreen() );
+            Serviceable.ClientPrefsService.Resolution.Value = new Vector2Int( 1920, 1080 );
+            Assert.Equal( -20f, conditions.anchoredPosition.y );
         }
 
         // J7

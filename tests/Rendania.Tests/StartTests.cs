@@ -3,6 +3,8 @@ using System.IO;
 using System.Linq;
 using Rendania.Controller;
 using Rendania.Services;
+using TMPro;
+using UnityEngine;
 using Xunit;
 
 namespace Rendania.Tests
@@ -62,6 +64,10 @@ namespace Rendania.Tests
             Assert.Equal( "Start", TextsGatekeeper.GetText( "Menu_Play" ) );
             Assert.Equal( "Here", TextsGatekeeper.GetText( "Local_Only" ) );
             Assert.Equal( ">No_Such_Key<", TextsGatekeeper.GetText( "No_Such_Key" ) );
+            EngineLoop.Run( 2 );
+            var hud = GameController.Instance.HUD.GetComponentsInChildren<TMP_Text>().Select( t => t.text ).Where( t => t != "" ).ToList();
+            Assert.Contains( "Fertile soil", hud );
+            Assert.DoesNotContain( hud, t => t.Contains( '<' ) );
             Assert.Equal( "+5%", Serviceable.TextsService.GetPercentage( 5, true ) );
             Assert.Equal( "en-US", System.Globalization.CultureInfo.CurrentCulture.Name );
 

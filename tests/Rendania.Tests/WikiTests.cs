@@ -22,6 +22,7 @@ namespace Rendania.Tests
             Serviceable.BlackboardService.WikiTopicRequested.OnNext( Serviceable.Settings.wikiTopics[ 1 ] );
             EngineLoop.Step();
             Assert.NotNull( Object.FindObjectOfType<WikiPopup>() );
+            Assert.Equal( new[] { "Basics", "Perks", "Species", "Buildings" }, Texts<WikiCategoryButton>() );
             Assert.Contains( "Traders come by and buy goods.", Texts<WikiBasicPreview>() );
 
             var input = Object.FindObjectOfType<WikiTopicSearchBar>().GetComponentInChildren<TMP_InputField>();
