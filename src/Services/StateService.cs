@@ -80,8 +80,8 @@ namespace Rendania.Services
 
         /// <summary>
         /// A new game starts in the first biome at the first difficulty of the settings, on the field
-        /// and with the embark goods picked on the world map, near the biome's trade towns; every race of
-        /// the settings comes along.
+        /// and with the embark goods picked on the world map, near the biome's trade towns; the races that
+        /// the meta progression has unlocked come along.
         /// </summary>
         GameState CreateNewState() => new GameState
         {
@@ -93,7 +93,7 @@ namespace Rendania.Services
                 embarkGoods = MetaStateService.EmbarkGoods.ToList(),
                 tradeTowns = Settings.Biomes.First().trade.tradeTowns.ToList()
             },
-            gameplay = new GameplayState { revealedRaces = Settings.Races.ToNamesList() }
+            gameplay = new GameplayState { revealedRaces = Settings.Races.Where( MetaConditionsService.IsUnlocked ).ToNamesList() }
         };
 
         public int GetUniqueId() => ++state.lastId;

@@ -1,7 +1,9 @@
+using System.IO;
 using System.Linq;
 using Rendania.Buildings;
 using Rendania.Characters.UI;
 using Rendania.Controller;
+using Rendania.Services;
 using Rendania.View;
 using Rendania.View.HUD;
 using Rendania.View.HUD.Conditions;
@@ -22,7 +24,15 @@ namespace Rendania.Tests
         [Fact]
         public void TheHUDShowsDifficultyGoodsFireConditionsRacesAndSeasonRewardsFromTheServices() // J32
         {
+            // A new game reveals the races that the meta progression has unlocked
             TestHost.Start();
+            Assert.Equal( new[] { "Human" }, Serviceable.RacesService.GetRevealedRaces() );
+            Serviceable.Settings.GetMetaReward( "BeaverUnlock" ).Consume();
+            Serviceable.MetaStateService.SaveState();
+            EngineLoop.Run( 10 );
+            File.Delete( StateService.FilePath );
+            TestHost.Start( TestHost.DataFolder );
+            Assert.Equal( new[] { "Human", "Beaver" }, Serviceable.RacesService.GetRevealedRaces() );
             EngineLoop.Run( 2 );
 
             Assert.Contains( "I", Texts( Find<DifficultyHUD>() ) );
