@@ -63,12 +63,14 @@ namespace Rendania.Controller
 
         /// <summary>
         /// The engine's scene holds the world's camera, its music and the narration's views; here they are
-        /// made in code. The camera looks at the map's plane from before it.
+        /// made in code. The controller pans over the map's plane; its child camera looks at the plane from
+        /// before it, at the depth that zooms.
         /// </summary>
         void CreateViews()
         {
-            var camera = ViewFactory.Create<WorldCameraController>( transform );
-            camera.transform.localPosition = new Vector3( 0f, 0f, -14f );
+            var camera = new GameObject( "Camera" ).transform;
+            camera.SetParent( ViewFactory.Create<WorldCameraController>( transform ).transform, false );
+            camera.localPosition = new Vector3( 0f, 0f, -14f );
             MainCamera = camera.gameObject.AddComponent<Camera>();
             ViewFactory.Create<WorldMusicPlayer>( transform );
             CreateGenderPick();

@@ -1,3 +1,4 @@
+using System;
 using Rendania.Model.Sound;
 using UniRx;
 using UnityEngine;
@@ -9,6 +10,7 @@ namespace Rendania.Sound
     {
         readonly AudioSource music;
         readonly AudioSource ambient;
+        IDisposable gameSpeed;
 
         public MusicManager( AudioSource music, AudioSource ambient )
         {
@@ -25,10 +27,13 @@ namespace Rendania.Sound
         public void StopAmbient() => ambient.Stop();
 
         /// <summary>
-        /// The ambience plays as fast as the game runs.
+        /// The ambience plays as fast as the game runs; a new start of the music follows it once.
         /// </summary>
-        public void AdjustToGameSpeed() =>
-            Serviceable.BlackboardService.GlobalTimeScale.Subscribe( scale => ambient.pitch = scale ).AddTo( ambient );
+        public void AdjustToGameSpeed()
+        {
+            gameSpeed?.Dispose();
+            gameSpeed = Serviceable.BlackboardService.GlobalTimeScale.Subscribe( scale => ambient.pitch = scale ).AddTo( ambient );
+        }
 
         static void Play( AudioSource source, SoundRef sound )
         {

@@ -33,13 +33,30 @@ namespace Rendania.Tests
             EngineLoop.Release( "d" );
             Assert.True( camera.position.x > start.x );
 
+            // The scroll zooms the child camera; zooming in on a field brings it back to its first depth above the field
+            var lens = WorldController.Instance.MainCamera.transform;
+            EngineLoop.Scroll( 1f );
+            EngineLoop.Run( 30 );
+            Assert.InRange( lens.position.z, -13f, -8f );
+            Assert.Equal( 0f, camera.position.z );
+            var field = Serviceable.WorldMapService.FieldsMap.Values.Last().position;
+            var zoom = Object.FindObjectOfType<WorldCameraController>().ZoomIn( field ).GetAwaiter();
+            Assert.True( EngineLoop.RunUntil( () => zoom.IsCompleted, 60 ) );
+            Assert.Equal( new Vector3( field.x, field.y, -14f ), lens.position );
+
+            Assert.Equal( "WorldMusic", Music.clip.name );
             Assert.True( Music.isPlaying );
             Serviceable.WorldBlackboardService.OnCycleEndPhase.OnNext( CycleEndPhase.AnimationsSequenceStartd );
             Assert.False( Music.isPlaying );
             Serviceable.WorldBlackboardService.OnCycleEndPhase.OnNext( CycleEndPhase.CycleEnded );
             Assert.True( Music.isPlaying );
             Serviceable.WorldBlackboardService.OnCapitalFieldClicked.OnNext();
-            Assert.True( Music.isPlaying );
+            Assert.Equal( "CapitalMusic1", Music.clip.name );
+
+            // The ambience follows the game's speed, once however often the world music started
+            var ambient = GameObject.Find( "SoundsManager" ).GetComponents<AudioSource>()[ 2 ];
+            Serviceable.BlackboardService.GlobalTimeScale.Value = 2f;
+            Assert.Equal( 2f, ambient.pitch );
         }
 
         [Fact]
