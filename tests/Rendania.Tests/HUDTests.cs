@@ -1,7 +1,10 @@
+using System.IO;
 using System.Linq;
 using Rendania.Buildings;
 using Rendania.Characters.UI;
 using Rendania.Controller;
+using Rendania.Services;
+using Rendania.View;
 using Rendania.View.HUD;
 using Rendania.View.HUD.Conditions;
 using Rendania.WorldMap.UI;
@@ -21,7 +24,15 @@ namespace Rendania.Tests
         [Fact]
         public void TheHUDShowsDifficultyGoodsFireConditionsRacesAndSeasonRewardsFromTheServices() // J32
         {
+            // A new game reveals the races that the meta progression has unlocked
             TestHost.Start();
+            Assert.Equal( new[] { "Human" }, Serviceable.RacesService.GetRevealedRaces() );
+            Serviceable.Settings.GetMetaReward( "BeaverUnlock" ).Consume();
+            Serviceable.MetaStateService.SaveState();
+            EngineLoop.Run( 10 );
+            File.Delete( StateService.FilePath );
+            TestHost.Start( TestHost.DataFolder );
+            Assert.Equal( new[] { "Human", "Beaver" }, Serviceable.RacesService.GetRevealedRaces() );
             EngineLoop.Run( 2 );
 
             Assert.Contains( "I", Texts( Find<DifficultyHUD>() ) );
@@ -41,7 +52,7 @@ namespace Rendania.Tests
             Assert.Equal( "enabledMaterial", fire.material.name );
 
             var conditions = Find<ConditionsHUD>();
-            Assert.Contains( "Biome_Meadow_Soil", string.Join( " ", Texts( conditions ) ) );
+            Assert.Contains( "Fertile soil", string.Join( " ", Texts( conditions ) ) );
             Assert.Equal( Serviceable.EffectsService.GetAllConditions().Count(), conditions.GetComponentsInChildren<EffectSlot>().Length );
             Assert.Single( conditions.transform.Find( "Resources" ).GetComponentsInChildren<WorldFieldResourceSlot>() );
 
@@ -82,19 +93,46 @@ namespace Rendania.Tests
         {
             TestHost.Start();
             EngineLoop.Run( 2 );
+            Assert.Empty( Object.FindObjectsOfType<Tooltip>() );
+            Assert.Empty( Object.FindObjectsOfType<WorldTooltip>() );
 
             EngineLoop.PointerEnter( Find<DifficultyHUD>().gameObject );
             var tooltip = Find<DifficultyTooltip>();
-            Assert.Contains( "Difficulty_Settler", string.Join( " ", Texts( tooltip ) ) );
+            Assert.Contains( "Settler", Texts( tooltip ) );
             EngineLoop.PointerExit( Find<DifficultyHUD>().gameObject );
             Assert.Null( Find<DifficultyTooltip>() );
 
+            var human = Object.FindObjectsOfType<RacesHUDSlot>().Single( s => s.GetRaceModel().Name == "Human" );
+            EngineLoop.PointerEnter( human.transform.Find( "RaceIcon" ).gameObject );
+            EngineLoop.Run( 30 );
+            Assert.Equal( new[] { "Humans", "Farming", "Warmth", "Locked" }, new[] { "Name", "Speciaization1/Counter", "Speciaization2/Counter", "RevealEffect/Counter" }
+                .Select( path => Find<RaceSlotTooltip>().transform.Find( path ).GetComponent<TMP_Text>().text ) );
+
             new BuildingCreator().CreateCompletedBuilding( Serviceable.Settings.GetBuilding( "Shelter" ), new Vector2Int( 2, 2 ) );
             EngineLoop.PointerEnter( Find<RacesStatsHUD>().transform.Find( "HomelessIcon/Counter" ).gameObject );
+            Assert.Null( Find<RaceSlotTooltip>() );
             Assert.Equal( "2", Find<HousingHUDTooltip>().transform.Find( "StatusTexts/Basic/Desc" ).GetComponent<TMP_Text>().text );
-            Serviceable.GameBlackboardService.OnRacePanelShowRequested.OnNext( Find<RacesHUDSlot>().GetRaceModel() );
+            Assert.Contains( "Humans houses", Texts( Find<HousingHUDTooltip>() ) );
+            Serviceable.GameBlackboardService.OnRacePanelShowRequested.OnNext( human.GetRaceModel() );
             EngineLoop.PointerEnter( Find<RaceNeedSlot>().gameObject );
-            Assert.Contains( "Resolve_RacialHousing", string.Join( " ", Texts( Find<RaceNeedTooltip>() ) ) );
+            Assert.Null( Find<HousingHUDTooltip>() );
+            Assert.Contains( "Own house", string.Join( " ", Texts( Find<RaceNeedTooltip>() ) ) );
+
+            EngineLoop.PointerEnter( Find<TraderPanelPopupButton>().gameObject );
+            Assert.Equal( new[] { "Trader", "Build a trading post to trade with the traders who come by." }, Texts( Find<SimpleTooltip>().transform.Find( "BothContent" ) ) );
+            EngineLoop.PointerEnter( Find<TradeRoutesPopupButton>().gameObject );
+            Assert.Equal( "Trade routes are not unlocked yet.", Find<SimpleTooltip>().transform.Find( "BothContent/Desc" ).GetComponent<TMP_Text>().text );
+
+            var time = Serviceable.TooltipsService.Get<TimeTooltip>();
+            time.Show( Find<TimeScalePanel>().RectTransform, "Storm", GameMB.GameTime + 65f );
+            Assert.Equal( new[] { "Storm", "1:05" }, Texts( Find<TimeTooltip>() ) );
+            EngineLoop.Run( 67, 1f );
+            Assert.Null( Find<TimeTooltip>() );
+
+            Serviceable.Services.UIService.SwitchUI( this, true );
+            Assert.False( Find<FirePanel>() );
+            Serviceable.Services.UIService.SwitchUI( this, false );
+            Assert.True( Find<FirePanel>() );
 
             var camera = Serviceable.BlackboardService.OverlayCamera.Value;
             var tooltips = 1 << LayerMask.NameToLayer( "Tooltips" );
