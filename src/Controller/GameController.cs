@@ -13,6 +13,7 @@ using Rendania.View.Cameras;
 using Rendania.View.HUD;
 using Rendania.View.HUD.Conditions;
 using Rendania.View.HUD.Result;
+using Rendania.View.Trends;
 using Rendania.View.UI.Wiki;
 using Rendania.WorldMap.UI;
 using UniRx;
@@ -84,6 +85,7 @@ namespace Rendania.Controller
                 ViewFactory.Set( ViewFactory.Create<TimeScaleSlot>( speeds ), "timeScale", speed );
             ViewFactory.Create<OrdersPopupButton>( hud );
             ViewFactory.Create<TrendsPopupButton>( hud );
+            ViewFactory.Create<TrendsPopup>( hud );
             ViewFactory.Create<ResolvePopupButton>( hud );
             ViewFactory.Create<ConditionsHUD>( hud );
             ViewFactory.Create<GlobalFireIndicator>( hud );

@@ -194,8 +194,11 @@ public class StorageService : GameService, IStorageService
 
     public void Store(Good good, string ownerModel, int ownerId, StorageOperationType type)
     {
+        var isNew = !WasDiscovered(good.name);
         RegisterOperation(good.name, good.amount, ownerModel, ownerId, type);
         Main.Store(good);
+        if (isNew)
+            Serviceable.GameBlackboardService.OnGoodDiscovered.OnNext(good.name);
     }
 
     public void Remove(Good good, StorageOperationType type) =>

@@ -2,6 +2,9 @@ using Rendania.Services;
 using System.Linq;
 using Rendania.Controller;
 using Rendania.Model;
+using Rendania.View.HUD;
+using Rendania.View.Trends;
+using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -64,6 +67,33 @@ namespace Rendania.Tests
             ( (StoragePrefsService)Serviceable.StoragePrefsService ).Track( new Good( "Wood", 0 ) );
             Assert.Equal( 35, trends.GetTrackedAverageAmount( 20f ) );
             Assert.Equal( 2, Serviceable.StateService.Trends.goodsOperations["Wood"].Count );
+        }
+
+        [Fact]
+        public void TheTrendsPopupOpensOnItsKeyAndShowsTheGraphOfANewGood() // J11
+        {
+            TestHost.Start();
+            EngineLoop.Run( 2 );
+            Serviceable.StorageService.Store( new Good( "Stone", 5 ), StorageOperationType.Production );
+            EngineLoop.Run( 11, 1f );
+            var materials = Object.FindObjectOfType<GoodsCategoryHUDSlot>().GetComponentsInChildren<TMP_Text>().Select( t => t.text );
+            Assert.Contains( "35", materials );
+
+            EngineLoop.Press( "n" );
+            EngineLoop.Step();
+            var popup = Object.FindObjectOfType<TrendsPopup>();
+            Assert.True( popup.IsShown() );
+            EngineLoop.Step();
+            popup.GetComponentInChildren<TMP_InputField>().onEndEdit.Invoke( "stone" );
+            var pointer = Object.FindObjectOfType<GraphPointer>();
+            EngineLoop.MoveMouse( new Vector2( 5000f, 0f ) );
+            EngineLoop.PointerEnter( pointer.gameObject );
+            // The newest sample, at the graph's right end, counted the stone stored before it
+            Assert.Equal( "5", pointer.GetComponentsInChildren<TMP_Text>().Single().text );
+
+            EngineLoop.Press( "n" );
+            EngineLoop.Step();
+            Assert.False( popup.IsShown() );
         }
     }
 }
