@@ -80,6 +80,7 @@ namespace Rendania.Controller
             ViewFactory.Create<DifficultyHUD>( hud );
             ViewFactory.Create<FirePanel>( hud );
             ViewFactory.Create<SeasonRewardsButton>( hud );
+            ViewFactory.Create<SeasonRewardsPopup>( hud );
             var speeds = ViewFactory.Create<TimeScalePanel>( hud ).transform;
             foreach ( var speed in TimeScaleService.Speeds )
                 ViewFactory.Set( ViewFactory.Create<TimeScaleSlot>( speeds ), "timeScale", speed );

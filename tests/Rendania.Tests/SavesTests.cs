@@ -83,9 +83,11 @@ namespace Rendania.Tests
             EngineLoop.Run( 10 );
             var seen = new List<bool>();
             Serviceable.GameSaveService.IsSaving.Subscribe( seen.Add );
+            // Taken shortly before the autosave, after the season's pick took its own
+            EngineLoop.Run( 290, 1f );
             var saved = Serviceable.StateService.GetUniqueId();
 
-            EngineLoop.Run( 310, 1f );
+            EngineLoop.Run( 20, 1f );
 
             Assert.Equal( new[] { false, true, false }, seen );
             Assert.Contains( $"\"lastId\": {saved}", File.ReadAllText( Path.Combine( DefaultFolder, "Game.save" ) ) );

@@ -17,5 +17,6 @@ namespace Rendania.Model.State
         public int cornerstonesRerollsLeft;
         public int reputationRewardsPicks;
         public List<RewardPickState> cornerstonesPicks = new List<RewardPickState>();
+        public int seasonRewardsDrawn;
     }
 }
