@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Cysharp.Threading.Tasks;
+using Rendania.Model.Narration;
 using Rendania.Narration.UI;
 using Rendania.Services;
 using Rendania.Sound;
@@ -17,6 +18,7 @@ namespace Rendania.Controller
     {
         readonly List<IService> services = new List<IService>();
         Action loadingCallback;
+        BranchModel branchToOffer;
 
         public static WorldController Instance { get; private set; }
 
@@ -50,6 +52,23 @@ namespace Rendania.Controller
             Loaded = true;
             loadingCallback?.Invoke();
             loadingCallback = null;
+            // The views start first
+            await UniTask.Yield( PlayerLoopTiming.Update, GetDestroyToken() );
+            OpenNarration();
+        }
+
+        /// <summary>
+        /// The rewards that the last game earned are granted as the map opens; a player who has not picked the
+        /// narration's hand is asked for it, and the home that then opens offers the narration's branch.
+        /// </summary>
+        void OpenNarration()
+        {
+            MetaPerksService.GrantRewards();
+            if ( MetaStateService.Narration.handType >= 0 )
+                return;
+
+            branchToOffer = Resources.Load<BranchModel>( "Narration/Welcome" );
+            WorldBlackboardService.GenderPickPopupRequested.OnNext();
         }
 
         /// <summary>
@@ -72,7 +91,6 @@ namespace Rendania.Controller
             MainCamera = camera.gameObject.AddComponent<Camera>();
             ViewFactory.Create<WorldMusicPlayer>( transform );
             CreateGenderPick();
-            ViewFactory.Create<BranchPanel>( transform );
             CreateHome();
         }
 
@@ -90,7 +108,7 @@ namespace Rendania.Controller
         }
 
         /// <summary>
-        /// The player's home shows the decorations unlocked when it opens.
+        /// The player's home shows the decorations unlocked when it opens, and a branch waiting to be offered.
         /// </summary>
         void CreateHome()
         {
@@ -99,6 +117,12 @@ namespace Rendania.Controller
             var decoration = ViewFactory.Create<HomeDecoration>( home );
             ViewFactory.Set( decoration, "model", Resources.Load<CapitalHomeDecorationModel>( "HomeDecorations/Banner" ) );
             AddLoadingCallback( () => WorldBlackboardService.HomePopupRequested.Subscribe( _ => decoration.SetUp() ).AddTo( this ) );
+            var branch = ViewFactory.Create<BranchPanel>( transform );
+            AddLoadingCallback( () => WorldBlackboardService.HomePopupRequested.Where( _ => branchToOffer != null ).Subscribe( _ =>
+            {
+                branch.SetUp( branchToOffer );
+                branchToOffer = null;
+            } ).AddTo( this ) );
         }
 
         void OnDestroy()

@@ -15,6 +15,7 @@ namespace Rendania.Services
         bool IsHomeDecorationUnlocked( CapitalHomeDecorationModel model );
         bool IsRainpunkEnabled();
         bool IsConsumptionControlEnabled();
+        void GrantRewards();
     }
 
     // Reads and grants the lasting perks of the meta state
@@ -37,6 +38,17 @@ namespace Rendania.Services
         public bool IsRainpunkEnabled() => Perks.rainpunkEnabled;
 
         public bool IsConsumptionControlEnabled() => Perks.consumptionControlEnabled;
+
+        /// <summary>
+        /// Each reward queued for consumption is consumed once, and the meta state saved with it.
+        /// </summary>
+        public void GrantRewards()
+        {
+            foreach ( var reward in MetaStateService.Rewards.rewardsToGrant )
+                Settings.GetMetaReward( reward ).Consume();
+            MetaStateService.Rewards.rewardsToGrant.Clear();
+            MetaStateService.SaveState();
+        }
 
         public void UnlockFaction( FactionModel faction )
         {

@@ -43,10 +43,9 @@ namespace Rendania.Tests
         }
 
         [Fact]
-        public void GenderPickHomeDecorationsAndBranchChoicesTakeAPick() // J36
+        public void TheMapAsksForAHandThenTheHomesBranchGrantsItsChoiceToTheNextGame() // J20, J36
         {
             StartWorldMap();
-            Serviceable.WorldBlackboardService.GenderPickPopupRequested.OnNext();
             Assert.True( Serviceable.PopupsService.AnyPopupActive() );
             EngineLoop.Step();
 
@@ -54,18 +53,21 @@ namespace Rendania.Tests
             Assert.Equal( NarrationHandType.Woman, Serviceable.MetaStateService.Narration.handType );
             Assert.False( Serviceable.PopupsService.AnyPopupActive() );
             Assert.Null( Object.FindObjectOfType<HomeDecoration>() );
-            Serviceable.MetaStateService.Content.homeDecorations.Add( "Banner" );
-            Serviceable.WorldBlackboardService.HomePopupRequested.OnNext();
-            Assert.NotNull( Object.FindObjectOfType<HomeDecoration>() );
 
-            var branch = Object.FindObjectOfType<BranchPanel>();
-            branch.SetUp( Resources.Load<BranchModel>( "Narration/Welcome" ) );
+            // The home opened with the branch: the paid choice waits for its price
             var choices = Object.FindObjectsOfType<ChoiceSlot>();
             Assert.Single( choices );
             EngineLoop.Step();
             EngineLoop.Click( choices[ 0 ].transform.Find( "Button" ).gameObject );
             Assert.Equal( 0.1f, Serviceable.MetaStateService.Perks.farmingBonusRate );
-            Assert.False( branch.gameObject.activeSelf );
+            // The home opens again with its unlocked decorations, and the branch taken is not offered again
+            Serviceable.MetaStateService.Content.homeDecorations.Add( "Banner" );
+            Serviceable.WorldBlackboardService.HomePopupRequested.OnNext();
+            Assert.NotNull( Object.FindObjectOfType<HomeDecoration>() );
+            Assert.Null( Object.FindObjectOfType<BranchPanel>() );
+
+            TestHost.Start( TestHost.DataFolder );
+            Assert.True( Serviceable.TradeRoutesService.IsTradeRoutesContentFitting() );
         }
     }
 }

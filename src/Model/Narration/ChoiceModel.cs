@@ -22,7 +22,8 @@ namespace Rendania.Model.Narration
             foreach ( var p in price )
                 MetaEconomyService.Remove( p.ToCurrency() );
             foreach ( var reward in rewards )
-                reward.Consume();
+                reward.MarkForConsumption();
+            MetaPerksService.GrantRewards();
         }
     }
 }
