@@ -2,7 +2,6 @@ using System.Linq;
 using Rendania.Buildings;
 using Rendania.Characters.UI;
 using Rendania.Controller;
-using Rendania.Model;
 using Rendania.View.HUD;
 using Rendania.View.HUD.Conditions;
 using Rendania.View.UI.Wiki;
@@ -80,34 +79,6 @@ namespace Rendania.Tests
         }
 
         [Fact]
-        public void TheSeasonNamedByTheBiomeBringsAPickThatThePopupTakes() // J32
-        {
-            TestHost.Start();
-            EngineLoop.Run( 2 );
-            Assert.Null( Find<SeasonRewardsButton>() );
-
-            EngineLoop.RunUntil( () => Serviceable.CalendarService.Season == Season.Clearance, 70, 1f );
-            // A reroll, as the rerolls effect grants it
-            Serviceable.StateService.Gameplay.cornerstonesRerollsLeft = 1;
-            EngineLoop.Step();
-            EngineLoop.Click( Find<SeasonRewardsButton>().transform.Find( "Button" ).gameObject );
-            EngineLoop.Step();
-            var reroll = Find<SeasonRewardsPopup>().transform.Find( "Content/RerollButton" ).GetComponent<Button>();
-            EngineLoop.Click( reroll.gameObject );
-            Assert.False( reroll.interactable );
-            Assert.Equal( 0, Serviceable.StateService.Gameplay.cornerstonesRerollsLeft );
-            var options = Object.FindObjectsOfType<WikiEffectSlot>();
-            Assert.Equal( new[] { "BiggerStorages", "FertileSoil" }, options.Select( o => o.Effect.Name ).OrderBy( n => n ) );
-
-            var picked = options.Single( o => o.Effect.Name == "BiggerStorages" );
-            EngineLoop.Click( picked.gameObject );
-            Assert.Equal( 5, Serviceable.StateService.Effects.globalStoragesBonusCapacity );
-            Assert.Equal( new[] { "BiggerStorages" }, Serviceable.StateService.Stats.cornerstonesPicked );
-            Assert.Null( Find<SeasonRewardsButton>() );
-            Assert.False( Serviceable.PopupsService.AnyPopupActive() );
-        }
-
-        [Fact]
         public void TooltipsOpenFilledAndUILayersHideByLockOwner() // J33
         {
             TestHost.Start();
@@ -134,6 +105,34 @@ namespace Rendania.Tests
             Assert.Equal( 0, camera.cullingMask & tooltips );
             Serviceable.Services.UIService.SwitchTooltips( camera, false );
             Assert.Equal( tooltips, camera.cullingMask & tooltips );
+        }
+
+        [Fact]
+        public void TheSeasonNamedByTheBiomeBringsAPickThatThePopupTakes() // J32
+        {
+            TestHost.Start();
+            EngineLoop.Run( 2 );
+            Assert.Null( Find<SeasonRewardsButton>() );
+
+            EngineLoop.RunUntil( () => Serviceable.CalendarService.Season == Model.Season.Clearance, 70, 1f );
+            // A reroll, as the rerolls effect grants it
+            Serviceable.StateService.Gameplay.cornerstonesRerollsLeft = 1;
+            EngineLoop.Step();
+            EngineLoop.Click( Find<SeasonRewardsButton>().transform.Find( "Button" ).gameObject );
+            EngineLoop.Step();
+            var reroll = Find<SeasonRewardsPopup>().transform.Find( "Content/RerollButton" ).GetComponent<Button>();
+            EngineLoop.Click( reroll.gameObject );
+            Assert.False( reroll.interactable );
+            Assert.Equal( 0, Serviceable.StateService.Gameplay.cornerstonesRerollsLeft );
+            var options = Object.FindObjectsOfType<WikiEffectSlot>();
+            Assert.Equal( new[] { "BiggerStorages", "FertileSoil" }, options.Select( o => o.Effect.Name ).OrderBy( n => n ) );
+
+            var picked = options.Single( o => o.Effect.Name == "BiggerStorages" );
+            EngineLoop.Click( picked.gameObject );
+            Assert.Equal( 5, Serviceable.StateService.Effects.globalStoragesBonusCapacity );
+            Assert.Equal( new[] { "BiggerStorages" }, Serviceable.StateService.Stats.cornerstonesPicked );
+            Assert.Null( Find<SeasonRewardsButton>() );
+            Assert.False( Serviceable.PopupsService.AnyPopupActive() );
         }
     }
 }
