@@ -13,6 +13,7 @@ using Rendania.View.Cameras;
 using Rendania.View.HUD;
 using Rendania.View.HUD.Conditions;
 using Rendania.View.HUD.Result;
+using Rendania.View.Trends;
 using Rendania.View.UI.Wiki;
 using Rendania.WorldMap.UI;
 using UniRx;
@@ -81,11 +82,13 @@ namespace Rendania.Controller
             ViewFactory.Create<DifficultyHUD>( hud );
             ViewFactory.Create<FirePanel>( hud );
             ViewFactory.Create<SeasonRewardsButton>( hud );
+            ViewFactory.Create<SeasonRewardsPopup>( hud );
             var speeds = ViewFactory.Create<TimeScalePanel>( hud ).transform;
             foreach ( var speed in TimeScaleService.Speeds )
                 ViewFactory.Set( ViewFactory.Create<TimeScaleSlot>( speeds ), "timeScale", speed );
             ViewFactory.Create<OrdersPopupButton>( hud );
             ViewFactory.Create<TrendsPopupButton>( hud );
+            ViewFactory.Create<TrendsPopup>( hud );
             ViewFactory.Create<ResolvePopupButton>( hud );
             ViewFactory.Add<NarrowScreenUIPositioner>( ViewFactory.Create<ConditionsHUD>( hud ).gameObject );
             ViewFactory.Create<GlobalFireIndicator>( hud );
