@@ -94,6 +94,7 @@ namespace Rendania.Controller
             ViewFactory.Create<SaveIOErrorPopup>( hud );
             ViewFactory.Create<CartPanel>( hud );
             ViewFactory.Create<WorkshopPanel>( hud );
+            ViewFactory.Create<SimpleBuildingPanel>( hud );
             ViewFactory.Create<HarvestAreaSelector>( transform );
             ViewFactory.Create<FieldsPlanner>( transform );
             var roads = ViewFactory.Create<RoadPlanner>( transform );

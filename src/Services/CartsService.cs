@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Pathfinding;
 using Rendania.Buildings;
 using Rendania.Characters.Carts;
@@ -10,6 +11,7 @@ namespace Rendania.Services
     public interface ICartsService : IService
     {
         Cart CreateCart( CartModel model, ProductionBuilding building );
+        Cart GetCartAt( Vector3 position );
         void Register( Cart cart );
         void Unregister( Cart cart );
     }
@@ -49,6 +51,12 @@ namespace Rendania.Services
             cart.cargoContainer.SetActive( false );
             return cart;
         }
+
+        /// <summary>
+        /// The living cart nearest the point on the ground, within half a field of it.
+        /// </summary>
+        public Cart GetCartAt( Vector3 position ) =>
+            carts.Values.Where( c => c.state.isAlive && Vector3.Distance( c.Position, position ) <= 0.5f ).OrderBy( c => Vector3.Distance( c.Position, position ) ).FirstOrDefault();
 
         public void Register( Cart cart ) => carts[cart.Id] = cart;
 

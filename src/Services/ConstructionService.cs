@@ -54,10 +54,14 @@ namespace Rendania.Services
                 currentRequest.Update();
         }
 
+        /// <summary>
+        /// The request holds the pointer, so that its clicks pick nothing.
+        /// </summary>
         public void Request( IBuildingRequest request )
         {
             CancelRequest();
             currentRequest = request;
+            GameBlackboardService.OnPointerLocked.OnNext( this );
             request.SetUp();
         }
 
@@ -65,9 +69,14 @@ namespace Rendania.Services
         {
             currentRequest?.Dispose();
             currentRequest = null;
+            GameBlackboardService.OnPointerReleased.OnNext( this );
         }
 
-        public void FinishRequest() => currentRequest = null;
+        public void FinishRequest()
+        {
+            currentRequest = null;
+            GameBlackboardService.OnPointerReleased.OnNext( this );
+        }
 
         /// <summary>
         /// A movable building, unless the effects block moving; the effects may let any building move.

@@ -30,9 +30,19 @@ namespace Rendania.Services
         public ReactiveProperty<Vector3> PointerPosition { get; } = new ReactiveProperty<Vector3>();
         public ReactiveProperty<Vector3> PointerRoundedPosition { get; } = new ReactiveProperty<Vector3>();
 
+        /// <summary>
+        /// Held by the tools that take the pointer (the harvest brush, a building about to be put down).
+        /// </summary>
+        readonly Lockable pointerLock = new Lockable();
+        bool wasLocked;
+        bool picking;
+
         protected override UniTask OnLoading()
         {
             RXService.EveryUpdate().Subscribe( UpdatePointer ).AddTo( destroyDisposables );
+            RXService.EveryUpdate().Subscribe( UpdatePicking ).AddTo( destroyDisposables );
+            GameBlackboardService.OnPointerLocked.Subscribe( pointerLock.Lock ).AddTo( destroyDisposables );
+            GameBlackboardService.OnPointerReleased.Subscribe( pointerLock.Release ).AddTo( destroyDisposables );
             return base.OnLoading();
         }
 
@@ -51,6 +61,27 @@ namespace Rendania.Services
 
             PointerPosition.Value = ray.GetPoint( distance );
             PointerRoundedPosition.Value = PointerPosition.Value.RoundToGrid();
+        }
+
+        /// <summary>
+        /// A click on the map picks what stands under the pointer, a cart before the building. A click whose press a
+        /// tool took, this frame or the last, picks nothing.
+        /// </summary>
+        void UpdatePicking()
+        {
+            var locked = pointerLock.IsLocked() || ModeService.BuildingMovingMode.Value;
+            if ( InputService.IsWorldMouseDown( ClientPrefsService.PickMouseButton.Value ) )
+                picking = !locked && !wasLocked;
+            wasLocked = locked;
+            if ( !picking || !InputService.IsWorldClicked() )
+                return;
+
+            picking = false;
+            var building = MapService.GetObjectOn( PointerPosition.Value.ToGrid() ) as Building;
+            if ( CartsService.GetCartAt( PointerPosition.Value ) is { } cart )
+                cart.Pick();
+            else if ( building != null )
+                Pick( building );
         }
 
         /// <summary>

@@ -16,6 +16,7 @@ namespace Rendania.Services
         float GetMouseScrollDelta();
         bool WasCanceled();
         bool IsOverUI();
+        bool IsWorldClicked();
         bool IsWorldMouse();
         bool IsWorldMouse( int button );
         bool IsWorldMouseDown( int button );

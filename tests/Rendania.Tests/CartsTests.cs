@@ -1,5 +1,6 @@
 using Rendania.Buildings;
 using Rendania.Characters.UI;
+using Rendania.Controller;
 using Rendania.Model;
 using UnityEngine;
 using Xunit;
@@ -29,6 +30,35 @@ namespace Rendania.Tests
             Assert.Empty( EngineLoop.Errors );
             Assert.True( cart == null );
             Assert.Empty( Serviceable.StateService.Actors.carts );
+        }
+
+        [Fact]
+        public void ACartClickedOnTheMapShowsItsPanelAndTheCameraFollowsItUntilThePanelCloses() // J28
+        {
+            TestHost.Start();
+            var mine = (Mine)new BuildingCreator().CreateCompletedBuilding( Serviceable.Settings.GetBuilding( "Mine" ), new Vector2Int( 14, 20 ) );
+            mine.ProductionStorage.Store( new Good( "Stone", 3 ) );
+            var cart = Serviceable.CartsService.CreateCart( Serviceable.Settings.GetCart( "StorageCart" ), mine );
+            Assert.True( EngineLoop.RunUntil( () => !cart.state.carriedGood.IsNone(), 2000 ) );
+
+            EngineLoop.MoveMouse( GameController.Instance.MainCamera.WorldToScreenPoint( cart.Position ) );
+            EngineLoop.Step();
+            EngineLoop.Press( "leftButton" );
+            EngineLoop.Run( 2 );
+            var panel = Object.FindObjectOfType<CartPanel>();
+            Assert.Equal( "Storage cart", panel.transform.Find( "Content/MainPanel/Name" ).GetComponent<TMPro.TMP_Text>().text );
+            EngineLoop.Click( panel.transform.Find( "Content/TargetUnitButton" ).gameObject );
+            EngineLoop.Run( 10 );
+            var rig = GameController.Instance.CameraController.transform.parent;
+            Assert.Equal( cart.Position, rig.position );
+
+            EngineLoop.Press( "rightButton" );
+            EngineLoop.Run( 2 );
+            var left = rig.position;
+            EngineLoop.Run( 10 );
+            Assert.Equal( left, rig.position );
+            Assert.NotEqual( cart.Position, rig.position );
+            Assert.Empty( EngineLoop.Errors );
         }
     }
 }
