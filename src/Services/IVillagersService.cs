@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Rendania.Buildings;
 using Rendania.Characters.Villagers;
 using Rendania.Model;
 
@@ -25,5 +26,7 @@ namespace Rendania.Services
         bool IsAlive( int id );
         void KillVillagers( int amount, VillagerLossType type, string reasonKey );
         void KillVillagers( string race, int amount, VillagerLossType type, string reasonKey );
+        Villager GetDefaultProfessionVillager( string race, ProductionBuilding building );
+        void SetProfession( Villager villager, string profession, ProductionBuilding building, int workplace, bool manual = true );
     }
 }

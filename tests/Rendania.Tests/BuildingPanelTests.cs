@@ -4,6 +4,7 @@ using Rendania.Buildings;
 using Rendania.Buildings.UI;
 using Rendania.Controller;
 using Rendania.View;
+using Rendania.View.HUD;
 using TMPro;
 using UnityEngine;
 using Xunit;
@@ -58,6 +59,43 @@ namespace Rendania.Tests
             var preview = ViewFactory.Create<WorkshopPreview>( panel.transform.parent );
             preview.Show( (WorkshopModel)settings.GetBuilding( "Workshop" ) );
             Assert.Equal( "x2", Text( preview, "MainPanel/Workers/Text" ) );
+            Assert.Empty( EngineLoop.Errors );
+        }
+
+        static void ClickOn( Vector3 world )
+        {
+            EngineLoop.MoveMouse( GameController.Instance.MainCamera.WorldToScreenPoint( world ) );
+            EngineLoop.Step();
+            EngineLoop.Press( "leftButton" );
+            EngineLoop.Run( 2 );
+        }
+
+        [Fact]
+        public void AClickedWorkshopsPanelGivesItACrafterWhoMakesItsRecipe() // J29
+        {
+            TestHost.Start();
+            var construction = Serviceable.ConstructionService;
+            var model = Serviceable.Settings.GetBuilding( "Workshop" );
+            construction.Request( new BuildingRequest( model, construction.FinishRequest ) );
+            ClickOn( Serviceable.GladesService.Glades[0].fields.First( f => Serviceable.MapService.CanPlaceOnGrid( model, f ) ).ToWorldCenter() );
+            var site = Serviceable.BuildingsService.Constructions.Values.Single();
+            Serviceable.VillagersService.SpawnNewVillager( Serviceable.Settings.GetRace( "Human" ) );
+            Assert.Null( Serviceable.GameInputService.PickedObject.Value );
+            Assert.True( EngineLoop.RunUntil( () => site.BuildingState.finished, 3000, 0.1f ) );
+
+            ClickOn( site.Center );
+            EngineLoop.Step();
+            var panel = Object.FindObjectOfType<WorkshopPanel>();
+            Assert.Equal( "Workshop", Text( panel, "Content/MainPanel/Name" ) );
+            var slot = panel.GetComponentInChildren<BuildingWorkerSlot>();
+            EngineLoop.Click( slot.gameObject );
+            Assert.Equal( 0, ( (Workshop)site ).CountWorkers() );
+            EngineLoop.Click( Object.FindObjectOfType<RacesHUDSlot>().transform.Find( "RaceIcon" ).gameObject );
+            EngineLoop.Click( slot.gameObject );
+            EngineLoop.Step();
+            Assert.Equal( 1, ( (Workshop)site ).CountWorkers() );
+            Assert.NotEmpty( Text( slot, "Name" ) );
+            Assert.True( EngineLoop.RunUntil( () => Serviceable.StatsService.GetProducedAmount( "Planks" ) > 0, 3000, 0.1f ) );
             Assert.Empty( EngineLoop.Errors );
         }
     }

@@ -1,13 +1,14 @@
 using System.Collections.Generic;
-using TMPro;
+using System.Linq;
 using UnityEngine;
 
 namespace Rendania.Buildings.UI
 {
-    // The villagers working in a building, one slot a workplace
+    // The villagers working in a building, one slot a workplace: a free slot's click gives the workplace the best
+    // free villager of the race picked on the HUD, a taken slot's click sends its worker back to the default work
     public class BuildingWorkersPanel : GameMB
     {
-        [SerializeField] List<TMP_Text> slots;
+        [SerializeField] List<BuildingWorkerSlot> slots;
 
         ProductionBuilding building;
 
@@ -17,14 +18,26 @@ namespace Rendania.Buildings.UI
 
         public void Show()
         {
-            var i = 0;
-            foreach ( var worker in building.Workers )
-                GetOrCreate( slots, i++ ).text = worker == 0 ? "" : VillagersService.GetVillager( worker ).GetDisplayName();
-            HideRest( slots, i );
+            var workers = building.Workers.ToArray();
+            for ( var i = 0; i < workers.Length; i++ )
+            {
+                var workplace = i;
+                GetOrCreate( slots, i ).SetUp( workers[i] == 0 ? "" : VillagersService.GetVillager( workers[i] ).GetDisplayName(), () => OnSlotClicked( workplace ) );
+            }
+            HideRest( slots, workers.Length );
             SetActive( true );
         }
 
         public void Hide() => SetActive( false );
+
+        void OnSlotClicked( int workplace )
+        {
+            var race = GameBlackboardService.PickedRace.Value;
+            if ( building.IsWorkplaceReserved( workplace ) )
+                VillagersService.ReleaseFromProfession( VillagersService.GetVillager( building.ProductionState.workers[workplace] ) );
+            else if ( race != null && VillagersService.GetDefaultProfessionAmount( race.Name ) > 0 )
+                VillagersService.SetProfession( VillagersService.GetDefaultProfessionVillager( race.Name, building ), building.BuildingModel.Profession.Name, building, workplace );
+        }
 
         void EditorSetUp() => EnsureArray( slots, out slots );
     }
