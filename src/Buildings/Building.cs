@@ -14,6 +14,8 @@ namespace Rendania.Buildings
     // construction site until the builders have brought its goods and built it, then it is finished.
     public abstract class Building : GameMB, IBroadcaster
     {
+        const float FinishedRefundRate = 0.5f;
+
         readonly ReactiveProperty<bool> isRemoved = new ReactiveProperty<bool>();
         readonly ReactiveProperty<bool> isSleeping = new ReactiveProperty<bool>();
         UniTaskCompletionSource<bool> placing;
@@ -202,7 +204,8 @@ namespace Rendania.Buildings
         #endregion
 
         /// <summary>
-        /// Leaves the map for good; with a refund, the goods delivered to it go back to the storage.
+        /// Leaves the map for good; with a refund, the goods delivered to it go back to the storage: all of them from
+        /// a construction site, from a finished building the part that the effects' refund rate gives.
         /// </summary>
         public void Remove( bool refund )
         {
@@ -210,8 +213,7 @@ namespace Rendania.Buildings
                 return;
 
             if ( refund )
-                foreach ( var pair in BuildingState.deliveredGoods.goods.ToList() )
-                    StorageService.Store( new Good( pair.Key, pair.Value ), ModelName, Id, StorageOperationType.BuildingGeneric );
+                Refund( EffectsService.GetBuildingRefundRate( BuildingState.finished ? FinishedRefundRate : 1f ) );
 
             OnRemoved();
             isRemoved.Value = true;
@@ -219,6 +221,16 @@ namespace Rendania.Buildings
             MapService.Remove( this );
             BuildingsService.Unregister( this );
             Destroy( gameObject );
+        }
+
+        void Refund( float rate )
+        {
+            foreach ( var pair in BuildingState.deliveredGoods.goods.ToList() )
+            {
+                var amount = Mathf.FloorToInt( pair.Value * rate );
+                if ( amount > 0 )
+                    StorageService.Store( new Good( pair.Key, amount ), ModelName, Id, StorageOperationType.BuildingRemoval );
+            }
         }
 
         protected virtual void OnRemoved()

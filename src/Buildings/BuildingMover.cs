@@ -11,7 +11,7 @@ namespace Rendania.Buildings
         async UniTaskVoid Move( Building building )
         {
             if ( ConstructionService.HasMovingCost( building ) )
-                StorageService.Remove( building.BuildingModel.movingCost.ToGood(), building.ModelName, building.Id, StorageOperationType.BuildingGeneric );
+                StorageService.Remove( building.BuildingModel.movingCost.ToGood(), building.ModelName, building.Id, StorageOperationType.BuildingMove );
 
             ModeService.BuildingMovingMode.Value = true;
             await building.Move();

@@ -64,8 +64,8 @@ namespace Rendania.Services
         }
 
         /// <summary>
-        /// A click on the map picks what stands under the pointer, a cart before the building. A click whose press a
-        /// tool took, this frame or the last, picks nothing.
+        /// A click on the map picks what stands under the pointer, a cart before the building; in the destruction
+        /// mode it takes the building down. A click whose press a tool took, this frame or the last, picks nothing.
         /// </summary>
         void UpdatePicking()
         {
@@ -78,10 +78,23 @@ namespace Rendania.Services
 
             picking = false;
             var building = MapService.GetObjectOn( PointerPosition.Value.ToGrid() ) as Building;
-            if ( CartsService.GetCartAt( PointerPosition.Value ) is { } cart )
+            if ( ModeService.BuildingDestructionMode.Value )
+                Remove( building );
+            else if ( CartsService.GetCartAt( PointerPosition.Value ) is { } cart )
                 cart.Pick();
             else if ( building != null )
                 Pick( building );
+        }
+
+        /// <summary>
+        /// The hearth, the storages, relics and seals stay: the settlement needs them or did not build them.
+        /// </summary>
+        static void Remove( Building building )
+        {
+            if ( building == null || building is Hearth || building is Storage || building is Relic || building is Seal )
+                return;
+
+            building.Remove( true );
         }
 
         /// <summary>

@@ -43,6 +43,7 @@ namespace Rendania.Services
         float GetActorSpeed( Actor actor, bool onRoad, float roadFactor );
         float GetConstructionRate();
         float GetConstructionCostRate();
+        float GetBuildingRefundRate( float baseRate );
         float GetBuildingProductionTime( Building building, RecipeModel recipe, float rawTime );
         Good GetProduction( Building building, Good baseProduction, RecipeModel recipe, bool isExtra = false );
         int GetBuildingStorageCapacity( string building );

@@ -1,7 +1,10 @@
 using Rendania.Services;
 using System.Linq;
+using Rendania.Buildings;
+using Rendania.Buildings.UI;
 using Rendania.Controller;
 using Rendania.Model;
+using Rendania.View.HUD;
 using UnityEngine;
 using Xunit;
 
@@ -48,6 +51,48 @@ namespace Rendania.Tests
             Assert.Equal( "Main Storage", operations.GetDisplayName( removal ) );
             Assert.True( operations.ExecutePreview( removal ) );
             Assert.Equal( main.Center, GameController.Instance.CameraController.transform.parent.position );
+        }
+
+        static void ClickOn( Vector3 world )
+        {
+            EngineLoop.MoveMouse( GameController.Instance.MainCamera.WorldToScreenPoint( world ) );
+            EngineLoop.Step();
+            EngineLoop.Press( "leftButton" );
+            EngineLoop.Run( 3 );
+        }
+
+        static (string, int) Logged( StorageOperationType type )
+        {
+            var trends = Serviceable.StateService.Trends;
+            var operation = trends.queuedOperations.Concat( trends.goodsOperations.Values.SelectMany( o => o ) ).Single( o => o.type == type );
+            return ( operation.good, operation.amount );
+        }
+
+        [Fact]
+        public void AMovedBuildingPaysUnderTheMoveAndADestroyedOneRefundsUnderTheRemoval() // J10
+        {
+            TestHost.Start();
+            var model = Serviceable.Settings.GetBuilding( "Workshop" );
+            model.movable = true;
+            model.movingCost = new GoodRef { good = Serviceable.Settings.GetGood( "Wood" ), amount = 3 };
+            var spots = Serviceable.GladesService.Glades[0].fields.Where( f => Serviceable.MapService.CanPlaceOnGrid( model, f ) ).ToList();
+            Serviceable.ConstructionService.Request( new BuildingRequest( model, Serviceable.ConstructionService.FinishRequest ) );
+            ClickOn( spots[0].ToWorldCenter() );
+            var workshop = Serviceable.BuildingsService.Constructions.Values.Single();
+            Serviceable.VillagersService.SpawnNewVillager( Serviceable.Settings.GetRace( "Human" ) );
+            Assert.True( EngineLoop.RunUntil( () => workshop.BuildingState.finished, 3000, 0.1f ) );
+
+            ClickOn( workshop.Center );
+            EngineLoop.Click( Object.FindObjectOfType<WorkshopPanel>().transform.Find( "Content/MainPanel/MoveButton" ).gameObject );
+            ClickOn( spots.Last().ToWorldCenter() );
+            Assert.Equal( spots.Last(), workshop.Field );
+            Assert.Equal( ( "Wood", -3 ), Logged( StorageOperationType.BuildingMove ) );
+
+            Assert.True( EngineLoop.PressAction( "RemovalButton" ) );
+            EngineLoop.Run( 2 );
+            ClickOn( workshop.Center );
+            Assert.True( workshop == null );
+            Assert.Equal( ( "Wood", 2 ), Logged( StorageOperationType.BuildingRemoval ) );
         }
 
         [Fact]
