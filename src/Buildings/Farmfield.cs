@@ -11,8 +11,12 @@ namespace Rendania.Buildings
         public override BuildingModel BuildingModel => model;
         public override BuildingState BuildingState => state;
 
+        /// <summary>
+        /// A field cloned from its prefab joins the game scene, as the buildings do.
+        /// </summary>
         public override void SetUp( BuildingModel model, BuildingState state )
         {
+            transform.SetParent( GameController.transform );
             this.model = (FarmfieldModel)model;
             this.state = (FarmfieldState)state;
         }

@@ -8,7 +8,8 @@ namespace Rendania.Buildings
         Farmfield prefabObject;
 
         /// <summary>
-        /// Made in code the first time it is asked for, inactive, for the fields to be cloned from.
+        /// Made in code the first time it is asked for, for the fields to be cloned from: as a prefab it is active,
+        /// kept out of the scene under an inactive holder.
         /// </summary>
         public Farmfield prefab
         {
@@ -17,8 +18,10 @@ namespace Rendania.Buildings
                 if ( prefabObject != null )
                     return prefabObject;
 
+                var holder = new GameObject( "Prefabs" );
+                holder.SetActive( false );
                 var go = new GameObject( Name );
-                go.SetActive( false );
+                go.transform.SetParent( holder.transform );
                 prefabObject = go.AddComponent<Farmfield>();
                 prefabObject.view = new GameObject( "View" ).AddComponent<BuildingView>();
                 prefabObject.view.transform.SetParent( go.transform, false );

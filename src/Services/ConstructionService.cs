@@ -72,11 +72,10 @@ namespace Rendania.Services
             GameBlackboardService.OnPointerReleased.OnNext( this );
         }
 
-        public void FinishRequest()
-        {
-            currentRequest = null;
-            GameBlackboardService.OnPointerReleased.OnNext( this );
-        }
+        /// <summary>
+        /// A request done is disposed too, so that it clears what it marked.
+        /// </summary>
+        public void FinishRequest() => CancelRequest();
 
         /// <summary>
         /// A movable building, unless the effects block moving; the effects may let any building move.

@@ -40,7 +40,7 @@ namespace Rendania.View.HUD
             currentBuilding = building;
             // onFinished fires only after placement finishes; a request disposed mid-placement
             // removes the building instead.
-            await building.StartPlacing();
+            await building.StartPlacing(); currentBuilding = null;
             building.ManualPlacingFinished();
             onFinished();
         }
