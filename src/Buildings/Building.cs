@@ -39,9 +39,14 @@ namespace Rendania.Buildings
         public Vector3 Center => transform.position + new Vector3( BuildingModel.size.x / 2f, 0f, BuildingModel.size.y / 2f );
 
         /// <summary>
-        /// Before the middle of the building's front row of fields.
+        /// A quarter turn for each turn the player gave it while putting it down.
         /// </summary>
-        public Vector3 Entrance => transform.position + new Vector3( BuildingModel.size.x / 2f, 0f, -0.5f );
+        public Quaternion Rotation => Quaternion.Euler( 0f, BuildingState.rotation * 90f, 0f );
+
+        /// <summary>
+        /// Before the middle of the building's front row of fields, the front turned with the building.
+        /// </summary>
+        public Vector3 Entrance => Center + Rotation * new Vector3( 0f, 0f, -BuildingModel.size.y / 2f - 0.5f );
         public Vector2 EntranceCenter => new Vector2( Entrance.x, Entrance.z );
 
         public bool HasUpgrades => false;
@@ -90,11 +95,19 @@ namespace Rendania.Buildings
         void FollowPointer()
         {
             transform.position = GameInputService.PointerRoundedPosition.Value;
+            if ( InputService.WasTriggered( InputConfig.BuildingRotation ) )
+                Rotate();
             if ( InputService.WasTriggered( InputService.Config.UI.Click ) && MapService.CanPlaceOnGrid( BuildingModel, Field ) )
             {
                 followPointer.Dispose();
                 placing.TrySetResult( true );
             }
+        }
+
+        void Rotate()
+        {
+            BuildingState.rotation = ( BuildingState.rotation + 1 ) % 4;
+            view.transform.localRotation = Rotation;
         }
 
         public void ManualPlacingFinished() => Place( transform.position );
@@ -132,6 +145,7 @@ namespace Rendania.Buildings
         public void Restore()
         {
             transform.position = BuildingState.position;
+            view.transform.localRotation = Rotation;
             isSleeping.Value = BuildingState.isSleeping;
             MapService.Place( this, Field, BuildingModel.size );
             BuildingsService.Register( this );
