@@ -105,6 +105,9 @@ namespace Rendania.Controller
                 ViewFactory.Create<RacesHUDSlot>( hud ).SetUp( race, hud, PickRace, () => { } );
             foreach ( var category in Settings.GoodsCategories.Where( c => c.showOnHUD ) )
                 ViewFactory.Create<GoodsCategoryHUDSlot>( hud ).SetUp( category, PickGoodsCategory, () => { } );
+            foreach ( var resource in Serviceable.Biome.naturalResources )
+                ViewFactory.Set( ViewFactory.Create<HarvestSlot>( hud ), "model", resource ).SetUp( PickHarvest );
+            ViewFactory.Set( ViewFactory.Set( ViewFactory.Create<HarvestSlot>( hud ), "model", Serviceable.Biome.naturalResources[0] ), "isCancel", true ).SetUp( PickHarvest );
 
             foreach ( var tooltip in new Component[]
                      {
@@ -125,6 +128,25 @@ namespace Rendania.Controller
             race.Value = race.Value == picked.GetRaceModel() ? null : picked.GetRaceModel();
             foreach ( var slot in GetComponentsInChildren<RacesHUDSlot>() )
                 if ( slot.GetRaceModel() == race.Value )
+                    slot.Pick();
+                else
+                    slot.UnPick();
+        }
+
+        /// <summary>
+        /// A harvest slot starts the harvest tool with its request, or hands the tool its request; picked again, it
+        /// ends the tool.
+        /// </summary>
+        void PickHarvest( HarvestSlot picked )
+        {
+            var request = Serviceable.ResourcesService.CurrentHarvestRequest;
+            var again = request.Value != null && request.Value.goodName == picked.Model.RefGoodName && request.Value.isCancel == picked.IsCancel;
+            if ( !again )
+                request.Value = new HarvestRequest { goodName = picked.Model.RefGoodName, isCancel = picked.IsCancel };
+            if ( again || !Serviceable.ModeService.HarvestMode.Value )
+                Serviceable.ModeService.HarvestButtonClicked();
+            foreach ( var slot in GetComponentsInChildren<HarvestSlot>() )
+                if ( slot == picked && !again )
                     slot.Pick();
                 else
                     slot.UnPick();

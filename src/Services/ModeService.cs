@@ -11,6 +11,7 @@ namespace Rendania.Services
 
         void FireButtonClicked();
         void BuildingDestructionButtonClicked();
+        void HarvestButtonClicked();
         void BuildingPanelShown();
     }
 
@@ -25,6 +26,8 @@ namespace Rendania.Services
         public void FireButtonClicked() => Switch( FireMode );
 
         public void BuildingDestructionButtonClicked() => Switch( BuildingDestructionMode );
+
+        public void HarvestButtonClicked() => Switch( HarvestMode );
 
         /// <summary>
         /// A building panel takes the player out of any mode.

@@ -66,5 +66,53 @@ namespace Rendania.Tests
             Assert.Equal( Enumerable.Range( 3, 7 ).Select( y => new Vector2Int( 3, y ) ), roads.GetPositions().Distinct() );
             Assert.Empty( EngineLoop.Errors );
         }
+
+        [Fact]
+        public void AFieldIsBuiltAndUnmarksTheGrassABuildingTurnsAHarvestSlotStartsTheToolAndDestructionRemoves() // J30
+        {
+            TestHost.Start();
+            EngineLoop.Step();
+            var construction = Serviceable.ConstructionService;
+            var map = Serviceable.MapService;
+            var workshop = Serviceable.Settings.GetBuilding( "Workshop" );
+            construction.Request( new BuildingRequest( workshop, construction.FinishRequest ) );
+            Point( Serviceable.GladesService.Glades[0].fields.First( f => map.CanPlaceOnGrid( workshop, f ) ) );
+            Assert.True( EngineLoop.PressAction( "BuildingRotation" ) );
+            EngineLoop.Run( 2 );
+            EngineLoop.Press( "leftButton" );
+            EngineLoop.Run( 2 );
+            var site = Serviceable.BuildingsService.Constructions.Values.Single();
+            Assert.Equal( 1, site.BuildingState.rotation );
+            Assert.True( Vector3.Distance( site.Center + new Vector3( -1.5f, 0f, 0f ), site.Entrance ) < 0.01f );
+
+            construction.Request( new FieldRequest( (FarmfieldModel)Serviceable.Settings.GetBuilding( "Farmfield" ), Object.FindObjectOfType<FieldsPlanner>(), construction.FinishRequest ) );
+            var grass = map.Fields.objects.First( f => f.IsMarked );
+            Point( new Vector2Int( grass.X, grass.Y ) );
+            EngineLoop.Press( "leftButton" );
+            EngineLoop.Run( 2 );
+            Assert.DoesNotContain( map.Fields.objects, f => f.IsMarked );
+            var field = (Farmfield)map.GetObjectOn( new Vector2Int( grass.X, grass.Y ) );
+            Serviceable.VillagersService.SpawnNewVillager( Serviceable.Settings.GetRace( "Human" ) );
+            Assert.True( EngineLoop.RunUntil( () => field.BuildingState.finished, 3000, 0.1f ) );
+
+            var slots = Object.FindObjectsOfType<HarvestSlot>();
+            Assert.Equal( Serviceable.Biome.naturalResources.Length + 1, slots.Length );
+            EngineLoop.Click( slots.Single( s => s.IsCancel ).gameObject );
+            Assert.True( Serviceable.ModeService.HarvestMode.Value );
+            EngineLoop.Click( slots.First( s => !s.IsCancel ).gameObject );
+            var request = Serviceable.ResourcesService.CurrentHarvestRequest.Value;
+            Assert.Equal( ( "Wood", false ), ( request.goodName, request.isCancel ) );
+            EngineLoop.Click( slots.First( s => !s.IsCancel ).gameObject );
+            Assert.False( Serviceable.ModeService.HarvestMode.Value );
+
+            var spot = site.Field;
+            EngineLoop.Click( Object.FindObjectOfType<DestroyBuildingButton>().transform.Find( "button" ).gameObject );
+            Point( spot );
+            EngineLoop.Press( "leftButton" );
+            EngineLoop.Run( 2 );
+            Assert.True( site == null );
+            Assert.True( map.IsFieldEmpty( spot ) );
+            Assert.Empty( EngineLoop.Errors );
+        }
     }
 }
