@@ -22,8 +22,14 @@ namespace Rendania.Buildings
             return building;
         }
 
+        /// <summary>
+        /// Its villagers come back inside as their roles resume and count themselves again; a relic's scouts
+        /// resume without counting again, so a relic keeps its count.
+        /// </summary>
         public Building Restore( BuildingState state )
         {
+            if ( !( state is RelicState ) )
+                state.villagersInside = 0;
             var building = Create( Settings.GetBuilding( state.model ), state );
             building.Restore();
             return building;

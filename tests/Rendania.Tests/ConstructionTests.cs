@@ -114,5 +114,22 @@ namespace Rendania.Tests
             Assert.True( map.IsFieldEmpty( spot ) );
             Assert.Empty( EngineLoop.Errors );
         }
+
+        [Fact]
+        public void AfterALoadASiteCountsItsBuilderInsideOnce()
+        {
+            TestHost.Start();
+            var workshop = Serviceable.Settings.GetBuilding( "Workshop" );
+            var site = new BuildingCreator().CreateBuilding( workshop );
+            site.Place( Serviceable.GladesService.Glades[0].fields.First( f => Serviceable.MapService.CanPlaceOnGrid( workshop, f ) ).ToWorld() );
+            Serviceable.VillagersService.SpawnNewVillager( Serviceable.Settings.GetRace( "Human" ) );
+            Assert.True( EngineLoop.RunUntil( () => site.BuildingState.villagersInside > 0, 3000, 0.1f ) );
+            Serviceable.StateService.SaveState();
+
+            TestHost.Start( TestHost.DataFolder );
+            site = Serviceable.BuildingsService.Constructions.Values.Single();
+            EngineLoop.Run( 10, 0.1f );
+            Assert.Equal( 1, site.BuildingState.villagersInside );
+        }
     }
 }
