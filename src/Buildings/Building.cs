@@ -14,6 +14,8 @@ namespace Rendania.Buildings
     // construction site until the builders have brought its goods and built it, then it is finished.
     public abstract class Building : GameMB, IBroadcaster
     {
+        const float FinishedRefundRate = 0.5f;
+
         readonly ReactiveProperty<bool> isRemoved = new ReactiveProperty<bool>();
         readonly ReactiveProperty<bool> isSleeping = new ReactiveProperty<bool>();
         UniTaskCompletionSource<bool> placing;
@@ -37,9 +39,14 @@ namespace Rendania.Buildings
         public Vector3 Center => transform.position + new Vector3( BuildingModel.size.x / 2f, 0f, BuildingModel.size.y / 2f );
 
         /// <summary>
-        /// Before the middle of the building's front row of fields.
+        /// A quarter turn for each turn the player gave it while putting it down.
         /// </summary>
-        public Vector3 Entrance => transform.position + new Vector3( BuildingModel.size.x / 2f, 0f, -0.5f );
+        public Quaternion Rotation => Quaternion.Euler( 0f, BuildingState.rotation * 90f, 0f );
+
+        /// <summary>
+        /// Before the middle of the building's front row of fields, the front turned with the building.
+        /// </summary>
+        public Vector3 Entrance => Center + Rotation * new Vector3( 0f, 0f, -BuildingModel.size.y / 2f - 0.5f );
         public Vector2 EntranceCenter => new Vector2( Entrance.x, Entrance.z );
 
         public bool HasUpgrades => false;
@@ -88,11 +95,19 @@ namespace Rendania.Buildings
         void FollowPointer()
         {
             transform.position = GameInputService.PointerRoundedPosition.Value;
+            if ( InputService.WasTriggered( InputConfig.BuildingRotation ) )
+                Rotate();
             if ( InputService.WasTriggered( InputService.Config.UI.Click ) && MapService.CanPlaceOnGrid( BuildingModel, Field ) )
             {
                 followPointer.Dispose();
                 placing.TrySetResult( true );
             }
+        }
+
+        void Rotate()
+        {
+            BuildingState.rotation = ( BuildingState.rotation + 1 ) % 4;
+            view.transform.localRotation = Rotation;
         }
 
         public void ManualPlacingFinished() => Place( transform.position );
@@ -130,6 +145,7 @@ namespace Rendania.Buildings
         public void Restore()
         {
             transform.position = BuildingState.position;
+            view.transform.localRotation = Rotation;
             isSleeping.Value = BuildingState.isSleeping;
             MapService.Place( this, Field, BuildingModel.size );
             BuildingsService.Register( this );
@@ -202,7 +218,8 @@ namespace Rendania.Buildings
         #endregion
 
         /// <summary>
-        /// Leaves the map for good; with a refund, the goods delivered to it go back to the storage.
+        /// Leaves the map for good; with a refund, the goods delivered to it go back to the storage: all of them from
+        /// a construction site, from a finished building the part that the effects' refund rate gives.
         /// </summary>
         public void Remove( bool refund )
         {
@@ -210,8 +227,7 @@ namespace Rendania.Buildings
                 return;
 
             if ( refund )
-                foreach ( var pair in BuildingState.deliveredGoods.goods.ToList() )
-                    StorageService.Store( new Good( pair.Key, pair.Value ), ModelName, Id, StorageOperationType.BuildingGeneric );
+                Refund( EffectsService.GetBuildingRefundRate( BuildingState.finished ? FinishedRefundRate : 1f ) );
 
             OnRemoved();
             isRemoved.Value = true;
@@ -219,6 +235,16 @@ namespace Rendania.Buildings
             MapService.Remove( this );
             BuildingsService.Unregister( this );
             Destroy( gameObject );
+        }
+
+        void Refund( float rate )
+        {
+            foreach ( var pair in BuildingState.deliveredGoods.goods.ToList() )
+            {
+                var amount = Mathf.FloorToInt( pair.Value * rate );
+                if ( amount > 0 )
+                    StorageService.Store( new Good( pair.Key, amount ), ModelName, Id, StorageOperationType.BuildingRemoval );
+            }
         }
 
         protected virtual void OnRemoved()
