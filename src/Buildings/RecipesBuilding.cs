@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Rendania.Characters.Villagers;
 using Rendania.Model;
 using Rendania.Model.State;
+using UnityEngine;
 
 namespace Rendania.Buildings
 {
@@ -47,10 +48,14 @@ namespace Rendania.Buildings
 
         public TProduction GetProductionFor( int worker ) => RecipesState.productions.Find( p => p.worker == worker );
 
+        /// <summary>
+        /// A worker of a profession that the effects speed up makes it sooner, e.g. 10 s in 5 s at +100 %.
+        /// </summary>
         public float GetProductionTime( TProduction production )
         {
             var recipe = GetRecipe( production.recipe );
-            return EffectsService.GetBuildingProductionTime( this, recipe, recipe.productionTime );
+            var speed = 1f + EffectsService.GetProfessionBonusSpeed( VillagersService.GetVillager( production.worker ).Profession );
+            return EffectsService.GetBuildingProductionTime( this, recipe, recipe.productionTime ) / Mathf.Max( 0.1f, speed );
         }
 
         public void StartProduction( TProduction production )
@@ -59,9 +64,18 @@ namespace Rendania.Buildings
             production.duration = GetProductionTime( production );
         }
 
+        /// <summary>
+        /// A finished cycle yields nothing with the effects' chance of no production.
+        /// </summary>
         public void FinishProduction( TProduction production )
         {
             RecipesState.productions.Remove( production );
+            if ( RNG.Roll( StateService.Effects.globalNoProductionChanceBonus ) )
+            {
+                Log.Info( $"[Production] {this} made nothing" );
+                return;
+            }
+
             var recipe = GetRecipe( production.recipe );
             var product = EffectsService.GetProduction( this, recipe.producedGood.ToGood(), recipe );
             Store( product );

@@ -64,7 +64,8 @@ namespace Rendania.Buildings
         public bool AnyRewardsToDeliver() => state.rewards.CountAll() > 0;
 
         /// <summary>
-        /// The scouts at work move the investigation on; each shortens the working time.
+        /// The scouts at work move the investigation on; each shortens the working time. A worked relic
+        /// gives its rewards again with the effects' chance.
         /// </summary>
         protected override void OnUpdate()
         {
@@ -76,8 +77,9 @@ namespace Rendania.Buildings
                 return;
 
             state.investigationFinished = true;
+            var times = RNG.Roll( EffectsService.GetRelicExtraRewardsChance( this ) ) ? 2 : 1;
             foreach ( var reward in model.rewards )
-                state.rewards.Add( reward.ToGood() );
+                state.rewards.Add( reward.ToGood() * times );
             Log.Info( $"[Relic] {this} resolved" );
             GameBlackboardService.OnRelicResolved.OnNext( this );
         }

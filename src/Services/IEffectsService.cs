@@ -31,6 +31,7 @@ namespace Rendania.Services
         bool IsSeasonChangeBlocked();
         float GetSeasonLenght( Season season, float baseTime );
         void GrantExtraGlade( string source );
+        GladeLevel[] GetExtraGlades();
         float GetVillagerBreakTime( Villager villager );
         float GetReputationFromSource( ReputationChangeSource source, float baseAmount );
         void GrantVillagerPerk( string perk );
@@ -44,10 +45,12 @@ namespace Rendania.Services
         float GetConstructionRate();
         float GetConstructionCostRate();
         float GetBuildingProductionTime( Building building, RecipeModel recipe, float rawTime );
+        float GetProfessionBonusSpeed( string profession );
         Good GetProduction( Building building, Good baseProduction, RecipeModel recipe, bool isExtra = false );
         int GetBuildingStorageCapacity( string building );
         int GetHouseCapacity( House house );
         float GetRelicWorkingTime( float baseTime, Relic relic );
+        float GetRelicExtraRewardsChance( Relic relic );
         float GetCystBurningTime( float baseTime );
         int GetHungerMultiplier();
         float GetChanceForNoConsumption( string needCategory );

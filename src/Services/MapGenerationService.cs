@@ -20,8 +20,9 @@ namespace Rendania.Services
     }
 
     // Lays out the game's map. A new game gets its glades, as the biome's generation model places them
-    // around the first one, the forest on every other field, and its hearth and main storage in the
-    // first glade; then the map and every building of the state are put in the scene.
+    // around the first one and the effects applied by then add more there, the forest on every other field,
+    // and its hearth and main storage in the first glade; then the map and every building of the state are
+    // put in the scene.
     public class MapGenerationService : GameService, IMapGenerationService
     {
         MapState Map => StateService.Map;
@@ -67,6 +68,8 @@ namespace Rendania.Services
                 Iterate( i, model.levels[i] );
             foreach ( var extra in model.extraIterations )
                 Iterate( extra.parentLevel, extra.iteration );
+            foreach ( var extra in EffectsService.GetExtraGlades() )
+                Iterate( 0, extra );
 
             PlantForest();
         }
