@@ -1,8 +1,10 @@
 using System.Linq;
 using Rendania.MapObjects;
 using Rendania.Model;
+using Rendania.Model.Effects;
 using Rendania.Model.State;
 using Rendania.View;
+using UniRx;
 using UnityEngine;
 
 namespace Rendania.Buildings
@@ -38,6 +40,44 @@ namespace Rendania.Buildings
             if ( state.burningTimeLeft <= 0f )
                 Refuel();
             state.isUsingFire = state.burningTimeLeft > 0f;
+            foreach ( var recipe in model.sacrificeRecipes.Where( r => GetSacrificeStacks( r ) > 0 ) )
+                BurnSacrifice( recipe );
+        }
+
+        public int GetSacrificeStacks( HearthSacrificeRecipe recipe ) => state.sacrifices.GetSafe( recipe.Name );
+
+        /// <summary>
+        /// The player stacks a sacrifice up to what the effects allow; each stack holds its effect once.
+        /// </summary>
+        public void SetSacrificeStacks( HearthSacrificeRecipe recipe, int stacks )
+        {
+            stacks = Mathf.Clamp( stacks, 0, EffectsService.GetMaxStacksFor( recipe ) );
+            for ( var i = GetSacrificeStacks( recipe ); i < stacks; i++ )
+                recipe.effect.Apply( EffectContextType.Building, ModelName, Id );
+            for ( var i = GetSacrificeStacks( recipe ); i > stacks; i-- )
+                recipe.effect.Remove( EffectContextType.Building, ModelName, Id );
+            state.sacrifices[recipe.Name] = stacks;
+        }
+
+        /// <summary>
+        /// Its stacks burn the sacrifice's good for its time, as the effects lengthen it; it goes out
+        /// when the storage lacks the goods.
+        /// </summary>
+        void BurnSacrifice( HearthSacrificeRecipe recipe )
+        {
+            var timeLeft = state.sacrificesTimeLeft[recipe.Name] = state.sacrificesTimeLeft.GetSafe( recipe.Name ) - Time.deltaTime;
+            if ( timeLeft > 0f )
+                return;
+
+            var goods = recipe.good.ToGood() * GetSacrificeStacks( recipe );
+            if ( StorageService.GetAmount( goods.name ) < goods.amount )
+            {
+                SetSacrificeStacks( recipe, 0 );
+                return;
+            }
+
+            StorageService.Remove( goods, ModelName, Id, StorageOperationType.HearthSacrifice );
+            state.sacrificesTimeLeft[recipe.Name] = recipe.burningTime * EffectsService.GetHearthSacraficeRate();
         }
 
         void Refuel()
@@ -51,7 +91,7 @@ namespace Rendania.Buildings
         }
 
         /// <summary>
-        /// The villagers rest on the fields around it.
+        /// The villagers rest on the fields around it. Its sacrifices keep to the stacks that the effects allow.
         /// </summary>
         protected override void OnFinished()
         {
@@ -63,6 +103,11 @@ namespace Rendania.Buildings
                 hook.transform.position = ( Field + side ).ToWorld() + Constants.V3FieldCenter;
             }
             ViewFactory.Add<VillagersPositioner>( gameObject );
+            EffectsService.OnSacrificeStacksChanged.Subscribe( _ =>
+            {
+                foreach ( var recipe in model.sacrificeRecipes )
+                    SetSacrificeStacks( recipe, GetSacrificeStacks( recipe ) );
+            } ).AddTo( this );
         }
     }
 }

@@ -2,10 +2,14 @@ using UnityEngine;
 
 namespace Rendania.Model
 {
-    // A sacrifice made in the hearth, which can be stacked up to its level
+    // A sacrifice made in the hearth, which can be stacked up to its level: each stack burns its good for
+    // the sacrifice's time and holds its effect while it burns
     [CreateAssetMenu( menuName = "Rendania/Recipes/Hearth Sacrifice" )]
     public class HearthSacrificeRecipe : RecipeModel
     {
         public int maxLevel;
+        public GoodRef good;
+        public float burningTime;
+        public EffectModel effect;
     }
 }

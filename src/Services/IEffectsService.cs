@@ -93,6 +93,8 @@ namespace Rendania.Services
         ReactiveProperty<bool> IsHearthSacrificeBlocked { get; }
         ReactiveProperty<BiomGenerationModel> MapGenerationOverride { get; }
         Subject<Unit> OnSacrificeStacksChanged { get; }
+        int GetMaxStacksFor( HearthSacrificeRecipe recipe );
+        float GetHearthSacraficeRate();
         float GetCorruptionPerCyst();
         int GetHearthMaxHP();
     }

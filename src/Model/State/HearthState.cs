@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Rendania.Model.State
 {
@@ -8,5 +9,7 @@ namespace Rendania.Model.State
         public int hubIndex;
         public float burningTimeLeft;
         public bool isUsingFire;
+        public Dictionary<string, int> sacrifices = new Dictionary<string, int>();
+        public Dictionary<string, float> sacrificesTimeLeft = new Dictionary<string, float>();
     }
 }
