@@ -33,6 +33,8 @@ namespace Rendania.Services
         protected override UniTask OnLoading()
         {
             RXService.EveryUpdate().Subscribe( UpdatePointer ).AddTo( destroyDisposables );
+            // A news of a field, as of a building, moves the camera's rig over it
+            GameBlackboardService.OnFocusRequested.Subscribe( field => GameController.Instance.CameraController.transform.parent.position = field.ToWorldCenter() ).AddTo( destroyDisposables );
             return base.OnLoading();
         }
 
