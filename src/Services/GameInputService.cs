@@ -43,6 +43,8 @@ namespace Rendania.Services
             RXService.EveryUpdate().Subscribe( UpdatePicking ).AddTo( destroyDisposables );
             GameBlackboardService.OnPointerLocked.Subscribe( pointerLock.Lock ).AddTo( destroyDisposables );
             GameBlackboardService.OnPointerReleased.Subscribe( pointerLock.Release ).AddTo( destroyDisposables );
+            // A news of a field, as of a building, moves the camera's rig over it
+            GameBlackboardService.OnFocusRequested.Subscribe( field => GameController.Instance.CameraController.transform.parent.position = field.ToWorldCenter() ).AddTo( destroyDisposables );
             return base.OnLoading();
         }
 

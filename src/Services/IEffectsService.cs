@@ -31,6 +31,7 @@ namespace Rendania.Services
         bool IsSeasonChangeBlocked();
         float GetSeasonLenght( Season season, float baseTime );
         void GrantExtraGlade( string source );
+        GladeLevel[] GetExtraGlades();
         float GetVillagerBreakTime( Villager villager );
         float GetReputationFromSource( ReputationChangeSource source, float baseAmount );
         void GrantVillagerPerk( string perk );
@@ -45,10 +46,12 @@ namespace Rendania.Services
         float GetConstructionCostRate();
         float GetBuildingRefundRate( float baseRate );
         float GetBuildingProductionTime( Building building, RecipeModel recipe, float rawTime );
+        float GetProfessionBonusSpeed( string profession );
         Good GetProduction( Building building, Good baseProduction, RecipeModel recipe, bool isExtra = false );
         int GetBuildingStorageCapacity( string building );
         int GetHouseCapacity( House house );
         float GetRelicWorkingTime( float baseTime, Relic relic );
+        float GetRelicExtraRewardsChance( Relic relic );
         float GetCystBurningTime( float baseTime );
         int GetHungerMultiplier();
         float GetChanceForNoConsumption( string needCategory );
@@ -91,6 +94,8 @@ namespace Rendania.Services
         ReactiveProperty<bool> IsHearthSacrificeBlocked { get; }
         ReactiveProperty<BiomGenerationModel> MapGenerationOverride { get; }
         Subject<Unit> OnSacrificeStacksChanged { get; }
+        int GetMaxStacksFor( HearthSacrificeRecipe recipe );
+        float GetHearthSacraficeRate();
         float GetCorruptionPerCyst();
         int GetHearthMaxHP();
     }
