@@ -82,7 +82,8 @@ namespace Rendania.Controller
             var speeds = ViewFactory.Create<TimeScalePanel>( hud ).transform;
             foreach ( var speed in TimeScaleService.Speeds )
                 ViewFactory.Set( ViewFactory.Create<TimeScaleSlot>( speeds ), "timeScale", speed );
-            ViewFactory.Create<OrdersPopupButton>( hud );
+            ViewFactory.Set( ViewFactory.Create<OrdersPopupButton>( hud ), "animate", true );
+            ViewFactory.Create<OrdersPopup>( hud );
             ViewFactory.Create<TrendsPopupButton>( hud );
             ViewFactory.Create<ResolvePopupButton>( hud );
             ViewFactory.Create<ConditionsHUD>( hud );

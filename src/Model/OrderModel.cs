@@ -8,6 +8,8 @@ namespace Rendania.Model
     public class OrderModel : SO
     {
         public LocaText displayName;
+        // The slots of its tier offer it; none for an order that something else starts, as the seal does
+        [AllowedNull] public OrderTierModel tier;
         public OrderLogicsSet[] logicsSets;
         public EffectModel[] rewards;
     }

@@ -26,6 +26,9 @@ namespace Rendania.Services
         Good GetTradeRoutesFuel( Good baseFuel );
         float GetTraderIntervalRate();
         int GetTraderMerchsAmount( TraderModel trader );
+        bool AreOrdersBlocked();
+        int GetOrdersOptionsAmount( int baseAmount );
+        int GetTimedOrdersAmount( int baseAmount );
         void BlockPause( string owner );
         void RemovePauseBlock( string owner );
         bool IsSeasonChangeBlocked();

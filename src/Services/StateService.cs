@@ -1,8 +1,10 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Cysharp.Threading.Tasks;
 using Newtonsoft.Json;
 using Rendania.Model.Effects;
+using Rendania.Model.Orders;
 using Rendania.Model.State;
 
 namespace Rendania.Services
@@ -26,6 +28,7 @@ namespace Rendania.Services
         TradeState Trade { get; }
         PrefsState Prefs { get; }
         GameWorldState World { get; }
+        Dictionary<int, OrderState> Orders { get; }
 
         int GetUniqueId();
         void Register( IIdentifiable state );
@@ -65,6 +68,7 @@ namespace Rendania.Services
         public TradeState Trade => state.trade;
         public PrefsState Prefs => state.prefs;
         public GameWorldState World => state.world;
+        public Dictionary<int, OrderState> Orders => state.orders;
 
         public static string FilePath => Path.Combine( ProfilesService.GetDefaultFolderPath(), FileName );
 

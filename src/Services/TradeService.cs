@@ -14,6 +14,7 @@ namespace Rendania.Services
         IObservable<TraderVisitState> OnTraderArrived { get; }
         IObservable<TraderVisitState> OnTraderDepartured { get; }
         IObservable<TraderVisitState> OnExtraTraderRemoved { get; }
+        IObservable<TraderModel> OnTraderAssaulted { get; }
 
         bool IsTradingBlocked();
         float GetTradeCurrencyValue();
@@ -39,6 +40,7 @@ namespace Rendania.Services
         public IObservable<TraderVisitState> OnTraderArrived => onTraderArrived;
         public IObservable<TraderVisitState> OnTraderDepartured => onTraderDepartured;
         public IObservable<TraderVisitState> OnExtraTraderRemoved => onExtraTraderRemoved;
+        public IObservable<TraderModel> OnTraderAssaulted => assaultManager.traderAssaultedSubject;
 
         protected override IService[] GetDependencies() => new IService[] { StateService, BiomeService, EffectsService };
 

@@ -3,6 +3,7 @@ using System.Linq;
 using Rendania.Controller.Generator;
 using Rendania.Model;
 using Rendania.Model.Configs;
+using Rendania.Model.Orders;
 using UnityEngine;
 
 namespace Rendania.WorldMap
@@ -29,6 +30,12 @@ namespace Rendania.WorldMap
         public NaturalResourceModel[] naturalResources;
         public ResourceDepositModel[] deposits;
         public LocaText soilGrade;
+
+        [Header( "Orders" )]
+        public OrderSlotModel[] orders;
+        public int ordersOptions = 2;
+        public int timedOrders;
+        public float timedOrderTime;
 
         public IEnumerable<GoodModel> GetDepositsGoods() => deposits.Select( d => d.refGood.good ).Distinct();
 

@@ -1,26 +1,74 @@
-using Rendania.Model.Orders;
+using System.Linq;
+using Rendania.Services;
+using Rendania.View.HUD;
+using TMPro;
+using UnityEngine;
 using Xunit;
 
 namespace Rendania.Tests
 {
     public class OrdersTests
     {
+        static OrdersPopup Popup => Object.FindObjectOfType<OrdersPopup>();
+
+        static ActionSlot Row( string text ) =>
+            Popup.GetComponentsInChildren<ActionSlot>().Single( s => s.transform.Find( "Text" ).GetComponent<TMP_Text>().text.Contains( text ) );
+
         // J22
         [Fact]
-        public void AnObjectiveReportsProgressUntilItsLogicIsMet()
+        public void AnOfferedOrderIsPickedInThePopupTrackedThroughAReloadAndCompleted()
         {
             TestHost.Start();
-            var logic = (TraderAssaultLogic)Serviceable.Settings.GetOrder( "Assaults" ).logicsSets[0].logics[0];
-            var state = new ObjectiveState();
-            logic.InitState( state );
+            var order = Serviceable.OrdersService.Orders.Values.Single( o => o.tierModel == "Regular" && o.startTime == 60f );
+            EngineLoop.Run( 59, 1f );
+            Assert.False( order.started );
+            EngineLoop.Run( 2, 1f );
+            Assert.Equal( 2, order.picks.Count );
+            Assert.True( Serviceable.OrdersService.IsAnyOrderUnseen() );
 
-            logic.OnTraderAssaulted( state );
-            Assert.False( logic.IsCompleted( state ) );
-            Assert.Equal( "<color=#D9493F>1</color>/2", logic.GetAmountText( state ) );
+            EngineLoop.Press( "o" );
+            EngineLoop.Run( 2 );
+            Assert.True( Popup.IsShown() );
+            Assert.False( Serviceable.OrdersService.IsAnyOrderUnseen() );
+            EngineLoop.Click( Row( "Assault 1 traders" ).transform.Find( "Button" ).gameObject );
+            Assert.True( order.picked );
+            Assert.Contains( "0</color>/1", Row( "Raiders" ).transform.Find( "Text" ).GetComponent<TMP_Text>().text );
 
-            logic.OnTraderAssaulted( state );
-            Assert.True( logic.IsCompleted( state ) );
-            Assert.StartsWith( "<color=#7FBF3F>2</color>/2 ", logic.GetObjectiveText( state ) );
+            Serviceable.StateService.SaveState();
+            TestHost.Start( TestHost.DataFolder );
+            order = Serviceable.OrdersService.Orders[ order.id ];
+            Assert.True( order.picked );
+            var stone = Serviceable.StorageService.GetAmount( "Stone" );
+            var trade = (TradeService)Serviceable.TradeService;
+            var stolen = trade.AssaultTrader( trade.GetCurrentMainVisit() ).goods.Where( g => g.name == "Stone" ).Sum( g => g.amount );
+            Assert.True( order.completed );
+            Assert.Equal( stone + stolen + 10, Serviceable.StorageService.GetAmount( "Stone" ) );
+            Assert.Equal( 1, Serviceable.OrdersService.CountSuccessfullyCompletedOrders() );
+            Assert.Empty( EngineLoop.Errors );
+        }
+
+        // J22, J18: the timed orders effect makes the next order offered timed; one not met in its time fails
+        [Fact]
+        public void TheTimedOrdersEffectTimesTheNextOrderOfferedAndItFailsWhenItsTimeRunsOut()
+        {
+            TestHost.Start();
+            var orders = Serviceable.OrdersService;
+            var effect = Serviceable.Settings.GetEffect( "TimedOrders" );
+            effect.Apply();
+            effect.Remove();
+            EngineLoop.Run( 61, 1f );
+            Assert.False( orders.Orders.Values.Single( o => o.started && o.tierModel == "Regular" ).shouldBeFailable );
+
+            effect.Apply();
+            EngineLoop.Run( 540, 1f );
+            var timed = orders.Orders.Values.Single( o => o.shouldBeFailable );
+            orders.Pick( timed, timed.picks[ 0 ] );
+            EngineLoop.Run( 299, 1f );
+            Assert.False( timed.completed );
+            EngineLoop.Run( 2, 1f );
+            Assert.True( timed.isFailed );
+            Assert.Equal( 0, orders.CountSuccessfullyCompletedOrders() );
+            Assert.Empty( EngineLoop.Errors );
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Rendania.Model.Effects;
+using Rendania.Model.Orders;
 
 namespace Rendania.Model.State
 {
@@ -21,6 +22,7 @@ namespace Rendania.Model.State
         public GameHookedEffectsState hookedEffects = new GameHookedEffectsState();
         public AltarChargesState altar = new AltarChargesState();
         public TradeState trade = new TradeState();
+        public Dictionary<int, OrderState> orders = new Dictionary<int, OrderState>();
         public PrefsState prefs = new PrefsState();
         public TrendsState trends = new TrendsState();
         public GameStats stats = new GameStats();
