@@ -16,6 +16,29 @@ namespace Rendania.Services
     {
         public Subject<SealKitState> OnKitCompleted { get; } = new Subject<SealKitState>();
 
+        protected override IService[] GetDependencies() => new IService[] { Serviceable.StateService, Serviceable.OrdersService };
+
+        protected override UniTask OnLoading()
+        {
+            AddServicesLoadingCallback(StartOrders);
+            return base.OnLoading();
+        }
+
+        /// <summary>
+        /// A new game starts the first kit's orders; a loaded one takes back the orders under way, as the
+        /// orders service saved them.
+        /// </summary>
+        void StartOrders()
+        {
+            if (Serviceable.WasNotLoaded && IsSealedBiome())
+                MonitorNextOrders();
+
+            foreach (var kit in Serviceable.StateService.Buildings.seals.SelectMany(s => s.kits))
+                for (int i = 0; i < kit.orders.Length; i++)
+                    if (Serviceable.OrdersService.Orders.TryGetValue(kit.orders[i].id, out var order))
+                        kit.orders[i] = order;
+        }
+
 
         public void CompletePart(SealKitState state, SealKitModel model, int index)
         {

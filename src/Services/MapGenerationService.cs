@@ -165,7 +165,7 @@ namespace Rendania.Services
             new BuildingCreator().CreateCompletedBuilding( hearth, middle );
             new BuildingCreator().CreateCompletedBuilding( Settings.Buildings.OfType<StorageModel>().First(), middle + new Vector2Int( hearth.size.x + 1, 0 ) );
             if ( GameSealService.IsSealedBiome() )
-                CreateSeal( Settings.Buildings.OfType<SealModel>().First(), middle - new Vector2Int( 0, hearth.size.y + 1 ) );
+                CreateSeal( Settings.Buildings.OfType<SealModel>().First(), StateService.World.sealField = middle - new Vector2Int( 0, hearth.size.y + 1 ) );
         }
 
         /// <summary>
