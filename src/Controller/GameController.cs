@@ -181,6 +181,7 @@ namespace Rendania.Controller
                 badge.SetParent( routes, false );
                 routes.Find( counter ).SetParent( badge, false );
             }
+            ViewFactory.Create<TradeRoutesPopup>( hud );
             ViewFactory.Create<TraderPanelPopupButton>( hud );
             ViewFactory.Create<TraderPanel>( hud );
         }

@@ -17,5 +17,17 @@ namespace Rendania.Services
         int CountMaxRoutesToStart();
         bool ReachedMaxOffers( TradeTownState state );
         void ExtendOfferExtra( TradeTownState state );
+        bool CanAccept( TownOfferState state );
+        void AcceptOffer( TownOfferState state );
+        bool CanCollect( RouteState route );
+        void Collect( RouteState state );
+        bool CanExtendOffer( TradeTownState state );
+        void ExtendOffer( TradeTownState state );
+        Good GetOfferExtendingPrice( TradeTownState state );
+        string GetStandingLabelFor( TradeTownState state );
+        Good GetFullGood( TownOfferState state );
+        Good GetFullPrice( TownOfferState state );
+        Good GetFullFuel( TownOfferState state );
+        float GetFullTravelTime( TownOfferState state );
     }
 }

@@ -13,37 +13,46 @@ namespace Rendania.Tests
 {
     public class TradeTests
     {
+        static GameObject Button( string label ) =>
+            Object.FindObjectOfType<TradeRoutesPopup>().GetComponentsInChildren<ActionSlot>()
+                  .Select( s => s.transform.Find( "Button" ) ).Single( b => b.GetComponentInChildren<TMP_Text>().text.StartsWith( label ) ).gameObject;
+
         [Fact]
-        public void AnAcceptedOfferTravelsAndIsCollectedForItsPrice() // J12
+        public void ThePopupAcceptsAnOfferCollectsItsRouteAndSellsAnOfferMoreOnlyForItsAmber() // J12
         {
             TestHost.Start();
             Serviceable.Settings.GetMetaReward( "TradeRoutesLimit" ).Consume();
             Serviceable.Settings.GetMetaReward( "TradeRoutesUnlock" ).Consume();
-            var routes = (TradeRoutesService)Serviceable.TradeRoutesService;
             var storage = Serviceable.StorageService;
             var town = Serviceable.StateService.Trade.tradeTowns.Single();
             var offer = town.offers.Single();
-            Assert.Equal( new Good( "Stone", 10 ), offer.good );
-            Assert.False( routes.CanAccept( offer ) );
-
-            storage.Store( new Good( "Stone", 10 ), StorageOperationType.Production );
-            routes.AcceptOffer( offer );
-            Assert.Equal( 0, storage.GetAmount( "Stone" ) );
-            Assert.Equal( 20, storage.GetAmount( "Wood" ) );
-
-            var route = Serviceable.StateService.Trade.routes.Single();
-            EngineLoop.Run( 35, 1f );
-            Assert.False( routes.CanCollect( route ) );
-            var button = Object.FindObjectOfType<TradeRoutesPopupButton>();
-            Assert.False( button.GetComponent<Button>().interactable );
+            storage.Store( offer.good, StorageOperationType.Production );
             new BuildingCreator().CreateCompletedBuilding( Serviceable.Settings.GetBuilding( "TradingPost" ), new Vector2Int( 2, 2 ) );
+            EngineLoop.Run( 2 );
+            EngineLoop.Press( "g" );
+            EngineLoop.Run( 2 );
+
+            Assert.False( Button( "Buy an offer more" ).GetComponent<Button>().interactable );
+            EngineLoop.Click( Button( "Buy an offer more" ) );
+            Assert.Single( town.offers );
+            var goods = storage.GetAmount( offer.good.name );
+            EngineLoop.Click( Button( "Accept" ) );
+            Assert.Equal( goods - offer.good.amount - ( offer.good.name == "Wood" ? offer.fuel : 0 ), storage.GetAmount( offer.good.name ) );
+
+            EngineLoop.Run( 35, 1f );
+            Assert.False( Button( "Collect" ).GetComponent<Button>().interactable );
             EngineLoop.Run( 6, 1f );
-            Assert.True( button.GetComponent<Button>().interactable );
-            Assert.Equal( "1", button.transform.Find( "Badge/toCollectCounter" ).GetComponent<TMP_Text>().text );
-            routes.Collect( route );
+            Assert.Equal( "1", Object.FindObjectOfType<TradeRoutesPopupButton>().transform.Find( "Badge/toCollectCounter" ).GetComponent<TMP_Text>().text );
+            EngineLoop.Click( Button( "Collect" ) );
+            Assert.Empty( Serviceable.StateService.Trade.routes );
             Assert.Equal( 20, storage.GetAmount( "Amber" ) );
             Assert.Equal( 1, town.standingLevel );
-            Assert.Equal( 10, town.currentStandingValue );
+
+            EngineLoop.Click( Button( "Buy an offer more" ) );
+            Assert.Equal( 15, storage.GetAmount( "Amber" ) );
+            Assert.Equal( 2, town.offers.Count );
+            Assert.NotEqual( town.offers[ 0 ].good.name, town.offers[ 1 ].good.name );
+            Assert.Empty( EngineLoop.Errors );
         }
 
         [Fact]
