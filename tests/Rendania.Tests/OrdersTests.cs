@@ -30,9 +30,10 @@ namespace Rendania.Tests
             EngineLoop.Run( 2 );
             Assert.True( Popup.IsShown() );
             Assert.False( Serviceable.OrdersService.IsAnyOrderUnseen() );
-            EngineLoop.Click( Row( "Assault 1 traders" ).transform.Find( "Button" ).gameObject );
+            var options = Popup.GetComponentsInChildren<ActionSlot>().Select( s => s.transform.Find( "Button" ).gameObject ).Where( b => b.activeSelf ).ToList();
+            EngineLoop.Click( options[ order.picks.FindIndex( p => p.setIndex == 0 ) ] );
             Assert.True( order.picked );
-            Assert.Contains( "0</color>/1", Row( "Raiders" ).transform.Find( "Text" ).GetComponent<TMP_Text>().text );
+            Assert.NotNull( Row( "0</color>/1" ) );
 
             Serviceable.StateService.SaveState();
             TestHost.Start( TestHost.DataFolder );
