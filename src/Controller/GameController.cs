@@ -86,7 +86,8 @@ namespace Rendania.Controller
             var speeds = ViewFactory.Create<TimeScalePanel>( hud ).transform;
             foreach ( var speed in TimeScaleService.Speeds )
                 ViewFactory.Set( ViewFactory.Create<TimeScaleSlot>( speeds ), "timeScale", speed );
-            ViewFactory.Create<OrdersPopupButton>( hud );
+            ViewFactory.Set( ViewFactory.Create<OrdersPopupButton>( hud ), "animate", true );
+            ViewFactory.Create<OrdersPopup>( hud );
             ViewFactory.Create<TrendsPopupButton>( hud );
             ViewFactory.Create<TrendsPopup>( hud );
             ViewFactory.Create<ResolvePopupButton>( hud );
@@ -214,6 +215,7 @@ namespace Rendania.Controller
                 badge.SetParent( routes, false );
                 routes.Find( counter ).SetParent( badge, false );
             }
+            ViewFactory.Create<TradeRoutesPopup>( hud );
             var trader = ViewFactory.Create<TraderPanelPopupButton>( hud ).GetComponent<SimpleTooltipTrigger>();
             ViewFactory.Set( trader, "headerKey", "GameUI_TraderPanelButton_NoTradingPostTooltip_Header" );
             ViewFactory.Set( trader, "descKey", "GameUI_TraderPanelButton_NoTradingPostTooltip_Desc" );
