@@ -30,5 +30,20 @@ namespace Rendania.Tests
             Assert.True( cart == null );
             Assert.Empty( Serviceable.StateService.Actors.carts );
         }
+
+        [Fact]
+        public void CollectorsCartIsSavedMidTripAndStoresAfterLoad() // J28
+        {
+            TestHost.Start();
+            var collector = (Collector)new BuildingCreator().CreateCompletedBuilding( Serviceable.Settings.GetBuilding( "Collector" ), new Vector2Int( 14, 20 ) );
+            collector.ProductionStorage.Store( new Good( "Berries", 3 ) );
+            var cart = Serviceable.CartsService.CreateCart( Serviceable.Settings.GetCart( "StorageCart" ), collector );
+            Assert.True( EngineLoop.RunUntil( () => !cart.state.carriedGood.IsNone(), 2000 ) );
+
+            Serviceable.StateService.SaveState();
+            TestHost.Start( TestHost.DataFolder );
+            Assert.True( EngineLoop.RunUntil( () => Serviceable.StorageService.GetAmount( "Berries" ) == 3, 2000 ) );
+            Assert.Empty( EngineLoop.Errors );
+        }
     }
 }

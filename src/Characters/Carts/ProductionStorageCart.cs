@@ -67,9 +67,9 @@ namespace Rendania.Characters.Carts
         public override void Restore()
         {
             base.Restore();
-            // The workplace is resolved as a mine on load, so restoring works only for carts whose
-            // building is registered as one.
-            building = BuildingsService.GetMine(state.workplaceId);
+            // The workplace is resolved on load by its id, whatever kind of production building it
+            // is.
+            building = (ProductionBuilding)BuildingsService.GetBuilding(state.workplaceId);
             if (Storing > StoringPhase.None)
             {
                 ExecuteStoring().Forget();
