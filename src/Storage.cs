@@ -16,7 +16,7 @@ namespace Rendania
         public override ProductionBuildingState ProductionState => state;
 
         public Building Owner => this;
-        public LockedGoodsCollection Goods => state.goods;
+        public LockedGoodsCollection Goods => StorageService.Main.state.goods;
 
         public override void SetUp( BuildingModel model, BuildingState state )
         {
@@ -30,7 +30,7 @@ namespace Rendania
         /// </summary>
         public bool InDistance( Building building ) => StorageService.InDistance( this, building );
 
-        public int GetAmount( string goodName ) => state.goods.GetAmount( goodName );
+        public int GetAmount( string goodName ) => Goods.GetAmount( goodName );
 
         /// <summary>
         /// What is left above the main storage limit that the player set for the good.
@@ -41,20 +41,20 @@ namespace Rendania
 
         public bool IsAvailable( string goodName, int amount ) => GetAmount( goodName ) >= amount;
 
-        public bool HasLockedGoodFor( int lockOwnerId ) => state.goods.locked.ContainsKey( lockOwnerId );
+        public bool HasLockedGoodFor( int lockOwnerId ) => Goods.locked.ContainsKey( lockOwnerId );
 
         public bool IsSame( IStorage storage ) => storage is Storage;
 
-        public void Store( Good good ) => state.goods.Add( good );
+        public void Store( Good good ) => Goods.Add( good );
 
-        public void Remove( Good good ) => state.goods.Remove( good );
+        public void Remove( Good good ) => Goods.Remove( good );
 
-        public void Lock( int lockOwnerId, Good good ) => state.goods.Lock( lockOwnerId, good );
+        public void Lock( int lockOwnerId, Good good ) => Goods.Lock( lockOwnerId, good );
 
-        public Good PeekLock( int lockOwnerId ) => state.goods.PeekLockedGood( lockOwnerId );
+        public Good PeekLock( int lockOwnerId ) => Goods.PeekLockedGood( lockOwnerId );
 
-        public void SafeRelease( int lockOwnerId ) => state.goods.SafeRelease( lockOwnerId );
+        public void SafeRelease( int lockOwnerId ) => Goods.SafeRelease( lockOwnerId );
 
-        public Good Take( int lockOwnerId ) => state.goods.Take( lockOwnerId );
+        public Good Take( int lockOwnerId ) => Goods.Take( lockOwnerId );
     }
 }

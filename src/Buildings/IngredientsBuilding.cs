@@ -45,14 +45,20 @@ namespace Rendania.Buildings
                 {
                     var storage = StorageService.GetLocalStorageWith( ingredient.good.name, EntranceCenter, true );
                     if ( storage != null )
-                        return new GoodRequest( ingredient.good.name, Mathf.Min( capacity, storage.GetAmount( ingredient.good.name ) ), storage.Owner.Id, Id );
+                        return new GoodRequest( ingredient.good.name, Mathf.Min( capacity, GetAmountFrom( storage, ingredient.good.name ) ), storage.Owner.Id, Id );
                 }
 
             return default;
         }
 
+        /// <summary>
+        /// From the main storage only what is above the player's limit.
+        /// </summary>
+        static int GetAmountFrom( IStorage storage, string goodName ) => storage is Storage main ? main.GetAmountWithLimit( goodName ) : storage.GetAmount( goodName );
+
         protected override void OnFinished()
         {
+            base.OnFinished();
             ingredientsStorage = new BuildingIngredientsStorage( this, Ingredients, GetBestGoodToObtain );
             StorageService.Register( ingredientsStorage );
         }

@@ -63,10 +63,21 @@ namespace Rendania.Buildings
         public bool CanBeUnloaded() => ProductionStorage != null && ProductionStorage.Goods.CountAll() > 0;
 
         /// <summary>
+        /// What it keeps is a local storage for the workplaces around.
+        /// </summary>
+        protected override void OnFinished()
+        {
+            if ( ProductionStorage != null )
+                StorageService.Register( ProductionStorage );
+        }
+
+        /// <summary>
         /// Its villagers go back to the default profession.
         /// </summary>
         protected override void OnRemoved()
         {
+            if ( ProductionStorage != null )
+                StorageService.Unregister( ProductionStorage );
             foreach ( var worker in Workers.Where( w => w != 0 ).ToList() )
                 VillagersService.GetVillager( worker ).ReactToRemovedWorkplace();
         }

@@ -21,6 +21,8 @@ namespace Rendania.Services
         IStorage GetStorage( int id );
         System.Collections.Generic.Dictionary<int, BuildingIngredientsStorage> IngredientsStorages { get; }
         BuildingIngredientsStorage GetIngredientsStorage( int id );
+        void Register( BuildingStorage storage );
+        void Unregister( BuildingStorage storage );
         void Register( BuildingIngredientsStorage storage );
         void Unregister( BuildingIngredientsStorage storage );
         IStorage GetLocalStorageWith( string goodName, UnityEngine.Vector2 pos, bool respectLimit );

@@ -1,5 +1,6 @@
 using Rendania.Services;
 using System.Linq;
+using Rendania.Buildings;
 using Rendania.Controller;
 using Rendania.Model;
 using UnityEngine;
@@ -28,6 +29,25 @@ namespace Rendania.Tests
 
             ( (StoragePrefsService)Serviceable.StoragePrefsService ).SetLimit( "Wood", 15 );
             Assert.Equal( 5, storage.Main.GetAmountWithLimit( "Wood" ) );
+        }
+
+        [Fact]
+        public void WarehousesShareTheStockAndCraftersTakeOnlyWhatIsAboveTheLimit() // J9
+        {
+            TestHost.Start();
+            var origin = Serviceable.BuildingsService.Storages.Values.First().Field;
+            var second = (Storage)new BuildingCreator().CreateCompletedBuilding( Serviceable.Settings.GetBuilding( "MainStorage" ), origin + new Vector2Int( 16, 0 ) );
+            var workshop = (Workshop)new BuildingCreator().CreateCompletedBuilding( Serviceable.Settings.GetBuilding( "Workshop" ), origin + new Vector2Int( 16, -4 ) );
+            Assert.Equal( 30, second.GetAmount( "Wood" ) );
+            Assert.Same( workshop.ProductionStorage, Serviceable.StorageService.GetStorage( workshop.Id ) );
+
+            ( (StoragePrefsService)Serviceable.StoragePrefsService ).SetLimit( "Wood", 25 );
+            var crafter = Serviceable.VillagersService.SpawnNewVillager( Serviceable.Settings.GetRace( "Human" ) );
+            ( (VillagersService)Serviceable.VillagersService ).SetProfession( crafter, "Crafter", workshop, 0 );
+            Assert.True( EngineLoop.RunUntil( () => Serviceable.StatsService.GetProducedAmount( "Planks" ) == 2, 3000, 0.1f ) );
+            EngineLoop.Run( 300, 0.1f );
+            Assert.Equal( 25, second.GetAmount( "Wood" ) );
+            Assert.Empty( EngineLoop.Errors );
         }
 
         [Fact]
