@@ -48,6 +48,7 @@ namespace Rendania
         public static ITradeRoutesService TradeRoutesService => Serviceable.TradeRoutesService;
         public static ITrendsService TrendsService => Serviceable.TrendsService;
         public static IVillagersService VillagersService => Serviceable.VillagersService;
+        public static IWorkplacesService WorkplacesService => Serviceable.WorkplacesService;
 
         public static float GameTime => Serviceable.GameTime;
 

@@ -40,13 +40,24 @@ namespace Rendania.Buildings
 
         public int CountWorkers() => Workers.Count( w => w != 0 );
 
-        public virtual void Join( int workplace, Villager villager ) => ProductionState.workers[workplace] = villager.Id;
+        /// <summary>
+        /// The perks of the workplace come with the work.
+        /// </summary>
+        public virtual void Join( int workplace, Villager villager )
+        {
+            if ( ProductionState.workers[workplace] != villager.Id )
+                WorkplacesService.GetPerksFor( BuildingModel ).ForEach( villager.ApplyOtherPerk );
+            ProductionState.workers[workplace] = villager.Id;
+        }
 
         public void Leave( Villager villager )
         {
             var workplace = System.Array.IndexOf( ProductionState.workers, villager.Id );
-            if ( workplace >= 0 )
-                ProductionState.workers[workplace] = 0;
+            if ( workplace < 0 )
+                return;
+
+            ProductionState.workers[workplace] = 0;
+            WorkplacesService.GetPerksFor( BuildingModel ).ForEach( villager.RemoveOtherPerk );
         }
 
         public void AddCart( int cartId ) => ProductionState.carts.Add( cartId );

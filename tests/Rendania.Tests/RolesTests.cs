@@ -12,11 +12,12 @@ namespace Rendania.Tests
         static Building Build( string model, int x, int y ) =>
             new BuildingCreator().CreateCompletedBuilding( Serviceable.Settings.GetBuilding( model ), Serviceable.BuildingsService.Storages.Values.First().Field + new Vector2Int( x, y ) );
 
-        static void Hire( string profession, Building workplace )
+        static Characters.Villagers.Villager Hire( string profession, Building workplace )
         {
             var villager = Serviceable.VillagersService.SpawnNewVillager( Serviceable.Settings.GetRace( "Human" ) );
             if ( workplace != null )
                 ( (VillagersService)Serviceable.VillagersService ).SetProfession( villager, profession, (ProductionBuilding)workplace, 0 );
+            return villager;
         }
 
         static int Stored( string good ) => Serviceable.StorageService.GetAmount( good );
@@ -49,6 +50,27 @@ namespace Rendania.Tests
             Assert.True( buildings.GetWorkshop( served ).state.ingredientsStorage.GetAmount( "Wood" ) > 0 );
             Assert.True( Serviceable.StatsService.GetProducedAmount( "Planks" ) > 0 );
             Assert.Equal( 0, buildings.GetBuilding( served ).GetBuildingBlight().GetActiveCysts() );
+            Assert.Empty( EngineLoop.Errors );
+        }
+
+        [Fact]
+        public void WorkersHaveTheirWorkplacesPerksWhileTheyWorkThere()
+        {
+            TestHost.Start();
+            var workshop = Build( "Workshop", -3, -4 );
+            var crafter = Hire( "Crafter", workshop );
+            Serviceable.Settings.GetEffect( "SwiftCrafters" ).Apply();
+            Assert.Equal( 1.5f, crafter.GetSpeedFactor() );
+            Serviceable.VillagersService.ReleaseFromProfession( crafter );
+            Assert.Equal( 1f, crafter.GetSpeedFactor() );
+            var id = Hire( "Crafter", workshop ).Id;
+
+            Serviceable.StateService.SaveState();
+            TestHost.Start( TestHost.DataFolder );
+            var next = Serviceable.VillagersService.GetVillager( id );
+            Assert.Equal( 1.5f, next.GetSpeedFactor() );
+            Serviceable.Settings.GetEffect( "SwiftCrafters" ).Remove();
+            Assert.Equal( 1f, next.GetSpeedFactor() );
             Assert.Empty( EngineLoop.Errors );
         }
     }
