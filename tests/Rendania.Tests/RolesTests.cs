@@ -1,6 +1,7 @@
 using Rendania.Services;
 using System.Linq;
 using Rendania.Buildings;
+using Rendania.Characters.Carts;
 using Rendania.Model;
 using UnityEngine;
 using Xunit;
@@ -28,6 +29,7 @@ namespace Rendania.Tests
             TestHost.Start();
             var buildings = Serviceable.BuildingsService;
             Serviceable.StorageService.Store( new Good( "Wood", 50 ), StorageOperationType.Production );
+            Serviceable.StorageService.Store( new Good( "PurgingFire", 1 ), StorageOperationType.Production );
             new BuildingCreator().CreateBuilding( Serviceable.Settings.GetBuilding( "Workshop" ) ).Place( buildings.Storages.Values.First().transform.position + new Vector3( -6f, 0f, 4f ) );
             var served = Build( "Workshop", -3, -4 ).Id;
             Hire( null, null );
@@ -36,19 +38,31 @@ namespace Rendania.Tests
             Hire( "Miner", Build( "Mine", 1, -4 ) );
             Hire( "Gatherer", Build( "Collector", 3, 0 ) );
             Hire( "Scout", Build( "Relic", -3, 4 ) );
-            Hire( "BlightFighter", Build( "BlightPost", 1, 4 ) );
+            var post = (ProductionBuilding)Build( "BlightPost", 1, 4 );
+            Hire( "BlightFighter", post );
+            var tavern = Build( "Tavern", 5, -4 );
+            Hire( "Clerk", tavern );
+            Hire( "Geologist", Build( "GeyserPump", 5, 3 ) );
+            Hire( "Rainkeeper", Build( "RainCatcher", 6, 3 ) );
+            var far = Build( "Workshop", 16, -4 ).Id;
+            Serviceable.CartsService.CreateCart( Serviceable.Settings.GetCart( "HaulerCart" ), (ProductionBuilding)Build( "MainStorage", 16, 0 ) );
+            var fighter = (BlightFighterCart)Serviceable.CartsService.CreateCart( Serviceable.Settings.GetCart( "BlightFighterCart" ), post ).role;
             Serviceable.BlightService.AddCystsActivator( "Storm" );
             buildings.GetBuilding( served ).GetBuildingBlight().SpawnCyst();
 
+            Assert.True( EngineLoop.RunUntil( () => fighter.Fighting > BlightFighterCart.FightingPhase.None, 100, 0.1f ) );
             EngineLoop.Run( 100, 0.1f );
             Serviceable.StateService.SaveState();
             TestHost.Start( TestHost.DataFolder );
             buildings = Serviceable.BuildingsService;
 
             Assert.True( EngineLoop.RunUntil( () => buildings.Constructions.Count == 0 && Stored( "Planks" ) > 0 && Stored( "Stone" ) > 0
-                && Stored( "Berries" ) > 0 && Stored( "Amber" ) > 0, 5000, 0.1f ) );
+                && Stored( "Berries" ) > 0 && Stored( "Amber" ) > 0 && Stored( "Water" ) > 0 && Stored( "Rainwater" ) > 0, 5000, 0.1f ) );
             Assert.True( buildings.GetWorkshop( served ).state.ingredientsStorage.GetAmount( "Wood" ) > 0 );
+            Assert.True( buildings.GetWorkshop( far ).state.ingredientsStorage.GetAmount( "Wood" ) > 0 );
+            Assert.True( buildings.GetInstitution( tavern.Id ).storage.GetAmount( "Berries" ) > 0 );
             Assert.True( Serviceable.StatsService.GetProducedAmount( "Planks" ) > 0 );
+            Assert.True( Serviceable.StatsService.GetProducedAmount( "PurgingFire" ) > 0 );
             Assert.Equal( 0, buildings.GetBuilding( served ).GetBuildingBlight().GetActiveCysts() );
             Assert.Empty( EngineLoop.Errors );
         }
