@@ -58,6 +58,20 @@ namespace Rendania.Tests
             EngineLoop.Run( 10 );
             Assert.Equal( left, rig.position );
             Assert.NotEqual( cart.Position, rig.position );
+        }
+
+        [Fact]
+        public void CollectorsCartIsSavedMidTripAndStoresAfterLoad() // J28
+        {
+            TestHost.Start();
+            var collector = (Collector)new BuildingCreator().CreateCompletedBuilding( Serviceable.Settings.GetBuilding( "Collector" ), new Vector2Int( 14, 20 ) );
+            collector.ProductionStorage.Store( new Good( "Berries", 3 ) );
+            var cart = Serviceable.CartsService.CreateCart( Serviceable.Settings.GetCart( "StorageCart" ), collector );
+            Assert.True( EngineLoop.RunUntil( () => !cart.state.carriedGood.IsNone(), 2000 ) );
+
+            Serviceable.StateService.SaveState();
+            TestHost.Start( TestHost.DataFolder );
+            Assert.True( EngineLoop.RunUntil( () => Serviceable.StorageService.GetAmount( "Berries" ) == 3, 2000 ) );
             Assert.Empty( EngineLoop.Errors );
         }
     }

@@ -39,6 +39,25 @@ namespace Rendania.Tests
         }
 
         [Fact]
+        public void WarehousesShareTheStockAndCraftersTakeOnlyWhatIsAboveTheLimit() // J9
+        {
+            TestHost.Start();
+            var origin = Serviceable.BuildingsService.Storages.Values.First().Field;
+            var second = (Storage)new BuildingCreator().CreateCompletedBuilding( Serviceable.Settings.GetBuilding( "MainStorage" ), origin + new Vector2Int( 16, 0 ) );
+            var workshop = (Workshop)new BuildingCreator().CreateCompletedBuilding( Serviceable.Settings.GetBuilding( "Workshop" ), origin + new Vector2Int( 16, -4 ) );
+            Assert.Equal( 30, second.GetAmount( "Wood" ) );
+            Assert.Same( workshop.ProductionStorage, Serviceable.StorageService.GetStorage( workshop.Id ) );
+
+            ( (StoragePrefsService)Serviceable.StoragePrefsService ).SetLimit( "Wood", 25 );
+            var crafter = Serviceable.VillagersService.SpawnNewVillager( Serviceable.Settings.GetRace( "Human" ) );
+            ( (VillagersService)Serviceable.VillagersService ).SetProfession( crafter, "Crafter", workshop, 0 );
+            Assert.True( EngineLoop.RunUntil( () => Serviceable.StatsService.GetProducedAmount( "Planks" ) == 2, 3000, 0.1f ) );
+            EngineLoop.Run( 300, 0.1f );
+            Assert.Equal( 25, second.GetAmount( "Wood" ) );
+            Assert.Empty( EngineLoop.Errors );
+        }
+
+        [Fact]
         public void EachStockChangeIsLoggedWithItsNameAndDescription() // J10
         {
             TestHost.Start();
