@@ -1,4 +1,5 @@
 using Rendania.Services;
+using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 using Cysharp.Threading.Tasks;
@@ -25,9 +26,10 @@ namespace Rendania.Tests
             var main = TestHost.Start();
             var stats = Serviceable.MetaStateService.Stats;
             var played = stats.timeSpentInGame;
+            var clock = Stopwatch.StartNew();
             Thread.Sleep( 50 );
-            EngineLoop.Run( 61 );
-            Assert.True( stats.timeSpentInGame >= played + 0.05 );
+            EngineLoop.Run( 61, 1f );
+            Assert.InRange( stats.timeSpentInGame - played, 0.05, clock.Elapsed.TotalSeconds + 1 );
 
             ( (CreditsService)Serviceable.CreditsService ).ShowMenuCredits();
             EngineLoop.Run( 3 );
