@@ -61,6 +61,8 @@ namespace Rendania.Controller
             }
             CreateViews();
             Log.Info( "[Game] Game started" );
+            // The views listen from their Start, a frame on
+            await UniTask.Yield( PlayerLoopTiming.Update, default );
             OnGameStarted.OnNext( Serviceable.WasNotLoaded );
         }
 

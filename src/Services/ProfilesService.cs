@@ -35,6 +35,9 @@ namespace Rendania.Services
             profiles = File.Exists( ManifestPath )
                 ? JsonIO.GetFromFile<List<ProfileData>>( ManifestPath )
                 : new List<ProfileData> { new ProfileData() };
+            // The cloud-save check compares this time against the backups' at the next start
+            Current.lastPickTime = TimeService.Time;
+            SaveProfiles();
             return base.OnLoading();
         }
 

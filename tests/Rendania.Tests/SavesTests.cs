@@ -34,23 +34,24 @@ namespace Rendania.Tests
         }
 
         [Fact]
-        public void CloudCheckCopiesTheNewerBackups() // J6
+        public void ANewGameIsSavedAtItsStartAndItsBackupIsRestoredOnAFreshFolder() // J6
         {
             TestHost.Start();
-            var id = Serviceable.StateService.GetUniqueId();
-            Serviceable.StateService.SaveState();
-            File.WriteAllText( Path.Combine( DefaultFolder, "Profiles.save" ), "[{ \"lastPickTime\": 10 }]" );
             var backups = Directory.CreateTempSubdirectory( "rendania-backups" ).FullName;
-            Directory.CreateDirectory( Path.Combine( backups, "DefaultProfile" ) );
-            File.WriteAllText( Path.Combine( backups, "DefaultProfile", "Profiles.save" ), "[{ \"lastPickTime\": 5 }, { \"lastPickTime\": 20 }]" );
-            File.Move( Path.Combine( DefaultFolder, "Game.save" ), Path.Combine( backups, "DefaultProfile", "Game.save" ) );
-            File.WriteAllText( Path.Combine( backups, "Player.log" ), "not synced" );
             Serviceable.Build.backupsPath = backups;
+            File.WriteAllText( Path.Combine( TestHost.DataFolder, "Player.log" ), "not synced" );
+            EngineLoop.Run( 10 );
 
             Restart();
             Assert.True( Serviceable.WasLoaded );
-            Assert.Equal( id + 1, Serviceable.StateService.GetUniqueId() );
-            Assert.False( File.Exists( Path.Combine( TestHost.DataFolder, "Player.log" ) ) );
+            Assert.True( File.Exists( Path.Combine( backups, "DefaultProfile", "Game.save" ) ) );
+            Assert.False( File.Exists( Path.Combine( backups, "Player.log" ) ) );
+
+            var fresh = Directory.CreateTempSubdirectory( "rendania" ).FullName;
+            System.Environment.SetEnvironmentVariable( "RENDANIA_PERSISTENT_DATA_PATH", fresh );
+            Restart();
+            Assert.True( Serviceable.WasLoaded );
+            Assert.True( File.Exists( Path.Combine( fresh, "DefaultProfile", "Game.save" ) ) );
         }
 
         [Fact]
