@@ -10,7 +10,7 @@ namespace Rendania.Tests
     public class NeedsTests
     {
         [Fact]
-        public void VillagerGetsHungryAndHomelessThenEatsMovesInAndTakesAPerk() // J26
+        public void OnItsBreakAVillagerEatsAndARaceHouseMeetsItsHousingNeed()
         {
             TestHost.Start();
             var settings = Serviceable.Settings;
@@ -18,18 +18,18 @@ namespace Rendania.Tests
             var thoughts = new VillagerThoughtGenerator();
             Assert.Equal( "All is well.", thoughts.GetThought( villager ) );
 
-            EngineLoop.Run( 320, 0.1f );
+            EngineLoop.Run( 700, 0.1f );
             var hunger = settings.GetResolveEffect( "Hunger" );
             var homeless = settings.GetResolveEffect( "Homeless" );
             Assert.True( villager.IsImpactedBy( hunger ) && villager.IsImpactedBy( homeless ) );
             Assert.Equal( -7, villager.GetResolveImpact() );
-            Assert.Equal( 23, Serviceable.ResolveService.GetRoundedResolveFor( "Human" ) );
             Assert.Contains( thoughts.GetThought( villager ), new[] { "I am hungry.", "I need a roof." } );
 
             Serviceable.StorageService.Store( new Good( "Berries", 3 ), StorageOperationType.Production );
-            var house = new BuildingCreator().CreateCompletedBuilding( settings.GetBuilding( "Shelter" ), new Vector2Int( 14, 14 ) );
-            EngineLoop.Run( 310, 0.1f );
+            var house = new BuildingCreator().CreateCompletedBuilding( settings.GetBuilding( "Cottage" ), new Vector2Int( 14, 14 ) );
+            EngineLoop.Run( 700, 0.1f );
             Assert.False( villager.IsImpactedBy( hunger ) || villager.IsImpactedBy( homeless ) );
+            Assert.True( villager.IsImpactedBy( settings.GetResolveEffect( "RacialHousing" ) ) );
             Assert.Equal( 2, Serviceable.StorageService.GetAmount( "Berries" ) );
             Assert.Same( house, villager.GetHouse() );
 

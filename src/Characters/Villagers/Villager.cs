@@ -24,8 +24,10 @@ namespace Rendania.Characters.Villagers
         public Role role;
         public VillagerLeavingBrain leavingBrain;
 
-        readonly VillagerNeed[] needs = { new Hunger(), new Homeless() };
+        readonly VillagerNeed[] needs = { new Homeless() };
+        VillagerNeedsBrain needsBrain;
         IDisposable mainRoutine;
+        float nextNeedsCheck;
         CancellationTokenSource transition;
 
         public override ActorState ActorState => state;
@@ -65,6 +67,7 @@ namespace Rendania.Characters.Villagers
             state.position = transform.position;
             state.rotation = transform.rotation;
             SetUpModels( Settings.DefaultProfession.Name );
+            nextNeedsCheck = GameTime + raceModel.needsInterval;
             state.name = GetRandomName();
             StateService.Actors.villagers.Add( state );
             foreach ( var effect in raceModel.initialEffects )
@@ -89,6 +92,7 @@ namespace Rendania.Characters.Villagers
             state.profession = profession;
             professionModel = Settings.GetProfessionModel( profession );
             leavingBrain = new VillagerLeavingBrain( this );
+            needsBrain = new VillagerNeedsBrain( this );
         }
 
         string GetRandomName() => ( state.isMale ? raceModel.maleNames : raceModel.femaleNames ).RandomElement() ?? raceModel.displayName.Text;
@@ -122,19 +126,19 @@ namespace Rendania.Characters.Villagers
             navAgent.speed = RoadsService.GetSpeedFor( this );
             UpdateNeeds();
             state.lastUpdate = GameTime;
-            if ( IsNotConfused() && role.IsReadyForTask() )
+            if ( IsNotConfused() && role.IsReadyForTask() && !needsBrain.TryTakeBreak() )
                 role.LookForNewTask();
         }
 
         /// <summary>
-        /// Needs are seen to once every interval of the race.
+        /// Its home is seen to once every interval of the race; the needs brain sees to the rest on breaks.
         /// </summary>
         void UpdateNeeds()
         {
-            if ( GameTime < state.lastNeedsFulfillment + raceModel.needsInterval )
+            if ( GameTime < nextNeedsCheck )
                 return;
 
-            state.lastNeedsFulfillment = GameTime;
+            nextNeedsCheck = GameTime + raceModel.needsInterval;
             foreach ( var need in needs )
                 need.UpdateStatus( this );
         }
@@ -145,6 +149,7 @@ namespace Rendania.Characters.Villagers
         /// </summary>
         public async UniTask ChangeProfession( string profession, ProductionBuilding building, int workplace, bool manual )
         {
+            needsBrain.Cancel();
             role.Dispose();
             ( HasWorkplace() ? GetWorkplace() as ProductionBuilding : null )?.Leave( this );
             building?.Join( workplace, this );
