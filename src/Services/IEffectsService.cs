@@ -92,5 +92,10 @@ namespace Rendania.Services
         Subject<Unit> OnSacrificeStacksChanged { get; }
         float GetCorruptionPerCyst();
         int GetHearthMaxHP();
+        float GetResolveNegativeChangePerSec( float baseValue );
+        float GetResolveToReputationRatio( float baseValue );
+        float GetReputationTresholdIncreasePerReputation( RaceModel race );
+        bool IsLeavingBlocked();
+        float GetLeavingRate();
     }
 }

@@ -15,10 +15,12 @@ namespace Rendania.Services
         IObservable<ReputationChange> OnReputationGained { get; }
 
         void AddReputation( ReputationChangeSource source, float amount );
+        void AddReputationPenalty( float amount );
         float GetReputationPenaltyToLoose();
     }
 
-    // The settlement's standing with the crown: the reputation it gains, as the effects raise it
+    // The settlement's standing with the crown: the reputation it gains, as the effects raise it, and the
+    // penalty that grows against it. The game is won at the biome's reputation and lost at its penalty.
     public class ReputationService : GameService, IReputationService
     {
         readonly ReactiveProperty<float> reputation = new ReactiveProperty<float>();
@@ -54,6 +56,20 @@ namespace Rendania.Services
             onReputationGained.OnNext( change );
             if ( State.reputation >= Biome.reputation.reputationToWin )
                 FinishGame( true );
+            if ( StateService.Effects.bonusReputationPenaltyPerReputation != 0f )
+                AddReputationPenalty( change.amount * StateService.Effects.bonusReputationPenaltyPerReputation );
+        }
+
+        /// <summary>
+        /// The penalty never falls below zero.
+        /// </summary>
+        public void AddReputationPenalty( float amount )
+        {
+            State.reputationPenalty = Math.Max( 0f, State.reputationPenalty + amount );
+            reputationPenalty.Value = State.reputationPenalty;
+            onReputationPenaltyChanged.OnNext();
+            if ( State.reputationPenalty >= GetReputationPenaltyToLoose() )
+                FinishGame( false );
         }
 
         /// <summary>

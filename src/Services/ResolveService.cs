@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Cysharp.Threading.Tasks;
 using Rendania.Model;
 using Rendania.Model.Configs;
 using Rendania.Model.State;
@@ -36,9 +37,13 @@ namespace Rendania.Services
     }
 
     // The resolve of the races: the effects that raise or lower it, for every race or for one, each
-    // counted as often as it was given, and what the villagers of each race feel on average
+    // counted as often as it was given, and what the villagers of each race feel on average. Each race's
+    // resolve moves toward that over game time; above its threshold it gives reputation, and below the
+    // config's minimum its villagers leave one after another.
     public class ResolveService : GameService, IResolveService
     {
+        const string LeavingReason = "Villagers_Loss_LowResolve";
+
         readonly Subject<string> onRaceFavored = new Subject<string>();
         readonly Dictionary<string, int> previews = new Dictionary<string, int>();
 
@@ -60,6 +65,116 @@ namespace Rendania.Services
 
         protected override IService[] GetDependencies() => new IService[] { StateService };
 
+        protected override UniTask OnLoading()
+        {
+            AddServicesLoadingCallback( () => RXService.EveryUpdate().Subscribe( Update ).AddTo( destroyDisposables ) );
+            return base.OnLoading();
+        }
+
+        void Update()
+        {
+            var delta = Time.deltaTime;
+            if ( delta <= 0f )
+                return;
+
+            UpdateFire();
+            foreach ( var race in Settings.Races )
+            {
+                var state = GetState( race.Name );
+                MoveResolve( race, state, delta );
+                GainReputation( race, state, delta );
+                UpdateLeaving( race, state, delta );
+            }
+        }
+
+        RaceResolveState GetState( string race )
+        {
+            if ( !Gameplay.racesResolve.TryGetValue( race, out var state ) )
+                Gameplay.racesResolve[race] = state = new RaceResolveState { resolve = GetTargetResolve( race ) };
+
+            return state;
+        }
+
+        /// <summary>
+        /// Every race feels the fire of the hearths: the burning effect while any burns, the penalty once all are out.
+        /// </summary>
+        void UpdateFire()
+        {
+            var effect = BuildingsService.Hearths.Values.Any( h => h.state.isUsingFire ) ? Config.burningFireEffect : Config.noFirePenalty;
+            if ( effect?.Name == Gameplay.fireEffect )
+                return;
+
+            if ( Gameplay.fireEffect != null )
+                RemoveGlobalEffect( Settings.GetResolveEffect( Gameplay.fireEffect ) );
+            if ( effect != null )
+                AddGlobalEffect( effect );
+            Gameplay.fireEffect = effect?.Name;
+        }
+
+        /// <summary>
+        /// Rises at the race's positive change per second, falls at its negative one as the effects scale it.
+        /// </summary>
+        void MoveResolve( RaceModel race, RaceResolveState state, float delta )
+        {
+            var rise = race.resolvePositveChangePerSec * delta;
+            var fall = EffectsService.GetResolveNegativeChangePerSec( race.resolveNegativeChangePerSec ) * delta;
+            state.resolve = Mathf.Clamp( GetTargetResolve( race.Name ), state.resolve - fall, state.resolve + rise );
+        }
+
+        void GainReputation( RaceModel race, RaceResolveState state, float delta )
+        {
+            var amount = GetReputationPerSec( race, state ) * delta;
+            if ( amount <= 0f )
+                return;
+
+            state.reputation += amount;
+            ReputationService.AddReputation( ReputationChangeSource.Resolve, amount );
+        }
+
+        /// <summary>
+        /// None while blocked, below the threshold or with too few villagers. The race's fields combine as their
+        /// plainest product: reputationPerSec for each point of resolve from the threshold up, times
+        /// resolveToReputationRatio, for each villager times populationToReputationRatio; capped, then scaled by
+        /// the effects.
+        /// </summary>
+        float GetReputationPerSec( RaceModel race, RaceResolveState state )
+        {
+            var resolve = state.resolve.RoundToIntMath();
+            var threshold = GetMinResolveForReputation( race.Name );
+            var population = VillagersService.Races[race.Name].Count;
+            if ( EffectsService.IsReputationFromResolveBlocked() || resolve < threshold || population < race.minPopulationToGainReputation )
+                return 0f;
+
+            var perSec = race.reputationPerSec * ( resolve - threshold + 1f ) * race.resolveToReputationRatio
+                         * population * race.populationToReputationRatio;
+            return EffectsService.GetResolveToReputationRatio( Mathf.Min( perSec, race.maxReputationFromResolvePerSec ) );
+        }
+
+        /// <summary>
+        /// While the race is leaving, the progress grows at the effects' leaving rate; once it reaches the base
+        /// leaving time scaled by the tier of the resolve, the villager who feels worst leaves, and the progress
+        /// rests for the cooldown.
+        /// </summary>
+        void UpdateLeaving( RaceModel race, RaceResolveState state, float delta )
+        {
+            var villagers = VillagersService.Races[race.Name];
+            if ( villagers.Count == 0 || !IsRaceLeaving( race.Name ) || EffectsService.IsLeavingBlocked() )
+            {
+                state.leavingProgress = 0f;
+                return;
+            }
+            if ( GameTime < state.leavingCooldownEnd )
+                return;
+
+            state.leavingProgress += delta * EffectsService.GetLeavingRate();
+            if ( state.leavingProgress < Config.baseLeavingTime * Config.GetLeavingRatio( state.resolve ) )
+                return;
+
+            state.leavingProgress = 0f;
+            state.leavingCooldownEnd = GameTime + Config.leavingProgressCooldown;
+            villagers.OrderBy( v => v.GetResolveImpact() ).First().Leave( LeavingReason );
+        }
+
         public void AddGlobalEffect( ResolveEffectModel effect ) => EffectsState.globalResolveEffects.Change( effect.Name, 1 );
 
         public void RemoveGlobalEffect( ResolveEffectModel effect ) => EffectsState.globalResolveEffects.Change( effect.Name, -1 );
@@ -77,21 +192,28 @@ namespace Rendania.Services
         }
 
         /// <summary>
-        /// The race's start resolve, with the effects on its villagers on average and those on the whole
-        /// race, between 0 and the race's highest.
+        /// Where the race's resolve heads: its start resolve, with the effects on its villagers on average and
+        /// those on the whole race, between 0 and the race's highest.
         /// </summary>
-        public int GetRoundedResolveFor( string race )
+        float GetTargetResolve( string race )
         {
             var model = Settings.GetRace( race );
             var villagers = VillagersService.Races[race];
             var villagersImpact = villagers.Count == 0 ? 0f : (float)villagers.Average( v => v.GetResolveImpact() );
             var raceImpact = Effects[race].Sum( e => EffectsService.GetResolveFor( e.Key ) * e.Value );
-            return Mathf.Clamp( model.initialResolve + villagersImpact + raceImpact, 0f, model.maxResolve ).RoundToIntMath();
+            return Mathf.Clamp( model.initialResolve + villagersImpact + raceImpact, 0f, model.maxResolve );
         }
 
-        public float GetMinResolveForReputation( string race ) => EffectsService.GetReputationTreshold( Settings.GetRace( race ) ) * Settings.GetRace( race ).maxResolve;
+        public int GetRoundedResolveFor( string race ) => GetState( race ).resolve.RoundToIntMath();
 
-        public bool IsRaceLeaving( string race ) => GetRoundedResolveFor( race ) < Settings.GetRace( race ).minResolve;
+        /// <summary>
+        /// The race's threshold, raised for each whole point of reputation that its resolve has given.
+        /// </summary>
+        public float GetMinResolveForReputation( string race ) =>
+            EffectsService.GetReputationTreshold( Settings.GetRace( race ) )
+            + EffectsService.GetReputationTresholdIncreasePerReputation( Settings.GetRace( race ) ) * Mathf.FloorToInt( GetState( race ).reputation );
+
+        public bool IsRaceLeaving( string race ) => GetRoundedResolveFor( race ) < Config.minResolveToLeave;
 
         public bool IsFavored( string race ) => StateService.Gameplay.favoredRace == race;
 

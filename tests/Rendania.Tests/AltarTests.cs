@@ -1,5 +1,6 @@
 using Rendania.Model;
 using Rendania.Services;
+using UnityEngine;
 using Xunit;
 
 namespace Rendania.Tests
@@ -7,7 +8,7 @@ namespace Rendania.Tests
     public class AltarTests
     {
         [Fact]
-        public void ReputationOffersAnAltarPickThatMetaCurrencyBuys() // J15
+        public void ReputationFromResolveOffersAnAltarPickThatMetaCurrencyBuys() // J15
         {
             TestHost.Start();
             Serviceable.MetaEconomyService.Add( new MetaCurrency( "Tokens", 15 ) );
@@ -15,8 +16,8 @@ namespace Rendania.Tests
             var gift = Serviceable.Settings.altarEffects[0];
             Assert.False( altar.HasActivePick() );
 
-            Serviceable.ReputationService.AddReputation( ReputationChangeSource.Resolve, 1f );
-            Assert.True( altar.HasActivePick() );
+            Serviceable.VillagersService.SpawnNewVillager( Serviceable.Settings.GetRace( "Human" ) );
+            Assert.True( EngineLoop.RunUntil( altar.HasActivePick, 100, 1f ) );
             Assert.True( altar.CanBuy( gift ) );
             altar.Pick( gift );
 

@@ -10,6 +10,28 @@ namespace Rendania.Tests
     public class NeedsTests
     {
         [Fact]
+        public void ResolveGivesReputationUntilHungerTakesItBelowTheThresholdThenTheVillagersLeave() // J26
+        {
+            TestHost.Start();
+            var human = Serviceable.Settings.GetRace( "Human" );
+            Serviceable.VillagersService.SpawnNewVillager( human );
+            Serviceable.VillagersService.SpawnNewVillager( human );
+            var resolve = Serviceable.ResolveService;
+            var reputation = Serviceable.ReputationService.Reputation;
+            EngineLoop.Run( 100, 1f );
+            Assert.True( reputation.Value > 1f );
+
+            Assert.True( EngineLoop.RunUntil( () => resolve.GetRoundedResolveFor( "Human" ) < resolve.GetMinResolveForReputation( "Human" ), 300, 1f ) );
+            var gained = reputation.Value;
+            EngineLoop.Run( 30, 1f );
+            Assert.Equal( gained, reputation.Value );
+
+            Assert.True( EngineLoop.RunUntil( () => Serviceable.VillagersService.VillagerCount == 0, 300, 1f ) );
+            Assert.Equal( 2, Serviceable.StateService.Stats.leftVillagers );
+            Assert.Equal( 2f, Serviceable.ReputationService.ReputationPenalty.Value );
+        }
+
+        [Fact]
         public void OnItsBreakAVillagerEatsAndARaceHouseMeetsItsHousingNeed()
         {
             TestHost.Start();

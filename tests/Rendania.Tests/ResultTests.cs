@@ -34,5 +34,20 @@ namespace Rendania.Tests
             Assert.True( EngineLoop.RunUntil( () => GameObject.Find( "Credits" ) != null, 10 ) );
             Assert.True( Serviceable.MetaStateService.Credits.sealCreditsShown );
         }
+
+        [Fact]
+        public void TheGameIsLostOnceTheVillagersWhoLeftBringThePenaltyToTheBiomesLimit()
+        {
+            TestHost.Start();
+            foreach ( var race in Serviceable.Settings.Races )
+                for ( var i = 0; i < 10; i++ )
+                    Serviceable.VillagersService.SpawnNewVillager( race );
+
+            Assert.True( EngineLoop.RunUntil( () => Serviceable.StateService.GameObjectives.hasLost, 1500, 1f ) );
+            Assert.Equal( Serviceable.ReputationService.GetReputationPenaltyToLoose(), Serviceable.ReputationService.ReputationPenalty.Value );
+            Assert.False( Serviceable.StateService.GameObjectives.hasWon );
+            EngineLoop.Run( 80 );
+            Assert.True( Serviceable.TimeScaleService.IsPaused() );
+        }
     }
 }

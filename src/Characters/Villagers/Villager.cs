@@ -268,12 +268,16 @@ namespace Rendania.Characters.Villagers
         #endregion
 
         /// <summary>
-        /// The villager leaves the settlement for good.
+        /// The villager leaves the settlement for good, and the reputation penalty rises by a point.
         /// </summary>
         public void Leave( string reasonKey )
         {
+            if ( !state.isAlive )
+                return;
+
             state.isLeaving = true;
             Die( VillagerLossType.Leave, reasonKey );
+            ReputationService.AddReputationPenalty( 1f );
         }
 
         public void Die( VillagerLossType lossType, string reasonKey )

@@ -17,5 +17,7 @@ namespace Rendania.Model.State
         public int cornerstonesRerollsLeft;
         public int reputationRewardsPicks;
         public List<RewardPickState> cornerstonesPicks = new List<RewardPickState>();
+        public Dictionary<string, RaceResolveState> racesResolve = new Dictionary<string, RaceResolveState>();
+        public string fireEffect;
     }
 }
