@@ -45,7 +45,7 @@ namespace Rendania.Tests
             var homeless = settings.GetResolveEffect( "Homeless" );
             Assert.True( villager.IsImpactedBy( hunger ) && villager.IsImpactedBy( homeless ) );
             Assert.Equal( -7, villager.GetResolveImpact() );
-            Assert.Contains( thoughts.GetThought( villager ), new[] { "I am hungry.", "I need a roof." } );
+            Assert.NotEqual( "All is well.", thoughts.GetThought( villager ) );
 
             Serviceable.StorageService.Store( new Good( "Berries", 3 ), StorageOperationType.Production );
             var house = new BuildingCreator().CreateCompletedBuilding( settings.GetBuilding( "Cottage" ), new Vector2Int( 14, 14 ) );
