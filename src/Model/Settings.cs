@@ -112,6 +112,7 @@ namespace Rendania.Model
         public IEnumerable<WaterModel> Waters => Active( waters );
         public IEnumerable<BuildingModel> Buildings => Active( buildings );
         public IEnumerable<MetaRewardModel> MetaRewards => Active( metaRewards );
+        public IEnumerable<GoalModel> Goals => Active( goals );
         public IEnumerable<BiomeModel> Biomes => Active( biomes );
         public IEnumerable<DifficultyModel> Difficulties => Active( difficulties );
         public IEnumerable<GoodCategoryModel> GoodsCategories => Active( goodsCategories );

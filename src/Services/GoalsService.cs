@@ -1,8 +1,12 @@
+using Rendania.Model;
+using Rendania.Model.Goals;
+
 namespace Rendania.Services
 {
     public interface IGoalsService : IService
     {
         void GameFinished( bool hasWon );
+        void ReputationGained( ReputationChange change );
     }
 
     // Takes the goals of the current cycle through a game's end
@@ -15,6 +19,16 @@ namespace Rendania.Services
         {
             foreach ( var state in WorldStateService.Cycle.activeCycleGoals )
                 Settings.GetGoal( state.model ).GameFinished( state, hasWon );
+        }
+
+        /// <summary>
+        /// The goals that count reputation take each gain as it comes.
+        /// </summary>
+        public void ReputationGained( ReputationChange change )
+        {
+            foreach ( var state in WorldStateService.Cycle.activeCycleGoals )
+                if ( Settings.GetGoal( state.model ) is ResolveReputationGoalModel goal )
+                    goal.ReputationGained( state, change );
         }
     }
 }

@@ -54,6 +54,7 @@ namespace Rendania.Services
             State.reputation += change.amount;
             reputation.Value = State.reputation;
             onReputationGained.OnNext( change );
+            GoalsService.ReputationGained( change );
             if ( State.reputation >= Biome.reputation.reputationToWin )
                 FinishGame( true );
             if ( StateService.Effects.bonusReputationPenaltyPerReputation != 0f )

@@ -2,6 +2,7 @@ using System.IO;
 using Cysharp.Threading.Tasks;
 using System.Linq;
 using Rendania.Model;
+using Rendania.Model.Goals;
 using Rendania.Model.State;
 using Rendania.Utils;
 using UnityEngine;
@@ -29,12 +30,24 @@ namespace Rendania.Services
 
         static string FilePath => Path.Combine( ProfilesService.GetDefaultFolderPath(), FileName );
 
+        protected override IService[] GetDependencies() => new IService[] { MetaStateService };
+
         protected override UniTask OnLoading()
         {
             state = File.Exists( FilePath )
                 ? JSON.FromJson<WorldState>( File.ReadAllText( FilePath ) )
-                : new WorldState();
+                : CreateWorld();
             return UniTask.CompletedTask;
+        }
+
+        /// <summary>
+        /// A new cycle sets out to reach each goal of the settings that is unlocked.
+        /// </summary>
+        WorldState CreateWorld()
+        {
+            var world = new WorldState();
+            world.cycle.activeCycleGoals.AddRange( Settings.Goals.Where( g => g.IsUnlocked() ).Select( g => new GoalState { model = g.Name } ) );
+            return world;
         }
 
         /// <summary>

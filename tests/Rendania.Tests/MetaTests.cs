@@ -1,4 +1,4 @@
-using Rendania.Model.Goals;
+using System.Linq;
 using Xunit;
 
 namespace Rendania.Tests
@@ -41,18 +41,17 @@ namespace Rendania.Tests
             Assert.Single( meta.Content.races );
         }
 
-        // J21
         [Fact]
-        public void AtAGamesEndEachGoalProgressesByTheRunsStats()
+        public void AtAGamesEndEachGoalOfTheNewCycleProgressesByTheRunsStats()
         {
             TestHost.Start();
             var game = Serviceable.StateService;
             game.Conditions.difficulty = "Veteran";
             game.Stats.tradeValueInAmbers = 120.4f;
             game.Stats.deadVillagers = 1;
-            var trade = new GoalState { model = "TradeGoods" };
-            var noDeaths = new GoalState { model = "NoDeaths" };
-            Serviceable.WorldStateService.Cycle.activeCycleGoals.AddRange( new[] { trade, noDeaths } );
+            var goals = Serviceable.WorldStateService.Cycle.activeCycleGoals;
+            var trade = goals.Single( g => g.model == "TradeGoods" );
+            var noDeaths = goals.Single( g => g.model == "NoDeaths" );
 
             Serviceable.GoalsService.GameFinished( true );
             Assert.Equal( 120, trade.amount );

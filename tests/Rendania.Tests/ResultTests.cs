@@ -1,6 +1,5 @@
 using System.Linq;
 using Rendania.Model;
-using Rendania.Model.Goals;
 using Rendania.View.HUD.Result;
 using TMPro;
 using UnityEngine;
@@ -14,27 +13,27 @@ namespace Rendania.Tests
             Object.FindObjectsOfType<T>().SelectMany( v => v.GetComponentsInChildren<TMP_Text>() ).Select( t => t.text ).ToArray();
 
         [Fact]
-        public void AWonGameShowsItsScoreGoalsAndMetaProgression() // J23
+        public void AGameWonByResolveShowsItsScoreAndTheCycleGoalsItReached() // J23, J21
         {
             TestHost.Start();
-            Serviceable.StateService.Conditions.difficulty = "Veteran";
-            Serviceable.WorldStateService.Cycle.activeCycleGoals.Add( new GoalState { model = "NoDeaths", amount = 1 } );
-            Serviceable.MetaStateService.Rewards.rewardsToGrant.Add( "FarmingRate" );
+            var human = Serviceable.Settings.GetRace( "Human" );
+            for ( var i = 0; i < 4; i++ )
+                Serviceable.VillagersService.SpawnNewVillager( human );
+            Serviceable.StorageService.Store( new Good( "Berries", 60 ), StorageOperationType.Production );
 
-            Serviceable.ReputationService.AddReputation( ReputationChangeSource.Resolve, 20 );
+            Assert.True( EngineLoop.RunUntil( () => Serviceable.StateService.GameObjectives.hasWon, 900, 1f ) );
             EngineLoop.Run( 80 );
 
             Assert.True( Serviceable.TimeScaleService.IsPaused() );
-            Assert.Contains( "Score: 615", Texts<GameScorePanel>() );
-            Assert.Contains( "150", Texts<ScoreSlot>() );
+            Assert.Contains( "Score: 390", Texts<GameScorePanel>() );
+            Assert.True( Serviceable.WorldStateService.Cycle.activeCycleGoals.Single( g => g.model == "ResolveReputation" ).completed );
             Assert.Single( Object.FindObjectsOfType<GoalProgressionSlot>() );
-            Assert.Single( Object.FindObjectsOfType<MetaRewardProgressionSlot>() );
 
             EngineLoop.Click( GameObject.Find( "MenuButton" ) );
             Assert.True( EngineLoop.RunUntil( () => GameObject.Find( "Credits" ) != null, 10 ) );
             Assert.True( Serviceable.MetaStateService.Credits.sealCreditsShown );
         }
-
+    
         [Fact]
         public void TheGameIsLostOnceTheVillagersWhoLeftBringThePenaltyToTheBiomesLimit()
         {
