@@ -16,16 +16,16 @@ namespace Rendania.Tests
         public void AGameWonByResolveShowsItsScoreAndTheCycleGoalsItReached() // J23, J21
         {
             TestHost.Start();
-            var human = Serviceable.Settings.GetRace( "Human" );
-            for ( var i = 0; i < 4; i++ )
-                Serviceable.VillagersService.SpawnNewVillager( human );
+            foreach ( var race in Serviceable.Settings.Races )
+                for ( var i = 0; i < 2; i++ )
+                    Serviceable.VillagersService.SpawnNewVillager( race );
             Serviceable.StorageService.Store( new Good( "Berries", 60 ), StorageOperationType.Production );
 
-            Assert.True( EngineLoop.RunUntil( () => Serviceable.StateService.GameObjectives.hasWon, 900, 1f ) );
+            Assert.True( EngineLoop.RunUntil( () => Serviceable.StateService.GameObjectives.hasWon, 600, 1f ) );
             EngineLoop.Run( 80 );
 
             Assert.True( Serviceable.TimeScaleService.IsPaused() );
-            Assert.Contains( "Score: 390", Texts<GameScorePanel>() );
+            Assert.Contains( "Score: 400", Texts<GameScorePanel>() );
             Assert.True( Serviceable.WorldStateService.Cycle.activeCycleGoals.Single( g => g.model == "ResolveReputation" ).completed );
             Assert.Single( Object.FindObjectsOfType<GoalProgressionSlot>() );
 
