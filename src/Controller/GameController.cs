@@ -61,9 +61,10 @@ namespace Rendania.Controller
             }
             CreateViews();
             Log.Info( "[Game] Game started" );
-            // The views listen from their Start, a frame on
+            // The views listen from their Start, a frame on, when another game may have replaced this one
+            var isNew = Serviceable.WasNotLoaded;
             await UniTask.Yield( PlayerLoopTiming.Update, default );
-            OnGameStarted.OnNext( Serviceable.WasNotLoaded );
+            OnGameStarted.OnNext( isNew );
         }
 
         /// <summary>
