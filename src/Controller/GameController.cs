@@ -63,7 +63,10 @@ namespace Rendania.Controller
             }
             CreateViews();
             Log.Info( "[Game] Game started" );
-            OnGameStarted.OnNext( Serviceable.WasNotLoaded );
+            // The views listen from their Start, a frame on, when another game may have replaced this one
+            var isNew = Serviceable.WasNotLoaded;
+            await UniTask.Yield( PlayerLoopTiming.Update, default );
+            OnGameStarted.OnNext( isNew );
         }
 
         /// <summary>

@@ -113,6 +113,7 @@ namespace Rendania.Model
         public IEnumerable<BuildingModel> Buildings => Active( buildings );
         public IEnumerable<MetaRewardModel> MetaRewards => Active( metaRewards );
         public IEnumerable<OrderModel> Orders => Active( orders );
+        public IEnumerable<GoalModel> Goals => Active( goals );
         public IEnumerable<BiomeModel> Biomes => Active( biomes );
         public IEnumerable<DifficultyModel> Difficulties => Active( difficulties );
         public IEnumerable<GoodCategoryModel> GoodsCategories => Active( goodsCategories );

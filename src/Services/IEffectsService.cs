@@ -101,5 +101,10 @@ namespace Rendania.Services
         float GetHearthSacraficeRate();
         float GetCorruptionPerCyst();
         int GetHearthMaxHP();
+        float GetResolveNegativeChangePerSec( float baseValue );
+        float GetResolveToReputationRatio( float baseValue );
+        float GetReputationTresholdIncreasePerReputation( RaceModel race );
+        bool IsLeavingBlocked();
+        float GetLeavingRate();
     }
 }

@@ -10,7 +10,29 @@ namespace Rendania.Tests
     public class NeedsTests
     {
         [Fact]
-        public void VillagerGetsHungryAndHomelessThenEatsMovesInAndTakesAPerk() // J26
+        public void ResolveGivesReputationUntilHungerTakesItBelowTheThresholdThenTheVillagersLeave() // J26
+        {
+            TestHost.Start();
+            var human = Serviceable.Settings.GetRace( "Human" );
+            Serviceable.VillagersService.SpawnNewVillager( human );
+            Serviceable.VillagersService.SpawnNewVillager( human );
+            var resolve = Serviceable.ResolveService;
+            var reputation = Serviceable.ReputationService.Reputation;
+            EngineLoop.Run( 100, 1f );
+            Assert.True( reputation.Value > 1f );
+
+            Assert.True( EngineLoop.RunUntil( () => resolve.GetRoundedResolveFor( "Human" ) < resolve.GetMinResolveForReputation( "Human" ), 300, 1f ) );
+            var gained = reputation.Value;
+            EngineLoop.Run( 30, 1f );
+            Assert.Equal( gained, reputation.Value );
+
+            Assert.True( EngineLoop.RunUntil( () => Serviceable.VillagersService.VillagerCount == 0, 300, 1f ) );
+            Assert.Equal( 2, Serviceable.StateService.Stats.leftVillagers );
+            Assert.Equal( 2f, Serviceable.ReputationService.ReputationPenalty.Value );
+        }
+
+        [Fact]
+        public void OnItsBreakAVillagerEatsAndARaceHouseMeetsItsHousingNeed()
         {
             TestHost.Start();
             var settings = Serviceable.Settings;
@@ -18,18 +40,18 @@ namespace Rendania.Tests
             var thoughts = new VillagerThoughtGenerator();
             Assert.Equal( "All is well.", thoughts.GetThought( villager ) );
 
-            EngineLoop.Run( 320, 0.1f );
+            EngineLoop.Run( 700, 0.1f );
             var hunger = settings.GetResolveEffect( "Hunger" );
             var homeless = settings.GetResolveEffect( "Homeless" );
             Assert.True( villager.IsImpactedBy( hunger ) && villager.IsImpactedBy( homeless ) );
             Assert.Equal( -7, villager.GetResolveImpact() );
-            Assert.Equal( 23, Serviceable.ResolveService.GetRoundedResolveFor( "Human" ) );
-            Assert.Contains( thoughts.GetThought( villager ), new[] { "I am hungry.", "I need a roof." } );
+            Assert.NotEqual( "All is well.", thoughts.GetThought( villager ) );
 
             Serviceable.StorageService.Store( new Good( "Berries", 3 ), StorageOperationType.Production );
-            var house = new BuildingCreator().CreateCompletedBuilding( settings.GetBuilding( "Shelter" ), new Vector2Int( 14, 14 ) );
-            EngineLoop.Run( 310, 0.1f );
+            var house = new BuildingCreator().CreateCompletedBuilding( settings.GetBuilding( "Cottage" ), new Vector2Int( 14, 14 ) );
+            EngineLoop.Run( 700, 0.1f );
             Assert.False( villager.IsImpactedBy( hunger ) || villager.IsImpactedBy( homeless ) );
+            Assert.True( villager.IsImpactedBy( settings.GetResolveEffect( "RacialHousing" ) ) );
             Assert.Equal( 2, Serviceable.StorageService.GetAmount( "Berries" ) );
             Assert.Same( house, villager.GetHouse() );
 

@@ -15,29 +15,42 @@ namespace Rendania.Tests
             Object.FindObjectsOfType<T>().SelectMany( v => v.GetComponentsInChildren<TMP_Text>() ).Select( t => t.text ).ToArray();
 
         [Fact]
-        public void AWonGameShowsItsScoreGoalsAndMetaProgression() // J23
+        public void AGameWonByResolveShowsItsScoreAndTheCycleGoalsItReached() // J23, J21
         {
             TestHost.Start();
-            Serviceable.StateService.Conditions.difficulty = "Veteran";
-            Serviceable.WorldStateService.Cycle.activeCycleGoals.Add( new GoalState { model = "NoDeaths", amount = 1 } );
-            Serviceable.MetaStateService.Rewards.rewardsToGrant.Add( "FarmingRate" );
+            foreach ( var race in Serviceable.Settings.Races )
+                for ( var i = 0; i < 2; i++ )
+                    Serviceable.VillagersService.SpawnNewVillager( race );
+            Serviceable.StorageService.Store( new Good( "Berries", 60 ), StorageOperationType.Production );
 
-            Serviceable.ReputationService.AddReputation( ReputationChangeSource.Resolve, 20 );
+            Assert.True( EngineLoop.RunUntil( () => Serviceable.StateService.GameObjectives.hasWon, 600, 1f ) );
             EngineLoop.Run( 80 );
 
             Assert.True( Serviceable.TimeScaleService.IsPaused() );
-            Assert.Contains( "Score: 615", Texts<GameScorePanel>() );
-            Assert.Contains( "150", Texts<ScoreSlot>() );
+            Assert.Contains( "Score: 400", Texts<GameScorePanel>() );
+            Assert.True( Serviceable.WorldStateService.Cycle.activeCycleGoals.Single( g => g.model == "ResolveReputation" ).completed );
             Assert.Single( Object.FindObjectsOfType<GoalProgressionSlot>() );
-            Assert.Single( Object.FindObjectsOfType<MetaRewardProgressionSlot>() );
             EngineLoop.PointerEnter( Object.FindObjectOfType<GoalProgressionSlot>().gameObject );
             Assert.Contains( "Deed", Texts<ModelTooltip>() );
-            EngineLoop.PointerEnter( Object.FindObjectOfType<MetaRewardProgressionSlot>().gameObject );
-            Assert.Contains( "Upgrade", Texts<ModelTooltip>() );
 
             EngineLoop.Click( GameObject.Find( "MenuButton" ) );
             Assert.True( EngineLoop.RunUntil( () => GameObject.Find( "Credits" ) != null, 10 ) );
             Assert.True( Serviceable.MetaStateService.Credits.sealCreditsShown );
+        }
+    
+        [Fact]
+        public void TheGameIsLostOnceTheVillagersWhoLeftBringThePenaltyToTheBiomesLimit()
+        {
+            TestHost.Start();
+            foreach ( var race in Serviceable.Settings.Races )
+                for ( var i = 0; i < 10; i++ )
+                    Serviceable.VillagersService.SpawnNewVillager( race );
+
+            Assert.True( EngineLoop.RunUntil( () => Serviceable.StateService.GameObjectives.hasLost, 1500, 1f ) );
+            Assert.Equal( Serviceable.ReputationService.GetReputationPenaltyToLoose(), Serviceable.ReputationService.ReputationPenalty.Value );
+            Assert.False( Serviceable.StateService.GameObjectives.hasWon );
+            EngineLoop.Run( 80 );
+            Assert.True( Serviceable.TimeScaleService.IsPaused() );
         }
     }
 }

@@ -18,5 +18,7 @@ namespace Rendania.Model.State
         public int reputationRewardsPicks;
         public List<RewardPickState> cornerstonesPicks = new List<RewardPickState>();
         public int seasonRewardsDrawn;
+        public Dictionary<string, RaceResolveState> racesResolve = new Dictionary<string, RaceResolveState>();
+        public string fireEffect;
     }
 }
