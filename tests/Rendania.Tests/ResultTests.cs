@@ -1,6 +1,5 @@
 using System.Linq;
 using Rendania.Model;
-using Rendania.Model.Goals;
 using Rendania.View;
 using Rendania.View.HUD.Result;
 using TMPro;
