@@ -70,7 +70,7 @@ namespace Rendania.Controller
         {
             await AppServices.Load();
             await MetaServices.Load();
-            if ( System.IO.File.Exists( StateService.FilePath ) )
+            if ( System.IO.File.Exists( StateService.FilePath ) && MetaStateService.Gameplay.hasActiveGame )
                 await LoadGame();
             else
                 await LoadIntro();

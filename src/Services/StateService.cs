@@ -74,10 +74,12 @@ namespace Rendania.Services
 
         protected override UniTask OnLoading()
         {
-            WasLoaded = File.Exists( FilePath );
+            // A finished game's save is not loaded: the meta state no longer reports it active
+            WasLoaded = File.Exists( FilePath ) && MetaStateService.Gameplay.hasActiveGame;
             state = WasLoaded
                 ? JsonConvert.DeserializeObject<GameState>( File.ReadAllText( FilePath ), JsonSettings )
                 : CreateNewState();
+            MetaStateService.Gameplay.hasActiveGame = true;
             Log.Info( WasLoaded ? "[State] Game state loaded" : "[State] New game state" );
             return base.OnLoading();
         }

@@ -106,6 +106,7 @@ namespace Rendania.Tests
         public void ALoadedGameGoesOnWithTheProgressOfItsHooks()
         {
             TestHost.Start();
+            EngineLoop.Run( 10 ); // the new game's first save
             var wood = Wood;
             Effect( "ReputationWood" ).Apply();
             EngineLoop.Step();

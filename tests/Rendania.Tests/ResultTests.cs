@@ -10,13 +10,9 @@ namespace Rendania.Tests
 {
     public class ResultTests
     {
-        static string[] Texts<T>() where T : Component =>
-            Object.FindObjectsOfType<T>().SelectMany( v => v.GetComponentsInChildren<TMP_Text>() ).Select( t => t.text ).ToArray();
-
-        [Fact]
-        public void AGameWonByResolveShowsItsScoreAndTheCycleGoalsItReached() // J23, J21
+        // Fed villagers of each race give reputation from their resolve until the game is won and its result shows
+        public static void WinByResolve()
         {
-            TestHost.Start();
             foreach ( var race in Serviceable.Settings.Races )
                 for ( var i = 0; i < 2; i++ )
                     Serviceable.VillagersService.SpawnNewVillager( race );
@@ -24,6 +20,16 @@ namespace Rendania.Tests
 
             Assert.True( EngineLoop.RunUntil( () => Serviceable.StateService.GameObjectives.hasWon, 600, 1f ) );
             EngineLoop.Run( 80 );
+        }
+
+        static string[] Texts<T>() where T : Component =>
+            Object.FindObjectsOfType<T>().SelectMany( v => v.GetComponentsInChildren<TMP_Text>() ).Select( t => t.text ).ToArray();
+
+        [Fact]
+        public void AGameWonByResolveShowsItsScoreAndTheCycleGoalsItReached() // J23, J21
+        {
+            TestHost.Start();
+            WinByResolve();
 
             Assert.True( Serviceable.TimeScaleService.IsPaused() );
             Assert.Contains( "Score: 400", Texts<GameScorePanel>() );

@@ -71,6 +71,7 @@ namespace Rendania.Tests
         public void WorkersHaveTheirWorkplacesPerksWhileTheyWorkThere()
         {
             TestHost.Start();
+            EngineLoop.Run( 10 ); // the new game's first save
             var workshop = Build( "Workshop", -3, -4 );
             var crafter = Hire( "Crafter", workshop );
             Serviceable.Settings.GetEffect( "SwiftCrafters" ).Apply();

@@ -24,6 +24,7 @@ namespace Rendania.Tests
         public void GameStateIsSavedAndTheNextStartLoadsIt() // J6
         {
             TestHost.Start();
+            EngineLoop.Run( 10 ); // the new game's first save
             Assert.False( Serviceable.WasLoaded );
             var id = Serviceable.StateService.GetUniqueId();
             Serviceable.StateService.SaveState();
@@ -98,6 +99,7 @@ namespace Rendania.Tests
         public void AGameThatCannotBeLoadedOffersANewOne() // J6
         {
             TestHost.Start();
+            EngineLoop.Run( 10 ); // the new game's first save
             File.WriteAllText( Path.Combine( DefaultFolder, "Game.save" ), "{ broken" );
             Object.Destroy( MainController.Instance.gameObject );
             new GameObject( "Main" ).AddComponent<MainController>();

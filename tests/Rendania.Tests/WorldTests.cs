@@ -60,9 +60,17 @@ namespace Rendania.Tests
         }
 
         [Fact]
-        public void TheMapAsksForAHandThenTheHomesBranchGrantsItsChoiceToTheNextGame() // J20, J36
+        public void AWonGameLeadsToTheMapWhoseHomeBranchGrantsItsChoiceToTheNextGame() // J20, J36
         {
-            StartWorldMap();
+            TestHost.Start();
+            Assert.False( Serviceable.TradeRoutesService.IsTradeRoutesContentFitting() );
+            ResultTests.WinByResolve();
+            EngineLoop.Click( GameObject.Find( "MenuButton" ) );
+            Assert.True( EngineLoop.RunUntil( () => GameObject.Find( "Credits" ) != null, 10 ) );
+            EngineLoop.Hold( "escape" );
+            Assert.True( EngineLoop.RunUntil( () => WorldController.Instance != null && WorldController.Instance.Loaded, 600 ) );
+            EngineLoop.Release( "escape" );
+            EngineLoop.Run( 2 );
             Assert.True( Serviceable.PopupsService.AnyPopupActive() );
             EngineLoop.Step();
 
@@ -84,6 +92,7 @@ namespace Rendania.Tests
             Assert.Null( Object.FindObjectOfType<BranchPanel>() );
 
             TestHost.Start( TestHost.DataFolder );
+            Assert.False( Serviceable.WasLoaded );
             Assert.True( Serviceable.TradeRoutesService.IsTradeRoutesContentFitting() );
         }
     }
