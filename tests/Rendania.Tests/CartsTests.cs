@@ -64,6 +64,7 @@ namespace Rendania.Tests
         public void CollectorsCartIsSavedMidTripAndStoresAfterLoad() // J28
         {
             TestHost.Start();
+            EngineLoop.Run( 10 ); // the new game's first save
             var collector = (Collector)new BuildingCreator().CreateCompletedBuilding( Serviceable.Settings.GetBuilding( "Collector" ), new Vector2Int( 14, 20 ) );
             collector.ProductionStorage.Store( new Good( "Berries", 3 ) );
             var cart = Serviceable.CartsService.CreateCart( Serviceable.Settings.GetCart( "StorageCart" ), collector );
