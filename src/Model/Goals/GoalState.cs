@@ -1,14 +1,14 @@
 using System;
 
-namespace Rendania.Model.Goals
-{
-    // The progress of one goal, by the goal's model name
-    [Serializable]
-    public class GoalState
-    {
-        public string model;
-        public int amount;
-        public float floatAmount;
-        public bool completed;
-    }
+namespace Rendania.Model.Goals {
+/// <summary>
+/// The progress of one goal, by the goal's model name
+/// </summary>
+[Serializable]
+public class GoalState {
+    public string model;
+    public int amount;
+    public float floatAmount;
+    public bool completed;
+}
 }
