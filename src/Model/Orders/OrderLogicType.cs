@@ -1,17 +1,15 @@
-namespace Rendania.Model.Orders
-{
-    public enum OrderLogicType
-    {
-        StarvingVillagersAmount,
-        TradeRouteFinished,
-        TradeRouteFinishedWithAmount,
-        TradeRouteWithMinValueFinished,
-        TradeTownStandingLeveledUp,
-        TraderAssault,
-        TraderMerchandiseBought,
-        TraderTransactionValue,
-        TraderValueSold,
-        UpgradedBuildingOwned,
-        WaterUsed
-    }
+namespace Rendania.Model.Orders {
+  public enum OrderLogicType {
+    StarvingVillagersAmount,
+    TradeRouteFinished,
+    TradeRouteFinishedWithAmount,
+    TradeRouteWithMinValueFinished,
+    TradeTownStandingLeveledUp,
+    TraderAssault,
+    TraderMerchandiseBought,
+    TraderTransactionValue,
+    TraderValueSold,
+    UpgradedBuildingOwned,
+    WaterUsed
+  }
 }
