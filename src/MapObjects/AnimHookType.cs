@@ -1,6 +1,8 @@
 namespace Rendania.MapObjects
 {
-    // What a villager does at an animation hook
+    /// <summary>
+    /// What a villager does at an animation hook
+    /// </summary>
     public enum AnimHookType
     {
         Resting,

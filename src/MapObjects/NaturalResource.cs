@@ -4,7 +4,9 @@ using UnityEngine;
 
 namespace Rendania.MapObjects
 {
-    // A tree or another resource that grows on a field of the map, marked by the player to be cut down
+    /// <summary>
+    /// A tree or another resource that grows on a field of the map, marked by the player to be cut down
+    /// </summary>
     public class NaturalResource : GameMB
     {
         public NaturalResourceModel Model { get; private set; }
@@ -12,10 +14,10 @@ namespace Rendania.MapObjects
 
         public Vector3 Center => State.field.ToWorld() + Constants.V3FieldCenter;
 
-        public void SetUp( NaturalResourceState state )
+        public void SetUp(NaturalResourceState state)
         {
             State = state;
-            Model = ResourcesService.GetModel( state.model );
+            Model = ResourcesService.GetModel(state.model);
             transform.position = state.field.ToWorld();
         }
 

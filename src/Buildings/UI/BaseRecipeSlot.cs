@@ -6,7 +6,9 @@ using UnityEngine.UI;
 
 namespace Rendania.Buildings.UI
 {
-    // A recipe of a building in its panel: its product, its time, and a toggle that switches it on or off
+    /// <summary>
+    /// A recipe of a building in its panel: its product, its time, and a toggle that switches it on or off
+    /// </summary>
     public abstract class BaseRecipeSlot : GameMB
     {
         [SerializeField] protected TMP_Text nameText;
@@ -17,9 +19,9 @@ namespace Rendania.Buildings.UI
         protected ProductionBuilding building;
         protected RecipeState recipeState;
 
-        protected virtual void Start() => toggle.AddCallback( OnToggleClicked );
+        protected virtual void Start() => toggle.AddCallback(OnToggleClicked);
 
-        protected void SetUp( ProductionBuilding building, RecipeModel recipe, RecipeState state )
+        protected void SetUp(ProductionBuilding building, RecipeModel recipe, RecipeState state)
         {
             this.building = building;
             recipeState = state;
@@ -27,13 +29,13 @@ namespace Rendania.Buildings.UI
             SetUpGood();
         }
 
-        protected void SetUpTime( float time ) => timeText.text = RichTextService.GetMinSecTimer( time );
+        protected void SetUpTime(float time) => timeText.text = RichTextService.GetMinSecTimer(time);
 
         protected abstract RecipeModel GetRecipe();
 
         protected abstract void SetUpName();
 
-        protected virtual void SetUpGood() => productSlot.SetUp( GetProduct() );
+        protected virtual void SetUpGood() => productSlot.SetUp(GetProduct());
 
         protected abstract Good GetProduct();
 
@@ -41,10 +43,10 @@ namespace Rendania.Buildings.UI
 
         protected virtual void EditorSetUp()
         {
-            EnsureComponent( nameText, out nameText, "Name" );
-            EnsureComponent( timeText, out timeText, "Time" );
-            EnsureComponent( productSlot, out productSlot, "Slots/FinishedGoodSlot" );
-            EnsureComponent( toggle, out toggle, "Toggle" );
+            this.EnsureComponent(nameText, out nameText, "Name");
+            this.EnsureComponent(timeText, out timeText, "Time");
+            this.EnsureComponent(productSlot, out productSlot, "Slots/FinishedGoodSlot");
+            this.EnsureComponent(toggle, out toggle, "Toggle");
         }
     }
 }

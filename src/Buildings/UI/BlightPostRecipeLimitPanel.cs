@@ -1,6 +1,8 @@
 namespace Rendania.Buildings.UI
 {
-    // The limit of a recipe of a blight post, as a workshop's
+    /// <summary>
+    /// The limit of a recipe of a blight post, as a workshop's
+    /// </summary>
     public class BlightPostRecipeLimitPanel : WorkshopRecipeLimitPanel
     {
     }

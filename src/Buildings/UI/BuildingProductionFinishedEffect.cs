@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace Rendania.Buildings.UI
 {
-    // The effect that plays over a building when a production finishes
+    /// <summary>
+    /// The effect that plays over a building when a production finishes
+    /// </summary>
     public class BuildingProductionFinishedEffect : MonoBehaviour
     {
     }

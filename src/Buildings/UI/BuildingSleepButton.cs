@@ -3,21 +3,23 @@ using UnityEngine.UI;
 
 namespace Rendania.Buildings.UI
 {
-    // Puts a finished building to sleep, or wakes it
+    /// <summary>
+    /// Puts a finished building to sleep, or wakes it
+    /// </summary>
     public class BuildingSleepButton : GameMB
     {
         [SerializeField] Button button;
 
         Building building;
 
-        void Start() => button.AddCallback( () => building.SwitchSleep( !building.BuildingState.isSleeping ) );
+        void Start() => button.AddCallback(() => building.SwitchSleep(!building.BuildingState.isSleeping));
 
-        public void SetUp( Building building )
+        public void SetUp(Building building)
         {
             this.building = building;
-            SetActive( building.BuildingState.finished );
+            SetActive(building.BuildingState.finished);
         }
 
-        void EditorSetUp() => EnsureComponent( button, out button );
+        void EditorSetUp() => this.EnsureComponent(button, out button);
     }
 }

@@ -1,16 +1,18 @@
 namespace Rendania.Buildings.UI
 {
-    // The upgrades of a building in its panel
+    /// <summary>
+    /// The upgrades of a building in its panel
+    /// </summary>
     public class BuildingUpgradesPanel : GameMB
     {
         UpgradableBuilding building;
 
-        public void SetUp( UpgradableBuilding building, BuildingPanel panel )
+        public void SetUp(UpgradableBuilding building, BuildingPanel panel)
         {
             this.building = building;
-            SetActive( true );
+            SetActive(true);
         }
 
-        public void Hide() => SetActive( false );
+        public void Hide() => SetActive(false);
     }
 }

@@ -5,7 +5,9 @@ using UnityEngine.UI;
 
 namespace Rendania.Buildings.UI
 {
-    // One workplace of a building: the name of its worker, none where it is free; a click calls back
+    /// <summary>
+    /// One workplace of a building: the name of its worker, none where it is free; a click calls back
+    /// </summary>
     public class BuildingWorkerSlot : MB
     {
         [SerializeField] Button button;
@@ -13,9 +15,9 @@ namespace Rendania.Buildings.UI
 
         Action onClick;
 
-        void Start() => button.AddCallback( () => onClick() );
+        void Start() => button.AddCallback(() => onClick());
 
-        public void SetUp( string workerName, Action onClick )
+        public void SetUp(string workerName, Action onClick)
         {
             nameText.text = workerName;
             this.onClick = onClick;
@@ -23,8 +25,8 @@ namespace Rendania.Buildings.UI
 
         void EditorSetUp()
         {
-            EnsureComponent( button, out button );
-            EnsureComponent( nameText, out nameText, "Name" );
+            this.EnsureComponent(button, out button);
+            this.EnsureComponent(nameText, out nameText, "Name");
         }
     }
 }

@@ -5,7 +5,9 @@ using UnityEngine;
 
 namespace Rendania.Buildings.UI
 {
-    // The panel of a picked workshop: the building's panel with the workshop's recipes
+    /// <summary>
+    /// The panel of a picked workshop: the building's panel with the workshop's recipes
+    /// </summary>
     public class WorkshopPanel : BuildingPanel
     {
         [SerializeField] List<WorkshopRecipeSlot> recipesSlots;
@@ -15,13 +17,13 @@ namespace Rendania.Buildings.UI
         protected override void Start()
         {
             base.Start();
-            GameInputService.PickedObject.Where( o => o is Workshop ).Subscribe( o => Show( (Workshop)o ) ).AddTo( this );
+            GameInputService.PickedObject.Where(o => o is Workshop).Subscribe(o => Show((Workshop)o)).AddTo(this);
         }
 
-        public void Show( Workshop workshop )
+        public void Show(Workshop workshop)
         {
             this.workshop = workshop;
-            SetUpBuilding( workshop );
+            SetUpBuilding(workshop);
             SetUpRecipes();
         }
 
@@ -31,9 +33,9 @@ namespace Rendania.Buildings.UI
         void SetUpRecipes()
         {
             var i = 0;
-            foreach ( var recipe in workshop.state.recipes.OrderBy( r => r.prio ) )
-                GetOrCreate( recipesSlots, i++ ).SetUp( workshop, recipe, _ => SetUpRecipes() );
-            HideRest( recipesSlots, i );
+            foreach (var recipe in workshop.state.recipes.OrderBy(r => r.prio))
+                this.GetOrCreate(recipesSlots, i++).SetUp(workshop, recipe, _ => SetUpRecipes());
+            this.HideRest(recipesSlots, i);
         }
 
         protected override void OnUpdate()
@@ -43,7 +45,7 @@ namespace Rendania.Buildings.UI
         protected override void EditorSetUp()
         {
             base.EditorSetUp();
-            EnsureArray( recipesSlots, out recipesSlots, "Content/RecipesPanel" );
+            this.EnsureArray(recipesSlots, out recipesSlots, "Content/RecipesPanel");
         }
     }
 }

@@ -3,15 +3,17 @@ using UnityEngine;
 
 namespace Rendania.Buildings.UI
 {
-    // How much of its product a recipe makes before it waits, against the limit that the storage has
+    /// <summary>
+    /// How much of its product a recipe makes before it waits, against the limit that the storage has
+    /// </summary>
     public class WorkshopRecipeLimitPanel : GameMB
     {
         [SerializeField] TMP_Text limitText;
 
-        public void SetUp( ProductionBuilding building, RecipeState state ) => GlobalLimitChanged( 0 );
+        public void SetUp(ProductionBuilding building, RecipeState state) => GlobalLimitChanged(0);
 
-        public void GlobalLimitChanged( int globalLimit ) => limitText.text = globalLimit > 0 ? globalLimit.ToString() : "";
+        public void GlobalLimitChanged(int globalLimit) => limitText.text = globalLimit > 0 ? globalLimit.ToString() : "";
 
-        void EditorSetUp() => EnsureComponent( limitText, out limitText, "Limit" );
+        void EditorSetUp() => this.EnsureComponent(limitText, out limitText, "Limit");
     }
 }

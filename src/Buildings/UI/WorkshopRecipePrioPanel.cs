@@ -4,7 +4,9 @@ using UnityEngine.UI;
 
 namespace Rendania.Buildings.UI
 {
-    // Moves a recipe up or down the order in which its workshop makes them
+    /// <summary>
+    /// Moves a recipe up or down the order in which its workshop makes them
+    /// </summary>
     public class WorkshopRecipePrioPanel : GameMB
     {
         [SerializeField] Button upButton;
@@ -15,26 +17,26 @@ namespace Rendania.Buildings.UI
 
         void Start()
         {
-            upButton.AddCallback( () => ChangePrio( -1 ) );
-            downButton.AddCallback( () => ChangePrio( 1 ) );
+            upButton.AddCallback(() => ChangePrio(-1));
+            downButton.AddCallback(() => ChangePrio(1));
         }
 
-        public void SetUp( WorkshopRecipeState state, Action<WorkshopRecipeState> onPrioChanged )
+        public void SetUp(WorkshopRecipeState state, Action<WorkshopRecipeState> onPrioChanged)
         {
             this.state = state;
             this.onPrioChanged = onPrioChanged;
         }
 
-        void ChangePrio( int change )
+        void ChangePrio(int change)
         {
             state.prio += change;
-            onPrioChanged?.Invoke( state );
+            onPrioChanged?.Invoke(state);
         }
 
         void EditorSetUp()
         {
-            EnsureComponent( upButton, out upButton, "Up" );
-            EnsureComponent( downButton, out downButton, "Down" );
+            this.EnsureComponent(upButton, out upButton, "Up");
+            this.EnsureComponent(downButton, out downButton, "Down");
         }
     }
 }

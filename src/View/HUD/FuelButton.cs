@@ -4,7 +4,9 @@ using UnityEngine.UI;
 
 namespace Rendania.View.HUD
 {
-    // A fuel of the hearths in the fire panel: its icon and the amount stored
+    /// <summary>
+    /// A fuel of the hearths in the fire panel: its icon and the amount stored
+    /// </summary>
     public class FuelButton : GameMB
     {
         [SerializeField] Image icon;
@@ -12,21 +14,21 @@ namespace Rendania.View.HUD
 
         GoodModel fuel;
 
-        public void Show( GoodModel fuel )
+        public void Show(GoodModel fuel)
         {
             this.fuel = fuel;
             icon.sprite = fuel.icon;
-            SetActive( true );
+            SetActive(true);
         }
 
-        public void Hide() => SetActive( false );
+        public void Hide() => SetActive(false);
 
-        void Update() => counter.Set( StorageService.GetAmount( fuel.Name ) );
+        void Update() => counter.Set(StorageService.GetAmount(fuel.Name));
 
         void EditorSetUp()
         {
-            EnsureComponent( icon, out icon, "Icon" );
-            EnsureComponent( counter, out counter, "Counter" );
+            EnsureComponent(icon, out icon, "Icon");
+            EnsureComponent(counter, out counter, "Counter");
         }
     }
 }

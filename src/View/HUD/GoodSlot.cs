@@ -5,23 +5,25 @@ using UnityEngine.UI;
 
 namespace Rendania.View.HUD
 {
-    // A good with its icon and amount
+    /// <summary>
+    /// A good with its icon and amount
+    /// </summary>
     public class GoodSlot : MB
     {
         [SerializeField] Image icon;
         [SerializeField] TMP_Text counter;
 
-        public void SetUp( Good good )
+        public void SetUp(Good good)
         {
-            icon.sprite = Settings.GetGood( good.name ).icon;
+            icon.sprite = Settings.GetGood(good.name).icon;
             counter.text = good.amount.ToString();
-            SetActive( true );
+            SetActive(true);
         }
 
         void EditorSetUp()
         {
-            EnsureComponent( icon, out icon, "Icon" );
-            EnsureComponent( counter, out counter, "Counter" );
+            EnsureComponent(icon, out icon, "Icon");
+            EnsureComponent(counter, out counter, "Counter");
         }
     }
 }

@@ -3,7 +3,9 @@ using Rendania.Buildings;
 
 namespace Rendania.View.HUD
 {
-    // What the player is about to build: put down by the pointer, updated each frame until it is done or cancelled
+    /// <summary>
+    /// What the player is about to build: put down by the pointer, updated each frame until it is done or cancelled
+    /// </summary>
     public interface IBuildingRequest : IDisposable
     {
         BuildingModel Model { get; }

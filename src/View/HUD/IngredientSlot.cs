@@ -6,28 +6,30 @@ using UnityEngine.UI;
 
 namespace Rendania.View.HUD
 {
-    // The goods of one set of a recipe; a click allows a good or not
+    /// <summary>
+    /// The goods of one set of a recipe; a click allows a good or not
+    /// </summary>
     public class IngredientSlot : MB
     {
         [SerializeField] List<Button> goods;
 
-        public void SetUpActive( IngredientState[] set, Action<IngredientState> onChanged )
+        public void SetUpActive(IngredientState[] set, Action<IngredientState> onChanged)
         {
-            for ( var i = 0; i < set.Length; i++ )
+            for (var i = 0; i < set.Length; i++)
             {
                 var ingredient = set[i];
-                var button = GetOrCreate( goods, i );
+                var button = GetOrCreate(goods, i);
                 button.onClick.RemoveAllListeners();
-                button.AddCallback( () =>
+                button.AddCallback(() =>
                 {
                     ingredient.allowed = !ingredient.allowed;
-                    onChanged( ingredient );
-                } );
+                    onChanged(ingredient);
+                });
             }
-            HideRest( goods, set.Length );
-            SetActive( true );
+            HideRest(goods, set.Length);
+            SetActive(true);
         }
 
-        void EditorSetUp() => EnsureArray( goods, out goods );
+        void EditorSetUp() => EnsureArray(goods, out goods);
     }
 }

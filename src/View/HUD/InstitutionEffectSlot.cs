@@ -4,17 +4,19 @@ using UnityEngine;
 
 namespace Rendania.View.HUD
 {
-    // An effect that an institution gives while it works
+    /// <summary>
+    /// An effect that an institution gives while it works
+    /// </summary>
     public class InstitutionEffectSlot : MB
     {
         [SerializeField] TMP_Text nameText;
 
-        public void SetUp( EffectModel effect )
+        public void SetUp(EffectModel effect)
         {
             nameText.text = effect.DisplayName;
-            SetActive( true );
+            SetActive(true);
         }
 
-        void EditorSetUp() => EnsureComponent( nameText, out nameText, "Name" );
+        void EditorSetUp() => EnsureComponent(nameText, out nameText, "Name");
     }
 }

@@ -4,17 +4,19 @@ using UnityEngine;
 
 namespace Rendania.View.HUD
 {
-    // A need that a recipe serves
+    /// <summary>
+    /// A need that a recipe serves
+    /// </summary>
     public class NeedSlot : MB
     {
         [SerializeField] TMP_Text nameText;
 
-        public void SetUp( NeedModel need )
+        public void SetUp(NeedModel need)
         {
             nameText.text = need.DisplayName;
-            SetActive( true );
+            SetActive(true);
         }
 
-        void EditorSetUp() => EnsureComponent( nameText, out nameText, "Name" );
+        void EditorSetUp() => EnsureComponent(nameText, out nameText, "Name");
     }
 }

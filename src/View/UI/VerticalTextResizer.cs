@@ -3,13 +3,15 @@ using UnityEngine;
 
 namespace Rendania.View.UI
 {
-    // Gives a text's frame the height that its text needs
+    /// <summary>
+    /// Gives a text's frame the height that its text needs
+    /// </summary>
     public class VerticalTextResizer : MonoBehaviour
     {
         public void ForceRebuild()
         {
             var text = GetComponent<TMP_Text>();
-            text.rectTransform.sizeDelta = new Vector2( text.rectTransform.sizeDelta.x, text.preferredHeight );
+            text.rectTransform.sizeDelta = new Vector2(text.rectTransform.sizeDelta.x, text.preferredHeight);
         }
     }
 }

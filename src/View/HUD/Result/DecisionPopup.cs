@@ -5,7 +5,9 @@ using UnityEngine.UI;
 
 namespace Rendania.View.HUD.Result
 {
-    // Asks the player to confirm: the task ends with true on confirm and false on cancel
+    /// <summary>
+    /// Asks the player to confirm: the task ends with true on confirm and false on cancel
+    /// </summary>
     public class DecisionPopup : MB
     {
         [SerializeField] TMP_Text header;
@@ -17,32 +19,32 @@ namespace Rendania.View.HUD.Result
 
         void Start()
         {
-            confirmButton.AddCallback( () => Decide( true ) );
-            cancelButton.AddCallback( () => Decide( false ) );
+            confirmButton.AddCallback(() => Decide(true));
+            cancelButton.AddCallback(() => Decide(false));
         }
 
-        public UniTask<bool> Show( string header, string desc )
+        public UniTask<bool> Show(string header, string desc)
         {
             this.header.text = header;
             this.desc.text = desc;
             decision = new UniTaskCompletionSource<bool>();
-            SetActive( true );
+            SetActive(true);
             return decision.Task;
         }
 
-        void Decide( bool confirmed )
+        void Decide(bool confirmed)
         {
-            SetActive( false );
-            decision.TrySetResult( confirmed );
+            SetActive(false);
+            decision.TrySetResult(confirmed);
         }
 
         void EditorSetUp()
         {
-            EnsureComponent( header, out header, "Header" );
-            EnsureComponent( desc, out desc, "Desc" );
-            EnsureComponent( confirmButton, out confirmButton, "ConfirmButton" );
-            EnsureComponent( cancelButton, out cancelButton, "CancelButton" );
-            SetActive( false );
+            this.EnsureComponent(header, out header, "Header");
+            this.EnsureComponent(desc, out desc, "Desc");
+            this.EnsureComponent(confirmButton, out confirmButton, "ConfirmButton");
+            this.EnsureComponent(cancelButton, out cancelButton, "CancelButton");
+            SetActive(false);
         }
     }
 }

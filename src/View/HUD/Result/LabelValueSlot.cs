@@ -3,13 +3,15 @@ using UnityEngine;
 
 namespace Rendania.View.HUD.Result
 {
-    // A row of a list: a label and its value
+    /// <summary>
+    /// A row of a list: a label and its value
+    /// </summary>
     public class LabelValueSlot : MB
     {
         [SerializeField] TMP_Text label;
         [SerializeField] TMP_Text value;
 
-        public void SetUp( string label, string value )
+        public void SetUp(string label, string value)
         {
             this.label.text = label;
             this.value.text = value;
@@ -17,8 +19,8 @@ namespace Rendania.View.HUD.Result
 
         void EditorSetUp()
         {
-            EnsureComponent( label, out label, "Label" );
-            EnsureComponent( value, out value, "Value" );
+            this.EnsureComponent(label, out label, "Label");
+            this.EnsureComponent(value, out value, "Value");
         }
     }
 }
