@@ -2,8 +2,8 @@ using System;
 
 namespace Rendania.Buildings
 {
-    [Serializable]
-    public class BlightPostProductionState : ProductionState
-    {
-    }
+  [Serializable]
+  public class BlightPostProductionState : ProductionState
+  {
+  }
 }

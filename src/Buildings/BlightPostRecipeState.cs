@@ -3,15 +3,15 @@ using Rendania.Model;
 
 namespace Rendania.Buildings
 {
-    [Serializable]
-    public class BlightPostRecipeState : WorkshopRecipeState
+  [Serializable]
+  public class BlightPostRecipeState : WorkshopRecipeState
+  {
+    public BlightPostRecipeState()
     {
-        public BlightPostRecipeState()
-        {
-        }
-
-        public BlightPostRecipeState( BlightPostRecipeModel recipe ) : base( recipe )
-        {
-        }
     }
+
+    public BlightPostRecipeState(BlightPostRecipeModel recipe) : base(recipe)
+    {
+    }
+  }
 }

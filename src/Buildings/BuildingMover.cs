@@ -3,19 +3,21 @@ using Rendania.Model;
 
 namespace Rendania.Buildings
 {
-    // Moves a building the player picked to where the player puts it down, for its moving cost
-    public class BuildingMover : Serviceable
+  /// <summary>
+  /// Moves a building the player picked to where the player puts it down, for its moving cost
+  /// </summary>
+  public class BuildingMover : Serviceable
+  {
+    public void MoveBuilding(Building building) => Move(building).Forget();
+
+    async UniTaskVoid Move(Building building)
     {
-        public void MoveBuilding( Building building ) => Move( building ).Forget();
+      if (ConstructionService.HasMovingCost(building))
+        StorageService.Remove(building.BuildingModel.movingCost.ToGood(), building.ModelName, building.Id, StorageOperationType.BuildingMove);
 
-        async UniTaskVoid Move( Building building )
-        {
-            if ( ConstructionService.HasMovingCost( building ) )
-                StorageService.Remove( building.BuildingModel.movingCost.ToGood(), building.ModelName, building.Id, StorageOperationType.BuildingMove );
-
-            ModeService.BuildingMovingMode.Value = true;
-            await building.Move();
-            ModeService.BuildingMovingMode.Value = false;
-        }
+      ModeService.BuildingMovingMode.Value = true;
+      await building.Move();
+      ModeService.BuildingMovingMode.Value = false;
     }
+  }
 }

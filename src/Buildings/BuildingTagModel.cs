@@ -3,9 +3,9 @@ using UnityEngine;
 
 namespace Rendania.Buildings
 {
-    [CreateAssetMenu( menuName = "Rendania/Buildings/Tag" )]
-    public class BuildingTagModel : SO
-    {
-        public LocaText displayName;
-    }
+  [CreateAssetMenu(menuName = "Rendania/Buildings/Tag")]
+  public class BuildingTagModel : SO
+  {
+    public LocaText displayName;
+  }
 }

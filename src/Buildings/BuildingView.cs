@@ -2,9 +2,11 @@ using Rendania.Model.Sound;
 
 namespace Rendania.Buildings
 {
-    // The look and sound of a building
-    public class BuildingView : MB
-    {
-        public SoundModel PanelBackgroundSound;
-    }
+  /// <summary>
+  /// The look and sound of a building
+  /// </summary>
+  public class BuildingView : MB
+  {
+    public SoundModel PanelBackgroundSound;
+  }
 }

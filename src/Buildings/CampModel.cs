@@ -3,9 +3,9 @@ using UnityEngine;
 
 namespace Rendania.Buildings
 {
-    [CreateAssetMenu( menuName = "Rendania/Buildings/Camp" )]
-    public class CampModel : BuildingModel
-    {
-        public CampRecipeModel[] recipes;
-    }
+  [CreateAssetMenu(menuName = "Rendania/Buildings/Camp")]
+  public class CampModel : BuildingModel
+  {
+    public CampRecipeModel[] recipes;
+  }
 }

@@ -3,9 +3,9 @@ using UnityEngine;
 
 namespace Rendania.Buildings
 {
-    [CreateAssetMenu( menuName = "Rendania/Buildings/Collector" )]
-    public class CollectorModel : BuildingModel
-    {
-        public CollectorRecipeModel[] recipes;
-    }
+  [CreateAssetMenu(menuName = "Rendania/Buildings/Collector")]
+  public class CollectorModel : BuildingModel
+  {
+    public CollectorRecipeModel[] recipes;
+  }
 }

@@ -2,8 +2,8 @@ using System;
 
 namespace Rendania.Buildings
 {
-    [Serializable]
-    public class CollectorProductionState : ProductionState
-    {
-    }
+  [Serializable]
+  public class CollectorProductionState : ProductionState
+  {
+  }
 }

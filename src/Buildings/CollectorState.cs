@@ -4,9 +4,9 @@ using Rendania.Model.State;
 
 namespace Rendania.Buildings
 {
-    [Serializable]
-    public class CollectorState : RecipesBuildingState<CollectorProductionState>
-    {
-        public List<RecipeState> recipes = new List<RecipeState>();
-    }
+  [Serializable]
+  public class CollectorState : RecipesBuildingState<CollectorProductionState>
+  {
+    public List<RecipeState> recipes = new List<RecipeState>();
+  }
 }

@@ -1,9 +1,9 @@
 namespace Rendania.Buildings
 {
-    public enum DangerLevel
-    {
-        None,
-        Dangerous,
-        Forbidden
-    }
+  public enum DangerLevel
+  {
+    None,
+    Dangerous,
+    Forbidden
+  }
 }

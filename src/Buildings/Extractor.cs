@@ -4,25 +4,27 @@ using Rendania.Model.State;
 
 namespace Rendania.Buildings
 {
-    // A workplace whose workers draw water from the ground into the tanks
-    public class Extractor : RecipesBuilding<ExtractorProductionState>
+  /// <summary>
+  /// A workplace whose workers draw water from the ground into the tanks
+  /// </summary>
+  public class Extractor : RecipesBuilding<ExtractorProductionState>
+  {
+    public ExtractorModel model;
+    public RecipesBuildingState<ExtractorProductionState> state;
+
+    public override BuildingModel BuildingModel => model;
+    public override BuildingState BuildingState => state;
+    protected override RecipesBuildingState<ExtractorProductionState> RecipesState => state;
+
+    public override void SetUp(BuildingModel model, BuildingState state)
     {
-        public ExtractorModel model;
-        public RecipesBuildingState<ExtractorProductionState> state;
-
-        public override BuildingModel BuildingModel => model;
-        public override BuildingState BuildingState => state;
-        protected override RecipesBuildingState<ExtractorProductionState> RecipesState => state;
-
-        public override void SetUp( BuildingModel model, BuildingState state )
-        {
-            this.model = (ExtractorModel)model;
-            this.state = (RecipesBuildingState<ExtractorProductionState>)state;
-            base.SetUp( model, state );
-        }
-
-        protected override WorkshopRecipeModel FindRecipe() => model.recipes.FirstOrDefault();
-
-        protected override WorkshopRecipeModel GetRecipe( string name ) => Find( model.recipes, name );
+      this.model = (ExtractorModel)model;
+      this.state = (RecipesBuildingState<ExtractorProductionState>)state;
+      base.SetUp(model, state);
     }
+
+    protected override WorkshopRecipeModel FindRecipe() => model.recipes.FirstOrDefault();
+
+    protected override WorkshopRecipeModel GetRecipe(string name) => Find(model.recipes, name);
+  }
 }

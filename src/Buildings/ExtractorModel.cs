@@ -3,9 +3,9 @@ using UnityEngine;
 
 namespace Rendania.Buildings
 {
-    [CreateAssetMenu( menuName = "Rendania/Buildings/Extractor" )]
-    public class ExtractorModel : BuildingModel
-    {
-        public WorkshopRecipeModel[] recipes;
-    }
+  [CreateAssetMenu(menuName = "Rendania/Buildings/Extractor")]
+  public class ExtractorModel : BuildingModel
+  {
+    public WorkshopRecipeModel[] recipes;
+  }
 }

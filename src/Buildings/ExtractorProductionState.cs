@@ -2,8 +2,8 @@ using System;
 
 namespace Rendania.Buildings
 {
-    [Serializable]
-    public class ExtractorProductionState : ProductionState
-    {
-    }
+  [Serializable]
+  public class ExtractorProductionState : ProductionState
+  {
+  }
 }

@@ -3,9 +3,9 @@ using UnityEngine;
 
 namespace Rendania.Buildings
 {
-    [CreateAssetMenu( menuName = "Rendania/Buildings/Farm" )]
-    public class FarmModel : BuildingModel
-    {
-        public FarmRecipeModel[] recipes;
-    }
+  [CreateAssetMenu(menuName = "Rendania/Buildings/Farm")]
+  public class FarmModel : BuildingModel
+  {
+    public FarmRecipeModel[] recipes;
+  }
 }

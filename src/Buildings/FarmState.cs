@@ -4,9 +4,9 @@ using Rendania.Model.State;
 
 namespace Rendania.Buildings
 {
-    [Serializable]
-    public class FarmState : ProductionBuildingState
-    {
-        public List<RecipeState> recipes = new List<RecipeState>();
-    }
+  [Serializable]
+  public class FarmState : ProductionBuildingState
+  {
+    public List<RecipeState> recipes = new List<RecipeState>();
+  }
 }

@@ -5,15 +5,15 @@ using Rendania.Model.State;
 
 namespace Rendania.Buildings
 {
-    [Serializable]
-    public class FarmfieldState : BuildingState
+  [Serializable]
+  public class FarmfieldState : BuildingState
+  {
+    public FarmfieldState()
     {
-        public FarmfieldState()
-        {
-        }
-
-        public FarmfieldState( BuildingModel model, int id, int rotation, IEnumerable<Good> cost ) : base( model, id, rotation, cost )
-        {
-        }
     }
+
+    public FarmfieldState(BuildingModel model, int id, int rotation, IEnumerable<Good> cost) : base(model, id, rotation, cost)
+    {
+    }
+  }
 }

@@ -3,10 +3,10 @@ using UnityEngine;
 
 namespace Rendania.Buildings
 {
-    [CreateAssetMenu( menuName = "Rendania/Buildings/Hearth" )]
-    public class HearthModel : BuildingModel
-    {
-        public HearthSacrificeRecipe[] sacrificeRecipes;
-        public float maxBurningTime;
-    }
+  [CreateAssetMenu(menuName = "Rendania/Buildings/Hearth")]
+  public class HearthModel : BuildingModel
+  {
+    public HearthSacrificeRecipe[] sacrificeRecipes;
+    public float maxBurningTime;
+  }
 }

@@ -3,11 +3,13 @@ using UnityEngine;
 
 namespace Rendania.Buildings
 {
-    // A level of the hearth's hub; index is its place in Settings.hubsTiers
-    [CreateAssetMenu( menuName = "Rendania/Buildings/Hub Tier" )]
-    public class HubTier : SO
-    {
-        public int index;
-        public LocaText displayName;
-    }
+  /// <summary>
+  /// A level of the hearth's hub; index is its place in Settings.hubsTiers
+  /// </summary>
+  [CreateAssetMenu(menuName = "Rendania/Buildings/Hub Tier")]
+  public class HubTier : SO
+  {
+    public int index;
+    public LocaText displayName;
+  }
 }

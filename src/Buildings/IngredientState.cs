@@ -3,11 +3,13 @@ using Rendania.Model;
 
 namespace Rendania.Buildings
 {
-    // A good that may go into a recipe, unless the player has disallowed it
-    [Serializable]
-    public class IngredientState
-    {
-        public Good good;
-        public bool allowed = true;
-    }
+  /// <summary>
+  /// A good that may go into a recipe, unless the player has disallowed it
+  /// </summary>
+  [Serializable]
+  public class IngredientState
+  {
+    public Good good;
+    public bool allowed = true;
+  }
 }

@@ -3,10 +3,10 @@ using UnityEngine;
 
 namespace Rendania.Buildings
 {
-    [CreateAssetMenu( menuName = "Rendania/Buildings/Institution" )]
-    public class InstitutionModel : BuildingModel
-    {
-        public InstitutionRecipeModel[] recipes;
-        public EffectModel[] activeEffects;
-    }
+  [CreateAssetMenu(menuName = "Rendania/Buildings/Institution")]
+  public class InstitutionModel : BuildingModel
+  {
+    public InstitutionRecipeModel[] recipes;
+    public EffectModel[] activeEffects;
+  }
 }

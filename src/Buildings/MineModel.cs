@@ -3,9 +3,9 @@ using UnityEngine;
 
 namespace Rendania.Buildings
 {
-    [CreateAssetMenu( menuName = "Rendania/Buildings/Mine" )]
-    public class MineModel : BuildingModel
-    {
-        public WorkshopRecipeModel[] recipes;
-    }
+  [CreateAssetMenu(menuName = "Rendania/Buildings/Mine")]
+  public class MineModel : BuildingModel
+  {
+    public WorkshopRecipeModel[] recipes;
+  }
 }

@@ -2,8 +2,8 @@ using System;
 
 namespace Rendania.Buildings
 {
-    [Serializable]
-    public class MineProductionState : ProductionState
-    {
-    }
+  [Serializable]
+  public class MineProductionState : ProductionState
+  {
+  }
 }

@@ -3,19 +3,21 @@ using Rendania.Model;
 
 namespace Rendania.Buildings
 {
-    // One making of a recipe by one worker: started when the worker is inside, finished once its time
-    // has passed in the game
-    [Serializable]
-    public class ProductionState
-    {
-        public int worker;
-        public string recipe;
-        public Good[] ingredients = new Good[0];
-        public float startTime = -1f;
-        public float duration;
+  /// <summary>
+  /// One making of a recipe by one worker: started when the worker is inside, finished once its time
+  /// has passed in the game
+  /// </summary>
+  [Serializable]
+  public class ProductionState
+  {
+    public int worker;
+    public string recipe;
+    public Good[] ingredients = new Good[0];
+    public float startTime = -1f;
+    public float duration;
 
-        public bool IsProductionFinished() => startTime >= 0f && Serviceable.GameTime >= startTime + duration;
+    public bool IsProductionFinished() => startTime >= 0f && Serviceable.GameTime >= startTime + duration;
 
-        public override string ToString() => $"{recipe} by {worker}";
-    }
+    public override string ToString() => $"{recipe} by {worker}";
+  }
 }

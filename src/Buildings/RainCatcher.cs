@@ -4,25 +4,27 @@ using Rendania.Model.State;
 
 namespace Rendania.Buildings
 {
-    // A workplace whose workers catch the rain into the tanks
-    public class RainCatcher : RecipesBuilding<RainCatcherProductionState>
+  /// <summary>
+  /// A workplace whose workers catch the rain into the tanks
+  /// </summary>
+  public class RainCatcher : RecipesBuilding<RainCatcherProductionState>
+  {
+    public RainCatcherModel model;
+    public RecipesBuildingState<RainCatcherProductionState> state;
+
+    public override BuildingModel BuildingModel => model;
+    public override BuildingState BuildingState => state;
+    protected override RecipesBuildingState<RainCatcherProductionState> RecipesState => state;
+
+    public override void SetUp(BuildingModel model, BuildingState state)
     {
-        public RainCatcherModel model;
-        public RecipesBuildingState<RainCatcherProductionState> state;
-
-        public override BuildingModel BuildingModel => model;
-        public override BuildingState BuildingState => state;
-        protected override RecipesBuildingState<RainCatcherProductionState> RecipesState => state;
-
-        public override void SetUp( BuildingModel model, BuildingState state )
-        {
-            this.model = (RainCatcherModel)model;
-            this.state = (RecipesBuildingState<RainCatcherProductionState>)state;
-            base.SetUp( model, state );
-        }
-
-        protected override WorkshopRecipeModel FindRecipe() => model.recipes.FirstOrDefault();
-
-        protected override WorkshopRecipeModel GetRecipe( string name ) => Find( model.recipes, name );
+      this.model = (RainCatcherModel)model;
+      this.state = (RecipesBuildingState<RainCatcherProductionState>)state;
+      base.SetUp(model, state);
     }
+
+    protected override WorkshopRecipeModel FindRecipe() => model.recipes.FirstOrDefault();
+
+    protected override WorkshopRecipeModel GetRecipe(string name) => Find(model.recipes, name);
+  }
 }

@@ -3,9 +3,9 @@ using UnityEngine;
 
 namespace Rendania.Buildings
 {
-    [CreateAssetMenu( menuName = "Rendania/Buildings/Rain Catcher" )]
-    public class RainCatcherModel : BuildingModel
-    {
-        public WorkshopRecipeModel[] recipes;
-    }
+  [CreateAssetMenu(menuName = "Rendania/Buildings/Rain Catcher")]
+  public class RainCatcherModel : BuildingModel
+  {
+    public WorkshopRecipeModel[] recipes;
+  }
 }

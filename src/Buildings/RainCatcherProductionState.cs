@@ -2,8 +2,8 @@ using System;
 
 namespace Rendania.Buildings
 {
-    [Serializable]
-    public class RainCatcherProductionState : ProductionState
-    {
-    }
+  [Serializable]
+  public class RainCatcherProductionState : ProductionState
+  {
+  }
 }

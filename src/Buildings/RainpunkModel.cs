@@ -2,9 +2,11 @@ using UnityEngine;
 
 namespace Rendania.Buildings
 {
-    // A kind of rain engines that a workshop can have
-    [CreateAssetMenu( menuName = "Rendania/Buildings/Rainpunk" )]
-    public class RainpunkModel : SO
-    {
-    }
+  /// <summary>
+  /// A kind of rain engines that a workshop can have
+  /// </summary>
+  [CreateAssetMenu(menuName = "Rendania/Buildings/Rainpunk")]
+  public class RainpunkModel : SO
+  {
+  }
 }

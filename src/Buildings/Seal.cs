@@ -3,21 +3,23 @@ using Rendania.Model.State;
 
 namespace Rendania.Buildings
 {
-    // The seal of the sealed biome, completed kit by kit
-    public class Seal : Building
+  /// <summary>
+  /// The seal of the sealed biome, completed kit by kit
+  /// </summary>
+  public class Seal : Building
+  {
+    public SealModel model;
+    public SealState state;
+
+    public override BuildingModel BuildingModel => model;
+    public override BuildingState BuildingState => state;
+
+    public override void SetUp(BuildingModel model, BuildingState state)
     {
-        public SealModel model;
-        public SealState state;
-
-        public override BuildingModel BuildingModel => model;
-        public override BuildingState BuildingState => state;
-
-        public override void SetUp( BuildingModel model, BuildingState state )
-        {
-            this.model = (SealModel)model;
-            this.state = (SealState)state;
-        }
-
-        public SealKitState GetFirstUncompletedKit() => state.kits.First( k => k.completedIndex < 0 );
+      this.model = (SealModel)model;
+      this.state = (SealState)state;
     }
+
+    public SealKitState GetFirstUncompletedKit() => state.kits.First(k => k.completedIndex < 0);
+  }
 }

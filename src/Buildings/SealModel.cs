@@ -3,9 +3,9 @@ using UnityEngine;
 
 namespace Rendania.Buildings
 {
-    [CreateAssetMenu( menuName = "Rendania/Buildings/Seal" )]
-    public class SealModel : BuildingModel
-    {
-        public SealKitModel[] kits;
-    }
+  [CreateAssetMenu(menuName = "Rendania/Buildings/Seal")]
+  public class SealModel : BuildingModel
+  {
+    public SealKitModel[] kits;
+  }
 }

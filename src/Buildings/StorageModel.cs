@@ -2,8 +2,8 @@ using UnityEngine;
 
 namespace Rendania.Buildings
 {
-    [CreateAssetMenu( menuName = "Rendania/Buildings/Storage" )]
-    public class StorageModel : BuildingModel
-    {
-    }
+  [CreateAssetMenu(menuName = "Rendania/Buildings/Storage")]
+  public class StorageModel : BuildingModel
+  {
+  }
 }

@@ -2,8 +2,8 @@ using UnityEngine;
 
 namespace Rendania.Buildings
 {
-    [CreateAssetMenu( menuName = "Rendania/Buildings/Trading Post" )]
-    public class TradingPostModel : BuildingModel
-    {
-    }
+  [CreateAssetMenu(menuName = "Rendania/Buildings/Trading Post")]
+  public class TradingPostModel : BuildingModel
+  {
+  }
 }

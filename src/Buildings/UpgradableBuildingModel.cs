@@ -1,7 +1,9 @@
 namespace Rendania.Buildings
 {
-    // A building whose level rises by upgrades
-    public abstract class UpgradableBuildingModel : BuildingModel
-    {
-    }
+  /// <summary>
+  /// A building whose level rises by upgrades
+  /// </summary>
+  public abstract class UpgradableBuildingModel : BuildingModel
+  {
+  }
 }

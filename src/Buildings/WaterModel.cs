@@ -3,15 +3,15 @@ using UnityEngine;
 
 namespace Rendania.Buildings
 {
-    [CreateAssetMenu( menuName = "Rendania/Water" )]
-    public class WaterModel : SO
-    {
-        public Sprite icon;
-        public LocaText displayName;
-        public GoodModel good;
+  [CreateAssetMenu(menuName = "Rendania/Water")]
+  public class WaterModel : SO
+  {
+    public Sprite icon;
+    public LocaText displayName;
+    public GoodModel good;
 
-        public Sprite Icon => icon;
+    public Sprite Icon => icon;
 
-        public string GetNameWithIcon() => "<sprite name=\"" + Name.ToLowerInvariant() + "\"> " + displayName.Text;
-    }
+    public string GetNameWithIcon() => "<sprite name=\"" + Name.ToLowerInvariant() + "\"> " + displayName.Text;
+  }
 }

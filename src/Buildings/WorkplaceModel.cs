@@ -2,9 +2,11 @@ using System;
 
 namespace Rendania.Buildings
 {
-    // A place in a building for one villager to work at
-    [Serializable]
-    public class WorkplaceModel
-    {
-    }
+  /// <summary>
+  /// A place in a building for one villager to work at
+  /// </summary>
+  [Serializable]
+  public class WorkplaceModel
+  {
+  }
 }

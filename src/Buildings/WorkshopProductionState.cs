@@ -2,8 +2,8 @@ using System;
 
 namespace Rendania.Buildings
 {
-    [Serializable]
-    public class WorkshopProductionState : ProductionState
-    {
-    }
+  [Serializable]
+  public class WorkshopProductionState : ProductionState
+  {
+  }
 }

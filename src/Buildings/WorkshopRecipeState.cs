@@ -4,17 +4,19 @@ using Rendania.Model;
 
 namespace Rendania.Buildings
 {
-    // A recipe of a workshop as the player set it: on or off and which goods of each set it may use
-    [Serializable]
-    public class WorkshopRecipeState : RecipeState
+  /// <summary>
+  /// A recipe of a workshop as the player set it: on or off and which goods of each set it may use
+  /// </summary>
+  [Serializable]
+  public class WorkshopRecipeState : RecipeState
+  {
+    public IngredientState[][] ingredients = new IngredientState[0][];
+
+    public WorkshopRecipeState()
     {
-        public IngredientState[][] ingredients = new IngredientState[0][];
-
-        public WorkshopRecipeState()
-        {
-        }
-
-        public WorkshopRecipeState( WorkshopRecipeModel recipe ) : base( recipe.Name ) =>
-            ingredients = recipe.requiredGoods.Select( set => set.goods.Select( g => new IngredientState { good = g.ToGood() } ).ToArray() ).ToArray();
     }
+
+    public WorkshopRecipeState(WorkshopRecipeModel recipe) : base(recipe.Name) =>
+      ingredients = recipe.requiredGoods.Select(set => set.goods.Select(g => new IngredientState { good = g.ToGood() }).ToArray()).ToArray();
+  }
 }
