@@ -3,8 +3,10 @@ using UnityEngine;
 
 namespace Rendania.Characters
 {
-    // A character that walks the map: a villager or a cart. Its look is a child object, hidden while it
-    // stays inside a building.
+    /// <summary>
+    /// A character that walks the map: a villager or a cart. Its look is a child object, hidden while it
+    /// stays inside a building.
+    /// </summary>
     public abstract class Actor : GameMB
     {
         const float ConfusionTime = 2f;

@@ -4,7 +4,9 @@ using UnityEngine;
 
 namespace Rendania.Characters
 {
-    // What a villager or a cart keeps in the save: who it is, where it works and stands, what it carries
+    /// <summary>
+    /// What a villager or a cart keeps in the save: who it is, where it works and stands, what it carries
+    /// </summary>
     [Serializable]
     public class ActorState : IIdentifiable
     {

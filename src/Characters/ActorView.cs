@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace Rendania.Characters
 {
-    // The look of an actor: its animator flags and triggers
+    /// <summary>
+    /// The look of an actor: its animator flags and triggers
+    /// </summary>
     public class ActorView : MB
     {
         [SerializeField] protected Animator animator;

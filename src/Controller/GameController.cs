@@ -22,7 +22,9 @@ using UnityEngine.Rendering;
 
 namespace Rendania.Controller
 {
-    // Root of the game scene: creates and loads the game services, then starts the game
+    /// <summary>
+    /// Root of the game scene: creates and loads the game services, then starts the game
+    /// </summary>
     public class GameController : MB
     {
         public static GameController Instance { get; private set; }

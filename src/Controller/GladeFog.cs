@@ -4,7 +4,9 @@ using UnityEngine;
 
 namespace Rendania.Controller
 {
-    // The fog over one glade, until the glade is discovered
+    /// <summary>
+    /// The fog over one glade, until the glade is discovered
+    /// </summary>
     public class GladeFog : GameMB
     {
         GladeState glade;

@@ -3,7 +3,9 @@ using UnityEngine;
 
 namespace Rendania.Controller
 {
-    // Plans where a drag of the pointer puts roads or fields
+    /// <summary>
+    /// Plans where a drag of the pointer puts roads or fields
+    /// </summary>
     public interface IConstructionPlanner
     {
         void SetUp();

@@ -12,9 +12,11 @@ using UnityEngine;
 
 namespace Rendania.Controller
 {
-    // The boot object: loads the build data and settings, creates and loads the app and meta
-    // services, then loads the game scene, a new game through its intro. Scenes are made in code,
-    // one root object each.
+    /// <summary>
+    /// The boot object: loads the build data and settings, creates and loads the app and meta
+    /// services, then loads the game scene, a new game through its intro. Scenes are made in code,
+    /// one root object each.
+    /// </summary>
     public class MainController : MB
     {
         const int MenuScene = 1;
@@ -53,7 +55,9 @@ namespace Rendania.Controller
             Boot().Forget();
         }
 
-        // The overlay camera and the main canvas live as long as the boot object
+        /// <summary>
+        /// The overlay camera and the main canvas live as long as the boot object
+        /// </summary>
         void CreateOverlay()
         {
             var overlay = new GameObject( "OverlayCamera" ).AddComponent<Camera>();

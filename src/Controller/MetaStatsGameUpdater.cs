@@ -3,8 +3,10 @@ using UniRx;
 
 namespace Rendania.Controller
 {
-    // Carries the game in progress into the meta statistics: the games finished. MetaTimeController counts
-    // the time played.
+    /// <summary>
+    /// Carries the game in progress into the meta statistics: the games finished. MetaTimeController counts
+    /// the time played.
+    /// </summary>
     public class MetaStatsGameUpdater : Serviceable
     {
         MetaStats Stats => MetaStateService.Stats;

@@ -13,7 +13,9 @@ using UnityEngine;
 
 namespace Rendania.Controller
 {
-    // Root of the world map scene: creates and loads the world's services, then makes its views in code
+    /// <summary>
+    /// Root of the world map scene: creates and loads the world's services, then makes its views in code
+    /// </summary>
     public class WorldController : MB
     {
         readonly List<IService> services = new List<IService>();

@@ -2,7 +2,9 @@ using System;
 
 namespace Rendania.Model
 {
-    // Marks a model field that may stay empty
+    /// <summary>
+    /// Marks a model field that may stay empty
+    /// </summary>
     [AttributeUsage( AttributeTargets.Field )]
     public class AllowedNullAttribute : Attribute
     {

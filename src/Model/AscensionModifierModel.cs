@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace Rendania.Model
 {
-    // An effect that a level of difficulty adds to the game, early or late in its start
+    /// <summary>
+    /// An effect that a level of difficulty adds to the game, early or late in its start
+    /// </summary>
     [CreateAssetMenu( menuName = "Rendania/Ascension Modifier" )]
     public class AscensionModifierModel : SO
     {

@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace Rendania.Model
 {
-    // A group of buildings; the groups on the HUD list their buildings there
+    /// <summary>
+    /// A group of buildings; the groups on the HUD list their buildings there
+    /// </summary>
     [CreateAssetMenu( menuName = "Rendania/Building Category" )]
     public class BuildingCategoryModel : LabelModel
     {

@@ -1,6 +1,8 @@
 namespace Rendania.Model
 {
-    // What a cart does for the building it serves
+    /// <summary>
+    /// What a cart does for the building it serves
+    /// </summary>
     public enum CartType
     {
         Storage,

@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace Rendania.Model
 {
-    // A seasonal effect that holds only while its condition does
+    /// <summary>
+    /// A seasonal effect that holds only while its condition does
+    /// </summary>
     [CreateAssetMenu( menuName = "Rendania/Seasonal Effects/Conditional" )]
     public class ConditionalSeasonalEffectModel : SO
     {

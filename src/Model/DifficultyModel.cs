@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace Rendania.Model
 {
-    // A level of difficulty; a higher index is harder
+    /// <summary>
+    /// A level of difficulty; a higher index is harder
+    /// </summary>
     [CreateAssetMenu( menuName = "Rendania/Difficulty" )]
     public class DifficultyModel : SO
     {

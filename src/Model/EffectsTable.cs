@@ -3,7 +3,9 @@ using UnityEngine;
 
 namespace Rendania.Model
 {
-    // The effects offered at a pick
+    /// <summary>
+    /// The effects offered at a pick
+    /// </summary>
     [CreateAssetMenu( menuName = "Rendania/Effects Table" )]
     public class EffectsTable : SO
     {

@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace Rendania.Model
 {
-    // A field of the map, highlighted while the player plans on it
+    /// <summary>
+    /// A field of the map, highlighted while the player plans on it
+    /// </summary>
     public class Field
     {
         public int X { get; }

@@ -1,6 +1,8 @@
 namespace Rendania.Model
 {
-    // What grows on a field of the map
+    /// <summary>
+    /// What grows on a field of the map
+    /// </summary>
     public enum FieldType
     {
         Grass

@@ -5,7 +5,9 @@ using UnityEngine;
 
 namespace Rendania.Model
 {
-    // Amounts of goods by name; remembers every good that was ever stored in it
+    /// <summary>
+    /// Amounts of goods by name; remembers every good that was ever stored in it
+    /// </summary>
     [Serializable]
     public class GoodsCollection
     {

@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace Rendania.Model
 {
-    // The pile of a good laid on the ground
+    /// <summary>
+    /// The pile of a good laid on the ground
+    /// </summary>
     public class GoodsPile : MonoBehaviour
     {
     }

@@ -2,8 +2,10 @@ using UnityEngine;
 
 namespace Rendania.Model
 {
-    // A sacrifice made in the hearth, which can be stacked up to its level: each stack burns its good for
-    // the sacrifice's time and holds its effect while it burns
+    /// <summary>
+    /// A sacrifice made in the hearth, which can be stacked up to its level: each stack burns its good for
+    /// the sacrifice's time and holds its effect while it burns
+    /// </summary>
     [CreateAssetMenu( menuName = "Rendania/Recipes/Hearth Sacrifice" )]
     public class HearthSacrificeRecipe : RecipeModel
     {

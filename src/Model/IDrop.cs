@@ -1,6 +1,8 @@
 namespace Rendania.Model
 {
-    // An entry of a drop table; Chance runs from 0 to 100
+    /// <summary>
+    /// An entry of a drop table; Chance runs from 0 to 100
+    /// </summary>
     public interface IDrop<T>
     {
         float Chance { get; }

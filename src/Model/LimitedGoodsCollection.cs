@@ -5,7 +5,9 @@ using UnityEngine;
 
 namespace Rendania.Model
 {
-    // Goods brought in up to a limit of each; space is reserved for the goods on their way
+    /// <summary>
+    /// Goods brought in up to a limit of each; space is reserved for the goods on their way
+    /// </summary>
     [Serializable]
     public class LimitedGoodsCollection : GoodsCollection
     {

@@ -3,7 +3,9 @@ using Rendania.Services;
 
 namespace Rendania.Model
 {
-    // A key into the texts of the current language
+    /// <summary>
+    /// A key into the texts of the current language
+    /// </summary>
     [Serializable]
     public class LocaText
     {

@@ -3,7 +3,9 @@ using System.Collections.Generic;
 
 namespace Rendania.Model
 {
-    // Goods of which some are set aside for the one who will take them
+    /// <summary>
+    /// Goods of which some are set aside for the one who will take them
+    /// </summary>
     [Serializable]
     public class LockedGoodsCollection : GoodsCollection
     {

@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace Rendania.Model
 {
-    // A good that outlives the game and is kept by the meta economy
+    /// <summary>
+    /// A good that outlives the game and is kept by the meta economy
+    /// </summary>
     [CreateAssetMenu( menuName = "Rendania/Meta Currency" )]
     public class MetaCurrencyModel : SO
     {

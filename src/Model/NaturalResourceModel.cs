@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace Rendania.Model
 {
-    // A tree or another resource of the forest, and the good it gives when it is cut down
+    /// <summary>
+    /// A tree or another resource of the forest, and the good it gives when it is cut down
+    /// </summary>
     [CreateAssetMenu( menuName = "Rendania/Map/Natural Resource" )]
     public class NaturalResourceModel : SO
     {

@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace Rendania.Model
 {
-    // Shared colours and materials of the presentation
+    /// <summary>
+    /// Shared colours and materials of the presentation
+    /// </summary>
     [CreateAssetMenu( menuName = "Rendania/Settings/Prefabs" )]
     public class Prefabs : SO
     {

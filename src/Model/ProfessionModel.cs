@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace Rendania.Model
 {
-    // The work that a villager is assigned to
+    /// <summary>
+    /// The work that a villager is assigned to
+    /// </summary>
     [CreateAssetMenu( menuName = "Rendania/Profession" )]
     public class ProfessionModel : SO
     {

@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace Rendania.Model
 {
-    // A deposit of goods that the map can hold
+    /// <summary>
+    /// A deposit of goods that the map can hold
+    /// </summary>
     [CreateAssetMenu( menuName = "Rendania/Map/Resource Deposit" )]
     public class ResourceDepositModel : SO
     {

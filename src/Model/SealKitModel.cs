@@ -2,7 +2,9 @@ using System;
 
 namespace Rendania.Model
 {
-    // A part of the seal: orders of which one completes it, and its reward
+    /// <summary>
+    /// A part of the seal: orders of which one completes it, and its reward
+    /// </summary>
     [Serializable]
     public class SealKitModel
     {

@@ -13,7 +13,9 @@ using UnityEngine;
 
 namespace Rendania.Model
 {
-    // The game's data: models and configs, loaded from Resources/Settings
+    /// <summary>
+    /// The game's data: models and configs, loaded from Resources/Settings
+    /// </summary>
     [CreateAssetMenu( menuName = "Rendania/Settings" )]
     public class Settings : SO
     {
@@ -98,7 +100,9 @@ namespace Rendania.Model
         [SerializeField] RecipeModel[] recipes;
         [SerializeField] FactionModel[] factions;
 
-        // Name lookups over the active models of each list, made at first use
+        /// <summary>
+        /// Name lookups over the active models of each list, made at first use
+        /// </summary>
         readonly Dictionary<SO[], Dictionary<string, SO>> lookups = new Dictionary<SO[], Dictionary<string, SO>>();
 
         /// <summary>

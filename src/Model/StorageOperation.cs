@@ -2,7 +2,9 @@ using System;
 
 namespace Rendania.Model
 {
-    // One change of a good's stock: who made it and why
+    /// <summary>
+    /// One change of a good's stock: who made it and why
+    /// </summary>
     [Serializable]
     public class StorageOperation
     {

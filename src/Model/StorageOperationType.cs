@@ -1,6 +1,8 @@
 namespace Rendania.Model
 {
-    // Each value indexes StorageOperationsService's solvers, so the order is theirs
+    /// <summary>
+    /// Each value indexes StorageOperationsService's solvers, so the order is theirs
+    /// </summary>
     public enum StorageOperationType
     {
         Production,

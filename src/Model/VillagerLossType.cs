@@ -1,6 +1,8 @@
 namespace Rendania.Model
 {
-    // How a villager was lost to the settlement
+    /// <summary>
+    /// How a villager was lost to the settlement
+    /// </summary>
     public enum VillagerLossType
     {
         Death,

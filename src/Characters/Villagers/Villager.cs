@@ -11,8 +11,10 @@ using UnityEngine;
 
 namespace Rendania.Characters.Villagers
 {
-    // A villager of the settlement: its race, its profession and the role it works in, its needs and
-    // the resolve effects on it. It looks for a task and sees to its needs twice a second.
+    /// <summary>
+    /// A villager of the settlement: its race, its profession and the role it works in, its needs and
+    /// the resolve effects on it. It looks for a task and sees to its needs twice a second.
+    /// </summary>
     public class Villager : Actor
     {
         const float UpdateDelta = 0.5f;

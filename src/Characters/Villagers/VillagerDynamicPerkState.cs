@@ -1,6 +1,8 @@
 namespace Rendania.Characters.Villagers
 {
-    // The state a perk keeps on the villager that holds it, for the perk to update
+    /// <summary>
+    /// The state a perk keeps on the villager that holds it, for the perk to update
+    /// </summary>
     public class VillagerDynamicPerkState
     {
     }

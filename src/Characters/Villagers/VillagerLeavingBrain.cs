@@ -1,6 +1,8 @@
 namespace Rendania.Characters.Villagers
 {
-    // Knows whether the villager is about to leave the settlement
+    /// <summary>
+    /// Knows whether the villager is about to leave the settlement
+    /// </summary>
     public class VillagerLeavingBrain
     {
         readonly Villager villager;

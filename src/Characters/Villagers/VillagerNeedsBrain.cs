@@ -7,9 +7,11 @@ using UnityEngine;
 
 namespace Rendania.Characters.Villagers
 {
-    // How a villager sees to its needs: once its break time has passed since they were last met, it goes
-    // to the nearest hearth between two tasks, rests there, eats, and takes the housing of its race if its
-    // home gives it
+    /// <summary>
+    /// How a villager sees to its needs: once its break time has passed since they were last met, it goes
+    /// to the nearest hearth between two tasks, rests there, eats, and takes the housing of its race if its
+    /// home gives it
+    /// </summary>
     public class VillagerNeedsBrain : Serviceable
     {
         const float RestTime = 5f;

@@ -3,7 +3,9 @@ using UnityEngine;
 
 namespace Rendania.Characters.Villagers
 {
-    // A perk that a villager holds
+    /// <summary>
+    /// A perk that a villager holds
+    /// </summary>
     public abstract class VillagerPerkModel : SO
     {
         public LocaText displayName;

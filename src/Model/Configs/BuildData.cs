@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace Rendania.Model.Configs
 {
-    // What this build is: its platform and debug switches, loaded from Resources/BuildData
+    /// <summary>
+    /// What this build is: its platform and debug switches, loaded from Resources/BuildData
+    /// </summary>
     public class BuildData : SO
     {
         public BuildPlatform platform;

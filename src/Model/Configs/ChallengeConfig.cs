@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace Rendania.Model.Configs
 {
-    // The points a finished game scores, and the thresholds of the scored tiers
+    /// <summary>
+    /// The points a finished game scores, and the thresholds of the scored tiers
+    /// </summary>
     [CreateAssetMenu( menuName = "Rendania/Configs/Challenge" )]
     public class ChallengeConfig : SO
     {

@@ -2,7 +2,9 @@ using System;
 
 namespace Rendania.Model.Configs
 {
-    // A row of a game's score: its name, its tooltip (with {0} for the tier's threshold) and its points
+    /// <summary>
+    /// A row of a game's score: its name, its tooltip (with {0} for the tier's threshold) and its points
+    /// </summary>
     [Serializable]
     public class ChallengeScoreSource
     {

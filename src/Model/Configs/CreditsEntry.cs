@@ -2,7 +2,9 @@ using System;
 
 namespace Rendania.Model.Configs
 {
-    // A line of the credits: a role and who had it
+    /// <summary>
+    /// A line of the credits: a role and who had it
+    /// </summary>
     [Serializable]
     public class CreditsEntry
     {

@@ -3,7 +3,9 @@ using UnityEngine;
 
 namespace Rendania.Model.Configs
 {
-    // A part of the credits: its image, its header and its lines
+    /// <summary>
+    /// A part of the credits: its image, its header and its lines
+    /// </summary>
     [Serializable]
     public class CreditsSection
     {

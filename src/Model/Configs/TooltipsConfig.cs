@@ -2,7 +2,9 @@ using System;
 
 namespace Rendania.Model.Configs
 {
-    // How long the pointer rests on a slot before its tooltip opens
+    /// <summary>
+    /// How long the pointer rests on a slot before its tooltip opens
+    /// </summary>
     [Serializable]
     public class TooltipsConfig
     {

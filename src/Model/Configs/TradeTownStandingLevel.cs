@@ -2,7 +2,9 @@ using System;
 
 namespace Rendania.Model.Configs
 {
-    // A level of a town's standing with the settlement, and the value of trade that passes it
+    /// <summary>
+    /// A level of a town's standing with the settlement, and the value of trade that passes it
+    /// </summary>
     [Serializable]
     public class TradeTownStandingLevel
     {

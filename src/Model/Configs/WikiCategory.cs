@@ -2,7 +2,9 @@ using System;
 
 namespace Rendania.Model.Configs
 {
-    // A header that groups the entries of a wiki list
+    /// <summary>
+    /// A header that groups the entries of a wiki list
+    /// </summary>
     [Serializable]
     public class WikiCategory
     {

@@ -3,7 +3,9 @@ using UnityEngine.Video;
 
 namespace Rendania.Model.Configs
 {
-    // A page of the in-game wiki
+    /// <summary>
+    /// A page of the in-game wiki
+    /// </summary>
     [CreateAssetMenu( menuName = "Rendania/Wiki Topic" )]
     public class WikiTopic : SO
     {

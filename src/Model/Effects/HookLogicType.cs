@@ -1,6 +1,8 @@
 namespace Rendania.Model.Effects
 {
-    // What a hook of a hooked effect waits for
+    /// <summary>
+    /// What a hook of a hooked effect waits for
+    /// </summary>
     public enum HookLogicType
     {
         GameTimePassed,

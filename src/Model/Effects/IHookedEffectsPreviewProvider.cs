@@ -1,6 +1,8 @@
 namespace Rendania.Model.Effects
 {
-    // What a hook would count if its effect were applied now, for the texts of effects not yet picked
+    /// <summary>
+    /// What a hook would count if its effect were applied now, for the texts of effects not yet picked
+    /// </summary>
     public interface IHookedEffectsPreviewProvider
     {
         float GetInitProgressFloat( HookLogic hook );
