@@ -11,17 +11,17 @@ namespace Rendania.Controller
     {
         GladeState glade;
 
-        public void SetUp( GladeState glade )
+        public void SetUp(GladeState glade)
         {
             this.glade = glade;
-            transform.localPosition = new Vector3( (float)glade.fields.Average( f => f.x ), 0f, (float)glade.fields.Average( f => f.y ) );
-            SetActive( !glade.discovered );
+            transform.localPosition = new Vector3((float)glade.fields.Average(f => f.x), 0f, (float)glade.fields.Average(f => f.y));
+            SetActive(!glade.discovered);
         }
 
         void Update()
         {
-            if ( glade != null && glade.discovered )
-                SetActive( false );
+            if (glade != null && glade.discovered)
+                SetActive(false);
         }
     }
 }

@@ -42,16 +42,16 @@ namespace Rendania.Controller
         void Awake()
         {
             Instance = this;
-            Build = Resources.Load<BuildData>( "BuildData" );
-            Settings = Resources.Load<Settings>( "Settings" );
-            Log.Info( $"[Boot] {Build.platform} build" );
+            Build = Resources.Load<BuildData>("BuildData");
+            Settings = Resources.Load<Settings>("Settings");
+            Log.Info($"[Boot] {Build.platform} build");
 
             AppServices = new AppServices();
-            AppServices.CreateServices( Build );
+            AppServices.CreateServices(Build);
             MetaServices = new MetaServices();
             MetaServices.CreateServices();
             CreateOverlay();
-            ViewFactory.Create<MetaTimeController>( transform );
+            ViewFactory.Create<MetaTimeController>(transform);
             Boot().Forget();
         }
 
@@ -60,13 +60,13 @@ namespace Rendania.Controller
         /// </summary>
         void CreateOverlay()
         {
-            var overlay = new GameObject( "OverlayCamera" ).AddComponent<Camera>();
-            overlay.transform.SetParent( transform );
+            var overlay = new GameObject("OverlayCamera").AddComponent<Camera>();
+            overlay.transform.SetParent(transform);
             // The canvases that it renders stand at a plane distance before it
-            overlay.transform.localPosition = new Vector3( 0f, 0f, -100f );
+            overlay.transform.localPosition = new Vector3(0f, 0f, -100f);
             AppServices.BlackboardService.OverlayCamera.Value = overlay;
-            var canvas = new GameObject( "MainCanvas" ).AddComponent<Canvas>();
-            canvas.transform.SetParent( transform );
+            var canvas = new GameObject("MainCanvas").AddComponent<Canvas>();
+            canvas.transform.SetParent(transform);
             AppServices.BlackboardService.MainCanvas.Value = canvas.gameObject;
         }
 
@@ -74,7 +74,7 @@ namespace Rendania.Controller
         {
             await AppServices.Load();
             await MetaServices.Load();
-            if ( System.IO.File.Exists( StateService.FilePath ) )
+            if (System.IO.File.Exists(StateService.FilePath))
                 await LoadGame();
             else
                 await LoadIntro();
@@ -82,60 +82,60 @@ namespace Rendania.Controller
 
         public CancellationToken GetToken() => tokenSource.Token;
 
-        public UniTask LoadMenu() => LoadScene( MenuScene, "Menu" );
+        public UniTask LoadMenu() => LoadScene(MenuScene, "Menu");
 
         public async UniTask LoadWorldMap()
         {
-            await LoadScene( WorldMapScene, "WorldMap" );
+            await LoadScene(WorldMapScene, "WorldMap");
             await scene.AddComponent<WorldController>().Load();
         }
 
-        public void LoadCredits() => LoadCutscene<CreditsController>( CreditsScene, "Credits" ).Forget();
+        public void LoadCredits() => LoadCutscene<CreditsController>(CreditsScene, "Credits").Forget();
 
         /// <summary>
         /// The intro of a new game: it loads the game when it ends or is skipped.
         /// </summary>
-        public UniTask LoadIntro() => LoadCutscene<IntroController>( IntroScene, "Intro" );
+        public UniTask LoadIntro() => LoadCutscene<IntroController>(IntroScene, "Intro");
 
         public async UniTask LoadGame()
         {
-            await LoadScene( GameScene, "Game" );
+            await LoadScene(GameScene, "Game");
             await scene.AddComponent<GameController>().Load();
         }
 
-        async UniTask LoadCutscene<T>( int index, string name ) where T : MB
+        async UniTask LoadCutscene<T>(int index, string name) where T : MB
         {
-            await LoadScene( index, name );
-            ViewFactory.Create<T>( scene.transform );
-            ViewFactory.Create<SkipCutscenePanel>( scene.transform );
+            await LoadScene(index, name);
+            ViewFactory.Create<T>(scene.transform);
+            ViewFactory.Create<SkipCutscenePanel>(scene.transform);
         }
 
-        async UniTask LoadScene( int index, string name )
+        async UniTask LoadScene(int index, string name)
         {
-            Log.Info( $"[Scene] Loading {name}" );
-            ShowLoadingScreen( this );
-            OnSceneLoadingStarted.OnNext( index );
-            if ( scene != null )
-                Destroy( scene );
+            Log.Info($"[Scene] Loading {name}");
+            ShowLoadingScreen(this);
+            OnSceneLoadingStarted.OnNext(index);
+            if (scene != null)
+                Destroy(scene);
 
-            await UniTask.Yield( PlayerLoopTiming.Update, GetToken() );
-            OnSceneLoadingTransition.OnNext( index );
-            scene = new GameObject( name );
-            HideLoadingScreen( this );
+            await UniTask.Yield(PlayerLoopTiming.Update, GetToken());
+            OnSceneLoadingTransition.OnNext(index);
+            scene = new GameObject(name);
+            HideLoadingScreen(this);
         }
 
-        public void ShowLoadingScreen( object owner ) => loadingScreen.Lock( owner );
+        public void ShowLoadingScreen(object owner) => loadingScreen.Lock(owner);
 
-        public void HideLoadingScreen( object owner ) => loadingScreen.Release( owner );
+        public void HideLoadingScreen(object owner) => loadingScreen.Release(owner);
 
         void OnDestroy()
         {
             tokenSource.Cancel();
-            if ( scene != null )
-                Destroy( scene );
+            if (scene != null)
+                Destroy(scene);
             MetaServices.Destroy();
             AppServices.Destroy();
-            if ( Instance == this )
+            if (Instance == this)
                 Instance = null;
         }
     }

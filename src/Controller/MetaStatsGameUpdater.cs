@@ -11,10 +11,10 @@ namespace Rendania.Controller
     {
         MetaStats Stats => MetaStateService.Stats;
 
-        public void Init( CompositeDisposable disposables )
+        public void Init(CompositeDisposable disposables)
         {
         }
 
-        public void GameFinished( bool hasWon ) => Stats.gamesFinished++;
+        public void GameFinished(bool hasWon) => Stats.gamesFinished++;
     }
 }

@@ -34,28 +34,28 @@ namespace Rendania.Controller
         void Awake()
         {
             Instance = this;
-            CapitalService = Add( new CapitalService() );
-            WorldBlackboardService = Add( new WorldBlackboardService() );
-            WorldInputService = Add( new WorldInputService() );
-            WorldMapService = Add( new WorldMapService() );
+            CapitalService = Add(new CapitalService());
+            WorldBlackboardService = Add(new WorldBlackboardService());
+            WorldInputService = Add(new WorldInputService());
+            WorldMapService = Add(new WorldMapService());
         }
 
-        T Add<T>( T service ) where T : IService
+        T Add<T>(T service) where T : IService
         {
-            services.Add( service );
+            services.Add(service);
             return service;
         }
 
         public async UniTask Load()
         {
             CreateViews();
-            await new ServicesLoader( services ).Load();
-            Log.Info( "[Loading] World Services loading completed!" );
+            await new ServicesLoader(services).Load();
+            Log.Info("[Loading] World Services loading completed!");
             Loaded = true;
             loadingCallback?.Invoke();
             loadingCallback = null;
             // The views start first
-            await UniTask.Yield( PlayerLoopTiming.Update, GetDestroyToken() );
+            await UniTask.Yield(PlayerLoopTiming.Update, GetDestroyToken());
             OpenNarration();
         }
 
@@ -66,19 +66,19 @@ namespace Rendania.Controller
         void OpenNarration()
         {
             MetaPerksService.GrantRewards();
-            if ( MetaStateService.Narration.handType >= 0 )
+            if (MetaStateService.Narration.handType >= 0)
                 return;
 
-            branchToOffer = Resources.Load<BranchModel>( "Narration/Welcome" );
+            branchToOffer = Resources.Load<BranchModel>("Narration/Welcome");
             WorldBlackboardService.GenderPickPopupRequested.OnNext();
         }
 
         /// <summary>
         /// Callbacks added after loading run at once.
         /// </summary>
-        public void AddLoadingCallback( Action callback )
+        public void AddLoadingCallback(Action callback)
         {
-            if ( Loaded ) callback();
+            if (Loaded) callback();
             else loadingCallback += callback;
         }
 
@@ -89,11 +89,11 @@ namespace Rendania.Controller
         /// </summary>
         void CreateViews()
         {
-            var camera = new GameObject( "Camera" ).transform;
-            camera.SetParent( ViewFactory.Create<WorldCameraController>( transform ).transform, false );
-            camera.localPosition = new Vector3( 0f, 0f, -14f );
+            var camera = new GameObject("Camera").transform;
+            camera.SetParent(ViewFactory.Create<WorldCameraController>(transform).transform, false);
+            camera.localPosition = new Vector3(0f, 0f, -14f);
             MainCamera = camera.gameObject.AddComponent<Camera>();
-            ViewFactory.Create<WorldMusicPlayer>( transform );
+            ViewFactory.Create<WorldMusicPlayer>(transform);
             CreateGenderPick();
             CreateHome();
         }
@@ -103,12 +103,12 @@ namespace Rendania.Controller
         /// </summary>
         void CreateGenderPick()
         {
-            var popup = ViewFactory.Create<GenderPickPopup>( transform );
-            var content = popup.transform.Find( "Content" );
-            popup.transform.Find( nameof(GenderPickSlot) ).SetParent( content, false );
-            ViewFactory.Set( ViewFactory.Create<GenderPickSlot>( content ), "gender", NarrationHandType.Woman );
-            ViewFactory.Set( popup, "slots", null );
-            ViewFactory.SetUp( popup );
+            var popup = ViewFactory.Create<GenderPickPopup>(transform);
+            var content = popup.transform.Find("Content");
+            popup.transform.Find(nameof(GenderPickSlot)).SetParent(content, false);
+            ViewFactory.Set(ViewFactory.Create<GenderPickSlot>(content), "gender", NarrationHandType.Woman);
+            ViewFactory.Set(popup, "slots", null);
+            ViewFactory.SetUp(popup);
         }
 
         /// <summary>
@@ -116,23 +116,23 @@ namespace Rendania.Controller
         /// </summary>
         void CreateHome()
         {
-            var home = new GameObject( "Home" ).transform;
-            home.SetParent( transform );
-            var decoration = ViewFactory.Create<HomeDecoration>( home );
-            ViewFactory.Set( decoration, "model", Resources.Load<CapitalHomeDecorationModel>( "HomeDecorations/Banner" ) );
-            AddLoadingCallback( () => WorldBlackboardService.HomePopupRequested.Subscribe( _ => decoration.SetUp() ).AddTo( this ) );
-            var branch = ViewFactory.Create<BranchPanel>( transform );
-            AddLoadingCallback( () => WorldBlackboardService.HomePopupRequested.Where( _ => branchToOffer != null ).Subscribe( _ =>
+            var home = new GameObject("Home").transform;
+            home.SetParent(transform);
+            var decoration = ViewFactory.Create<HomeDecoration>(home);
+            ViewFactory.Set(decoration, "model", Resources.Load<CapitalHomeDecorationModel>("HomeDecorations/Banner"));
+            AddLoadingCallback(() => WorldBlackboardService.HomePopupRequested.Subscribe(_ => decoration.SetUp()).AddTo(this));
+            var branch = ViewFactory.Create<BranchPanel>(transform);
+            AddLoadingCallback(() => WorldBlackboardService.HomePopupRequested.Where(_ => branchToOffer != null).Subscribe(_ =>
             {
-                branch.SetUp( branchToOffer );
+                branch.SetUp(branchToOffer);
                 branchToOffer = null;
-            } ).AddTo( this ) );
+            }).AddTo(this));
         }
 
         void OnDestroy()
         {
-            services.ForEach( s => s.OnDestroy() );
-            if ( Instance == this )
+            services.ForEach(s => s.OnDestroy());
+            if (Instance == this)
                 Instance = null;
         }
     }
