@@ -11,7 +11,7 @@ namespace Rendania.Tests
     public class ResultTests
     {
         // Fed villagers of each race give reputation from their resolve until the game is won and its result shows
-        public static void WinByResolve()
+        internal static void WinByResolve()
         {
             foreach ( var race in Serviceable.Settings.Races )
                 for ( var i = 0; i < 2; i++ )
