@@ -49,7 +49,7 @@ namespace Rendania.Tests
             var camera = GameController.Instance.MainCamera;
             var field = Serviceable.GladesService.Glades[0].fields.First( f => Serviceable.MapService.CanPlaceOnGrid( site.BuildingModel, f ) );
             EngineLoop.MoveMouse( camera.WorldToScreenPoint( field.ToWorld() + Constants.V3FieldCenter ) );
-            new BuildingMover().MoveBuilding( site );
+            EngineLoop.Click( panel.transform.Find( "Content/MainPanel/MoveButton" ).gameObject );
             EngineLoop.Step();
             EngineLoop.Press( "leftButton" );
             EngineLoop.Run( 2 );

@@ -98,8 +98,6 @@ namespace Rendania.Tests
         {
             TestHost.Start();
             var model = Serviceable.Settings.GetBuilding( "Workshop" );
-            model.movable = true;
-            model.movingCost = new GoodRef { good = Serviceable.Settings.GetGood( "Wood" ), amount = 3 };
             var spots = Serviceable.GladesService.Glades[0].fields.Where( f => Serviceable.MapService.CanPlaceOnGrid( model, f ) ).ToList();
             Serviceable.ConstructionService.Request( new BuildingRequest( model, Serviceable.ConstructionService.FinishRequest ) );
             ClickOn( spots[0].ToWorldCenter() );
@@ -111,7 +109,7 @@ namespace Rendania.Tests
             EngineLoop.Click( Object.FindObjectOfType<WorkshopPanel>().transform.Find( "Content/MainPanel/MoveButton" ).gameObject );
             ClickOn( spots.Last().ToWorldCenter() );
             Assert.Equal( spots.Last(), workshop.Field );
-            Assert.Equal( ( "Wood", -3 ), Logged( StorageOperationType.BuildingMove ) );
+            Assert.Equal( ( "Wood", -1 ), Logged( StorageOperationType.BuildingMove ) );
 
             Assert.True( EngineLoop.PressAction( "RemovalButton" ) );
             EngineLoop.Run( 2 );
