@@ -161,7 +161,7 @@ namespace Rendania.Controller
                 request.Value = new HarvestRequest { goodName = picked.Model.RefGoodName, isCancel = picked.IsCancel };
             if (again || !Serviceable.ModeService.HarvestMode.Value)
                 Serviceable.ModeService.HarvestButtonClicked();
-            foreach (var slot in GetComponentsInChildren<HarvestSlot>())
+            foreach (var slot in HUD.GetComponentsInChildren<HarvestSlot>())
                 if (slot == picked && !again)
                     slot.Pick();
                 else

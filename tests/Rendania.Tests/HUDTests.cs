@@ -84,6 +84,13 @@ namespace Rendania.Tests
             var pointer = Find<RacesPointer>().transform.Find( "Content" );
             Assert.Equal( 300f, GameController.Instance.OverlayCamera.WorldToScreenPoint( pointer.position ).x, 2 );
 
+            var harvest = Object.FindObjectsOfType<HarvestSlot>();
+            var picked = harvest.First( s => !s.IsCancel );
+            EngineLoop.Click( picked.gameObject );
+            Assert.All( harvest, s => Assert.Equal( s == picked, s.transform.Find( "Highlight" ).gameObject.activeSelf ) );
+            EngineLoop.Click( picked.gameObject );
+            Assert.All( harvest, s => Assert.False( s.transform.Find( "Highlight" ).gameObject.activeSelf ) );
+
             Assert.Null( Find<SeasonRewardsButton>() );
             Serviceable.CornerstonesService.GrantExtraPick( 1, "Extra" );
             Assert.NotNull( Find<SeasonRewardsButton>() );
