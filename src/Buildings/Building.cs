@@ -115,15 +115,32 @@ namespace Rendania.Buildings
     public void ManualPlacingFinished() => Place(transform.position);
 
     /// <summary>
-    /// Leaves its fields and takes those where the player puts it down.
+    /// Leaves its fields and takes those where the player puts it down; cancelled, it goes back where it stood.
     /// </summary>
-    public async UniTask Move()
+    public async UniTask<bool> Move()
     {
+      var rotation = BuildingState.rotation;
       MapService.Remove(this);
-      await StartPlacing();
+      var cancel = InputService.OnCancel.Subscribe(_ => CancelPlacing());
+      var placed = await StartPlacing();
+      cancel.Dispose();
+      if (!placed)
+      {
+        transform.position = BuildingState.position;
+        BuildingState.rotation = rotation;
+        view.transform.localRotation = Rotation;
+      }
       BuildingState.position = transform.position;
       MapService.Place(this, Field, BuildingModel.size);
-      GameBlackboardService.BuildingMoveFinished.OnNext(this);
+      if (placed)
+        GameBlackboardService.BuildingMoveFinished.OnNext(this);
+      return placed;
+    }
+
+    void CancelPlacing()
+    {
+      followPointer.Dispose();
+      placing.TrySetResult(false);
     }
 
     /// <summary>

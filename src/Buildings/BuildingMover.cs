@@ -16,7 +16,8 @@ namespace Rendania.Buildings
         StorageService.Remove(building.BuildingModel.movingCost.ToGood(), building.ModelName, building.Id, StorageOperationType.BuildingMove);
 
       ModeService.BuildingMovingMode.Value = true;
-      await building.Move();
+      if (!await building.Move() && ConstructionService.HasMovingCost(building))
+        StorageService.Store(building.BuildingModel.movingCost.ToGood(), building.ModelName, building.Id, StorageOperationType.BuildingMoveRefund);
       ModeService.BuildingMovingMode.Value = false;
     }
   }

@@ -1,3 +1,4 @@
+using System;
 using UniRx;
 using UnityEngine;
 using UnityEngine.InputSystem;
@@ -9,6 +10,7 @@ namespace Rendania.Services
         InputConfig Config { get; }
         ReactiveProperty<bool> IsGamepad { get; }
         Vector2 MousePosition { get; }
+        IObservable<Unit> OnCancel { get; }
 
         bool WasTriggered( InputAction action, bool ignoreLock = false );
         bool IsTriggering( InputAction action );

@@ -56,6 +56,23 @@ namespace Rendania.Tests
             Assert.Equal( field, site.Field );
             Assert.Same( site, Serviceable.MapService.GetObjectOn( field ) );
 
+            // A move cancelled by the cancel mouse button puts it back as it stood and refunds the cost
+            var elsewhere = Serviceable.GladesService.Glades[0].fields.Last( f => Serviceable.MapService.CanPlaceOnGrid( site.BuildingModel, f ) );
+            EngineLoop.Click( panel.transform.Find( "Content/MainPanel/MoveButton" ).gameObject );
+            EngineLoop.MoveMouse( camera.WorldToScreenPoint( elsewhere.ToWorld() + Constants.V3FieldCenter ) );
+            Assert.True( EngineLoop.PressAction( "BuildingRotation" ) );
+            EngineLoop.Run( 2 );
+            Assert.Equal( elsewhere, site.Field );
+            EngineLoop.Press( "rightButton" );
+            EngineLoop.Run( 2 );
+            Assert.Equal( field, site.Field );
+            Assert.Equal( 0, site.BuildingState.rotation );
+            Assert.Same( site, Serviceable.MapService.GetObjectOn( field ) );
+            Assert.False( Serviceable.ModeService.BuildingMovingMode.Value );
+            var trends = Serviceable.StateService.Trends;
+            var refund = trends.queuedOperations.Concat( trends.goodsOperations.Values.SelectMany( o => o ) ).Single( o => o.type == Model.StorageOperationType.BuildingMoveRefund );
+            Assert.Equal( ( "Wood", 1 ), ( refund.good, refund.amount ) );
+
             var preview = ViewFactory.Create<WorkshopPreview>( panel.transform.parent );
             preview.Show( (WorkshopModel)settings.GetBuilding( "Workshop" ) );
             Assert.Equal( "x2", Text( preview, "MainPanel/Workers/Text" ) );
