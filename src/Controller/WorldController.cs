@@ -112,7 +112,8 @@ namespace Rendania.Controller
         }
 
         /// <summary>
-        /// The player's home shows the decorations unlocked when it opens, and a branch waiting to be offered.
+        /// The player's home shows the decorations unlocked when it is made and when it opens, and a branch waiting
+        /// to be offered; the branch's panel waits hidden until then.
         /// </summary>
         void CreateHome()
         {
@@ -120,8 +121,10 @@ namespace Rendania.Controller
             home.SetParent(transform);
             var decoration = ViewFactory.Create<HomeDecoration>(home);
             ViewFactory.Set(decoration, "model", Resources.Load<CapitalHomeDecorationModel>("HomeDecorations/Banner"));
+            decoration.SetUp();
             AddLoadingCallback(() => WorldBlackboardService.HomePopupRequested.Subscribe(_ => decoration.SetUp()).AddTo(this));
             var branch = ViewFactory.Create<BranchPanel>(transform);
+            branch.Hide();
             AddLoadingCallback(() => WorldBlackboardService.HomePopupRequested.Where(_ => branchToOffer != null).Subscribe(_ =>
             {
                 branch.SetUp(branchToOffer);

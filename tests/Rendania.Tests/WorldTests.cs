@@ -59,11 +59,10 @@ namespace Rendania.Tests
             Assert.Equal( 2f, ambient.pitch );
         }
 
-        [Fact]
-        public void AWonGameLeadsToTheMapWhoseHomeBranchGrantsItsChoiceToTheNextGame() // J20, J36
+        // A game won by resolve leads through the credits to the map, which shows neither the locked banner nor a
+        // branch; the hand picked, the home opens with the branch's choices
+        static ChoiceSlot[] WinAndPickTheHand()
         {
-            TestHost.Start();
-            Assert.False( Serviceable.TradeRoutesService.IsTradeRoutesContentFitting() );
             ResultTests.WinByResolve();
             EngineLoop.Click( GameObject.Find( "MenuButton" ) );
             Assert.True( EngineLoop.RunUntil( () => GameObject.Find( "Credits" ) != null, 10 ) );
@@ -72,15 +71,25 @@ namespace Rendania.Tests
             EngineLoop.Release( "escape" );
             EngineLoop.Run( 2 );
             Assert.True( Serviceable.PopupsService.AnyPopupActive() );
+            Assert.Null( Object.FindObjectOfType<HomeDecoration>() );
+            Assert.Null( Object.FindObjectOfType<BranchPanel>() );
             EngineLoop.Step();
 
             EngineLoop.Click( Object.FindObjectsOfType<GenderPickSlot>()[ 1 ].GetComponentInChildren<UnityEngine.UI.Button>().gameObject );
             Assert.Equal( NarrationHandType.Woman, Serviceable.MetaStateService.Narration.handType );
             Assert.False( Serviceable.PopupsService.AnyPopupActive() );
             Assert.Null( Object.FindObjectOfType<HomeDecoration>() );
+            return Object.FindObjectsOfType<ChoiceSlot>();
+        }
+
+        [Fact]
+        public void AWonGameLeadsToTheMapWhoseHomeBranchGrantsItsChoiceToTheNextGame() // J20, J36
+        {
+            TestHost.Start();
+            Assert.False( Serviceable.TradeRoutesService.IsTradeRoutesContentFitting() );
 
             // The home opened with the branch: the paid choice waits for its price
-            var choices = Object.FindObjectsOfType<ChoiceSlot>();
+            var choices = WinAndPickTheHand();
             Assert.Single( choices );
             EngineLoop.Step();
             EngineLoop.Click( choices[ 0 ].transform.Find( "Button" ).gameObject );
@@ -94,6 +103,7 @@ namespace Rendania.Tests
             TestHost.Start( TestHost.DataFolder );
             Assert.False( Serviceable.WasLoaded );
             Assert.True( Serviceable.TradeRoutesService.IsTradeRoutesContentFitting() );
+
         }
     }
 }
