@@ -1,10 +1,12 @@
 using System.Linq;
 using Cysharp.Threading.Tasks;
 using Rendania.Controller;
+using Rendania.Model;
 using Rendania.Model.Narration;
 using Rendania.Narration.UI;
 using Rendania.View.Cameras;
 using Rendania.WorldMap;
+using TMPro;
 using UniRx;
 using UnityEngine;
 using Xunit;
@@ -104,6 +106,22 @@ namespace Rendania.Tests
             Assert.False( Serviceable.WasLoaded );
             Assert.True( Serviceable.TradeRoutesService.IsTradeRoutesContentFitting() );
 
+            // A player with the price takes the paid choice: its lower penalty rate halves the rise as a villager leaves
+            TestHost.Start();
+            Serviceable.MetaEconomyService.Add( new MetaCurrency( "Tokens", 5 ) );
+            choices = WinAndPickTheHand();
+            Assert.Equal( 2, choices.Length );
+            EngineLoop.Step();
+            EngineLoop.Click( choices.Single( c => c.GetComponentInChildren<TMP_Text>().text == "Pay to agree" ).transform.Find( "Button" ).gameObject );
+            Assert.Equal( 0, Serviceable.MetaEconomyService.GetAmount( "Tokens" ) );
+            Assert.Equal( -0.5f, Serviceable.MetaStateService.Perks.reputationPenaltyBonusRate );
+
+            TestHost.Start( TestHost.DataFolder );
+            var human = Serviceable.Settings.GetRace( "Human" );
+            Serviceable.VillagersService.SpawnNewVillager( human );
+            Serviceable.VillagersService.SpawnNewVillager( human );
+            Assert.True( EngineLoop.RunUntil( () => Serviceable.StateService.Stats.leftVillagers == 1, 700, 1f ) );
+            Assert.Equal( 0.5f, Serviceable.ReputationService.ReputationPenalty.Value );
         }
     }
 }

@@ -270,7 +270,8 @@ namespace Rendania.Characters.Villagers
         #endregion
 
         /// <summary>
-        /// The villager leaves the settlement for good, and the reputation penalty rises by a point.
+        /// The villager leaves the settlement for good, and the reputation penalty rises by a point, scaled by the
+        /// meta perk's rate.
         /// </summary>
         public void Leave( string reasonKey )
         {
@@ -279,7 +280,7 @@ namespace Rendania.Characters.Villagers
 
             state.isLeaving = true;
             Die( VillagerLossType.Leave, reasonKey );
-            ReputationService.AddReputationPenalty( 1f );
+            ReputationService.AddReputationPenalty( 1f + MetaStateService.Perks.reputationPenaltyBonusRate );
         }
 
         public void Die( VillagerLossType lossType, string reasonKey )
