@@ -7,5 +7,6 @@ namespace Rendania.Buildings
   public class ExtractorModel : BuildingModel
   {
     public WorkshopRecipeModel[] recipes;
+    public WaterModel water;
   }
 }

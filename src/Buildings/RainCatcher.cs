@@ -23,7 +23,7 @@ namespace Rendania.Buildings
       base.SetUp(model, state);
     }
 
-    protected override WorkshopRecipeModel FindRecipe() => model.recipes.FirstOrDefault();
+    protected override WorkshopRecipeModel FindRecipe() => Serviceable.RainpunkService.AreTanksFull(model.water) ? null : model.recipes.FirstOrDefault();
 
     protected override WorkshopRecipeModel GetRecipe(string name) => Find(model.recipes, name);
   }

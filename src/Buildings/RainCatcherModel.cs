@@ -7,5 +7,6 @@ namespace Rendania.Buildings
   public class RainCatcherModel : BuildingModel
   {
     public WorkshopRecipeModel[] recipes;
+    public WaterModel water;
   }
 }

@@ -64,6 +64,20 @@ namespace Rendania.Tests
             Assert.True( Serviceable.StatsService.GetProducedAmount( "Planks" ) > 0 );
             Assert.True( Serviceable.StatsService.GetProducedAmount( "PurgingFire" ) > 0 );
             Assert.Equal( 0, buildings.GetBuilding( served ).GetBuildingBlight().GetActiveCysts() );
+
+            var tanks = Serviceable.Settings.rainpunkConfig.tanksCapacity;
+            Serviceable.StorageService.Store( new Good( "Water", tanks - Stored( "Water" ) ), StorageOperationType.Production );
+            Serviceable.StorageService.Store( new Good( "Rainwater", tanks - Stored( "Rainwater" ) ), StorageOperationType.Production );
+            EngineLoop.Run( 200, 0.1f );
+            var water = Stored( "Water" );
+            var rainwater = Stored( "Rainwater" );
+            EngineLoop.Run( 1000, 0.1f );
+            Assert.Equal( water, Stored( "Water" ) );
+            Assert.Equal( rainwater, Stored( "Rainwater" ) );
+            Assert.True( water <= tanks + 1 && rainwater <= tanks + 1 );
+            Serviceable.StorageService.Remove( new Good( "Water", 10 ), StorageOperationType.Rainpunk );
+            Serviceable.StorageService.Remove( new Good( "Rainwater", 10 ), StorageOperationType.Rainpunk );
+            Assert.True( EngineLoop.RunUntil( () => Stored( "Water" ) > water - 10 && Stored( "Rainwater" ) > rainwater - 10, 1000, 0.1f ) );
             Assert.Empty( EngineLoop.Errors );
         }
 
