@@ -26,7 +26,8 @@ namespace Rendania.Tests
             var storage = Serviceable.StorageService;
             var town = Serviceable.StateService.Trade.tradeTowns.Single();
             var offer = town.offers.Single();
-            storage.Store( offer.good, StorageOperationType.Production );
+            var fuel = Serviceable.TradeRoutesService.GetFullFuel( offer );
+            Assert.DoesNotContain( Serviceable.Settings.GetBiome( town.biome ).wantedGoods, g => g.Name == fuel.name );
             new BuildingCreator().CreateCompletedBuilding( Serviceable.Settings.GetBuilding( "TradingPost" ), new Vector2Int( 2, 2 ) );
             EngineLoop.Run( 2 );
             EngineLoop.Press( "g" );
@@ -35,9 +36,20 @@ namespace Rendania.Tests
             Assert.False( Button( "Buy an offer more" ).GetComponent<Button>().interactable );
             EngineLoop.Click( Button( "Buy an offer more" ) );
             Assert.Single( town.offers );
-            var goods = storage.GetAmount( offer.good.name );
+            Assert.False( Button( "Accept" ).GetComponent<Button>().interactable );
+            storage.Store( offer.good, StorageOperationType.Production );
+            storage.Remove( new Good( fuel.name, storage.GetAmount( fuel.name ) - fuel.amount + 1 ), StorageOperationType.Consumption );
+            EngineLoop.Run( 2, 1f );
+            Assert.False( Button( "Accept" ).GetComponent<Button>().interactable );
             EngineLoop.Click( Button( "Accept" ) );
-            Assert.Equal( goods - offer.good.amount - ( offer.good.name == "Wood" ? offer.fuel : 0 ), storage.GetAmount( offer.good.name ) );
+            Assert.Empty( Serviceable.StateService.Trade.routes );
+            storage.Store( fuel, StorageOperationType.Production );
+            EngineLoop.Run( 2, 1f );
+            var goods = storage.GetAmount( offer.good.name );
+            var wood = storage.GetAmount( fuel.name );
+            EngineLoop.Click( Button( "Accept" ) );
+            Assert.Equal( goods - offer.good.amount, storage.GetAmount( offer.good.name ) );
+            Assert.Equal( wood - fuel.amount, storage.GetAmount( fuel.name ) );
 
             EngineLoop.Run( 35, 1f );
             Assert.False( Button( "Collect" ).GetComponent<Button>().interactable );
