@@ -1,4 +1,5 @@
 using System.Linq;
+using Rendania.Model.Orders;
 using Rendania.Services;
 using Rendania.View.HUD;
 using TMPro;
@@ -19,6 +20,10 @@ namespace Rendania.Tests
         public void AnOfferedOrderIsPickedInThePopupTrackedThroughAReloadAndCompleted()
         {
             TestHost.Start();
+            var biome = Serviceable.Biome;
+            foreach ( var slot in biome.orders )
+                Assert.All( Serviceable.Settings.Orders.Where( m => m.tier == slot.tier ).SelectMany( m => m.logicsSets ).Where( s => ( s.difficulty & slot.difficulties ) != 0 )
+                                    .SelectMany( s => s.logics ).OfType<TraderAssaultLogic>(), l => Assert.InRange( l.minAmount, 1, biome.trade.traders.Length ) );
             var order = Serviceable.OrdersService.Orders.Values.Single( o => o.tierModel == "Regular" && o.startTime == 60f );
             EngineLoop.Run( 59, 1f );
             Assert.False( order.started );
