@@ -21,9 +21,9 @@ namespace Rendania.Tests
         {
             TestHost.Start();
             var biome = Serviceable.Biome;
-            foreach ( var slot in biome.orders )
-                Assert.All( Serviceable.Settings.Orders.Where( m => m.tier == slot.tier ).SelectMany( m => m.logicsSets ).Where( s => ( s.difficulty & slot.difficulties ) != 0 )
-                                    .SelectMany( s => s.logics ).OfType<TraderAssaultLogic>(), l => Assert.InRange( l.minAmount, 1, biome.trade.traders.Length ) );
+            // An assaulted trader never returns: the slots' orders together ask for no more assaults than the biome has traders
+            Assert.InRange( biome.orders.Sum( slot => Serviceable.Settings.Orders.Where( m => m.tier == slot.tier ).SelectMany( m => m.logicsSets ).Where( s => ( s.difficulty & slot.difficulties ) != 0 )
+                                                        .SelectMany( s => s.logics ).OfType<TraderAssaultLogic>().Select( l => l.minAmount ).DefaultIfEmpty().Max() ), 0, biome.trade.traders.Length );
             var order = Serviceable.OrdersService.Orders.Values.Single( o => o.tierModel == "Regular" && o.startTime == 60f );
             EngineLoop.Run( 59, 1f );
             Assert.False( order.started );
@@ -50,6 +50,17 @@ namespace Rendania.Tests
             Assert.True( order.completed );
             Assert.Equal( stone + stolen + 10, Serviceable.StorageService.GetAmount( "Stone" ) );
             Assert.Equal( 1, Serviceable.OrdersService.CountSuccessfullyCompletedOrders() );
+
+            // The second slot's order is met by assaulting the biome's other trader
+            var second = Serviceable.OrdersService.Orders.Values.Single( o => !o.started && o.tierModel == "Regular" );
+            Assert.True( EngineLoop.RunUntil( () => second.started && trade.GetCurrentMainVisit() != null, 700, 1f ) );
+            EngineLoop.Press( "o" );
+            EngineLoop.Run( 2 );
+            EngineLoop.Click( Popup.GetComponentsInChildren<ActionSlot>().Select( s => s.transform.Find( "Button" ).gameObject ).First( b => b.activeSelf ) );
+            Assert.True( second.picked );
+            trade.AssaultTrader( trade.GetCurrentMainVisit() );
+            Assert.True( second.completed );
+            Assert.Equal( 2, Serviceable.OrdersService.CountSuccessfullyCompletedOrders() );
             Assert.Empty( EngineLoop.Errors );
         }
 

@@ -75,11 +75,11 @@ namespace Rendania.Tests
             EngineLoop.Run( 32, 1f );
             var trade = (TradeService)Serviceable.TradeService;
             var visit = trade.GetCurrentMainVisit();
-            Assert.Equal( "Peddler", visit.trader );
+            var name = Serviceable.Settings.GetTrader( visit.trader ).displayName.Text;
             new BuildingCreator().CreateCompletedBuilding( Serviceable.Settings.GetBuilding( "TradingPost" ), new Vector2Int( 2, 2 ) );
             EngineLoop.Step();
             EngineLoop.Click( Object.FindObjectOfType<TraderPanelPopupButton>().gameObject );
-            Assert.Contains( "Peddler", string.Join( " ", TraderPanel.Instance.GetComponentsInChildren<TMP_Text>().Select( t => t.text ) ) );
+            Assert.Contains( name, string.Join( " ", TraderPanel.Instance.GetComponentsInChildren<TMP_Text>().Select( t => t.text ) ) );
             Assert.Equal( visit.goods.Length, TraderPanel.Instance.GetComponentsInChildren<GoodSlot>().Length );
 
             var result = trade.AssaultTrader( visit );
@@ -90,6 +90,9 @@ namespace Rendania.Tests
             Assert.True( Serviceable.EffectsService.IsPauseBlocked() );
             Assert.Null( trade.GetCurrentMainVisit() );
             EngineLoop.Run( 40, 1f );
+            Assert.NotEqual( visit.trader, trade.GetCurrentMainVisit().trader );
+            trade.AssaultTrader( trade.GetCurrentMainVisit() );
+            EngineLoop.Run( 100, 1f );
             Assert.Null( trade.GetCurrentMainVisit() );
         }
     }
