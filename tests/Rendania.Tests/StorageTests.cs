@@ -86,11 +86,13 @@ namespace Rendania.Tests
             EngineLoop.Run( 3 );
         }
 
-        static (string, int) Logged( StorageOperationType type )
+        // The logged stock change of the type, with the label and description its entry in the storage log shows
+        static (string, int, string, string) Logged( StorageOperationType type )
         {
             var trends = Serviceable.StateService.Trends;
             var operation = trends.queuedOperations.Concat( trends.goodsOperations.Values.SelectMany( o => o ) ).Single( o => o.type == type );
-            return ( operation.good, operation.amount );
+            var operations = (StorageOperationsService)Serviceable.GameServices.StorageOperationsService;
+            return ( operation.good, operation.amount, operations.GetLabel( operation ), operations.GetDescription( operation ) );
         }
 
         [Fact]
@@ -109,13 +111,13 @@ namespace Rendania.Tests
             EngineLoop.Click( Object.FindObjectOfType<WorkshopPanel>().transform.Find( "Content/MainPanel/MoveButton" ).gameObject );
             ClickOn( spots.Last().ToWorldCenter() );
             Assert.Equal( spots.Last(), workshop.Field );
-            Assert.Equal( ( "Wood", -1 ), Logged( StorageOperationType.BuildingMove ) );
+            Assert.Equal( ( "Wood", -1, "Building move", "Goods paid to move a building." ), Logged( StorageOperationType.BuildingMove ) );
 
             Assert.True( EngineLoop.PressAction( "RemovalButton" ) );
             EngineLoop.Run( 2 );
             ClickOn( workshop.Center );
             Assert.True( workshop == null );
-            Assert.Equal( ( "Wood", 2 ), Logged( StorageOperationType.BuildingRemoval ) );
+            Assert.Equal( ( "Wood", 2, "Building removal", "Goods given back when a building was removed." ), Logged( StorageOperationType.BuildingRemoval ) );
         }
 
         [Fact]
