@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Rendania.Buildings;
 using Rendania.Characters.Villagers;
@@ -11,6 +12,7 @@ namespace Rendania.Services
         Dictionary<int, Villager> Villagers { get; }
         Dictionary<string, List<Villager>> Professions { get; }
         Dictionary<string, List<Villager>> Races { get; }
+        IObservable<Villager> OnNewVillager { get; }
 
         void Register( Villager villager );
         void Unregister( Villager villager );

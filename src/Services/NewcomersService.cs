@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Cysharp.Threading.Tasks;
 using Rendania.Model.Configs;
 using UniRx;
@@ -10,8 +11,8 @@ namespace Rendania.Services
         IObservable<Unit> OnNewcomersArrival { get; }
     }
 
-    // The villagers who come to the settlement: a group every interval, each of a race the settlement
-    // knows, at the hearth
+    // The villagers who come to the settlement: a group every interval, each of a race the meta progression
+    // has unlocked, at the hearth
     public class NewcomersService : GameService, INewcomersService
     {
         readonly Subject<Unit> onNewcomersArrival = new Subject<Unit>();
@@ -38,7 +39,7 @@ namespace Rendania.Services
 
             StateService.Gameplay.nextNewcomersTime += Config.interval;
             for ( var i = 0; i < Config.amount + StateService.Effects.newcomersBonus; i++ )
-                VillagersService.SpawnNewVillager( Settings.GetRace( StateService.Gameplay.revealedRaces.RandomElement() ) );
+                VillagersService.SpawnNewVillager( Settings.Races.Where( MetaConditionsService.IsUnlocked ).RandomElement() );
             Log.Info( "[Newcomers] New villagers arrived" );
             onNewcomersArrival.OnNext();
         }

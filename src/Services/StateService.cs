@@ -86,8 +86,8 @@ namespace Rendania.Services
 
         /// <summary>
         /// A new game starts in the first biome at the first difficulty of the settings, on the field
-        /// and with the embark goods picked on the world map, near the biome's trade towns; the races that
-        /// the meta progression has unlocked come along.
+        /// and with the embark goods picked on the world map, near the biome's trade towns; no race is revealed
+        /// before its first villager arrives.
         /// </summary>
         GameState CreateNewState() => new GameState
         {
@@ -98,8 +98,7 @@ namespace Rendania.Services
                 worldMapField = MetaStateService.GameConditions.worldField,
                 embarkGoods = MetaStateService.EmbarkGoods.ToList(),
                 tradeTowns = Settings.Biomes.First().trade.tradeTowns.ToList()
-            },
-            gameplay = new GameplayState { revealedRaces = Settings.Races.Where( MetaConditionsService.IsUnlocked ).ToNamesList() }
+            }
         };
 
         public int GetUniqueId() => ++state.lastId;

@@ -25,15 +25,18 @@ namespace Rendania.Tests
         [Fact]
         public void TheHUDShowsDifficultyGoodsFireConditionsRacesAndSeasonRewardsFromTheServices() // J32
         {
-            // A new game reveals the races that the meta progression has unlocked
+            // A new game reveals no race; its newcomers, of the races that the meta progression has unlocked,
+            // reveal theirs
             TestHost.Start();
+            Assert.Empty( Serviceable.RacesService.GetRevealedRaces() );
+            Assert.True( EngineLoop.RunUntil( () => Serviceable.VillagersService.VillagerCount > 0, 700, 1f ) );
             Assert.Equal( new[] { "Human" }, Serviceable.RacesService.GetRevealedRaces() );
             Serviceable.Settings.GetMetaReward( "BeaverUnlock" ).Consume();
             Serviceable.MetaStateService.SaveState();
             EngineLoop.Run( 10 );
             File.Delete( StateService.FilePath );
             TestHost.Start( TestHost.DataFolder );
-            Assert.Equal( new[] { "Human", "Beaver" }, Serviceable.RacesService.GetRevealedRaces() );
+            Assert.Empty( Serviceable.RacesService.GetRevealedRaces() );
             EngineLoop.Run( 2 );
 
             Assert.Contains( "I", Texts( Find<DifficultyHUD>() ) );
@@ -57,7 +60,7 @@ namespace Rendania.Tests
             Assert.Equal( Serviceable.EffectsService.GetAllConditions().Count(), conditions.GetComponentsInChildren<EffectSlot>().Length );
             Assert.Single( conditions.transform.Find( "Resources" ).GetComponentsInChildren<WorldFieldResourceSlot>() );
 
-            foreach ( var model in Serviceable.RacesService.ReaveledRaces )
+            foreach ( var model in Serviceable.Settings.Races.Where( Serviceable.MetaConditionsService.IsUnlocked ) )
                 Serviceable.VillagersService.SpawnNewVillager( model );
             EngineLoop.Run( 40 );
             var slot = Object.FindObjectsOfType<RacesHUDSlot>().First();
@@ -103,6 +106,7 @@ namespace Rendania.Tests
             EngineLoop.PointerExit( Find<DifficultyHUD>().gameObject );
             Assert.Null( Find<DifficultyTooltip>() );
 
+            Serviceable.VillagersService.SpawnNewVillager( Serviceable.Settings.GetRace( "Human" ) );
             var human = Object.FindObjectsOfType<RacesHUDSlot>().Single( s => s.GetRaceModel().Name == "Human" );
             EngineLoop.PointerEnter( human.transform.Find( "RaceIcon" ).gameObject );
             EngineLoop.Run( 30 );

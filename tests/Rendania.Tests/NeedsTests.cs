@@ -1,7 +1,9 @@
+using System.Linq;
 using Rendania.Buildings;
 using Rendania.Characters.Villagers;
 using Rendania.Model;
 using Rendania.Services;
+using Rendania.View.HUD;
 using UnityEngine;
 using Xunit;
 
@@ -14,8 +16,17 @@ namespace Rendania.Tests
         {
             TestHost.Start();
             var human = Serviceable.Settings.GetRace( "Human" );
+            // The first villager of a race reveals it and its HUD slot, with its reveal effect once the meta
+            // progression has unlocked that
+            Serviceable.Settings.GetMetaReward( "HumanRevealEffect" ).Consume();
+            var planting = Serviceable.StateService.Effects.plantingSpeed;
+            Assert.Empty( Serviceable.RacesService.GetRevealedRaces() );
+            Assert.DoesNotContain( human, Object.FindObjectsOfType<RacesHUDSlot>().Select( s => s.GetRaceModel() ) );
             Serviceable.VillagersService.SpawnNewVillager( human );
             Serviceable.VillagersService.SpawnNewVillager( human );
+            Assert.Equal( new[] { "Human" }, Serviceable.RacesService.GetRevealedRaces() );
+            Assert.Contains( human, Object.FindObjectsOfType<RacesHUDSlot>().Select( s => s.GetRaceModel() ) );
+            Assert.Equal( planting + 0.25f, Serviceable.StateService.Effects.plantingSpeed );
             var resolve = Serviceable.ResolveService;
             var reputation = Serviceable.ReputationService.Reputation;
             EngineLoop.Run( 100, 1f );
