@@ -222,7 +222,8 @@ namespace Rendania.Characters
 		{
 			try
 			{
-				await UniTask.WaitUntil( predicate, PlayerLoopTiming.Update, tokenSource.Token );
+				// The wait ends with the game scene, whose services its predicate may read
+				await UniTask.WaitUntil( () => IsGameActive ? predicate() : throw new GameStoppedException(), PlayerLoopTiming.Update, tokenSource.Token );
 			}
 			catch ( OperationCanceledException )
 			{
@@ -264,7 +265,7 @@ namespace Rendania.Characters
 				State.lastActionStart = GameTime;
 			try
 			{
-				await UniTask.WaitUntil( () => GameTime > State.lastActionStart + sec, PlayerLoopTiming.Update, tokenSource.Token );
+				await UniTask.WaitUntil( () => IsGameActive ? GameTime > State.lastActionStart + sec : throw new GameStoppedException(), PlayerLoopTiming.Update, tokenSource.Token );
 				// Reset only on success. On cancel, StopCurrentAction clears it.
 				State.lastActionStart = 0;
 			}

@@ -52,7 +52,17 @@ namespace Rendania.Controller
             MetaServices.CreateServices();
             CreateOverlay();
             ViewFactory.Create<MetaTimeController>(transform);
+            UniTaskScheduler.UnobservedTaskException += OnUnobservedTaskException;
             Boot().Forget();
+        }
+
+        /// <summary>
+        /// A task that nothing awaits ends quietly when its game scene is gone; any other failure is logged.
+        /// </summary>
+        static void OnUnobservedTaskException(Exception exception)
+        {
+            if (!(exception is GameStoppedException))
+                Log.Exception(exception);
         }
 
         /// <summary>
@@ -130,6 +140,7 @@ namespace Rendania.Controller
 
         void OnDestroy()
         {
+            UniTaskScheduler.UnobservedTaskException -= OnUnobservedTaskException;
             tokenSource.Cancel();
             if (scene != null)
                 Destroy(scene);

@@ -3,7 +3,6 @@
 // resumes where that await's continuation is called.
 using System;
 using System.Runtime.CompilerServices;
-using UnityEngine;
 
 namespace Cysharp.Threading.Tasks
 {
@@ -78,11 +77,7 @@ namespace Cysharp.Threading.Tasks
 
         public void SetResult() { }
 
-        public void SetException( Exception exception )
-        {
-            if ( !( exception is OperationCanceledException ) )
-                EngineLoop.Report( exception );
-        }
+        public void SetException( Exception exception ) => UniTaskScheduler.PublishUnobservedTaskException( exception );
 
         public void AwaitOnCompleted<TAwaiter, TStateMachine>( ref TAwaiter awaiter, ref TStateMachine stateMachine )
             where TAwaiter : INotifyCompletion where TStateMachine : IAsyncStateMachine =>

@@ -1,5 +1,5 @@
-// Stand-in for UniTask's UniTaskVoid: the return type of fire-and-forget async methods. Their failures other
-// than cancellation are reported as the engine reports exceptions (AsyncMethodBuilders.cs).
+// Stand-in for UniTask's UniTaskVoid: the return type of fire-and-forget async methods. Their failures go to
+// UniTaskScheduler (AsyncMethodBuilders.cs).
 using System.Runtime.CompilerServices;
 
 namespace Cysharp.Threading.Tasks

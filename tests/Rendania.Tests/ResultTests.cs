@@ -1,6 +1,11 @@
+using System.Collections.Generic;
 using System.Linq;
+using Rendania.Buildings;
+using Rendania.Buildings.UI;
+using Rendania.Controller;
 using Rendania.Model;
 using Rendania.View;
+using Rendania.View.HUD;
 using Rendania.View.HUD.Result;
 using TMPro;
 using UnityEngine;
@@ -29,6 +34,24 @@ namespace Rendania.Tests
         public void AGameWonByResolveShowsItsScoreAndTheCycleGoalsItReached() // J23, J21
         {
             TestHost.Start();
+            var errors = new List<string>();
+            Application.LogCallback onLog = ( text, trace, type ) =>
+            {
+                if ( type == LogType.Error || type == LogType.Exception )
+                    errors.Add( text );
+            };
+            Application.logMessageReceived += onLog;
+            // A gatherer works at his collector until the game is won
+            var human = Serviceable.Settings.GetRace( "Human" );
+            var gatherer = Serviceable.VillagersService.SpawnNewVillager( human );
+            var collector = new BuildingCreator().CreateCompletedBuilding( Serviceable.Settings.GetBuilding( "Collector" ), new Vector2Int( 2, 2 ) );
+            EngineLoop.MoveMouse( GameController.Instance.MainCamera.WorldToScreenPoint( collector.Center ) );
+            EngineLoop.Step();
+            EngineLoop.Press( "leftButton" );
+            EngineLoop.Run( 4 );
+            EngineLoop.Click( Object.FindObjectsOfType<RacesHUDSlot>().Single( s => s.GetRaceModel() == human ).transform.Find( "RaceIcon" ).gameObject );
+            EngineLoop.Click( Object.FindObjectOfType<BuildingWorkerSlot>().gameObject );
+            Assert.Equal( "Gatherer", gatherer.Profession );
             WinByResolve();
 
             Assert.True( Serviceable.TimeScaleService.IsPaused() );
@@ -41,6 +64,10 @@ namespace Rendania.Tests
             EngineLoop.Click( GameObject.Find( "MenuButton" ) );
             Assert.True( EngineLoop.RunUntil( () => GameObject.Find( "Credits" ) != null, 10 ) );
             Assert.True( Serviceable.MetaStateService.Credits.sealCreditsShown );
+            // The villagers and their work end with the game scene, and nothing is logged as an error
+            EngineLoop.Run( 120 );
+            Application.logMessageReceived -= onLog;
+            Assert.Empty( errors );
         }
     
         [Fact]

@@ -101,6 +101,7 @@ namespace Rendania.Characters.Villagers
 
         void Register()
         {
+            transform.SetParent( GameController.transform );
             VillagersService.Register( this );
             mainRoutine = RXService.Interval( UpdateDelta ).Subscribe( SlowUpdate );
         }
