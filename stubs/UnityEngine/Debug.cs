@@ -10,7 +10,11 @@ namespace UnityEngine
         public static void Log( object message ) => Write( LogType.Log, message );
         public static void LogWarning( object message ) => Write( LogType.Warning, message );
         public static void LogError( object message ) => Write( LogType.Error, message );
-        public static void LogException( Exception exception ) => Write( LogType.Exception, exception );
+        public static void LogException( Exception exception )
+        {
+            EngineLoop.Errors.Add( exception );
+            Write( LogType.Exception, exception );
+        }
 
         static void Write( LogType type, object message )
         {

@@ -18,7 +18,7 @@ namespace UnityEngine
         public static event Action OnLateUpdate;
         public static event Action OnEndOfFrame;
 
-        /// <summary>Exceptions thrown by components' messages, also printed as the engine does.</summary>
+        /// <summary>Exceptions thrown by components' messages or logged, also printed as the engine does.</summary>
         public static readonly List<Exception> Errors = new List<Exception>();
 
         /// <summary>Addresses the program asked the engine to open in a browser.</summary>
@@ -128,10 +128,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void Report( Exception ex )
-        {
-            Errors.Add( ex );
-            Debug.LogException( ex );
-        }
+        internal static void Report( Exception ex ) => Debug.LogException( ex );
     }
 }
