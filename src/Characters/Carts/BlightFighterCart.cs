@@ -159,6 +159,7 @@ namespace Rendania.Characters.Carts
           RegisterForCleaning( blight );
 
         await GoForFuel();
+        PrepareForBuildingRemoval( blight.Owner );
         await GoToCyst( blight );
         await WaitForFight( blight );
         await Fight( blight );
@@ -222,6 +223,7 @@ namespace Rendania.Characters.Carts
     {
       // Removal of the target building cancels the current action; only one such subscription is
       // held at a time.
+      ReleaseBuildingRemoval();
       buildingRemovedEvent = building.IsRemoved.Where( v => v ).Subscribe( StopCurrentAction ).AddTo( cart );
     }
 
