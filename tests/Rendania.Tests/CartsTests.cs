@@ -27,9 +27,10 @@ namespace Rendania.Tests
 
             cart.Die();
             EngineLoop.Run( 2 );
-            Assert.Empty( EngineLoop.Errors );
-            Assert.True( cart == null );
             Assert.Empty( Serviceable.StateService.Actors.carts );
+            Assert.False( cart == null );
+            Assert.True( EngineLoop.RunUntil( () => cart == null, 2000 ) );
+            Assert.Empty( EngineLoop.Errors );
         }
 
         [Fact]

@@ -183,14 +183,14 @@ namespace Rendania.Characters.Carts
     public override float GetSpeedFactor() { return 1f; }
 
     /// <summary>
-    /// The duration argument is not forwarded; DieAsync is called with 0.
+    /// The duration argument is forwarded to DieAsync.
     /// </summary>
     public void Die( bool showDying = true, float duration = 25f, SoundModel extraSound = null )
     {
       if ( !state.isAlive )
         return;
 
-      DieAsync( showDying, 0f, extraSound ).Forget();
+      DieAsync( showDying, duration, extraSound ).Forget();
     }
 
     public async UniTask DieAsync( bool showDying = true, float duration = 25f, SoundModel extraSound = null )
