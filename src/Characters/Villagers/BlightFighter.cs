@@ -207,6 +207,7 @@ namespace Rendania.Characters.Villagers
 					RegisterForCleaning(blight);
 
 				await GoForFuel();
+				PrepareForBuildingRemoval(blight.Owner);
 				await GoToCyst(blight);
 				await WaitForFight(blight);
 				await Fight(blight);
@@ -244,7 +245,7 @@ namespace Rendania.Characters.Villagers
 
 				Fighting = FightingPhase.GoingForFuel;
 				// Swaps the removal watch to the hydrant during the walk; it is released on
-				// arrival, so the cyst's building is not watched again until the fight ends.
+				// arrival, and the cyst's building is watched again after it.
 				PrepareForBuildingRemoval(hydrant);
 				await GoTo(hydrant, Token);
 				ReleaseBuildingRemoval();
@@ -264,6 +265,7 @@ namespace Rendania.Characters.Villagers
 		{
 			// Removal of the building cancels the current action; the subscription is also tied to
 			// the villager's lifetime.
+			buildingRemovedEvent?.Dispose();
 			buildingRemovedEvent = building.IsRemoved
 				.Where(v => v)
 				.Subscribe(_ => StopCurrentAction())
