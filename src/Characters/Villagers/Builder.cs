@@ -310,6 +310,7 @@ namespace Rendania.Characters.Villagers {
       try {
         View.ShowBuilding(true);
         building.BuildingState.villagersInside++;
+        Construction = ConstructionPhase.Constructing;
         await WaitUntil(() => IsConstructionCompleted(building), Token);
         FinishBuilding(building);
       } catch (OperationCanceledException) {
