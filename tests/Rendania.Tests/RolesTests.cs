@@ -82,6 +82,24 @@ namespace Rendania.Tests
         }
 
         [Fact]
+        public void AHaulerGoesOnWhenABuildingItUnloadedEarlierIsRemoved() // J27
+        {
+            TestHost.Start();
+            var mine = (ProductionBuilding)Build( "Mine", 1, -4 );
+            mine.ProductionStorage.Store( new Good( "Stone", 5 ) );
+            var villager = Hire( "Hauler", Serviceable.BuildingsService.Storages.Values.First() );
+            Assert.True( EngineLoop.RunUntil( () => Stored( "Stone" ) == 5, 3000, 0.1f ) );
+            var hauler = (Characters.Villagers.Hauler)villager.role;
+
+            Serviceable.StorageService.Store( new Good( "Wood", 10 ), StorageOperationType.Production );
+            Build( "Workshop", -3, -4 );
+            Assert.True( EngineLoop.RunUntil( () => hauler.Delivery > Characters.Villagers.Hauler.DeliveryPhase.None, 1000, 0.1f ) );
+            mine.Remove( false );
+            EngineLoop.Step();
+            Assert.NotEqual( Characters.Villagers.Hauler.DeliveryPhase.None, hauler.Delivery );
+        }
+
+        [Fact]
         public void WorkersHaveTheirWorkplacesPerksWhileTheyWorkThere()
         {
             TestHost.Start();

@@ -254,8 +254,7 @@ namespace Rendania.Characters.Villagers
 
         
         /// <summary>
-        /// Unlike StartDelivery, the watchers are disposed here only on cancellation; on success
-        /// they stay until FinishTask or the next StopWatchingForBuildingRemoval.
+        /// As in StartDelivery, the watchers are disposed both on success and on cancellation.
         /// </summary>
         private async UniTaskVoid ExecuteStoringGoods(ProductionBuilding served)
         {
@@ -270,6 +269,7 @@ namespace Rendania.Characters.Villagers
                 await GoForGoods(served);
                 await StoreCollectedGood(served);
                 Storing = StoringPhase.None;
+                StopWatchingForBuildingRemoval();
             }
             catch (OperationCanceledException)
             {
