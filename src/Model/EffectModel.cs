@@ -455,11 +455,11 @@ namespace Rendania.Model
 
             // Reads the serialized field rather than the virtual IsPositive, so subclass overrides
             // do not affect ordering.
-            if ( other.IsPositive != IsPositive )
+            if ( other.isPositive != isPositive )
                 return !isPositive ? -1 : 1;
             
             if ( other.frameColorByPositive != frameColorByPositive )
-                return !isPositive ? -1 : 1;
+                return !frameColorByPositive ? -1 : 1;
 
             // At last alphabetically.
             return label.displayName.Text.CompareTo( other.label.displayName.Text );
