@@ -53,7 +53,7 @@ namespace Rendania.Model.Effects
 
         protected override Color GetTypeColor()
         {
-            return GetAmountColor(amount, true);
+            return GetAmountColor(amount, false);
         }
 
         public override bool HasImpactOn(BuildingModel building)
