@@ -130,11 +130,30 @@ namespace Rendania.Model.Effects
                 Building existing = SO.MapService.GetObjectOn(field) as Building;
                 if (existing is not null && existing is not Relic)
                 {
-                    return existing.BuildingModel.destroyableByEffects;
+                    return existing.BuildingModel.destroyableByEffects && FitsInPlaceOf(existing, targetBuilding, field);
                 }
             }
 
             return false;
+        }
+
+        // The other fields of the spawned model have to be empty or held by the replaced building.
+        private bool FitsInPlaceOf(Building existing, Building targetBuilding, Vector2Int field)
+        {
+            Vector2Int size = GetBuildingToSpawn(targetBuilding).size;
+            for (int x = 0; x < size.x; x++)
+            {
+                for (int y = 0; y < size.y; y++)
+                {
+                    Vector2Int other = field + new Vector2Int(x, y);
+                    if (!SO.MapService.IsFieldEmpty(other) && SO.MapService.GetObjectOn(other) != existing)
+                    {
+                        return false;
+                    }
+                }
+            }
+
+            return true;
         }
 
         private void Remove(Vector2Int field)
