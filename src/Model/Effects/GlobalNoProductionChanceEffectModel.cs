@@ -8,9 +8,9 @@ namespace Rendania.Model.Effects
     public class GlobalNoProductionChanceEffectModel : BaseRateAmountEffectModel
     {
         /// <summary>
-        /// A positive amount is treated as positive even though it raises the no-production chance.
+        /// A negative amount is treated as positive since it lowers the no-production chance.
         /// </summary>
-        public override bool IsPositive => amount > 0;
+        public override bool IsPositive => amount < 0;
 
         protected override string FormatedDescription =>
             TryFormat(description.Text, GetRawAmountText());
@@ -43,7 +43,7 @@ namespace Rendania.Model.Effects
 
         public override string GetRawAmountText() => GetPercentage(amount, false, false);
 
-        protected override Color GetTypeColor() => GetAmountColor(amount, false);
+        protected override Color GetTypeColor() => GetAmountColor(amount, true);
 
         public override bool HasImpactOn(BuildingModel building) => building.IsProductionBuilding;
     }
