@@ -39,8 +39,7 @@ namespace Rendania.Model.Effects
         }
 
         /// <summary>
-        /// For non-meta goods, removal uses GetScaledAmount, which returns the configured amount,
-        /// so a negative amount would give a negative count; only meta goods scale, and that
+        /// Removal takes the size of the configured amount; only meta goods scale, and that
         /// happens only while a game is active.
         /// </summary>
         void ChangeGoods(EffectContextType contextType, string contextModel, int contextId)
@@ -79,7 +78,7 @@ namespace Rendania.Model.Effects
         /// Removal is capped at what storage holds, e.g. 10 requested with 4 held removes 4.
         /// </summary>
         int GetMaxAmountToRemove(GoodRef good) =>
-            Mathf.Min(GetScaledAmount(), SO.StorageService.GetStorage().GetAmount(good.Name));
+            Mathf.Min(Mathf.Abs(GetScaledAmount()), SO.StorageService.GetStorage().GetAmount(good.Name));
 
         public override string GetAmountText() => GetScaledAmount().ToString();
 
