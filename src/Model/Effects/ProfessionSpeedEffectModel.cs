@@ -10,10 +10,10 @@ namespace Rendania.Model.Effects
 		public override bool IsPositive => amount > 0;
 
 		/// <summary>
-		/// The raw amount goes into {1}, not the percentage text that GetAmountText returns.
+		/// The percentage text that GetAmountText returns goes into {1}.
 		/// </summary>
 		protected override string FormatedDescription => TryFormat( description.Text,
-			profession.displayName.Text, amount );
+			profession.displayName.Text, GetAmountText() );
 
 		protected override string GetDescriptionInfo => "{0} - profession name, {1} - amount as %";
 
