@@ -349,9 +349,9 @@ public class WinGamesWithBuildingsGoalModel : GoalModel {
         if (!IsSufficientDifficulty())
             return GetNAText();
 
-        // Adds the building count from this game to the stored total. This is a preview only;
+        // Shows this game's building count against buildingsAmount, not the number of games won.
         // GameFinished adds one per qualifying game.
-        return $"{state.amount + GetGameplayAmount()}/{amount}";
+        return $"{GetGameplayAmount()}/{buildingsAmount}";
     }
 
     public override bool IsCompleted(GoalState state) {
