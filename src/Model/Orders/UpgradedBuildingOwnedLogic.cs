@@ -37,11 +37,11 @@ namespace Rendania.Model.Orders {
     public override bool IsCompleted(ObjectiveState state) => state.amount >= minAmount;
 
     /// <summary>
-    /// Any qualifying upgrade adds one. A building upgraded again past minLevel counts again.
+    /// An upgrade that brings a building to minLevel adds one. Later upgrades of the same building do not count again.
     /// </summary>
     public void OnBuildingUpgraded(ObjectiveState state, UpgradableBuilding building) {
       if (this.building != building.UpgradableModel) return;
-      if (building.UpgradableState.level < minLevel) return;
+      if (building.UpgradableState.level != minLevel) return;
       state.amount++;
     }
 
