@@ -352,12 +352,12 @@ namespace Rendania.Services {
     }
 
     /// <summary>
-    /// A null recipe yields 1, and a recipe yields the sum of its tags' bonuses; tags with no entry
+    /// A null recipe yields 0, and a recipe yields the sum of its tags' bonuses; tags with no entry
     /// add 0.
     /// </summary>
     float GetRecipeProductionRateBonus(RecipeModel recipe) {
       if (recipe == null)
-        return 1f;
+        return 0f;
       float sum = 0f;
       foreach (var tag in recipe.tags) {
         sum += GetRecipeTagProductionRateBonus(tag.Name);
