@@ -49,13 +49,18 @@ namespace Rendania.Services
         {
             MarkAsInProgress(url);
 
-            string urlCopy = url;
-            Sprite sprite = await GetTextureFromWeb(url);
-            // A failed download throws before it is cached and before the in-progress mark is
-            // cleared, so waiters for that URL keep polling until the controller token cancels.
-            AddToRuntimeCache(urlCopy, sprite);
-
-            MarkAsFinished(url);
+            try
+            {
+                string urlCopy = url;
+                Sprite sprite = await GetTextureFromWeb(url);
+                // A failed download throws before it is cached; the in-progress mark is still
+                // cleared, so waiters stop and later requests for that URL try again.
+                AddToRuntimeCache(urlCopy, sprite);
+            }
+            finally
+            {
+                MarkAsFinished(url);
+            }
             return GetFromRuntimeCache(url);
         }
 
@@ -69,8 +74,8 @@ namespace Rendania.Services
 
         async UniTask<Sprite> GetFromCacheWhenReady(string url)
         {
-            // Polls every Update until the sprite is cached.
-            await UniTask.WaitUntil(() => IsCachedInRuntime(url), PlayerLoopTiming.Update, Controller.GetToken());
+            // Polls every Update until the sprite is cached or the download has ended.
+            await UniTask.WaitUntil(() => IsCachedInRuntime(url) || !IsInProgress(url), PlayerLoopTiming.Update, Controller.GetToken());
             return GetFromRuntimeCache(url);
         }
 

@@ -103,6 +103,8 @@ namespace Rendania.Tests
             File.Delete( Path.Combine( folder, "banner.png" ) );
             Assert.Same( sprite, Await( images.GetImage( server.Url + "banner.png" ) ) );
             Assert.Null( Await( images.GetImage( server.Url + "missing.png" ) ) );
+            File.WriteAllBytes( Path.Combine( folder, "missing.png" ), png );
+            Assert.Equal( 4, Await( images.GetImage( server.Url + "missing.png" ) ).texture.width );
         }
 
         // J7
