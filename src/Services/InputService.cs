@@ -543,7 +543,8 @@ public class InputService : Service, IInputService {
     /// A virtual mouse takes precedence over the hardware mouse when present.
     /// </summary>
     private bool HasAnyMouse() {
-        return this.VirtualMouse.HasValue || Mouse.current != null;
+        return (UnityEngine.Object)this.VirtualMouse.Value != (UnityEngine.Object)null ||
+               Mouse.current != null;
     }
 
     private UnityEngine.InputSystem.Mouse GetCurrentMouse() {
