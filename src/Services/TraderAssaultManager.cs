@@ -119,7 +119,8 @@ namespace Rendania.Services
             // left.
             State.lastDeparture = Serviceable.GameTime;
             State.assaultedTraders.Add(trader.Name);
-            State.visit = null;
+            if (!visit.isExtra)
+                State.visit = null;
         }
 
         void RemoveSource()
