@@ -86,6 +86,7 @@ namespace Rendania.Services
             {
                 // Failures complete the task with an exception instead of being lost on the
                 // background thread.
+                Dispose();
                 task.TrySetException( e );
             }
         }
@@ -108,10 +109,12 @@ namespace Rendania.Services
             string temp_result = httpRequest.QueryString.Get( resultKey );
             string temp_state = httpRequest.QueryString.Get( "state" );
 
-            // A request with a wrong or missing state leaves result null, so the task never
-            // completes from this request.
+            // A request with an empty result or a wrong or missing state throws, which fails the
+            // task in IncomingHttpRequest.
             if ( temp_result.Length > 0 && state == temp_state )
                 result = temp_result;
+            else
+                throw new InvalidOperationException( "[TW] Callback request did not carry a valid result and state." );
         }
 
         private void SendResponseToUser( HttpListenerResponse httpResponse, byte[] buffer )

@@ -155,8 +155,8 @@ namespace Rendania.Tests
             EngineLoop.Run( 2 );
             var redirect = Browse( EngineLoop.OpenedUrls.Single().Replace( "state=", "state=1" ) );
 
-            Assert.Equal( Serviceable.Settings.twitchConfig.GetSuccessHTML(), redirect );
-            Assert.False( Wait( () => login.GetAwaiter().IsCompleted, 300 ) );
+            Assert.NotEqual( Serviceable.Settings.twitchConfig.GetSuccessHTML(), redirect );
+            Assert.Throws<InvalidOperationException>( () => Await( login ) );
         }
 
         // The token endpoint and the browser's sign-in page are the loopback server's; the login listens at a free port
