@@ -26,7 +26,8 @@ namespace Rendania.View.Cameras {
       // Applies the current season first, because OnSeasonChanged fires only on later changes.
       AnimateSeason(CalendarService.Season);
       CalendarService.OnSeasonChanged
-        .Subscribe(AnimateSeason);
+        .Subscribe(AnimateSeason)
+        .AddTo(this);
 
       PrepareForOptions();
     }
