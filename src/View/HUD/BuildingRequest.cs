@@ -40,8 +40,9 @@ namespace Rendania.View.HUD
             currentBuilding = building;
             // onFinished fires only after placement finishes; a request disposed mid-placement
             // removes the building instead.
-            await building.StartPlacing(); currentBuilding = null;
+            await building.StartPlacing();
             building.ManualPlacingFinished();
+            currentBuilding = null;
             onFinished();
         }
 
