@@ -26,7 +26,7 @@ namespace Rendania.View.HUD
                 .AddTo(this);
 
             RXService.Interval(Settings.autoSaveInterval, false)
-                .Subscribe(_ => AutoSave())
+                .Subscribe(_ => AutoSave().Forget())
                 .AddTo(this);
 
             GameController.OnGameStarted
@@ -40,7 +40,7 @@ namespace Rendania.View.HUD
             canvas.enabled = isOn;
         }
 
-        private void AutoSave()
+        private async UniTaskVoid AutoSave()
         {
             // Autosave is skipped during tutorials and while a save or its error popup is still
             // pending.
@@ -52,7 +52,7 @@ namespace Rendania.View.HUD
             try
             {
                 isSaving = true;
-                StateService.SaveState();
+                await StateService.SaveState();
                 WorldStateService.SaveState();
                 MetaStateService.SaveState();
                 isSaving = false;
@@ -84,13 +84,19 @@ namespace Rendania.View.HUD
         private async UniTaskVoid ExecuteInitialSaveAsync()
         {
             Controller.ShowLoadingScreen(this);
-            // Waits five frames before the first save, and the wait is cancelled if this object is
-            // destroyed.
-            await Tasks.DelayFrame(5, GetDestroyToken());
-            await StateService.SaveState();
-            WorldStateService.SaveState();
-            MetaStateService.SaveState();
-            Controller.HideLoadingScreen(this);
+            try
+            {
+                // Waits five frames before the first save, and the wait is cancelled if this object is
+                // destroyed.
+                await Tasks.DelayFrame(5, GetDestroyToken());
+                await StateService.SaveState();
+                WorldStateService.SaveState();
+                MetaStateService.SaveState();
+            }
+            finally
+            {
+                Controller.HideLoadingScreen(this);
+            }
         }
         
         private void EditorSetUp()
