@@ -101,7 +101,7 @@ namespace Rendania.View.UI
         {
             // A null source yields a null comparison, which reads as false, so missing
             // descriptions never match.
-            return source?.IndexOf(toCheck, StringComparison.OrdinalIgnoreCase) >= 0;
+            return toCheck != null && source?.IndexOf(toCheck, StringComparison.OrdinalIgnoreCase) >= 0;
         }
 
         void OnClearButtonClicked()
