@@ -87,9 +87,9 @@ namespace Rendania.View.UI.Wiki
 
         void ShowTopic(WikiTopic topic)
         {
+            // The search is cleared first so the requested topic is among the listed results.
+            searchBar.ResetSearch();
             RequestPopup();
-            // Finds the slot among the current ones, so the topic has to be among the listed
-            // results; First throws if none match.
             GetSlotForTopic(topic).Pick();
         }
 
