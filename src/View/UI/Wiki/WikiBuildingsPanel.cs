@@ -40,6 +40,7 @@ namespace Rendania.View.UI.Wiki
 
         private void PreparePreviews()
         {
+            simplePreview.SetActive( false );
             institutionPreview.SetActive( false );
             workshopPreview.SetActive( false );
         }
