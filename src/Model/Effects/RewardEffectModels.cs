@@ -358,7 +358,7 @@ namespace Rendania.Model.Effects
         public override float GetFloatAmount() => amount;
 
         protected override Sprite GetDefaultIcon() => overrideIcon;
-        protected override Color GetTypeColor() => GetAmountColor(amount, false);
+        protected override Color GetTypeColor() => GetAmountColor(amount, true);
 
         public override bool HasImpactOn(BuildingModel building) => building is HouseModel;
     }
