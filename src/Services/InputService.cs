@@ -203,11 +203,11 @@ public class InputService : Service, IInputService {
     }
 
     public bool IsTriggering(InputAction action) {
-        return !this.IsLocked() && (double)this.GetAxisValue(action) > 0.0;
+        return !this.IsLocked() && this.GetAxisValue(action) > 0.0f;
     }
 
     public bool IsVectorTriggering(InputAction action) {
-        return (double)action.ReadValue<Vector2>().magnitude > 0.0;
+        return action.ReadValue<Vector2>().magnitude > 0.0f;
     }
 
     public bool GetKey(Key keyboardKey) {
@@ -227,7 +227,7 @@ public class InputService : Service, IInputService {
     }
 
     public string GetOptionalControlDisplayString(InputAction action) {
-        return this.IsGamepad.Value ? (string)null : " [" + this.GetBindingsName(action) + "]";
+        return this.IsGamepad.Value ? null : " [" + this.GetBindingsName(action) + "]";
     }
 
     public string GetControlDisplayString(InputAction action) {
@@ -422,8 +422,8 @@ public class InputService : Service, IInputService {
     /// </summary>
     private bool IsDrag(InputService.MouseButtonState state) {
         return this.IsAnyDragBindedTo(state) &&
-               (double)Vector2.Distance(this.MousePosition, state.lastDownPos) >
-                   (double)this.CalculateMinDistanceToDrag();
+               Vector2.Distance(this.MousePosition, state.lastDownPos) >
+                   this.CalculateMinDistanceToDrag();
     }
 
     /// <summary>
@@ -444,8 +444,8 @@ public class InputService : Service, IInputService {
     /// </summary>
     private float CalculateMinDistanceToDrag() {
         return Mathf.Approximately(Screen.dpi, 0.0f)
-                   ? 20f
-                   : Mathf.Max(20f, (float)((double)Screen.dpi * 20.0 / 160.0));
+                   ? defaultPixelDragThreshold
+                   : Mathf.Max(defaultPixelDragThreshold, Screen.dpi * defaultPixelDragThreshold / 160f);
     }
 
     public bool IsWorldClicked() {
@@ -543,12 +543,12 @@ public class InputService : Service, IInputService {
     /// A virtual mouse takes precedence over the hardware mouse when present.
     /// </summary>
     private bool HasAnyMouse() {
-        return (UnityEngine.Object)this.VirtualMouse.Value != (UnityEngine.Object)null ||
+        return this.VirtualMouse.Value != null ||
                Mouse.current != null;
     }
 
     private UnityEngine.InputSystem.Mouse GetCurrentMouse() {
-        return !((UnityEngine.Object)this.VirtualMouse.Value != (UnityEngine.Object)null)
+        return this.VirtualMouse.Value == null
                    ? Mouse.current
                    : this.VirtualMouse.Value.virtualMouse;
     }
