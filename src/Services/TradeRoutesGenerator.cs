@@ -74,32 +74,32 @@ namespace Rendania.Services
         {
             // The amount is sized so its trade value is close to the base value. Example: base 100
             // and sell value 4 give 25 before factors. It is never below 1.
-            float num = Config.baseGoodAmountInTradeValue / goodModel.tradingSellValue;
-            num *= 1f + (float)town.standingLevel * Config.goodAmountPerStandingFactor;
-            return Mathf.Max(1, Mathf.RoundToInt(num * factorsCache[GoodAmountFactorIndex]));
+            float amount = Config.baseGoodAmountInTradeValue / goodModel.tradingSellValue;
+            amount *= 1f + town.standingLevel * Config.goodAmountPerStandingFactor;
+            return Mathf.Max(1, Mathf.RoundToInt(amount * factorsCache[GoodAmountFactorIndex]));
         }
 
         private int GetPriceFor(float goodTradeValue, TradeTownState town)
         {
-            float num = goodTradeValue / Serviceable.TradeService.GetTradeCurrencyValue();
-            num *= 1f + (float)town.standingLevel * Config.basePricePerStandingFactor;
-            return Mathf.Max(1, Mathf.RoundToInt(num * Config.basePriceFactor * factorsCache[PriceFactorIndex]));
+            float price = goodTradeValue / Serviceable.TradeService.GetTradeCurrencyValue();
+            price *= 1f + town.standingLevel * Config.basePricePerStandingFactor;
+            return Mathf.Max(1, Mathf.RoundToInt(price * Config.basePriceFactor * factorsCache[PriceFactorIndex]));
         }
 
         private int GetFuelFor(float goodTradeValue, TradeTownState town)
         {
-            float num = goodTradeValue / Config.fuel.tradingSellValue;
-            num *= 1f + (float)town.standingLevel * Config.baseFuelPerStandingFactor;
+            float fuel = goodTradeValue / Config.fuel.tradingSellValue;
+            fuel *= 1f + town.standingLevel * Config.baseFuelPerStandingFactor;
             // Fuel divides by its factor, so a larger share of the budget means less fuel. The
             // opposite is true for amount, price and time.
-            return Mathf.Max(1, Mathf.RoundToInt(num * Config.baseFuelFactor / factorsCache[FuelFactorIndex]));
+            return Mathf.Max(1, Mathf.RoundToInt(fuel * Config.baseFuelFactor / factorsCache[FuelFactorIndex]));
         }
 
         private float GetTravelTimeFor(float goodTradeValue, TradeTownState town)
         {
-            float num = goodTradeValue * Config.baseTravelTimeFactor;
-            num *= 1f + (float)town.standingLevel * Config.baseTravelTimePerStandingFactor;
-            return Mathf.Max(1, Mathf.RoundToInt(num * factorsCache[TravelTimeFactorIndex]));
+            float travelTime = goodTradeValue * Config.baseTravelTimeFactor;
+            travelTime *= 1f + town.standingLevel * Config.baseTravelTimePerStandingFactor;
+            return Mathf.Max(1, Mathf.RoundToInt(travelTime * factorsCache[TravelTimeFactorIndex]));
         }
 
         private float GetRandomTotalBudget()
@@ -115,10 +115,10 @@ namespace Rendania.Services
             }
             // The factors are rescaled so they add up to the drawn total. Example: raw 1, 2, 3, 4
             // with budget 5 gives 0.5, 1, 1.5, 2.
-            float num = totalBudget / factorsCache.Sum();
+            float scale = totalBudget / factorsCache.Sum();
             for (int j = 0; j < 4; j++)
             {
-                factorsCache[j] *= num;
+                factorsCache[j] *= scale;
             }
         }
 

@@ -111,11 +111,11 @@ namespace Rendania.Services
             }
             // Walks backwards because Collect removes the route from Routes; a forward walk would
             // skip the entry after each removal.
-            for (int num = Routes.Count - 1; num >= 0; num--)
+            for (int i = Routes.Count - 1; i >= 0; i--)
             {
-                if (CanCollect(Routes[num]) && IsAutoCollectEnabled())
+                if (CanCollect(Routes[i]) && IsAutoCollectEnabled())
                 {
-                    Collect(Routes[num]);
+                    Collect(Routes[i]);
                 }
             }
         }
@@ -127,8 +127,7 @@ namespace Rendania.Services
             // keeps it from passing 1.
             if (!(route.progress >= 1.0f))
             {
-                float num = 1f / route.travelTime;
-                route.progress = Mathf.Clamp01(route.progress + Serviceable.GameTimeService.DeltaTime * num * Serviceable.EffectsService.GetTradeRoutesSpeed());
+                route.progress = Mathf.Clamp01(route.progress + Serviceable.GameTimeService.DeltaTime * (1f / route.travelTime) * Serviceable.EffectsService.GetTradeRoutesSpeed());
             }
         }
 
