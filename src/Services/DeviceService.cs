@@ -8,7 +8,7 @@ namespace Rendania.Services
         {
             // Anything narrower than 16:9.5 counts as narrow: 1920x1080 (1.778) is not, 1920x1200
             // (1.6) is.
-            return ((float)Screen.width / (float)Screen.height) < (16f / 9.5f);
+            return ((float)Screen.width / Screen.height) < (16f / 9.5f);
         }
     }
 }
