@@ -543,8 +543,7 @@ public class InputService : Service, IInputService {
     /// A virtual mouse takes precedence over the hardware mouse when present.
     /// </summary>
     private bool HasAnyMouse() {
-        return this.VirtualMouse.Value != null ||
-               Mouse.current != null;
+        return this.VirtualMouse.Value != null || Mouse.current != null;
     }
 
     private UnityEngine.InputSystem.Mouse GetCurrentMouse() {

@@ -19,15 +19,11 @@ namespace UniRx
 
         public ReactiveProperty( T initialValue ) => Value = initialValue;
 
-        /// <summary>True once a value was given, by the constructor or the setter.</summary>
-        public bool HasValue { get; private set; }
-
         public T Value
         {
             get => current;
             set
             {
-                HasValue = true;
                 if ( EqualityComparer<T>.Default.Equals( current, value ) ) return;
                 current = value;
                 changes.OnNext( value );
